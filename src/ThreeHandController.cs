@@ -1,0 +1,17 @@
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+using UnityEngine;
+
+/// <summary>
+/// Has empty Start and Update.
+/// </summary>
+public class ThreeHandController : MonoBehaviour
+{
+	void Start()
+	{
+	}
+
+	void Update()
+	{
+	}
+}

@@ -1,0 +1,33 @@
+namespace zalroVex.UI.Pad
+{
+	/// <summary>
+	/// None is 0. Members number consecutively to HipForwardTilt = 22, so inserting a member
+	/// renumbers the later ones.
+	/// </summary>
+	public enum BodyLineType
+	{
+		None,
+		Head,
+		Forearms,
+		Shoulders,
+		Ribcage,
+		Pelvis,
+		Knee,
+		ForwardTilt,
+		Thighs,
+		SideTilt,
+		LeadWrist,
+		LeadArmAdduction,
+		Arms,
+		ArmsFore,
+		ShouldersTilt,
+		HipSideTilt,
+		RibcageSideTilt,
+		LeadEblowAngle,
+		TrailElbowAngle,
+		LeadKneeAngle,
+		TrailKneeAngle,
+		RibcageForwardTilt,
+		HipForwardTilt
+	}
+}

@@ -1,0 +1,16 @@
+namespace zalroVex.UI.Pad
+{
+	/// <summary>
+	/// None is 0. SimpleFull is 6. Values follow declaration order.
+	/// </summary>
+	public enum GraphGridType
+	{
+		None,
+		SimpleVec,
+		SimpleHorizontal,
+		CompareVec,
+		CompareVecBig,
+		SimpleBig,
+		SimpleFull
+	}
+}

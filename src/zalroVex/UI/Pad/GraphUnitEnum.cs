@@ -1,0 +1,13 @@
+namespace zalroVex.UI.Pad
+{
+	/// <summary>
+	/// None is 0. AngularVelocity, Angle and MMLength take 1–3.
+	/// </summary>
+	public enum GraphUnitEnum
+	{
+		None,
+		AngularVelocity,
+		Angle,
+		MMLength
+	}
+}

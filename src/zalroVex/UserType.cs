@@ -1,0 +1,13 @@
+namespace zalroVex
+{
+	/// <summary>
+	/// None is 0. Coach, Student and Demo are 1, 2 and 3.
+	/// </summary>
+	public enum UserType
+	{
+		None,
+		Coach,
+		Student,
+		Demo
+	}
+}
