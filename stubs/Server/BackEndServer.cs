@@ -35,8 +35,18 @@ namespace Server
             get { return "http://127.0.0.1:" + Port; }
         }
 
+        /// <summary>
+        /// Port 0 takes a free port; Port holds it.
+        /// </summary>
         public BackEndServer(int port, string dataFolder)
         {
+            if (port == 0)
+            {
+                System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+            }
             Port = port;
             DataFolder = Path.GetFullPath(dataFolder);
             store = new SwingStore(DataFolder);
