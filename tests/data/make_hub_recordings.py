@@ -1,0 +1,145 @@
+# Makes the hub-traffic recordings (test data for the hub stand-in, stubs/native/SerialPortDevice.c):
+# hub_static.txt and hub_swing.txt with the full-body sensor set, ids 1..17 on the body and 18 on the
+# club, and hub_rotate.txt with sensor 13 alone turned every way (for the compass calibration): the 09
+# data frames (layout in stubs/native/hubframe.h), 96 hub frames a second, one hex line per hub frame. A body posed by orientations gives each sensor's quaternion; gyro, accelerometer
+# (from the positions) and magnetometer (earth field, each sensor's own iron offsets) follow from it.
+import math, random
+
+RATE = 96
+SENSOR_BONE = {1: 0, 2: 1, 3: 2, 4: 3, 5: 4, 6: 5, 7: 6, 8: 7, 9: 8, 10: 9, 11: 10, 12: 11, 13: 12,
+               14: 13, 15: 14, 16: 15, 17: 18, 18: 'club'}
+PARENT = {1: 0, 2: 1, 3: 2, 4: 0, 5: 4, 6: 5, 7: 18, 8: 7, 9: 8, 10: 9, 11: 18, 12: 11, 13: 12,
+          14: 13, 15: 18, 18: 0, 'club': 14}
+OFFSET = {1: (0, .12, 0), 2: (0, 0, .45), 3: (0, 0, .43), 4: (0, -.12, 0), 5: (0, 0, .45), 6: (0, 0, .43),
+          7: (0, .04, -.48), 8: (0, .15, 0), 9: (0, 0, .3), 10: (0, 0, .26), 11: (0, -.04, -.48),
+          12: (0, -.15, 0), 13: (0, 0, .3), 14: (0, 0, .26), 15: (0, 0, -.6), 18: (0, 0, -.3),
+          'club': (0, 0, .18)}
+FIELD = (20.0, 1.5, 44.0)  # earth field, uT, north-east-down
+
+
+def qmul(a, b):
+    return (a[0]*b[0]-a[1]*b[1]-a[2]*b[2]-a[3]*b[3], a[0]*b[1]+a[1]*b[0]+a[2]*b[3]-a[3]*b[2],
+            a[0]*b[2]-a[1]*b[3]+a[2]*b[0]+a[3]*b[1], a[0]*b[3]+a[1]*b[2]-a[2]*b[1]+a[3]*b[0])
+
+
+def conj(q):
+    return (q[0], -q[1], -q[2], -q[3])
+
+
+def rot(q, v):
+    r = qmul(qmul(q, (0,) + tuple(v)), conj(q))
+    return r[1:]
+
+
+def axis(i, deg):
+    q = [math.cos(math.radians(deg) / 2), 0, 0, 0]
+    q[i + 1] = math.sin(math.radians(deg) / 2)
+    return tuple(q)
+
+
+def chain(*qs):
+    r = (1, 0, 0, 0)
+    for q in qs:
+        r = qmul(r, q)
+    return r
+
+
+def spline(keys, values, s):
+    """Periodic Catmull-Rom through (keys, values), phase s in [0, 1)."""
+    n = len(keys) - 1
+    i = max(j for j in range(n) if keys[j] <= s)
+    t = lambda j: keys[j % n] + (j // n) * 1.0
+    v = lambda j: values[j % n]
+    def slope(j):
+        return (v(j + 1) - v(j - 1)) / (t(j + 1) - t(j - 1))
+    h = t(i + 1) - t(i)
+    u = (s - t(i)) / h
+    return ((2*u**3 - 3*u**2 + 1) * v(i) + (u**3 - 2*u**2 + u) * h * slope(i)
+            + (-2*u**3 + 3*u**2) * v(i + 1) + (u**3 - u**2) * h * slope(i + 1))
+
+
+KEYS = [0, .15, .50, .56, .68, .76, .85, 1.0]
+CHANNELS = {'trunk': [0, 0, -90, -88, 10, 95, 95, 0], 'hips': [0, 0, -45, -40, 30, 60, 60, 0],
+            'arm': [0, 0, -110, -105, 0, 110, 110, 0], 'hinge': [0, 0, -85, -88, 0, 40, 40, 0],
+            'roll': [0, 0, -45, -45, 0, 60, 60, 0], 'elbow': [10, 10, 90, 85, 15, 30, 30, 10]}
+
+
+def swing_pose(s):
+    c = {k: spline(KEYS, v, s) for k, v in CHANNELS.items()}
+    head = axis(2, 25)
+    chest = chain(head, axis(1, -35), axis(2, c['trunk']))
+    larm = chain(chest, axis(1, 35), axis(0, c['arm']))
+    lfore = chain(larm, axis(2, c['roll']))
+    lhand = chain(lfore, axis(0, 0.3 * c['hinge']))
+    rarm = chain(chest, axis(1, 35), axis(0, 0.8 * c['arm']))
+    rfore = chain(rarm, axis(1, c['elbow']))
+    thigh = chain(head, axis(2, 0.3 * c['hips']), axis(1, 20))
+    shin = chain(head, axis(1, -5))
+    return {0: chain(head, axis(2, c['hips']), axis(1, -20)), 1: thigh, 2: shin, 3: head, 4: thigh, 5: shin,
+            6: head, 7: chest, 8: rarm, 9: rfore, 10: chain(rfore, axis(0, 0.3 * c['hinge'])), 11: chest,
+            12: larm, 13: lfore, 14: lhand, 15: chain(head, axis(1, -20), axis(2, 0.15 * c['trunk'])),
+            18: chest, 'club': chain(lhand, axis(0, c['hinge']), axis(1, 40))}
+
+
+def static_pose(s):
+    return {b: axis(2, 25) for b in list(OFFSET) + [0]}
+
+
+def rotate_pose(s):
+    pose = static_pose(s)
+    pose[12] = chain(axis(2, 720 * s), axis(1, 75 * math.sin(10 * math.pi * s)))
+    return pose
+
+
+def positions(pose):
+    pos = {0: (0, 0, 0)}
+    def at(b):
+        if b not in pos:
+            p = at(PARENT[b])
+            pos[b] = tuple(x + y for x, y in zip(p, rot(pose[PARENT[b]], OFFSET[b])))
+        return pos[b]
+    return {b: at(b) for b in pose}
+
+
+def record(name, pose_of, ticks, seed, sensors=SENSOR_BONE):
+    rnd = random.Random(seed)
+    dt = 1.0 / RATE
+    poses = [pose_of(k / ticks) for k in range(ticks)]
+    where = [positions(p) for p in poses]
+    lines, seq = [], 0
+    for k in range(ticks):
+        frames = []
+        for sensor, bone in sensors.items():
+            q, qa, qb = poses[k][bone], poses[k - 1][bone], poses[(k + 1) % ticks][bone]
+            d = qmul(conj(qa), qb)
+            if d[0] < 0:
+                d = tuple(-x for x in d)
+            norm = math.sqrt(d[1]**2 + d[2]**2 + d[3]**2)
+            angle = 2 * math.atan2(norm, d[0])
+            gyro = [math.degrees(angle / (2 * dt)) * x / norm if norm > 1e-12 else 0 for x in d[1:]]
+            pa, p, pb = where[k - 1][bone], where[k][bone], where[(k + 1) % ticks][bone]
+            acc = [(a - 2 * b + c) / dt**2 for a, b, c in zip(pa, p, pb)]
+            force = rot(conj(q), (acc[0], acc[1], acc[2] - 9.80665))
+            soft = 1 + 0.06 * math.sin(sensor * 1.7)
+            field = rot(conj(q), FIELD)
+            mag = (soft * field[0] + 6 * math.sin(sensor), field[1] / soft - 5 * math.cos(1.3 * sensor),
+                   field[2] + 0.05 * field[0] + 4 * math.sin(0.7 * sensor))
+            values = ([round(x * 16384) for x in q] + [round(x / 9.80665 * 1000 + rnd.gauss(0, 3)) for x in force]
+                      + [round((x + rnd.gauss(0, 0.1)) * 10) for x in gyro] + [round((x + rnd.gauss(0, 0.3)) * 10) for x in mag])
+            f = bytearray([0xFD, 0x09, seq & 0xFF, sensor, 0xA0, k & 0xFF, k >> 8])
+            for v in values:
+                f += max(-32768, min(32767, v)).to_bytes(2, 'little', signed=True)
+            f += bytes([0x01, 0x00])
+            parity = 0
+            for b in f:
+                parity ^= b
+            frames.append(f + bytes([parity, 0xFE]))
+            seq += 1
+        lines.append(' '.join('%02X' % b for b in b''.join(frames)))
+    with open(name, 'w') as out:
+        out.write('\n'.join(lines) + '\n')
+
+
+record('hub_static.txt', static_pose, 40, 1)
+record('hub_swing.txt', swing_pose, RATE * 3 // 2, 2)
+record('hub_rotate.txt', rotate_pose, RATE * 2, 3, {13: 12})
