@@ -14,8 +14,6 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) { throw NotHere(); }
         public ReturnType Call<ReturnType>(string methodName, params object[] args) { throw NotHere(); }
-        public void CallStatic(string methodName, params object[] args) { throw NotHere(); }
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { throw NotHere(); }
         public FieldType Get<FieldType>(string fieldName) { throw NotHere(); }
         public FieldType GetStatic<FieldType>(string fieldName) { throw NotHere(); }
         public void Dispose() { }

@@ -12,7 +12,6 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return false; } }
 
         public static string dataPath { get { return Folder(EngineHost.DataFolder); } }
         public static string streamingAssetsPath { get { return Folder(EngineHost.AssetsFolder) + "/StreamingAssets"; } }
@@ -27,13 +26,7 @@ namespace UnityEngine
             return path;
         }
 
-        public static string productName { get { return "zalroVexPro"; } }
-        public static string companyName { get { return "zalroVex"; } }
         public static string version { get { return "1.0"; } }
-        public static string unityVersion { get { return "5.6.0f3"; } }
-        public static bool runInBackground { get; set; }
-        public static int targetFrameRate { get; set; } = -1;
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
         public static void Quit() { EngineHost.RequestQuit(); }
         public static void CancelQuit() { EngineHost.CancelQuit(); }
@@ -46,11 +39,9 @@ namespace UnityEngine
         }
 
         // There are no scenes in the stand-in: loading one completes at once and loads nothing.
-        public static void LoadLevel(string name) { Debug.Log("Application.LoadLevel: no scene '" + name + "'"); }
-
         public static AsyncOperation LoadLevelAsync(string levelName)
         {
-            LoadLevel(levelName);
+            Debug.Log("Application.LoadLevelAsync: no scene '" + levelName + "'");
             return new AsyncOperation();
         }
     }
@@ -59,8 +50,6 @@ namespace UnityEngine
     {
         public bool isDone { get { return true; } }
         public float progress { get { return 1f; } }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 
     public struct Resolution
@@ -88,14 +77,11 @@ namespace UnityEngine
         public static int height { get { return s_Height; } }
         public static float dpi { get { return 96f; } }
         public static bool fullScreen { get; set; }
-        public static int sleepTimeout { get; set; }
 
         public static Resolution currentResolution
         {
             get { return new Resolution { width = s_Width, height = s_Height, refreshRate = 60 }; }
         }
-
-        public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
@@ -112,11 +98,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     // Keys come from EngineHost.PressKey; there is no mouse or touch, so those answer "nothing pressed".
@@ -128,9 +111,6 @@ namespace UnityEngine
         public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
         public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
         public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
-
-        public static bool anyKey { get { return EngineHost.s_KeysDown.Count > 0; } }
-        public static bool anyKeyDown { get { return anyKey; } }
 
         // Unity's key names: "a", "1", "space", "left shift", "up", "escape", "[1]" for the keypad.
         static KeyCode KeyFromName(string name)
@@ -146,17 +126,12 @@ namespace UnityEngine
         }
 
         public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
         public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
         public static float GetAxis(string axisName) { return 0f; }
-        public static float GetAxisRaw(string axisName) { return 0f; }
         public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }
         public static Touch GetTouch(int index) { return new Touch(); }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static string inputString { get { return ""; } }
     }
 
     public sealed class SystemInfo
@@ -179,14 +154,8 @@ namespace UnityEngine
             }
         }
 
-        public static string deviceName { get { return Environment.MachineName; } }
         public static string deviceModel { get { return "PC"; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-        public static string processorType { get { return "CPU"; } }
-        public static int processorCount { get { return Environment.ProcessorCount; } }
-        public static int systemMemorySize { get { return 8192; } }
-        public static string graphicsDeviceName { get { return "None"; } }
         public static bool supportsImageEffects { get { return true; } }
-        public static bool supportsRenderTextures { get { return true; } }
     }
 }

@@ -33,15 +33,10 @@ namespace UnityEngine
 
         public Texture2D texture { get { return m_Texture; } }
         public Rect rect { get { return m_Rect; } }
-        public Rect textureRect { get { return m_Rect; } }
         // In pixels from the rect's bottom-left corner, as Unity's.
         public Vector2 pivot { get { return m_Pivot; } }
         public float pixelsPerUnit { get { return m_PixelsPerUnit; } }
         public Vector4 border { get { return Vector4.zero; } }
-        public Bounds bounds
-        {
-            get { return new Bounds(Vector3.zero, new Vector3(m_Rect.width / m_PixelsPerUnit, m_Rect.height / m_PixelsPerUnit, 0f)); }
-        }
     }
 
     public sealed class Shader : Object
@@ -54,8 +49,6 @@ namespace UnityEngine
             s.name = name;
             return s;
         }
-
-        public static int PropertyToID(string name) { return name.GetHashCode(); }
     }
 
     public class Material : Object
@@ -68,14 +61,12 @@ namespace UnityEngine
         {
             shader = source.shader;
             name = source.name;
-            renderQueue = source.renderQueue;
             foreach (KeyValuePair<string, object> p in source.m_Properties) m_Properties[p.Key] = p.Value;
         }
 
         internal override Object CloneAsset() { return new Material(this); }
 
         public Shader shader { get; set; }
-        public int renderQueue { get; set; }
 
         public Color color
         {
@@ -89,24 +80,18 @@ namespace UnityEngine
             set { SetTexture("_MainTex", value); }
         }
 
-        public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
-
         T Get<T>(string name, T fallback)
         {
             object value;
             return m_Properties.TryGetValue(name, out value) && value is T ? (T)value : fallback;
         }
 
-        public bool HasProperty(string propertyName) { return m_Properties.ContainsKey(propertyName); }
         public void SetColor(string propertyName, Color color) { m_Properties[propertyName] = color; }
         public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
         public void SetFloat(string propertyName, float value) { m_Properties[propertyName] = value; }
         public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
         public void SetInt(string propertyName, int value) { m_Properties[propertyName] = (float)value; }
         public int GetInt(string propertyName) { return (int)Get(propertyName, 0f); }
-        public void SetVector(string propertyName, Vector4 vector) { m_Properties[propertyName] = vector; }
-        public Vector4 GetVector(string propertyName) { return Get(propertyName, Vector4.zero); }
         public void SetTexture(string propertyName, Texture texture) { m_Properties[propertyName] = texture; }
         public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
     }
@@ -121,7 +106,6 @@ namespace UnityEngine
     {
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public Vector3[] normals { get; set; } = new Vector3[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
         public Color[] colors { get; set; } = new Color[0];
         public int[] triangles { get; set; } = new int[0];
         public Bounds bounds { get; set; }
@@ -130,7 +114,6 @@ namespace UnityEngine
         {
             vertices = new Vector3[0];
             normals = new Vector3[0];
-            uv = new Vector2[0];
             colors = new Color[0];
             triangles = new int[0];
         }

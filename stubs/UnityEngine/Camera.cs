@@ -16,7 +16,6 @@ namespace UnityEngine
         [field: SerializeField] public RenderTexture targetTexture { get; set; }
         [field: SerializeField] public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         [field: SerializeField] public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-        [field: SerializeField] public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 
         // The enabled camera tagged "MainCamera" on an active object.
         public static Camera main
@@ -40,8 +39,6 @@ namespace UnityEngine
             }
         }
 
-        public static int allCamerasCount { get { return allCameras.Length; } }
-
         public Rect pixelRect
         {
             get
@@ -59,8 +56,6 @@ namespace UnityEngine
             }
         }
 
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
         public float aspect { get { return pixelRect.height > 0f ? pixelRect.width / pixelRect.height : 1f; } }
 
         // Camera space looks down -Z, as Unity's (and OpenGL's).

@@ -6,15 +6,10 @@ namespace UnityEngine
     {
         [field: SerializeField] public RenderMode renderMode { get; set; }
         [field: SerializeField] public Camera worldCamera { get; set; }
-        [field: SerializeField] public float planeDistance { get; set; } = 100f;
         [field: SerializeField] public int sortingOrder { get; set; }
-        [field: SerializeField] public string sortingLayerName { get; set; } = "Default";
         [field: SerializeField] public bool overrideSorting { get; set; }
-        [field: SerializeField] public bool pixelPerfect { get; set; }
         [field: SerializeField] public float scaleFactor { get; set; } = 1f;
         [field: SerializeField] public float referencePixelsPerUnit { get; set; } = 100f;
-
-        public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
 
         public Canvas rootCanvas
         {
@@ -29,8 +24,6 @@ namespace UnityEngine
                 return root;
             }
         }
-
-        public static void ForceUpdateCanvases() { }
     }
 
     public sealed class CanvasGroup : Component
@@ -38,14 +31,12 @@ namespace UnityEngine
         [field: SerializeField] public float alpha { get; set; } = 1f;
         [field: SerializeField] public bool interactable { get; set; } = true;
         [field: SerializeField] public bool blocksRaycasts { get; set; } = true;
-        [field: SerializeField] public bool ignoreParentGroups { get; set; }
     }
 
     public sealed class CanvasRenderer : Component
     {
         Color m_Color = Color.white;
 
-        public bool cull { get; set; }
         public void SetColor(Color color) { m_Color = color; }
         public Color GetColor() { return m_Color; }
         public void SetAlpha(float alpha) { m_Color.a = alpha; }

@@ -7,8 +7,6 @@ namespace UnityEngine
     {
         static System.Random s_Random = new System.Random();
 
-        public static void InitState(int seed) { s_Random = new System.Random(seed); }
-
         // Minimum inclusive, maximum exclusive (unless they are equal).
         public static int Range(int min, int max)
         {

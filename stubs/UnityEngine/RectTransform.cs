@@ -148,8 +148,6 @@ namespace UnityEngine
             for (int i = 0; i < 4; i++) fourCornersArray[i] = m.MultiplyPoint3x4(fourCornersArray[i]);
         }
 
-        public void ForceUpdateRectTransforms() { }
-
         internal override void TakeOver(Transform old)
         {
             base.TakeOver(old);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's renderers, meshes, lights and audio (engine stand-in): components that keep what is set
+// Stand-in for Unity's renderers, mesh filter, text mesh and audio source (engine stand-in): components that keep what is set
 // on them; nothing is drawn or played.
 using System;
 
@@ -11,9 +11,6 @@ namespace UnityEngine
 
         [field: SerializeField] public bool enabled { get; set; } = true;
         [field: SerializeField] public int sortingOrder { get; set; }
-        [field: SerializeField] public string sortingLayerName { get; set; } = "Default";
-        [field: SerializeField] public bool receiveShadows { get; set; } = true;
-        public bool isVisible { get { return false; } }
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
         public Material sharedMaterial
@@ -62,13 +59,6 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public class SkinnedMeshRenderer : Renderer
-    {
-        [field: SerializeField] public Mesh sharedMesh { get; set; }
-        [field: SerializeField] public Transform[] bones { get; set; } = new Transform[0];
-        [field: SerializeField] public Transform rootBone { get; set; }
-    }
-
     public sealed class MeshFilter : Component
     {
         [SerializeField] Mesh m_Mesh;
@@ -82,40 +72,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class LineRenderer : Renderer
-    {
-        [SerializeField] Vector3[] m_Positions = new Vector3[0];
-
-        [field: SerializeField] public bool useWorldSpace { get; set; } = true;
-        [field: SerializeField] public float startWidth { get; set; } = 1f;
-        [field: SerializeField] public float endWidth { get; set; } = 1f;
-        [field: SerializeField] public Color startColor { get; set; } = Color.white;
-        [field: SerializeField] public Color endColor { get; set; } = Color.white;
-
-        public int positionCount
-        {
-            get { return m_Positions.Length; }
-            set { Array.Resize(ref m_Positions, value); }
-        }
-
-        public void SetVertexCount(int count) { positionCount = count; }
-        public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
-        public Vector3 GetPosition(int index) { return m_Positions[index]; }
-        public void SetPositions(Vector3[] positions) { m_Positions = (Vector3[])positions.Clone(); }
-
-        public void SetWidth(float start, float end)
-        {
-            startWidth = start;
-            endWidth = end;
-        }
-
-        public void SetColors(Color start, Color end)
-        {
-            startColor = start;
-            endColor = end;
-        }
-    }
-
     public sealed class TextMesh : Component
     {
         [field: SerializeField] public string text { get; set; } = "";
@@ -126,14 +82,6 @@ namespace UnityEngine
         [field: SerializeField] public Font font { get; set; }
     }
 
-    public sealed class Light : Behaviour
-    {
-        [field: SerializeField] public Color color { get; set; } = Color.white;
-        [field: SerializeField] public float intensity { get; set; } = 1f;
-        [field: SerializeField] public float range { get; set; } = 10f;
-        [field: SerializeField] public float spotAngle { get; set; } = 30f;
-    }
-
     public sealed class AudioSource : Behaviour
     {
         [field: SerializeField] public AudioClip clip { get; set; }
@@ -141,18 +89,13 @@ namespace UnityEngine
         [field: SerializeField] public float pitch { get; set; } = 1f;
         [field: SerializeField] public bool mute { get; set; }
         [field: SerializeField] public bool loop { get; set; }
-        [field: SerializeField] public bool playOnAwake { get; set; } = true;
         [field: SerializeField] public AudioRolloffMode rolloffMode { get; set; }
         public bool isPlaying { get; private set; }
         public float time { get; set; }
 
         public void Play() { isPlaying = clip != null; }
         public void Play(ulong delay) { Play(); }
-        public void PlayDelayed(float delay) { Play(); }
         public void Stop() { isPlaying = false; time = 0f; }
         public void Pause() { isPlaying = false; }
-        public void UnPause() { isPlaying = clip != null; }
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 }

@@ -30,15 +30,35 @@ namespace UnityEngine
         // The asset at the path (no extension) of the type asked for, or null.
         public static Object Load(string path, Type systemTypeInstance)
         {
-            string basePath = Path.Combine(Root, path.Replace('\\', '/').Trim('/'));
             foreach (string ext in new[] { ".prefab.json" }.Concat(TextExtensions).Concat(ImageExtensions)
                 .Concat(AudioExtensions).Concat(new[] { ".shader", ".mat" }))
             {
-                if (!File.Exists(basePath + ext)) continue;
-                Object asset = LoadFile(basePath + ext, ext, systemTypeInstance);
+                string file = FindPath(path + ext);
+                if (file == null || !File.Exists(file)) continue;
+                Object asset = LoadFile(file, ext, systemTypeInstance);
                 if (asset != null && systemTypeInstance.IsInstanceOfType(asset)) return asset;
             }
             return null;
+        }
+
+        // The file or folder under Resources, its name matched without regard to case, as Unity's.
+        static string FindPath(string path)
+        {
+            string current = Root;
+            foreach (string part in path.Replace('\\', '/').Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string exact = Path.Combine(current, part);
+                if (File.Exists(exact) || Directory.Exists(exact))
+                {
+                    current = exact;
+                    continue;
+                }
+                if (!Directory.Exists(current)) return null;
+                current = Directory.GetFileSystemEntries(current)
+                    .FirstOrDefault(e => string.Equals(Path.GetFileName(e), part, StringComparison.OrdinalIgnoreCase));
+                if (current == null) return null;
+            }
+            return current;
         }
 
         static Object LoadFile(string file, string ext, Type type)
@@ -80,8 +100,8 @@ namespace UnityEngine
         // Every asset of the type in the folder and its subfolders (or the one asset at the path).
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
-            string folder = Path.Combine(Root, path.Replace('\\', '/').Trim('/'));
-            if (!Directory.Exists(folder))
+            string folder = FindPath(path);
+            if (folder == null || !Directory.Exists(folder))
             {
                 Object single = Load(path, systemTypeInstance);
                 return single != null ? new[] { single } : new Object[0];

@@ -56,7 +56,8 @@ namespace UnityEngine
         internal static bool IsSerializableClass(Type t)
         {
             return t.IsClass && !t.IsAbstract && !t.IsGenericType && !typeof(Delegate).IsAssignableFrom(t)
-                && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly;
+                && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly
+                && !t.Assembly.GetName().Name.StartsWith("System");
         }
 
         internal static object NewInstance(Type t)

@@ -13,9 +13,6 @@ namespace UnityEngine
 
         public virtual int width { get { return m_Width; } set { m_Width = value; } }
         public virtual int height { get { return m_Height; } set { m_Height = value; } }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
     }
 
     public sealed class Texture2D : Texture
@@ -44,18 +41,6 @@ namespace UnityEngine
             Texture2D copy = (Texture2D)base.CloneAsset();
             copy.m_Pixels = (Color32[])m_Pixels.Clone();
             return copy;
-        }
-
-        public bool Resize(int width, int height)
-        {
-            Allocate(width, height);
-            return true;
-        }
-
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-        {
-            this.format = format;
-            return Resize(width, height);
         }
 
         int Index(int x, int y)
@@ -90,13 +75,6 @@ namespace UnityEngine
             for (int j = 0; j < blockHeight; j++)
                 for (int i = 0; i < blockWidth; i++)
                     SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-        }
-
-        public Color32[] GetPixels32() { return (Color32[])m_Pixels.Clone(); }
-
-        public void SetPixels32(Color32[] colors)
-        {
-            Array.Copy(colors, m_Pixels, Math.Min(colors.Length, m_Pixels.Length));
         }
 
         public void Apply() { }
@@ -171,14 +149,5 @@ namespace UnityEngine
         public static RenderTexture active { get; set; }
 
         public bool Create() { return true; }
-        public void Release() { }
-        public bool IsCreated() { return true; }
-
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer)
-        {
-            return new RenderTexture(width, height, depthBuffer);
-        }
-
-        public static void ReleaseTemporary(RenderTexture temp) { }
     }
 }

@@ -18,11 +18,7 @@ namespace UnityEngine
         public static float deltaTime { get { return s_DeltaTime; } }
         public static float unscaledTime { get { return s_UnscaledTime; } }
         public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-        public static float smoothDeltaTime { get { return s_DeltaTime; } }
-        public static float timeSinceLevelLoad { get { return s_Time; } }
-        public static float fixedTime { get { return s_FixedTime; } }
         public static float fixedDeltaTime { get; set; }
-        public static float maximumDeltaTime { get; set; }
         public static float timeScale { get; set; }
         public static int frameCount { get { return s_FrameCount; } }
         public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
@@ -34,7 +30,6 @@ namespace UnityEngine
             s_Time = s_DeltaTime = s_UnscaledTime = s_UnscaledDeltaTime = s_FixedTime = 0f;
             s_FrameCount = 0;
             fixedDeltaTime = 0.02f;
-            maximumDeltaTime = 1f / 3f;
             timeScale = 1f;
             s_Clock.Restart();
         }

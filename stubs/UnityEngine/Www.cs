@@ -37,8 +37,6 @@ namespace UnityEngine
         public string url { get { return m_Url; } }
         public bool isDone { get { return m_IsDone; } }
         public float progress { get { return m_IsDone ? 1f : 0f; } }
-        public float uploadProgress { get { return m_IsDone ? 1f : 0f; } }
-        public int bytesDownloaded { get { return m_IsDone ? m_Bytes.Length : 0; } }
         public override bool keepWaiting { get { return !m_IsDone; } }
 
         // Null on success; the status line on an HTTP error; the failure's message otherwise.
@@ -57,15 +55,11 @@ namespace UnityEngine
             }
         }
 
-        public Texture2D textureNonReadable { get { return texture; } }
-
         public void LoadImageIntoTexture(Texture2D tex)
         {
             if (m_IsDone) tex.LoadImage(m_Bytes);
         }
 
-        public AudioClip GetAudioClip(bool threeD) { return new AudioClip(); }
-        public AudioClip audioClip { get { return new AudioClip(); } }
         public AssetBundle assetBundle { get { return m_IsDone && m_Error == null ? new AssetBundle() : null; } }
 
         public void Dispose()
@@ -131,9 +125,6 @@ namespace UnityEngine
                 m_IsDone = true;
             }
         }
-
-        public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
-        public static string UnEscapeURL(string s) { return WebUtility.UrlDecode(s); }
     }
 
     public sealed class WWWForm
