@@ -2,6 +2,7 @@
 // folders lie under EngineHost.DataFolder, a screen of a set size, and keys typed through EngineHost.PressKey.
 using System;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -83,11 +84,15 @@ namespace UnityEngine
             get { return new Resolution { width = s_Width, height = s_Height, refreshRate = 60 }; }
         }
 
+        // Screen-covering canvases change size with the screen.
         public static void SetResolution(int width, int height, bool fullscreen)
         {
-            s_Width = width;
-            s_Height = height;
             fullScreen = fullscreen;
+            RectTransform.Resize(EngineHost.SceneRoots().Select(go => go.transform).OfType<RectTransform>(), () =>
+            {
+                s_Width = width;
+                s_Height = height;
+            });
         }
 
         public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)

@@ -1,6 +1,7 @@
 // Stand-in for Unity's RectTransform (engine stand-in): anchors, pivot, size and anchored position, with the
 // rectangle worked out from the parent's as Unity's layout does (a root Canvas covers the screen).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -17,11 +18,58 @@ namespace UnityEngine
 
         internal RectTransform() { }
 
-        public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
-        public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
+        public Vector2 anchorMin
+        {
+            get { return m_AnchorMin; }
+            set { Resize(() => m_AnchorMin = value); }
+        }
+
+        public Vector2 anchorMax
+        {
+            get { return m_AnchorMax; }
+            set { Resize(() => m_AnchorMax = value); }
+        }
+
+        public Vector2 sizeDelta
+        {
+            get { return m_SizeDelta; }
+            set { Resize(() => m_SizeDelta = value); }
+        }
+
         public Vector2 anchoredPosition { get { return m_AnchoredPosition; } set { m_AnchoredPosition = value; } }
-        public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
         public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
+
+        internal void Resize(Action change)
+        {
+            if (m_GameObject != null && m_GameObject.m_InScene) Resize(new[] { this }, change);
+            else change();
+        }
+
+        // Makes a change and, as Unity does, tells the behaviours of every RectTransform below the roots whose
+        // size it changed (OnRectTransformDimensionsChange).
+        internal static void Resize(IEnumerable<RectTransform> roots, Action change)
+        {
+            List<KeyValuePair<RectTransform, Vector2>> before = new List<KeyValuePair<RectTransform, Vector2>>();
+            foreach (RectTransform root in roots)
+            {
+                foreach (GameObject go in root.SelfAndDescendants())
+                {
+                    RectTransform rt = go.transform as RectTransform;
+                    if (rt != null) before.Add(new KeyValuePair<RectTransform, Vector2>(rt, rt.rect.size));
+                }
+            }
+            change();
+            foreach (KeyValuePair<RectTransform, Vector2> entry in before)
+            {
+                GameObject go = entry.Key.m_GameObject;
+                if (entry.Key.rect.size == entry.Value || !go.activeInHierarchy) continue;
+                foreach (Component c in go.m_Components.ToArray())
+                {
+                    MonoBehaviour b = c as MonoBehaviour;
+                    if (b != null && b.m_Awoken && !b.m_Destroyed) Messages.Call(b, "OnRectTransformDimensionsChange");
+                }
+            }
+        }
 
         public Vector3 anchoredPosition3D
         {
@@ -39,7 +87,7 @@ namespace UnityEngine
             set
             {
                 Vector2 offset = value - offsetMin;
-                m_SizeDelta -= offset;
+                sizeDelta = m_SizeDelta - offset;
                 m_AnchoredPosition += Vector2.Scale(offset, Vector2.one - m_Pivot);
             }
         }
@@ -50,7 +98,7 @@ namespace UnityEngine
             set
             {
                 Vector2 offset = value - offsetMax;
-                m_SizeDelta += offset;
+                sizeDelta = m_SizeDelta + offset;
                 m_AnchoredPosition += Vector2.Scale(offset, m_Pivot);
             }
         }
@@ -113,7 +161,7 @@ namespace UnityEngine
             float parentSize = parentRect != null ? parentRect.rect.size[i] : 0f;
             Vector2 delta = m_SizeDelta;
             delta[i] = size - parentSize * (m_AnchorMax[i] - m_AnchorMin[i]);
-            m_SizeDelta = delta;
+            sizeDelta = delta;
         }
 
         public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
@@ -126,9 +174,12 @@ namespace UnityEngine
             max[axis] = anchor;
             delta[axis] = size;
             pos[axis] = end ? -inset - size * (1f - m_Pivot[axis]) : inset + size * m_Pivot[axis];
-            m_AnchorMin = min;
-            m_AnchorMax = max;
-            m_SizeDelta = delta;
+            Resize(() =>
+            {
+                m_AnchorMin = min;
+                m_AnchorMax = max;
+                m_SizeDelta = delta;
+            });
             m_AnchoredPosition = pos;
         }
 

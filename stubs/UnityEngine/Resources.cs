@@ -66,7 +66,7 @@ namespace UnityEngine
             bool asSprite = typeof(Sprite).IsAssignableFrom(type) && ImageExtensions.Contains(ext);
             string key = file + (asSprite ? "|sprite" : "");
             Object asset;
-            if (!s_Cache.TryGetValue(key, out asset))
+            if (!s_Cache.TryGetValue(key, out asset) || asset == null)
             {
                 asset = Create(file, ext, asSprite);
                 if (!(asset is GameObject)) asset.name = Path.GetFileName(file).Substring(0, Path.GetFileName(file).Length - ext.Length);

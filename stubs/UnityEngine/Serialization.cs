@@ -1,5 +1,6 @@
 // Stand-in for Unity's serializer (engine stand-in): which fields Unity would serialize, and Instantiate,
-// which clones a hierarchy and copies those fields as Unity's serializer would.
+// which clones a hierarchy and copies those fields as Unity's serializer would. Engine components keep their
+// state in [SerializeField] fields (or [field: SerializeField] auto-properties) so that clones get it too.
 using System;
 using System.Collections;
 using System.Collections.Generic;

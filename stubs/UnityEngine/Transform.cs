@@ -169,6 +169,13 @@ namespace UnityEngine
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
+            RectTransform rect = this as RectTransform;
+            if (rect != null) rect.Resize(() => Reparent(parent, worldPositionStays));
+            else Reparent(parent, worldPositionStays);
+        }
+
+        void Reparent(Transform parent, bool worldPositionStays)
+        {
             if (parent == m_Parent) return;
             for (Transform p = parent; p != null; p = p.m_Parent)
             {
