@@ -51,7 +51,7 @@ namespace UnityEngine
         Coroutine StartCoroutine(IEnumerator routine, string methodName)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
-            if (!gameObject.activeInHierarchy)
+            if (!gameObject.activeInHierarchy || !gameObject.m_InScene)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;

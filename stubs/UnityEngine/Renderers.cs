@@ -1,6 +1,5 @@
 // Stand-in for Unity's renderers, mesh filter, text mesh and audio source (engine stand-in): components that keep what is set
 // on them; nothing is drawn or played.
-using System;
 
 namespace UnityEngine
 {

@@ -1,6 +1,5 @@
 // Stand-in for Unity's Transform (engine stand-in): the real hierarchy with local and world position,
 // rotation and scale through the parent chain.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
