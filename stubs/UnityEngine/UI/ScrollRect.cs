@@ -68,10 +68,14 @@ namespace UnityEngine.UI
             }
             float contentMin, viewMin, hidden;
             Measure(axis, out contentMin, out viewMin, out hidden);
-            float target = viewMin - value * Mathf.Max(hidden, 0f);
-            Vector3 local = content.localPosition;
-            local[axis] += target - contentMin;
-            content.localPosition = local;
+            float shift = viewMin - value * Mathf.Max(hidden, 0f) - contentMin;
+            // As in Unity, a shift of a hundredth or less (or not a number) leaves the content where it is.
+            if (Mathf.Abs(shift) > 0.01f)
+            {
+                Vector3 local = content.localPosition;
+                local[axis] += shift;
+                content.localPosition = local;
+            }
         }
     }
 }
