@@ -3,10 +3,13 @@
 // project's components as Unity's deserializer gives a prefab its references.
 //
 // A node: { "name": "...", "components": ["Full.Type.Name", ...], "active": false, "text": "...",
-//           "fields": { "member": value, ... }, "children": [ node, ... ] }
+//           "fields": { "member": value, ... }, "events": { "onClick": [ call, ... ] }, "children": [ node, ... ] }
 // A field value for a UnityEngine.Object member is a path relative to the view's root ("" is the root);
 // a list of paths fills an array or List<T> of them; other values are converted to the member's type
 // (numbers, bools, strings, enums by name, lists, Color/Vector as [x, y, ...], objects for [Serializable] classes).
+// "events" gives a UnityEvent member of the node's components the persistent calls the editor would have set:
+// a call is { "target": path, "method": name[, "component": full type name][, "arg": fixed argument] }; without
+// "arg" the method gets the event's own value, or nothing.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -44,6 +47,9 @@ namespace UnityEngine
                     if (node.Value.TryGetValue("fields", out fields))
                         foreach (KeyValuePair<string, object> field in (Dictionary<string, object>)fields)
                             ApplyField(node.Key, root, field.Key, field.Value, file);
+                    if (node.Value.TryGetValue("events", out fields))
+                        foreach (KeyValuePair<string, object> evt in (Dictionary<string, object>)fields)
+                            ApplyEvent(node.Key, root, evt.Key, (List<object>)evt.Value, file);
                 }
                 foreach (KeyValuePair<GameObject, Dictionary<string, object>> node in nodes)
                     foreach (Component c in node.Key.m_Components.ToArray())
@@ -126,6 +132,35 @@ namespace UnityEngine
                 }
             }
             Debug.LogError("View " + file + ": no component on " + go.name + " has a member " + name);
+        }
+
+        static void ApplyEvent(GameObject go, GameObject root, string name, List<object> calls, string file)
+        {
+            Events.UnityEventBase target = null;
+            foreach (Component c in go.m_Components)
+            {
+                MemberInfo m = c.GetType().GetMember(name, Members).FirstOrDefault();
+                object value = m is FieldInfo ? ((FieldInfo)m).GetValue(c) : m is PropertyInfo ? ((PropertyInfo)m).GetValue(c, null) : null;
+                if ((target = value as Events.UnityEventBase) != null) break;
+            }
+            if (target == null)
+            {
+                Debug.LogError("View " + file + ": no component on " + go.name + " has an event " + name);
+                return;
+            }
+            foreach (Dictionary<string, object> call in calls)
+            {
+                object path, method, component, arg;
+                call.TryGetValue("target", out path);
+                call.TryGetValue("method", out method);
+                GameObject owner = (GameObject)Resolve(root, (string)path ?? "", typeof(GameObject), file);
+                Type type = call.TryGetValue("component", out component) ? ResolveType((string)component) : null;
+                Component receiver = owner == null ? null : type != null ? owner.GetComponent(type)
+                    : owner.m_Components.FirstOrDefault(c => c.GetType().GetMethods(Members).Any(mi => mi.Name == (string)method));
+                if (receiver == null) Debug.LogError("View " + file + ": nothing on '" + path + "' has a method " + method);
+                else target.AddPersistentCall(receiver, (string)method,
+                    call.TryGetValue("arg", out arg) ? System.Convert.ToString(arg, CultureInfo.InvariantCulture) : null);
+            }
         }
 
         // Without a root (JsonUtility) references to objects stay null.

@@ -1,6 +1,8 @@
-// Stand-in for Unity's UnityEvent and UnityAction (engine stand-in): runtime listeners only, no persistent calls.
+// Stand-in for Unity's UnityEvent and UnityAction (engine stand-in): runtime listeners, and the persistent calls a view wires.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -11,11 +13,59 @@ namespace UnityEngine.Events
     /// Keeps the listeners added at run time. They are not serialized, so a copied component starts
     /// without them, as in Unity.
     /// </summary>
+    /// <summary>
+    /// A call set up in the editor (here: in a view's "events"): a method of a component, with a fixed
+    /// argument, or with the event's own value.
+    /// </summary>
+    [Serializable]
+    internal class PersistentCall
+    {
+        [SerializeField] internal Object target;
+        [SerializeField] internal string method;
+        [SerializeField] internal string argument;
+        [SerializeField] internal bool fixedArgument;
+    }
+
+    /// <summary>
+    /// Keeps the listeners added at run time. They are not serialized, so a copied component starts
+    /// without them, as in Unity; persistent calls are serialized and run first.
+    /// </summary>
     [Serializable]
     public abstract class UnityEventBase
     {
+        [SerializeField]
+        private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
         [NonSerialized]
         private List<Delegate> m_Calls;
+
+        internal void AddPersistentCall(Object target, string method, string argument)
+        {
+            m_PersistentCalls.Add(new PersistentCall { target = target, method = method, argument = argument, fixedArgument = argument != null });
+        }
+
+        /// <summary>Runs the persistent calls whose target still exists; value is the event's argument, if any.</summary>
+        protected void InvokePersistentCalls(bool hasValue, object value)
+        {
+            foreach (PersistentCall call in m_PersistentCalls.ToArray())
+            {
+                if (call.target == null) continue;
+                MethodInfo[] methods = call.target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .Where(m => m.Name == call.method).ToArray();
+                MethodInfo one = methods.FirstOrDefault(m => m.GetParameters().Length == 1
+                    && (call.fixedArgument || (hasValue && (value == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(value)))));
+                MethodInfo none = methods.FirstOrDefault(m => m.GetParameters().Length == 0);
+                if (one != null)
+                {
+                    Type type = one.GetParameters()[0].ParameterType;
+                    object arg = !call.fixedArgument ? value : type.IsEnum ? Enum.Parse(type, call.argument)
+                        : Convert.ChangeType(call.argument, type, System.Globalization.CultureInfo.InvariantCulture);
+                    one.Invoke(call.target, new object[] { arg });
+                }
+                else if (none != null) none.Invoke(call.target, null);
+                else Debug.LogError("No method " + call.method + " on " + call.target.GetType().Name + " for a persistent call");
+            }
+        }
 
         private List<Delegate> Calls
         {
@@ -57,6 +107,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistentCalls(false, null);
             foreach (Delegate call in GetCalls())
             {
                 ((UnityAction)call)();
@@ -73,6 +124,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistentCalls(true, arg0);
             foreach (Delegate call in GetCalls())
             {
                 ((UnityAction<T0>)call)(arg0);
