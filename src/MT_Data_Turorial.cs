@@ -5,13 +5,12 @@ using System.IO;
 using System.Text;
 using Client.MiniJson.Extension;
 using Client.Utils;
-using System.Windows.Forms;
 using Ionic.Zip;
 using Client.TableConversion;
 /// <summary>
 /// One tutorial entry: a title, an image name and a list of IDs.
 /// </summary>
-public class MT_Data_Turorial : Json_BasicInfo
+public class MT_Data_Turorial : Json_BasicInfo, ITableRow
 {
     //数据版本
     public string version = ClientConfig.DataVersion;

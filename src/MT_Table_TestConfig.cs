@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Client.TableConversion;
 using Client.MiniJson.Extension;
-using Client.Json;
 
 /// <summary>
 /// Table of MT_Data_TestConfig records keyed by ID, loaded from a binary file (type 0) or a JSON

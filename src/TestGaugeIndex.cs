@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text;
 using Client.MiniJson.Extension;
 using Client.Utils;
-using System.Windows.Forms;
 using Ionic.Zip;
 using Client.TableConversion;
 /// <summary>

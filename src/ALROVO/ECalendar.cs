@@ -3,7 +3,6 @@ namespace ALROVO
     using System;
     using UnityEngine;
     using UnityEngine.UI;
-    using Client.Manager;
     using Client.Utils;
 
     /// <summary>

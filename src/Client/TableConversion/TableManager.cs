@@ -85,6 +85,8 @@ namespace Client.TableConversion
             }
         }
 
+        static public TableManager GetInstance() { return Instance; }
+
         /// <summary>
         /// Club获取
         /// </summary>

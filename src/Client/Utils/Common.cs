@@ -1,6 +1,3 @@
-using zalroVex.Biz.CharEntity;
-using zalroVex.Biz.UIEntity;
-using zalroVex.CSLua;
 using Client;
 using UnityEngine;
 

@@ -24,6 +24,8 @@ namespace Client.Utils {
             }
         }
 
+        public static T GetInstance() { return Instance; }
+
         public virtual void initialize() {
             
         }

@@ -30,7 +30,7 @@ namespace Client.Utils
 			}
 			// 10 s at speed 2 ends 5 s after start.
 			time = _time / _speed;
-			startTime = (type == TIME_TYPE.TICKTOCK) ? Time.time : Time.realtimeSinceStartup;
+			startTime = (type == TIME_TYPE.GAME) ? Time.time : Time.realtimeSinceStartup;
 			endTime = startTime + time;
 			method = _timeOverMethod;
 			args = _args;
@@ -40,13 +40,13 @@ namespace Client.Utils
 
 		public float lastTime{
 			get{
-				return (type == TIME_TYPE.TICKTOCK?Time.time:Time.realtimeSinceStartup) - startTime;
+				return (type == TIME_TYPE.GAME?Time.time:Time.realtimeSinceStartup) - startTime;
 			}
 		}
 
 		public float superplusTime{
 			get{
-				return endTime - (type == TIME_TYPE.TICKTOCK?Time.time:Time.realtimeSinceStartup);
+				return endTime - (type == TIME_TYPE.GAME?Time.time:Time.realtimeSinceStartup);
 			}
 		}
 

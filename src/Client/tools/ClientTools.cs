@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Net.NetworkInformation;
 using System.Security.Cryptography;
 using UnityEngine.UI;
-using DataSection;
 using DG.Tweening;
 
 namespace client.tools

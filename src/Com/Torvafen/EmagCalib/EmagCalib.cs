@@ -2,20 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 namespace Com.Torvafen.EmagCalib
 { 
-    /// <summary>
-    /// Sequential layout must match the native config struct field for field; cof is marshalled
-    /// inline as exactly 18 floats, so the managed array must hold at least 18 elements.
-    /// </summary>
-    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
-    public struct EMAG_CALIB_CFG_t
-    {
-        public int m;
-        public int n;
-        public int max_iter;
-        public int verbose;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 18)]
-        public float[] cof;
-    }
     public class EmagCalib
     {
         [DllImport("emagcalib", EntryPoint = "emag_calib_msp")]

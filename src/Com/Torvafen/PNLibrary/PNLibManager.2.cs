@@ -14,7 +14,7 @@ namespace Com.Torvafen.PNLibrary {
 		public int boneId;
 		public float dataRate;
 
-		public PNLibSensorInfo(int sensor, int bone, SkeletonType skeleton, float rate){
+		public PNLibSensorInfo(int sensor, int bone, SkeletonType skeleton, float rate = 0f){
 			sensorId = sensor;
 			boneId = bone;
 			skeletonType = skeleton;

@@ -1,0 +1,31 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in and the project's singletons are process-wide, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace zalroVexPro.Tests
+{
+    /// <summary>
+    /// A temporary folder for the whole test run; the player's data folder is its Data child, so the
+    /// project's own paths (c:/zalroVex/..., dataPath/../zalroVex/...) land inside it too. Use it
+    /// before anything reads those paths: CommonVariable keeps the first value it computes.
+    /// </summary>
+    static class TestData
+    {
+        public static readonly string Folder = Path.Combine(Path.GetTempPath(), "zalroVexPro.Tests." + Guid.NewGuid().ToString("N"));
+
+        static TestData()
+        {
+            EngineHost.DataFolder = Path.Combine(Folder, "Data");
+            Directory.CreateDirectory(EngineHost.DataFolder);
+        }
+
+        public static string In(string name)
+        {
+            return Path.Combine(Folder, name);
+        }
+    }
+}
