@@ -2,6 +2,7 @@
 // graphics, and DOTween.To for a value reached through a getter and a setter.
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace DG.Tweening
 {
@@ -45,6 +46,12 @@ namespace DG.Tweening
             Quaternion start = target.rotation;
             Quaternion end = Quaternion.Euler(endValue);
             return new Tweener(target, duration, t => target.rotation = Quaternion.Slerp(start, end, t));
+        }
+
+        public static Tweener DOFade(this Graphic target, float endValue, float duration)
+        {
+            Color start = target.color;
+            return new Tweener(target, duration, t => target.color = new Color(start.r, start.g, start.b, start.a + (endValue - start.a) * t));
         }
     }
 }
