@@ -3,6 +3,7 @@ using System.Collections;
 using Client.Utils;
 using UnityEngine.UI;
 
+namespace zalroVex.UI.Pad {
 /// <summary>
 /// Shows a spinning ring and one number image per second, then runs an optional callback.
 /// </summary>
@@ -130,4 +131,5 @@ public class CountdownUI : MonoBehaviour
 	{
 
 	}
+}
 }

@@ -1,3 +1,5 @@
+using zalroVex;
+using zalroVex.UI.Pad;
 using Client.Utils;
 
 /// <summary>

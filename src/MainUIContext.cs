@@ -2,6 +2,7 @@ using zalroVex.Data;
 using Client.Utils;
 using Com.Torvafen.ZalroVexPro.Model;
 
+namespace zalroVex.UI.Pad {
 /// <summary>
 /// Holds main UI state. Listeners use DONT_REQUIRE_LISTENER, so broadcasting with no subscriber is
 /// allowed.
@@ -251,4 +252,5 @@ public class MainUIContext : MonoSingleton<MainUIContext>
     {
         Messenger<bool>.Broadcast(M_UI_EVT_APP_MAX_MIN_CHANGED, state, MessengerMode.DONT_REQUIRE_LISTENER);
     }
+}
 }

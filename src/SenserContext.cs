@@ -1,3 +1,4 @@
+using zalroVex.UI.Pad;
 using Client.Utils;
 
 /// <summary>

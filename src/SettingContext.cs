@@ -1,3 +1,4 @@
+using zalroVex;
 using Client.Utils;
 
 /// <summary>

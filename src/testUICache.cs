@@ -8,7 +8,6 @@ using zalroVex.UI;
 using zalroVex.UI.Pad;
 using UnityEngine;
 using Client.Utils;
-using Client.LitJson;
 using zalroVex.Graph;
 using Client.MiniJson.Extension;
 

@@ -38,6 +38,11 @@ namespace ALROVO
         public ToggleEvent onValueChanged = new ToggleEvent();
 
         /// <summary>
+        /// A toggle that is not interactable ignores clicks; code can still set it.
+        /// </summary>
+        public bool interactable = true;
+
+        /// <summary>
         /// The setter only stores the value. Visuals are changed by setTogState.
         /// </summary>
         public bool IsCheck
@@ -85,6 +90,10 @@ namespace ALROVO
         }       
         public void OnPointerClick(PointerEventData eventData)
         {
+            if (!interactable)
+            {
+                return;
+            }
             // In a group with AllSwitchOff false, clicking a checked toggle does nothing, which
             // keeps one selection on.
             if (group != null && !group.AllSwitchOff && IsCheck)

@@ -238,7 +238,7 @@ namespace Client.Utils
             if (mainUIObject == null)
             {
                 MonoSingleton< LogManager>.Instance.info("UI init...");
-                mainUIObject = MonoSingleton<ResourceManager>.Instance.InstantiateGameObjectFromResource(zalroVex.UI.Resource.RESOURCE_ENUM.IP_MAINROOTUI);
+                mainUIObject = MonoSingleton<ResourceManager>.Instance.InstantiateGameObjectFromResource(RESOURCE_ENUM.IP_MAINROOTUI);
                 // The root is kept alive across scene loads so that registered windows parented
                 // under it survive.
                 Common.AddComponent<DontDestroyer>(mainUIObject);
@@ -635,7 +635,7 @@ namespace Client.Utils
         /// Only windows tracked in showObjects can be closed. A HIDE window can be closed again
         /// only to destroy it, and calls made while HIDING are ignored.
         /// </summary>
-        public void closeWindowObject(WINDOWOBJECT_TYPE type, SHOW_EFFECT effect, bool isDestroy)
+        public void closeWindowObject(WINDOWOBJECT_TYPE type, SHOW_EFFECT effect = SHOW_EFFECT.NONE, bool isDestroy = true)
         {
             MonoSingleton<LogManager>.Instance.error("closeWindowObject " + type.ToString());
             if (objects.ContainsKey(type))

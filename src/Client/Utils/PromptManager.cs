@@ -51,7 +51,7 @@ namespace Client.Utils
 			}
 		}
 		
-		public void ShowPrompt(int promptId,OnMessageBoxButtonClick clickOk,OnMessageBoxButtonClick clickCancel,Object callBackArgs,params Object[] args)
+		public void ShowPrompt(int promptId,OnMessageBoxButtonClick clickOk,OnMessageBoxButtonClick clickCancel = null,Object callBackArgs = null,params Object[] args)
 		{			
 			MT_Data_Prompt promptElement = TableManager.GetInstance().TablePrompt.GetElement(promptId);
 			if(promptElement == null)

@@ -34,210 +34,210 @@ namespace Client.Utils {
                 if (ClientConfig.clientType == EnumClientType.ANDROID_PAD || ClientConfig.clientType == EnumClientType.PC || ClientConfig.clientType == EnumClientType.WINPAD) {
                     // Dictionary.Add throws on a duplicate key, so each enum value may appear at
                     // most once within a branch.
-                    _ResourceNames.Add((int)RESOURCE_ENUM.PROGRESSBARUI_WINDOW                              , "Pad/UI/CommonUI/ProgressbarUI_Window");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.PROGRESSBARUI_WINDOW_START                        , "Pad/UI/CommonUI/ProgressbarUI_WindowStart");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PROGRESSWINDOW                              , "Pad/UI/CommonUI/ProgressbarUI_Window");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PROGRESSWINDOW_START                        , "Pad/UI/CommonUI/ProgressbarUI_WindowStart");
                     _ResourceNames.Add((int)RESOURCE_ENUM.COUNTDOWN                                         , "Pad/UI/CommonUI/Countdown");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.MESSAGEBOXUI_1BUTTON                              , "Pad/UI/CommonUI/MessageBox/IP_MessageBox1Button");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.MESSAGEBOXUI_2BUTTON                              , "Pad/UI/CommonUI/MessageBox/IP_MessageBox2Button");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.MESSAGEBOXUI_CHECKBUTTON                          , "Pad/UI/CommonUI/MessageBox/IP_MessageBoxCheckBox");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.PROGRESSBARUI_LOADASSET                           , "Pad/UI/CommonUI/ProgressbarUI_LoadAsset");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.MAINROOTUI                                        , "Pad/UI/MainRootUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.MESSAGEBOX1BUTTON                              , "Pad/UI/CommonUI/MessageBox/IP_MessageBox1Button");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.MESSAGEBOX2BUTTON                              , "Pad/UI/CommonUI/MessageBox/IP_MessageBox2Button");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.MESSAGEBOXCHECKBOX                          , "Pad/UI/CommonUI/MessageBox/IP_MessageBoxCheckBox");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PROGRESSWINDOW_LOADASSET                           , "Pad/UI/CommonUI/ProgressbarUI_LoadAsset");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_MAINROOTUI                                        , "Pad/UI/MainRootUI");
                     // The same enum value points to a different prefab in the web branch, so
                     // callers keep one id and get a layout fitting the build.
-                    _ResourceNames.Add((int)RESOURCE_ENUM.PAD_MAINUI                                        , "Pad/UI/Pad_MainUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.TOPMENUUI                                         , "Pad/UI/TopMenu/TopMenuUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.LEFTACTIONUI                                      , "Pad/UI/LeftAction/LeftActionUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.PLAYERUI                                          , "Pad/UI/Player/PlayerUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.CAMERAAREAUI                                      , "Pad/UI/CenterUI/CameraAreaUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.RIGHTANCHOR                                       , "Pad/UI/RightUI/TopSwitchMenuUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.USERPAGEUI                                        , "Pad/UI/Users/UserPageUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_MAINUI                                        , "Pad/UI/Pad_MainUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TOPMENU                                         , "Pad/UI/TopMenu/TopMenuUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_LEFT                                      , "Pad/UI/LeftAction/LeftActionUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_PLAYERUI                                          , "Pad/UI/Player/PlayerUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_MAINCENTERUI                                      , "Pad/UI/CenterUI/CameraAreaUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TOPSWITCHMMENUUI                                       , "Pad/UI/RightUI/TopSwitchMenuUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_USERUI                                        , "Pad/UI/Users/UserPageUI");
                     // Folder and file names here must match the project assets exactly, spelling
                     // included, or Resources.Load returns null.
-                    _ResourceNames.Add((int)RESOURCE_ENUM.PAGEHELP                                          , "Pad/UI/Tutorail/pageHelp");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SNAPSHOT                                          , "Pad/UI/CenterUI/Anchor_SnapShot");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_HELPUI                                          , "Pad/UI/Tutorail/pageHelp");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_CENTERSNAPSHOT                                          , "Pad/UI/CenterUI/Anchor_SnapShot");
 
-                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_ZALROVEXPROTYPEBOX, "Pad/UI/Window/IP_zalroVexProModeTypeBox");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_ZALROVEXPROMODETYPEBOX, "Pad/UI/Window/IP_zalroVexProModeTypeBox");
                     _ResourceNames.Add((int)RESOURCE_ENUM.IP_STUDENTMODETYPEBOX, "Pad/UI/Window/IP_StudentModeTypeBox");
                     _ResourceNames.Add((int)RESOURCE_ENUM.IP_SELECTHANDEDNESS, "Pad/UI/Window/IP_SELECTHANDEDNESS");
 
 
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SENSERSETTINGSITEM, "Pad/UI/RightUI/SettingsSenserStatusItem");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SENSERUI, "Pad/UI/RightUI/SenserStatusUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.GRAPHCONTAINER, "Pad/UI/RightUI/GraphUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SETTINGSENSERITEM, "Pad/UI/RightUI/SettingsSenserStatusItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SENSORSTATUSUI, "Pad/UI/RightUI/SenserStatusUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_GRAPH, "Pad/UI/RightUI/GraphUI");
 
 
 
-                    _ResourceNames.Add((int)RESOURCE_ENUM.CURVEIMAGEGRPH, "Pad/3D/SwingGraph/CurveImageGraph");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.CURVEGRAPH, "Pad/3D/SwingGraph/CurveGraph");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.THREEAXISGRAPH, "Pad/3D/SwingGraph/3Axis2DGraph");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.HISOGRAMGRAPH, "Pad/3D/SwingGraph/HisogramGraph");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.HISOGRAMCUBE, "Pad/3D/SwingGraph/HisogramCube");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.CURVEGRAPHITEM, "Pad/UI/SwingGraph/CurveGraphItem");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.Axis_x, "Pad/UI/SwingGraph/Axis_x");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.Axis_y, "Pad/UI/SwingGraph/Axis_y");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PC_CURVEGIMAGERAPH3D, "Pad/3D/SwingGraph/CurveImageGraph");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PC_CURVEGRAPH3D, "Pad/3D/SwingGraph/CurveGraph");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PC_THREEAXIS2D, "Pad/3D/SwingGraph/3Axis2DGraph");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PC_HISOGRAMGRAPH3D, "Pad/3D/SwingGraph/HisogramGraph");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PC_HISOGRAMCUBE, "Pad/3D/SwingGraph/HisogramCube");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PC_CURVEGRAPH2DITEMUI, "Pad/UI/SwingGraph/CurveGraphItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PC_GRAPHXAXISLABEL, "Pad/UI/SwingGraph/Axis_x");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PC_GRAPHYAXISLABEL, "Pad/UI/SwingGraph/Axis_y");
 
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SCROLLVERTICELGRAPHITEM, "Pad/UI/RightUI/ScrollVerticelGraphItem");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SCROLLVERTICELIMAGEGRAPHITEM, "Pad/UI/RightUI/ScrollVerticelImageGraphItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_ScrollVerticelGraphItem, "Pad/UI/RightUI/ScrollVerticelGraphItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_ScrollVerticelImageGraphItem, "Pad/UI/RightUI/ScrollVerticelImageGraphItem");
 
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SCREENUI, "Pad/UI/ScreenDataUI/ScreenUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SCREENSIMPLE, "Pad/UI/ScreenDataUI/ScreenSimple");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SCREENREVIEW, "Pad/UI/ScreenDataUI/ScreenReview");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SCREENCOMPARE, "Pad/UI/ScreenDataUI/ScreenCompare");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.TESTGAUGEITEM, "Pad/UI/ScreenDataUI/TestGaugeItem");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.TESTDATAHISTORYITEM, "Pad/UI/ScreenDataUI/TestDataHistoryItem");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.TESTHISTORYACTIONITEM, "Pad/UI/ScreenDataUI/TestHistoryActionItem");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.TESTHISTORYGAUGEITEM, "Pad/UI/ScreenDataUI/TestHistoryGaugeItem");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.REVIEW_THREERANGEGAUGE_SLIDER, "Pad/UI/ScreenDataUI/review/ThreeRangeGauge_Slider");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.REVIEW_THREERANGEPOSITIVEGAUGE_SLIDER, "Pad/UI/ScreenDataUI/review/ThreeRangePositiveGauge_Slider");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.REVIEW_TWODIRECTIONSGAUGE_SLIDER, "Pad/UI/ScreenDataUI/review/TwoDirectionsGauge_Slider");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.COMPARE_THREERANGEGAUGE_SLIDER, "Pad/UI/ScreenDataUI/compare/ThreeRangeGauge_Slider_Compare");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.COMPARE_THREERANGEPOSITIVEGAUGE_SLIDER, "Pad/UI/ScreenDataUI/compare/ThreeRangePositiveGauge_Slider_Compare");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.COMPARE_TWODIRECTIONSGAUGE_SLIDER, "Pad/UI/ScreenDataUI/compare/TwoDirectionsGauge_Slider_Compare");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SCREENDATAUI, "Pad/UI/ScreenDataUI/ScreenUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SCREENDATAUI_SIMPLE, "Pad/UI/ScreenDataUI/ScreenSimple");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SCREENDATAUI_REVIEW, "Pad/UI/ScreenDataUI/ScreenReview");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SCREENDATAUI_COMPARE, "Pad/UI/ScreenDataUI/ScreenCompare");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TESTGAUGEITEM, "Pad/UI/ScreenDataUI/TestGaugeItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TESTDATAHISTORYITEM, "Pad/UI/ScreenDataUI/TestDataHistoryItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TESTHISTORYACTIONITEM, "Pad/UI/ScreenDataUI/TestHistoryActionItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TESTHISTORYGAUGEITEM, "Pad/UI/ScreenDataUI/TestHistoryGaugeItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_ThreeRangeGauge_Slider_review, "Pad/UI/ScreenDataUI/review/ThreeRangeGauge_Slider");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_ThreeRangePositiveGauge_Slider_review, "Pad/UI/ScreenDataUI/review/ThreeRangePositiveGauge_Slider");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TwoDirectionsGauge_Slider_review, "Pad/UI/ScreenDataUI/review/TwoDirectionsGauge_Slider");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_ThreeRangeGauge_Slider_compare, "Pad/UI/ScreenDataUI/compare/ThreeRangeGauge_Slider_Compare");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_ThreeRangePositiveGauge_Slider_compare, "Pad/UI/ScreenDataUI/compare/ThreeRangePositiveGauge_Slider_Compare");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TwoDirectionsGauge_Slider_compare, "Pad/UI/ScreenDataUI/compare/TwoDirectionsGauge_Slider_Compare");
 
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SELECT_TEST_ITEM, "Pad/UI/ScreenDataUI/selecttype/SelectTestItem");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.TRAINUI, "Pad/UI/TrainDataUI/TrainUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.TRAINSIMPLE, "Pad/UI/TrainDataUI/TrainSimple");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SECTIONINPUTSIMPLE, "Pad/UI/TrainDataUI/SectionInput_Simple");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SECTIONINPUTITEM, "Pad/UI/TrainDataUI/SectionInputItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SELECTTESTITEM, "Pad/UI/ScreenDataUI/selecttype/SelectTestItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TRAINDATAUI, "Pad/UI/TrainDataUI/TrainUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TRAINDATAUI_SIMPLE, "Pad/UI/TrainDataUI/TrainSimple");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TRAINSECTIONINPUTITEMSIMPLE, "Pad/UI/TrainDataUI/SectionInput_Simple");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TRAINSECTIONINPUTITEM, "Pad/UI/TrainDataUI/SectionInputItem");
 
-                    _ResourceNames.Add((int)RESOURCE_ENUM.COLORTITLE, "Pad/UI/SwingGraph/ColorTitle");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SCROLLHORICURVEGRAPHITEM, "Pad/UI/SwingGraph/ScrollHorizontalCurveGraphItem");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.COMPARESCROLLVERTICELCURVEGRAPHITEM, "Pad/UI/SwingGraph/CompareScrollVerticelCurveGraphItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PC_GraphColorTitle, "Pad/UI/SwingGraph/ColorTitle");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PC_SCROLLHORIZONTALCURVEGRAPHITEM, "Pad/UI/SwingGraph/ScrollHorizontalCurveGraphItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PC_COMPARESCROLLVERTICELCURVEGRAPHITEM, "Pad/UI/SwingGraph/CompareScrollVerticelCurveGraphItem");
 
 
                     // These entries live under PC/ even in the Pad branch, so the PC folder has to
                     // ship with tablet builds as well.
-                    _ResourceNames.Add((int)RESOURCE_ENUM.BODYLINE, "PC/Body/body_line");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.HANDARRAYLINE, "PC/Body/HandArray_line");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.BODYLINEYELLOW, "PC/Body/body_line_yellow");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.ARROWLINE, "PC/Body/ArrowLine");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.BODYNEWLINE, "Pad/Body/BodylineLabelUGUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.VERTICALLN, "PC/Body/body_vertical_line");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.TRIANGLE, "PC/Line/Triangle");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.FLATEFFIGYTRIANGLE, "PC/Line/Surface");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_BODYLINE, "PC/Body/body_line");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_HAND_ARRAY, "PC/Body/HandArray_line");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_BODYLINE2, "PC/Body/body_line_yellow");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_ARROWLINE, "PC/Body/ArrowLine");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_BODYLINEUI, "Pad/Body/BodylineLabelUGUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_BODYVERTICALLINE, "PC/Body/body_vertical_line");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_BODYSHADOWTRANGLE, "PC/Line/Triangle");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SURFACE, "PC/Line/Surface");
                     // Only the tablet and PC branch maps NUMBERS. The web build gets String.Empty
                     // for it.
-                    _ResourceNames.Add((int)RESOURCE_ENUM.NUMBERS, "Pad/Line/numbers");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_NUMBER, "Pad/Line/numbers");
 
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SOFTWAREUPDATE, "Pad/UI/Window/SoftwareUpdate");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.ACTIVEWINDOW, "Pad/UI/Window/ActiveWindow");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SWINGMISSTEDWINDOW, "Pad/UI/Window/SwingMissedWindow");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SHADOW, "Pad/UI/Window/Shadow");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.KEYBOARDUI, "Pad/UI/Window/KeyBoard");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.GLOFERRADARWINDOWUI, "Pad/UI/Window/GlofRadarWindowUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SAVETESTDATAWINDOWUI, "Pad/UI/Window/SaveTestDataWindowUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SIMPLECOMMENTUI, "Pad/UI/Window/SimpleCommentUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SETTINGSWINDOW, "Pad/UI/Window/SettingsWindow");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.HISTORYLISTWINDOW, "Pad/UI/HistoryList/HistoryListWindow");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.HISTORYLISTWINDOWSWING, "Pad/UI/HistoryList/HistoryListWindowSwing");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.HISTORYDATAITEM, "Pad/UI/HistoryList/HisDataItem");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.CALIBRATEWINDOW, "Pad/UI/Window/CalibrateWindow");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.HELPTIPS, "Pad/UI/Player/IP_HelpTips");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.PEOPLEMASK, "Pad/UI/Window/PeopleMask");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.PLAYERSELECT, "Pad/UI/Window/PlayerSelect");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.CLUBWINDOW, "Pad/UI/Window/ClubWindow");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SCREENTYPESELECTWINDOW, "Pad/UI/Window/ScreenTypeSelectUI_Window");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.CONFIGSENSOR, "Pad/UI/Window/ConfigSensor");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.BACKUPSENSORPASSWD, "Pad/UI/BackupSensor/BackupSensorPasswd");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.BACKUPSENSORSTEPS, "Pad/UI/BackupSensor/BackupSensorSteps");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.UPDATEFIRMWARE, "Pad/UI/UpdateFirmware/UpdateFirmware");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.STEADYCALIBRATESENSOR, "Pad/UI/CalibrateSensor/SteadyCalibrateSensor");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.ROTATIONCALIBRATESENSOR, "Pad/UI/CalibrateSensor/RotationCalibrateSensor");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.TESTIMAGE, "Pad/UI/ScreenDataUI/TestImage");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_UPDATESOFTWARE, "Pad/UI/Window/SoftwareUpdate");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_ACTIVEWND, "Pad/UI/Window/ActiveWindow");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SWINGMISSED, "Pad/UI/Window/SwingMissedWindow");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SHADOW, "Pad/UI/Window/Shadow");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_KEYBOARD, "Pad/UI/Window/KeyBoard");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SELECTRADARTYPE, "Pad/UI/Window/GlofRadarWindowUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TESTDADACOMMENT, "Pad/UI/Window/SaveTestDataWindowUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SIMPLECOMMENT, "Pad/UI/Window/SimpleCommentUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SETTINGSWINDOW, "Pad/UI/Window/SettingsWindow");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.HISTORYLIST, "Pad/UI/HistoryList/HistoryListWindow");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.HISTORYLIST_SWING, "Pad/UI/HistoryList/HistoryListWindowSwing");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.HITLISTITEM, "Pad/UI/HistoryList/HisDataItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_CALIBRATATION, "Pad/UI/Window/CalibrateWindow");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_HELPTIPS, "Pad/UI/Player/IP_HelpTips");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_PEOPLEMASK, "Pad/UI/Window/PeopleMask");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SELECTUSER, "Pad/UI/Window/PlayerSelect");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SELECTCLUB, "Pad/UI/Window/ClubWindow");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SELECTTESTTYPE, "Pad/UI/Window/ScreenTypeSelectUI_Window");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_CONFIGSENSOR, "Pad/UI/Window/ConfigSensor");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_BACKUP_SENSOR_PASSWD, "Pad/UI/BackupSensor/BackupSensorPasswd");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_BACKUP_SENSOR_STEPS, "Pad/UI/BackupSensor/BackupSensorSteps");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_FIRMWARE_UPDATE, "Pad/UI/UpdateFirmware/UpdateFirmware");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SENSOR_STTEADY_CALI, "Pad/UI/CalibrateSensor/SteadyCalibrateSensor");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SENSOR_ROTATION_CALI, "Pad/UI/CalibrateSensor/RotationCalibrateSensor");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_FOLDER_TESTIMAGE, "Pad/UI/ScreenDataUI/TestImage");
 
                     // Only the tablet and PC branch maps this id. The web build gets String.Empty
                     // for it.
-                    _ResourceNames.Add((int)RESOURCE_ENUM.CHECK_SENSER_STAE_WINDOW, "Pad/UI/Window/CheckSenserStateWindow");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_CHECKSENSER, "Pad/UI/Window/CheckSenserStateWindow");
 
                     // Only the tablet and PC branch maps the cache entries on this line and the
                     // next. The web build gets String.Empty for them.
-                    _ResourceNames.Add((int)RESOURCE_ENUM.PADCACHEMAINUI, "Pad/UI/Pad_CacheMainUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SIMPLEGRAPHVER, "Pad/UI/UICache/SimpleGraphUI_VerticelGraph");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.struc_MainUI, "Pad/UI/Pad_CacheMainUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.SimpleGraph_VerticelGraph, "Pad/UI/UICache/SimpleGraphUI_VerticelGraph");
 
                 }else if(ClientConfig.clientType == EnumClientType.WEB){
                     // The web table is a subset of the tablet table. Any id missing here resolves
                     // to String.Empty on web, so a screen added for tablets needs its own entry
                     // here to work in the web build.
-                    _ResourceNames.Add((int)RESOURCE_ENUM.PROGRESSBARUI_WINDOW                              , "Pad/UI/CommonUI/ProgressbarUI_Window");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.PROGRESSBARUI_WINDOW_START                        , "Pad/UI/CommonUI/ProgressbarUI_WindowStart");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PROGRESSWINDOW                              , "Pad/UI/CommonUI/ProgressbarUI_Window");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PROGRESSWINDOW_START                        , "Pad/UI/CommonUI/ProgressbarUI_WindowStart");
                     _ResourceNames.Add((int)RESOURCE_ENUM.COUNTDOWN                                         , "Pad/UI/CommonUI/Countdown");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.MESSAGEBOXUI_1BUTTON                              , "Pad/UI/CommonUI/MessageBox/IP_MessageBox1Button");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.MESSAGEBOXUI_2BUTTON                              , "Pad/UI/CommonUI/MessageBox/IP_MessageBox2Button");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.MESSAGEBOXUI_CHECKBUTTON                          , "Pad/UI/CommonUI/MessageBox/IP_MessageBoxCheckBox");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.MAINROOTUI                                        , "Pad/UI/MainRootUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.MESSAGEBOX1BUTTON                              , "Pad/UI/CommonUI/MessageBox/IP_MessageBox1Button");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.MESSAGEBOX2BUTTON                              , "Pad/UI/CommonUI/MessageBox/IP_MessageBox2Button");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.MESSAGEBOXCHECKBOX                          , "Pad/UI/CommonUI/MessageBox/IP_MessageBoxCheckBox");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_MAINROOTUI                                        , "Pad/UI/MainRootUI");
                     // Web-specific prefab under the same id as the tablet's Pad_MainUI.
-                    _ResourceNames.Add((int)RESOURCE_ENUM.PAD_MAINUI                                        , "Web/UI/Web_MainUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.TOPMENUUI                                         , "Pad/UI/TopMenu/TopMenuUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.LEFTACTIONUI                                      , "Web/UI/LeftAction/LeftActionUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.PLAYERUI                                          , "Pad/UI/Player/PlayerUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.CAMERAAREAUI                                      , "Web/UI/CenterUI/CameraAreaUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.RIGHTANCHOR                                       , "Web/UI/RightUI/TopSwitchMenuUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.USERPAGEUI                                        , "Pad/UI/Users/UserPageUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.PAGEHELP                                          , "Pad/UI/Tutorail/pageHelp");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SENSERSETTINGSITEM, "Pad/UI/RightUI/SettingsSenserStatusItem");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SENSERUI, "Pad/UI/RightUI/SenserStatusUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.GRAPHCONTAINER, "Pad/UI/RightUI/GraphUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_MAINUI                                        , "Web/UI/Web_MainUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TOPMENU                                         , "Pad/UI/TopMenu/TopMenuUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_LEFT                                      , "Web/UI/LeftAction/LeftActionUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_PLAYERUI                                          , "Pad/UI/Player/PlayerUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_MAINCENTERUI                                      , "Web/UI/CenterUI/CameraAreaUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TOPSWITCHMMENUUI                                       , "Web/UI/RightUI/TopSwitchMenuUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_USERUI                                        , "Pad/UI/Users/UserPageUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_HELPUI                                          , "Pad/UI/Tutorail/pageHelp");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SETTINGSENSERITEM, "Pad/UI/RightUI/SettingsSenserStatusItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SENSORSTATUSUI, "Pad/UI/RightUI/SenserStatusUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_GRAPH, "Pad/UI/RightUI/GraphUI");
 
-                    _ResourceNames.Add((int)RESOURCE_ENUM.CURVEGRAPH, "Pad/3D/SwingGraph/CurveGraph");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.THREEAXISGRAPH, "Pad/3D/SwingGraph/3Axis2DGraph");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.HISOGRAMGRAPH, "Pad/3D/SwingGraph/HisogramGraph");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.HISOGRAMCUBE, "Pad/3D/SwingGraph/HisogramCube");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.CURVEGRAPHITEM, "Pad/UI/SwingGraph/CurveGraphItem");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.Axis_x, "Pad/UI/SwingGraph/Axis_x");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.Axis_y, "Pad/UI/SwingGraph/Axis_y");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PC_CURVEGRAPH3D, "Pad/3D/SwingGraph/CurveGraph");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PC_THREEAXIS2D, "Pad/3D/SwingGraph/3Axis2DGraph");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PC_HISOGRAMGRAPH3D, "Pad/3D/SwingGraph/HisogramGraph");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PC_HISOGRAMCUBE, "Pad/3D/SwingGraph/HisogramCube");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PC_CURVEGRAPH2DITEMUI, "Pad/UI/SwingGraph/CurveGraphItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PC_GRAPHXAXISLABEL, "Pad/UI/SwingGraph/Axis_x");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PC_GRAPHYAXISLABEL, "Pad/UI/SwingGraph/Axis_y");
 
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SCROLLVERTICELGRAPHITEM, "Pad/UI/RightUI/ScrollVerticelGraphItem");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SCROLLVERTICELIMAGEGRAPHITEM, "Pad/UI/RightUI/ScrollVerticelImageGraphItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_ScrollVerticelGraphItem, "Pad/UI/RightUI/ScrollVerticelGraphItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_ScrollVerticelImageGraphItem, "Pad/UI/RightUI/ScrollVerticelImageGraphItem");
 
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SCREENUI, "Pad/UI/ScreenDataUI/ScreenUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SCREENSIMPLE, "Pad/UI/ScreenDataUI/ScreenSimple");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SCREENREVIEW, "Pad/UI/ScreenDataUI/ScreenReview");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SCREENCOMPARE, "Pad/UI/ScreenDataUI/ScreenCompare");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.TESTGAUGEITEM, "Pad/UI/ScreenDataUI/TestGaugeItem");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.TESTDATAHISTORYITEM, "Pad/UI/ScreenDataUI/TestDataHistoryItem");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.TESTHISTORYACTIONITEM, "Pad/UI/ScreenDataUI/TestHistoryActionItem");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.TESTHISTORYGAUGEITEM, "Pad/UI/ScreenDataUI/TestHistoryGaugeItem");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.REVIEW_THREERANGEGAUGE_SLIDER, "Pad/UI/ScreenDataUI/review/ThreeRangeGauge_Slider");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.REVIEW_THREERANGEPOSITIVEGAUGE_SLIDER, "Pad/UI/ScreenDataUI/review/ThreeRangePositiveGauge_Slider");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.REVIEW_TWODIRECTIONSGAUGE_SLIDER, "Pad/UI/ScreenDataUI/review/TwoDirectionsGauge_Slider");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.COMPARE_THREERANGEGAUGE_SLIDER, "Pad/UI/ScreenDataUI/compare/ThreeRangeGauge_Slider_Compare");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.COMPARE_THREERANGEPOSITIVEGAUGE_SLIDER, "Pad/UI/ScreenDataUI/compare/ThreeRangePositiveGauge_Slider_Compare");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.COMPARE_TWODIRECTIONSGAUGE_SLIDER, "Pad/UI/ScreenDataUI/compare/TwoDirectionsGauge_Slider_Compare");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SELECT_TEST_ITEM, "Pad/UI/ScreenDataUI/selecttype/SelectTestItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SCREENDATAUI, "Pad/UI/ScreenDataUI/ScreenUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SCREENDATAUI_SIMPLE, "Pad/UI/ScreenDataUI/ScreenSimple");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SCREENDATAUI_REVIEW, "Pad/UI/ScreenDataUI/ScreenReview");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SCREENDATAUI_COMPARE, "Pad/UI/ScreenDataUI/ScreenCompare");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TESTGAUGEITEM, "Pad/UI/ScreenDataUI/TestGaugeItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TESTDATAHISTORYITEM, "Pad/UI/ScreenDataUI/TestDataHistoryItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TESTHISTORYACTIONITEM, "Pad/UI/ScreenDataUI/TestHistoryActionItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TESTHISTORYGAUGEITEM, "Pad/UI/ScreenDataUI/TestHistoryGaugeItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_ThreeRangeGauge_Slider_review, "Pad/UI/ScreenDataUI/review/ThreeRangeGauge_Slider");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_ThreeRangePositiveGauge_Slider_review, "Pad/UI/ScreenDataUI/review/ThreeRangePositiveGauge_Slider");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TwoDirectionsGauge_Slider_review, "Pad/UI/ScreenDataUI/review/TwoDirectionsGauge_Slider");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_ThreeRangeGauge_Slider_compare, "Pad/UI/ScreenDataUI/compare/ThreeRangeGauge_Slider_Compare");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_ThreeRangePositiveGauge_Slider_compare, "Pad/UI/ScreenDataUI/compare/ThreeRangePositiveGauge_Slider_Compare");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TwoDirectionsGauge_Slider_compare, "Pad/UI/ScreenDataUI/compare/TwoDirectionsGauge_Slider_Compare");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SELECTTESTITEM, "Pad/UI/ScreenDataUI/selecttype/SelectTestItem");
 
-                    _ResourceNames.Add((int)RESOURCE_ENUM.COLORTITLE, "Pad/UI/SwingGraph/ColorTitle");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SCROLLHORICURVEGRAPHITEM, "Pad/UI/SwingGraph/ScrollHorizontalCurveGraphItem");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.COMPARESCROLLVERTICELCURVEGRAPHITEM, "Pad/UI/SwingGraph/CompareScrollVerticelCurveGraphItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PC_GraphColorTitle, "Pad/UI/SwingGraph/ColorTitle");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PC_SCROLLHORIZONTALCURVEGRAPHITEM, "Pad/UI/SwingGraph/ScrollHorizontalCurveGraphItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.PC_COMPARESCROLLVERTICELCURVEGRAPHITEM, "Pad/UI/SwingGraph/CompareScrollVerticelCurveGraphItem");
                     
-                    _ResourceNames.Add((int)RESOURCE_ENUM.BODYLINE, "PC/Body/body_line");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.HANDARRAYLINE, "PC/Body/HandArray_line");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.BODYLINEYELLOW, "PC/Body/body_line_yellow");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.ARROWLINE, "PC/Body/ArrowLine");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.BODYNEWLINE, "Pad/Body/BodylineLabelUGUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.VERTICALLN, "PC/Body/body_vertical_line");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.TRIANGLE, "PC/Line/Triangle");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.FLATEFFIGYTRIANGLE, "PC/Line/Surface");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_BODYLINE, "PC/Body/body_line");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_HAND_ARRAY, "PC/Body/HandArray_line");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_BODYLINE2, "PC/Body/body_line_yellow");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_ARROWLINE, "PC/Body/ArrowLine");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_BODYLINEUI, "Pad/Body/BodylineLabelUGUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_BODYVERTICALLINE, "PC/Body/body_vertical_line");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_BODYSHADOWTRANGLE, "PC/Line/Triangle");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SURFACE, "PC/Line/Surface");
 
 
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SOFTWAREUPDATE, "Pad/UI/Window/SoftwareUpdate");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.ACTIVEWINDOW, "Pad/UI/Window/ActiveWindow");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SWINGMISSTEDWINDOW, "Pad/UI/Window/SwingMissedWindow");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SHADOW, "Pad/UI/Window/Shadow");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.KEYBOARDUI, "Pad/UI/Window/KeyBoard");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.GLOFERRADARWINDOWUI, "Pad/UI/Window/GlofRadarWindowUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SAVETESTDATAWINDOWUI, "Pad/UI/Window/SaveTestDataWindowUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SIMPLECOMMENTUI, "Pad/UI/Window/SimpleCommentUI");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SETTINGSWINDOW, "Pad/UI/Window/SettingsWindow");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.HISTORYLISTWINDOW, "Pad/UI/HistoryList/HistoryListWindow");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.HISTORYDATAITEM, "Pad/UI/HistoryList/HisDataItem");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.CALIBRATEWINDOW, "Pad/UI/Window/CalibrateWindow");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.HELPTIPS, "Pad/UI/Player/IP_HelpTips");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.PEOPLEMASK, "Pad/UI/Window/PeopleMask");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.PLAYERSELECT, "Pad/UI/Window/PlayerSelect");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.CLUBWINDOW, "Pad/UI/Window/ClubWindow");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.SCREENTYPESELECTWINDOW, "Pad/UI/Window/ScreenTypeSelectUI_Window");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.CONFIGSENSOR, "Pad/UI/Window/ConfigSensor");
-                    _ResourceNames.Add((int)RESOURCE_ENUM.TESTIMAGE, "Pad/UI/ScreenDataUI/TestImage");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_UPDATESOFTWARE, "Pad/UI/Window/SoftwareUpdate");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_ACTIVEWND, "Pad/UI/Window/ActiveWindow");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SWINGMISSED, "Pad/UI/Window/SwingMissedWindow");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SHADOW, "Pad/UI/Window/Shadow");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_KEYBOARD, "Pad/UI/Window/KeyBoard");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SELECTRADARTYPE, "Pad/UI/Window/GlofRadarWindowUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_TESTDADACOMMENT, "Pad/UI/Window/SaveTestDataWindowUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SIMPLECOMMENT, "Pad/UI/Window/SimpleCommentUI");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SETTINGSWINDOW, "Pad/UI/Window/SettingsWindow");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.HISTORYLIST, "Pad/UI/HistoryList/HistoryListWindow");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.HITLISTITEM, "Pad/UI/HistoryList/HisDataItem");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_CALIBRATATION, "Pad/UI/Window/CalibrateWindow");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_HELPTIPS, "Pad/UI/Player/IP_HelpTips");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_PEOPLEMASK, "Pad/UI/Window/PeopleMask");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SELECTUSER, "Pad/UI/Window/PlayerSelect");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SELECTCLUB, "Pad/UI/Window/ClubWindow");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_SELECTTESTTYPE, "Pad/UI/Window/ScreenTypeSelectUI_Window");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_CONFIGSENSOR, "Pad/UI/Window/ConfigSensor");
+                    _ResourceNames.Add((int)RESOURCE_ENUM.IP_FOLDER_TESTIMAGE, "Pad/UI/ScreenDataUI/TestImage");
 
                 }
                 // Set even when neither branch matched, so an unknown client type stays with an

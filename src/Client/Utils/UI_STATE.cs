@@ -12,6 +12,7 @@ namespace Client.Utils
 		LEFTMOSTHIDE,
 		RIGHMOSTFHIDE,
 		HIDE,
-		HIDING
+		HIDING,
+		NONE
 	}
 }

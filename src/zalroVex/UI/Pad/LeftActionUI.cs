@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using zalroVex.Data;
 using UnityEngine.UI;
-using VRS.SRL;
 using Client.Utils;
 
 namespace zalroVex.UI.Pad {

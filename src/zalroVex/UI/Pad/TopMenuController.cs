@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using BELRALIO.GolfSensor;
 using zalroVex;
 using zalroVex.Data;
 using System;
