@@ -1,5 +1,6 @@
 // Stand-in for Unity's serializer (engine stand-in): which fields Unity would serialize, and Instantiate,
-// which clones a hierarchy and copies those fields as Unity's serializer would.
+// which clones a hierarchy and copies those fields as Unity's serializer would. Engine components keep their
+// state in [SerializeField] fields (or [field: SerializeField] auto-properties) so that clones get it too.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -56,7 +57,8 @@ namespace UnityEngine
         internal static bool IsSerializableClass(Type t)
         {
             return t.IsClass && !t.IsAbstract && !t.IsGenericType && !typeof(Delegate).IsAssignableFrom(t)
-                && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly;
+                && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly
+                && !t.Assembly.GetName().Name.StartsWith("System");
         }
 
         internal static object NewInstance(Type t)
