@@ -62,12 +62,12 @@ namespace PritaTix.client
 
         void Awake()
         {
-            Messenger<WINDOWOBJECT_TYPE>.AddListener(DataDefine.m_evt_cur_window_loaded, OnCurrentWindowChange);
+            Messenger<WINDOWOBJECT_TYPE>.AddListener(ApplicationUI.M_EVT_CUR_WINDOW_LOADED, OnCurrentWindowChange);
 
         }
         void OnDestory()
         {
-            Messenger<WINDOWOBJECT_TYPE>.RemoveListener(DataDefine.m_evt_cur_window_loaded, OnCurrentWindowChange);
+            Messenger<WINDOWOBJECT_TYPE>.RemoveListener(ApplicationUI.M_EVT_CUR_WINDOW_LOADED, OnCurrentWindowChange);
 
         }
         private void OnCurrentWindowChange(WINDOWOBJECT_TYPE type)
@@ -301,7 +301,7 @@ namespace PritaTix.client
             DataManager.Instance.usersData.CurrentUser.userBaseInfo.lastName = lastName;
 
 
-            Messenger.Broadcast(DataDefine.m_evt_user_list_changed, MessengerMode.DONT_REQUIRE_LISTENER);
+            Messenger.Broadcast(UserContext.M_EVT_USER_LIST_CHANGED, MessengerMode.DONT_REQUIRE_LISTENER);
 
             try
             {
@@ -831,7 +831,7 @@ namespace PritaTix.client
             }
             DataManager.Instance.SaveUserData();
             Debug.Log("合并结束..." + DateTime.Now.ToString());
-            Messenger.Broadcast(DataDefine.m_evt_user_list_changed, MessengerMode.DONT_REQUIRE_LISTENER);
+            Messenger.Broadcast(UserContext.M_EVT_USER_LIST_CHANGED, MessengerMode.DONT_REQUIRE_LISTENER);
             if (acCallBack != null)
             {
                 acCallBack.Invoke();

@@ -8,39 +8,6 @@ using UnityEngine;
 namespace zalroVex.Data
 {
     /// <summary>
-    /// Tells a view how to show a reading; Text means the reading is in unitStr, not value.
-    /// </summary>
-    public enum RadarDataValueType
-    {
-        Speed, Length, Angle, Ratio, Text
-    };
-
-    /// <summary>
-    /// DataType
-    /// 
-    /// Simulation--Nomal,Calculate--CMP
-    /// </summary>
-    public enum FlightScopeDataStateType
-    {
-        /// <summary>
-        /// 雷达
-        /// </summary>
-        Ok,
-        /// <summary>
-        /// 计算值
-        /// </summary>
-        Calculate,
-        /// <summary>
-        /// 重置值
-        /// </summary>
-        Reset,
-        /// <summary>
-        /// 下一帧
-        /// </summary>
-        None
-    }
-
-    /// <summary>
     /// Fs的数据
     /// </summary>
     [Serializable]
