@@ -5,8 +5,9 @@ using Client.MiniJson.Extension;
 namespace zalroVex.Data
 {
     /// <summary>
-    /// The swing mappings sent in one list sync. The list is the object's only array, so the
-    /// sender can cut it out of the JSON text as the bare array the server takes.
+    /// The swing mappings sent in one list sync. The list is the object's only member, so the
+    /// sender can cut it out of the JSON text (first '[' to last ']') as the bare array the server
+    /// takes.
     /// </summary>
     public class UploadSwingDataList : Json_BasicInfo
     {
