@@ -43,6 +43,8 @@ public class zalroVexClient : MonoBehaviour
         new GameObject("EventSystem").AddComponent<EventSystem>();
         // The tables must be in ConfigDataPath/table before anything reads them.
         FileHelper.CopyConfigData(true, OnConfigDataCopied);
+        FileHelper.CopyPersistentsData();
+        FileHelper.CopyPrivateData();
     }
 
     private void OnConfigDataCopied()

@@ -8,8 +8,9 @@
 // a list of paths fills an array or List<T> of them; other values are converted to the member's type
 // (numbers, bools, strings, enums by name, lists, Color/Vector as [x, y, ...], objects for [Serializable] classes).
 // "events" gives a UnityEvent member of the node's components the persistent calls the editor would have set:
-// a call is { "target": path, "method": name[, "component": full type name][, "arg": fixed argument] }; without
-// "arg" the method gets the event's own value, or nothing.
+// a call is { "target": path, "method": name[, "component": full type name][, "arg": fixed argument][, "object": path
+// of a GameObject passed as the argument, or its component of the parameter's type] }; without "arg" or "object"
+// the method gets the event's own value, or nothing.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -150,7 +151,7 @@ namespace UnityEngine
             }
             foreach (Dictionary<string, object> call in calls)
             {
-                object path, method, component, arg;
+                object path, method, component, arg, argObject;
                 call.TryGetValue("target", out path);
                 call.TryGetValue("method", out method);
                 GameObject owner = (GameObject)Resolve(root, (string)path ?? "", typeof(GameObject), file);
@@ -159,7 +160,8 @@ namespace UnityEngine
                     : owner.m_Components.FirstOrDefault(c => c.GetType().GetMethods(Members).Any(mi => mi.Name == (string)method));
                 if (receiver == null) Debug.LogError("View " + file + ": nothing on '" + path + "' has a method " + method);
                 else target.AddPersistentCall(receiver, (string)method,
-                    call.TryGetValue("arg", out arg) ? System.Convert.ToString(arg, CultureInfo.InvariantCulture) : null);
+                    call.TryGetValue("arg", out arg) ? System.Convert.ToString(arg, CultureInfo.InvariantCulture) : null,
+                    call.TryGetValue("object", out argObject) ? Resolve(root, (string)argObject, typeof(GameObject), file) : null);
             }
         }
 

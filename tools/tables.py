@@ -1,0 +1,206 @@
+#!/usr/bin/env python3
+"""The binary tables under src/StreamingAssets/table and their copy list, written from the rows below.
+
+Layout (MT_Table / each MT_Data_X.ReadMemory): int32 record count, int32 column count, the table's
+FILE_MD5_CODE NUL-terminated, a pair of int32 per column, then the records: int32, float32, strings UTF-8
+NUL-terminated, lists an int32 count then the items. Run: python3 tools/tables.py
+"""
+import os
+import struct
+
+ROOT = os.path.join(os.path.dirname(os.path.abspath(__file__)), "..", "src", "StreamingAssets")
+
+# name: (fingerprint, column types), in the order ReadMemory reads them.
+TABLES = {
+    "Language": ("79E10B7BCE9E5DE09E54D602FD5CB4E4", "int str str str str"),
+    "StringMessage": ("B18A870E745F87213894752CB1C35A07", "int str str"),
+    "Prompt": ("E0FD0BF26C36093F13CB0F827BC43089", "int int float int int int"),
+    "SkinColor": ("8950214E7B78E54B99A22659422AE557", "int str int int"),
+    "ColorCard": ("BD4F8A9E66ACCAE48E940144BF4BE310", "int float[]"),
+    "Club": ("6CF7F97E0DE7F5B7FF7C5FD445842E7B", "int str int str float float float float float float"),
+    "UrlConfig": ("0B76D9BFFDF889856EE58FA1F1B235EC", "int str int"),
+    "Settings": ("41D92C26CD4343C466EABEAA47328177", "int str str[] str[] str[]"),
+}
+
+# Language: Name, English, Japanese, Chinese (the ID is the row's place).
+LANGUAGE = [
+    ("Language.English", "English", "英語", "英语"),
+    ("Language.Japanese", "Japanese", "日本語", "日语"),
+    ("Language.Chinese", "Chinese", "中国語", "中文"),
+    ("TopMenuUI.Users", "Users", "ユーザー", "用户"),
+    ("TopMenuUI.Swing", "Swing", "スイング", "挥杆"),
+    ("TopMenuUI.Review", "Review", "レビュー", "回放"),
+    ("TopMenuUI.Compare", "Compare", "比較", "对比"),
+    ("TopMenuUI.Help", "Help", "ヘルプ", "帮助"),
+    ("RightUI.SensorsToggle_text", "Sensors", "センサー", "传感器"),
+    ("RightUI.GraphToggle_text", "Graph", "グラフ", "图表"),
+    ("RightUI.GraphToggle_train_text", "Training", "トレーニング", "训练"),
+    ("SwingPage.Center.NoPlayer", "No player", "プレーヤーなし", "无球员"),
+    ("UserPage.Students", "Students", "生徒", "学员"),
+    ("UserPage.AddStudent", "Add student", "生徒を追加", "添加学员"),
+    ("UserPage.Search", "Search", "検索", "搜索"),
+    ("UserInfo.FirstName", "First name", "名", "名"),
+    ("UserInfo.LastName", "Last name", "姓", "姓"),
+    ("UserInfo.Email", "Email", "メール", "邮箱"),
+    ("UserInfo.Male", "Male", "男性", "男"),
+    ("UserInfo.Female", "Female", "女性", "女"),
+    ("UserInfo.RightHand", "Right-handed", "右打ち", "右手"),
+    ("UserInfo.LeftHand", "Left-handed", "左打ち", "左手"),
+    ("UserInfo.BodyHeight", "Height (cm)", "身長 (cm)", "身高 (cm)"),
+    ("UserInfo.BodyWingspan", "Wingspan (cm)", "両腕の幅 (cm)", "臂展 (cm)"),
+    ("UserInfo.Save", "Save", "保存", "保存"),
+    ("UserInfo.AgeTitle", "Age", "年齢", "年龄"),
+    ("UserInfo.AgeUnit", "years", "歳", "岁"),
+    ("UserInfo.HeightTitle", "Height", "身長", "身高"),
+    ("UserInfo.WeightTitle", "Weight", "体重", "体重"),
+    ("UserInfo.HDCPTitle", "Handicap", "ハンディキャップ", "差点"),
+    ("UserInfo.AgeGroups", "<20,20-29,30-39,40-49,50-59,60-69,70+", "<20,20-29,30-39,40-49,50-59,60-69,70+", "<20,20-29,30-39,40-49,50-59,60-69,70+"),
+    ("UserInfo.HeightGroups", "<150 cm,150-159 cm,160-169 cm,170-179 cm,180-189 cm,190-199 cm,200+ cm", "<150 cm,150-159 cm,160-169 cm,170-179 cm,180-189 cm,190-199 cm,200+ cm", "<150 cm,150-159 cm,160-169 cm,170-179 cm,180-189 cm,190-199 cm,200+ cm"),
+    ("UserInfo.WeightGroups", "<50 kg,50-59 kg,60-69 kg,70-79 kg,80-89 kg,90-99 kg,100+ kg", "<50 kg,50-59 kg,60-69 kg,70-79 kg,80-89 kg,90-99 kg,100+ kg", "<50 kg,50-59 kg,60-69 kg,70-79 kg,80-89 kg,90-99 kg,100+ kg"),
+    ("UserInfo.HDCPGroups", "+,0-5,6-10,11-15,16-20,21-28,29+", "+,0-5,6-10,11-15,16-20,21-28,29+", "+,0-5,6-10,11-15,16-20,21-28,29+"),
+    ("PopWnd.SelectClub.Title", "Club", "クラブ", "球杆"),
+    ("PopWnd.SelectClub.1Wood", "Driver", "ドライバー", "一号木"),
+    ("PopWnd.SelectClub.3Wood", "3 Wood", "3番ウッド", "三号木"),
+    ("PopWnd.SelectClub.1HyBrid", "Hybrid", "ユーティリティ", "铁木杆"),
+    ("PopWnd.SelectClub.3Iron", "3 Iron", "3番アイアン", "三号铁"),
+    ("PopWnd.SelectClub.4Iron", "4 Iron", "4番アイアン", "四号铁"),
+    ("PopWnd.SelectClub.5Iron", "5 Iron", "5番アイアン", "五号铁"),
+    ("PopWnd.SelectClub.6Iron", "6 Iron", "6番アイアン", "六号铁"),
+    ("PopWnd.SelectClub.7Iron", "7 Iron", "7番アイアン", "七号铁"),
+    ("PopWnd.SelectClub.8Iron", "8 Iron", "8番アイアン", "八号铁"),
+    ("PopWnd.SelectClub.9Iron", "9 Iron", "9番アイアン", "九号铁"),
+    ("PopWnd.SelectClub.1Wedge", "PW", "PW", "劈起杆"),
+    ("PopWnd.SelectClub.2Wedge", "SW", "SW", "沙坑杆"),
+    ("PopWnd.SelectPlayer.Title", "Player", "プレーヤー", "球员"),
+    ("PopWnd.Handedness.Title", "Handedness", "利き手", "惯用手"),
+    ("PopWnd.StudentMode.Title", "Sensors worn", "センサーの装着", "传感器佩戴"),
+    ("PopWnd.ModelType.Title", "Body model", "ボディモデル", "身体模型"),
+    ("PopWnd.ModelType.FullBody", "Full body", "全身", "全身"),
+    ("PopWnd.ModelType.UpperBody", "Upper body", "上半身", "上半身"),
+    ("PopWnd.ModelType.KinematicSequence", "Kinematic sequence", "キネマティックシーケンス", "动力链"),
+    ("PopWnd.ModelType.Spine", "Core", "体幹", "核心"),
+    ("PopWnd.StudentMode.LeftArm", "Left arm", "左腕", "左臂"),
+    ("PopWnd.StudentMode.RightArm", "Right arm", "右腕", "右臂"),
+    ("PopWnd.StudentMode.Core", "Core", "体幹", "核心"),
+    ("PopWnd.StudentMode.Grip", "With grip sensor", "グリップセンサーあり", "带握把传感器"),
+    ("Common.OK", "OK", "OK", "确定"),
+    ("Common.Cancel", "Cancel", "キャンセル", "取消"),
+    ("Common.Loading", "Loading...", "読み込み中...", "加载中..."),
+]
+
+# StringMessage: ID, English, Chinese. 1-99 are button texts; a prompt's message has its prompt's ID.
+STRING_MESSAGE = [
+    (1, "OK", "确定"),
+    (2, "Cancel", "取消"),
+    (5000, "Delete it?", "确定删除吗？"),
+    (5007, "Quit zalroVex Pro?", "确定退出 zalroVex Pro 吗？"),
+    (5037, "Save the new student before deleting.", "请先保存新学员。"),
+]
+
+# Prompt: ID, MessageInfo (StringMessage ID), ShowTime (-1: no countdown), MessageBox (1 or 2 buttons), Button1Text, Button2Text.
+PROMPT = [
+    (5000, 5000, -1.0, 2, 1, 2),
+    (5007, 5007, -1.0, 2, 1, 2),
+    (5037, 5037, -1.0, 1, 1, 2),
+]
+
+# ColorCard: ID, RGBA 0-255.
+COLOR_CARD = [
+    (1, [255, 255, 255, 255]),
+    (2, [31, 34, 43, 255]),
+    (3, [31, 181, 172, 255]),
+    (4, [150, 150, 150, 255]),
+    (5, [40, 40, 40, 255]),
+    (6, [235, 235, 235, 255]),
+]
+
+# SkinColor: ID, Name, ColorCard of the Normal skin, ColorCard of the Sunshine skin.
+SKIN_COLOR = [
+    (1, "MainUI.Background", 2, 6),
+    (2, "TopMenuUI.Background", 2, 6),
+    (3, "TopMenuUI.Text", 1, 5),
+    (4, "TopSwitchMenuUI.Text_Menu_hightlight", 3, 3),
+    (5, "TopSwitchMenuUI.Text_Menu_unchecklight", 4, 4),
+    (6, "Common.PopWndUI.PlainTxt", 1, 5),
+]
+
+# Club: ID (the club's number in ClubWindow), Name, Type (EnumClub), Number, ClubLength (inch),
+# SwingLength, GripLength, GraspLength (cm), LieAngle, LoftAngle (degrees).
+CLUB = [
+    (1, "Driver", 0, "1", 45.0, 114.3, 27.0, 10.0, 59.0, 10.5),
+    (2, "3 Wood", 0, "3", 43.0, 109.2, 27.0, 10.0, 58.0, 15.0),
+    (3, "3 Iron", 1, "3", 39.0, 99.1, 27.0, 10.0, 60.0, 20.0),
+    (4, "4 Iron", 1, "4", 38.5, 97.8, 27.0, 10.0, 60.5, 23.0),
+    (5, "5 Iron", 1, "5", 38.0, 96.5, 27.0, 10.0, 61.0, 26.0),
+    (6, "6 Iron", 1, "6", 37.5, 95.3, 27.0, 10.0, 61.5, 29.0),
+    (7, "7 Iron", 1, "7", 37.0, 94.0, 27.0, 10.0, 62.0, 33.0),
+    (8, "8 Iron", 1, "8", 36.5, 92.7, 27.0, 10.0, 62.5, 37.0),
+    (9, "9 Iron", 1, "9", 36.0, 91.4, 27.0, 10.0, 63.0, 41.0),
+    (10, "HyBrid", 6, "1", 40.5, 102.9, 27.0, 10.0, 59.0, 21.0),
+    (11, "PW", 2, "", 35.75, 90.8, 27.0, 10.0, 63.5, 45.0),
+    (12, "SW", 4, "", 35.25, 89.5, 27.0, 10.0, 64.0, 56.0),
+]
+
+# UrlConfig: ID, Url, Type. Row 1 is the base every other row's Url is appended to (DataManager.SetUrlConfig).
+URL_CONFIG = [
+    (1, "http://127.0.0.1:8090/myswservice/client/", 0),
+    (2, "login", 10),
+    (3, "logout", 11),
+    (4, "userDataCheck", 12),
+    (5, "uploadFileCheck", 15),
+    (6, "uploadSwingData", 16),
+    (7, "uploadComment", 20),
+    (8, "uploadSnapShot", 25),
+]
+
+# Settings: ID, title, Conent, Conent_CH, Conent_JP.
+SETTINGS = []
+
+ROWS = {
+    "Language": [(i + 1,) + row for i, row in enumerate(LANGUAGE)],
+    "StringMessage": STRING_MESSAGE,
+    "Prompt": PROMPT,
+    "SkinColor": SKIN_COLOR,
+    "ColorCard": COLOR_CARD,
+    "Club": CLUB,
+    "UrlConfig": URL_CONFIG,
+    "Settings": SETTINGS,
+}
+
+# Other files of StreamingAssets that config.txt copies to the config data folder.
+CONFIG_FILES = ["/config/BaseConfig.xml", "/config/NetBaseConfig.xml"]
+
+
+def pack(kind, value):
+    if kind == "int":
+        return struct.pack("<i", value)
+    if kind == "float":
+        return struct.pack("<f", value)
+    if kind == "str":
+        return value.encode("utf-8") + b"\0"
+    items = b"".join(pack(kind[:-2], item) for item in value)
+    return struct.pack("<i", len(value)) + items
+
+
+def write_table(name):
+    fingerprint, columns = TABLES[name]
+    kinds = columns.split()
+    data = struct.pack("<ii", len(ROWS[name]), len(kinds)) + pack("str", fingerprint)
+    data += b"".join(struct.pack("<ii", i, 0) for i in range(len(kinds)))
+    for row in ROWS[name]:
+        data += b"".join(pack(kind, value) for kind, value in zip(kinds, row))
+    with open(os.path.join(ROOT, "table", name + ".txt"), "wb") as out:
+        out.write(data)
+
+
+def main():
+    os.makedirs(os.path.join(ROOT, "table"), exist_ok=True)
+    for name in sorted(TABLES):
+        write_table(name)
+    with open(os.path.join(ROOT, "config.txt"), "w", newline="\n") as out:
+        out.write("".join("/table/%s.txt\n" % name for name in sorted(TABLES)))
+        out.write("".join(path + "\n" for path in CONFIG_FILES))
+
+
+if __name__ == "__main__":
+    main()
