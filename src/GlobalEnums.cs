@@ -67,7 +67,8 @@ public enum EnumSenserChannel
 	C_2402 = 2,
 	C_2448 = 3,
 	C_2475 = 4,
-	C_2470 = 5
+	C_2470 = 5,
+	C_UNKNOW = 6
 }
 
 public enum EnumUrl
@@ -356,6 +357,7 @@ public enum SkeleMoveType
 /// </summary>
 public enum SkeletonType
 {
+	norsmal = -1,
 	Hips = 0,
 	RightUpLeg = 1,
 	RightLeg = 2,

@@ -456,7 +456,7 @@ public class SenserManager : MonoSingleton<SenserManager>
         PNLibManager.UseCalibrationMode(isUseNew);
     }
 
-    public void SendCalibrateMessage(CalibrationTypes type, bool clear)
+    public void SendCalibrateMessage(CalibrationTypes type, bool clear = false)
     {
         enableCheckCalibrationProgress = true;
         currentCalibrationType = type;
@@ -1598,7 +1598,7 @@ public class SenserManager : MonoSingleton<SenserManager>
         byte[] data = getFirmwareUploadData(fileName, out originSz);
         int size = data.Length;
         MonoSingleton<PNSerialPortSocket>.Instance.Cmd_UseFlashBuffer(originSz);
-        yield return StartCoroutine(MonoSingleton<PNSerialPortSocket>.Instance.Cmd_UpLoadFirmWareDataFrames(data));
+        yield return StartCoroutine(Cmd_UpLoadFirmWareDataFrames(data));
 
         if (firmwareUploadResult == PNSerialPortSocket.FirmwareUploadStatus.DONE_ERROR)
         {
@@ -2047,10 +2047,10 @@ public class SenserManager : MonoSingleton<SenserManager>
             if (!hasDownloadError)
             {
                 Debug.LogError(localPath + FirmwareDownloadZipFileName);
-                int defaultCodePage = ICSharpCode.SharpZipLib.Zip.ZipConstants.DefaultCodePage;
-                ICSharpCode.SharpZipLib.Zip.ZipConstants.DefaultCodePage = System.Text.Encoding.UTF8.CodePage;
+                int defaultCodePage = ICSharpCode.SharpZipLib.Zip.ZipStrings.CodePage;
+                ICSharpCode.SharpZipLib.Zip.ZipStrings.CodePage = System.Text.Encoding.UTF8.CodePage;
                 var uncompressRet = ZipHelper.UnZip(localPath + FirmwareDownloadZipFileName, localPath);
-                ICSharpCode.SharpZipLib.Zip.ZipConstants.DefaultCodePage = defaultCodePage;
+                ICSharpCode.SharpZipLib.Zip.ZipStrings.CodePage = defaultCodePage;
                 if (uncompressRet)
                 {
                     string name = "version";

@@ -51,7 +51,7 @@ typedef struct
 {
     float Head, Neck, Body, ShoulderWidth, UpperArm, Forearm, Palm, HipWidth, UpperLeg, LowerLeg, HeelHeight, FootLength;
 } BoneDimension_t;
-typedef struct { float JointStiffness, StepStiffness, StepConstraint; } Params;
+typedef struct { float ProcessNoise, MeasurementNoise; } Params;
 typedef struct { Vector3_t Joint, StartPoint, EndPoint, SensorPoint; } PropInstallationPosition;
 typedef struct
 {
@@ -854,16 +854,12 @@ void PNSetStepStiffness(int avatarIndex, float value) { Avatar *a = avatar_of(av
 void PNSetStepConstraint(int avatarIndex, float value) { Avatar *a = avatar_of(avatarIndex); if (a) a->constraint = value; }
 void PNSetSensorCombinationMode(int avatarIndex, int mode) { if (avatar_of(avatarIndex)) lib.combination[avatarIndex] = mode; }
 
+/* The Kalman filter's noise settings (PNLibCSharpImporter.Params): this solver filters nothing, so
+ * both are 0. */
 Params GetKalmanParams(int avatarIndex)
 {
-    Avatar *a = avatar_of(avatarIndex);
-    Params p = { 0, 0, 0 };
-    if (a != NULL)
-    {
-        p.JointStiffness = a->joint;
-        p.StepStiffness = a->step;
-        p.StepConstraint = a->constraint;
-    }
+    (void)avatarIndex;
+    Params p = { 0, 0 };
     return p;
 }
 

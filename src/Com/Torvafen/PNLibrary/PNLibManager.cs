@@ -113,6 +113,15 @@ namespace Com.Torvafen.PNLibrary
         private static bool flagZeroout = false;
         private static Quaternion rotationZeroout = Quaternion.identity;
 
+        // The native solver keeps calling its handlers: each stays referenced here, by delegate type.
+        private static readonly Dictionary<Type, Delegate> nativeCallbacks = new Dictionary<Type, Delegate>();
+
+        private static T Keep<T>(T callback) where T : Delegate
+        {
+            nativeCallbacks[typeof(T)] = callback;
+            return callback;
+        }
+
         public static Quaternion RotationZeroout
         {
             get { return rotationZeroout; }
@@ -180,18 +189,18 @@ namespace Com.Torvafen.PNLibrary
             PNLibCSharpImporter.PNLib.PNSetCalculatedAccelerationDataType(OutputAccelerationTypes.AT_SensorRawData);
             PNLibCSharpImporter.PNLib.PNSetCalculatedGyroDataType(OutputGyroType.GY_GlobalSensorData);
             PNLibCSharpImporter.PNLib.PNSetCalculatedQuaternionDataType(OutputQuaternionTypes.QT_GlobalSensorQuat);
-            PNLibCSharpImporter.PNLib.PNRegisterCalculatedDataBoardcastHandle(IntPtr.Zero, new PNCalculatedDataCallback(OnPNCalculatedBinaryDataBoardcast));
-            PNLibCSharpImporter.PNLib.PNRegisterBodyCenterMassCallback(IntPtr.Zero, new PNBodyMassVectorCallback(OnPNBodyMassVectorString));
+            PNLibCSharpImporter.PNLib.PNRegisterCalculatedDataBoardcastHandle(IntPtr.Zero, Keep(new PNCalculatedDataCallback(OnPNCalculatedBinaryDataBoardcast)));
+            PNLibCSharpImporter.PNLib.PNRegisterBodyCenterMassCallback(IntPtr.Zero, Keep(new PNBodyMassVectorCallback(OnPNBodyMassVectorString)));
 
             PNLibCSharpImporter.PNLib.PNSetBvhDataFormat(true, RotateOrders.YXZ);
             PNLibCSharpImporter.PNLib.PNSetBvhDataWithReference(false);
-            PNLibCSharpImporter.PNLib.PNRegisterBvhDataBoardcastHandle(IntPtr.Zero, new PNEventBVHDataBoardcastCallback(OnPNEventBVHBinaryDataBoardcast));
+            PNLibCSharpImporter.PNLib.PNRegisterBvhDataBoardcastHandle(IntPtr.Zero, Keep(new PNEventBVHDataBoardcastCallback(OnPNEventBVHBinaryDataBoardcast)));
 
             PNLibCSharpImporter.PNLib.PNPropHandleNodeAsBVHPart(currentAvatarId, PropIdentity.PI_Prop0, false);
-            PNLibCSharpImporter.PNLib.PNRegisterPropDataCallbackHandle(IntPtr.Zero, new PNEventPropDataCallback(OnPNEventPropDataBoardcast));
+            PNLibCSharpImporter.PNLib.PNRegisterPropDataCallbackHandle(IntPtr.Zero, Keep(new PNEventPropDataCallback(OnPNEventPropDataBoardcast)));
 
-            PNLib.PNRegisterBufferedSensorDataCallbackHandle(IntPtr.Zero, new PNEventBufferedSensorDataCallback(OnPNEventBufferedSensorDataBoardcast));
-            PNLib.PNRegisterTriggeredSensorDataCallbackHandle(IntPtr.Zero, new PNEventTriggeredSensorDataCallback(OnPNEventTriggeredSensorDataBoardcast));
+            PNLib.PNRegisterBufferedSensorDataCallbackHandle(IntPtr.Zero, Keep(new PNEventBufferedSensorDataCallback(OnPNEventBufferedSensorDataBoardcast)));
+            PNLib.PNRegisterTriggeredSensorDataCallbackHandle(IntPtr.Zero, Keep(new PNEventTriggeredSensorDataCallback(OnPNEventTriggeredSensorDataBoardcast)));
             isClubCollecting = false;
         }
 
@@ -639,7 +648,7 @@ namespace Com.Torvafen.PNLibrary
         public static void initForCalibration()
         {
             isCalibrating = false;
-            PNLibCSharpImporter.PNLib.PNRegisterCalibrationProgressHandle(IntPtr.Zero, new PNCalibrationCallback(OnCalibrationProgressReceived));
+            PNLibCSharpImporter.PNLib.PNRegisterCalibrationProgressHandle(IntPtr.Zero, Keep(new PNCalibrationCallback(OnCalibrationProgressReceived)));
         }
         public static void OnCalibrationProgressReceived(IntPtr customObject, CalibrationTypes type, Int32 avatarIndex, float percent)
         {

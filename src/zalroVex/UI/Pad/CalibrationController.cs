@@ -1,16 +1,10 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using zalroVex.UI.Belt;
-using Client.UI;
 using Client.Utils;
-using Client.Interface.UI;
-using com.selvevan.mysports;
-using UnityDemo;
 using UnityEngine.UI;
 using System.Collections;
 using Client.Language;
-using com.selvevan.ui;
 using CalibrationTypes = PNLibCSharpImporter.CalibrationTypes;
 
 namespace zalroVex.UI.Pad
@@ -456,7 +450,7 @@ namespace zalroVex.UI.Pad
                 else if (CalibrationStep == 3 && CalibrationStep <= CALIBRATESTEP)
                 {
                     // In Quick mode the third pose is S for golf and N for every other model.
-                    if (ClientConfig.modelType == zalroVex.Data.SwingModelType.Golf)
+                    if (ClientConfig.modelType == EnumModelType.FullBody)
                     {
                         SenserManager.Instance.SendCalibrateMessage(CalibrationTypes.Cali_SPose, false);
                     }
@@ -626,7 +620,7 @@ namespace zalroVex.UI.Pad
                 else if (myStep == 3)
                 {
                     selector = 2;
-                    if (ClientConfig.modelType != zalroVex.Data.SwingModelType.Golf)
+                    if (ClientConfig.modelType != EnumModelType.FullBody)
                     {
                         this.descText.text = LanguageCommon.GetValue("CalibrateWindow.Posdesc4", "Error Language!");
                     }else
@@ -656,7 +650,7 @@ namespace zalroVex.UI.Pad
                 // In Quick mode the pictures start at index 4, so the 4 Advanced pictures come
                 // first. The non-golf third pose moves one further, to index 7.
                 selector = selector + 变换;
-                if (myStep == 3 && ClientConfig.modelType != zalroVex.Data.SwingModelType.Golf)
+                if (myStep == 3 && ClientConfig.modelType != EnumModelType.FullBody)
                 {
 
                     selector = selector + 1;

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using Com.Torvafen.PNLibrary;
 using Com.Torvafen.PNSerialPort;
-using Com.Torvafen.Components;
 
 namespace zalroVex.UI.Pad
 {

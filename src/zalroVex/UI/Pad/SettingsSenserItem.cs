@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using zalroVex.Data;
 using Client.Utils;
-using Reactors.UI;
 
 namespace zalroVex.UI.Pad
 {
