@@ -50,7 +50,7 @@ public class BoneDimension
 		{
 			return this.ShoulderWidth;
 		}
-		if (type == SkeletonTypeUI.Pelvis)
+		if (type == SkeletonTypeUI.Hips)
 		{
 			return this.HipWidth;
 		}

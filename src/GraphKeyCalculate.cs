@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using UnityEngine;
 using zalroVex.Data;
-using Utility;
 
 public class GraphKeyCalculate
 {

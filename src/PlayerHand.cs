@@ -3,7 +3,6 @@ using UnityEngine;
 using zalroVex;
 using Client.Utils;
 using Client.MiniJson.Extension;
-using zalroVex.HandsData;
 using zalroVex.Data;
 using System.IO;
 

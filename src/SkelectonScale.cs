@@ -2,7 +2,6 @@ using System;
 using zalroVex.Data;
 using Client;
 using Client.Utils;
-using PP;
 using Vectrosity;
 using UnityEngine;
 

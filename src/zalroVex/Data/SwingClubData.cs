@@ -10,7 +10,6 @@ using Com.Torvafen.Lib;
 using Com.Torvafen.Utils;
 using Client.MiniJson.Extension;
 using Client.Utils;
-using Com.Torvafen.BvhLoader;
 
 namespace zalroVex.Data
 {
@@ -19,7 +18,7 @@ namespace zalroVex.Data
         /// <summary>
         /// Radians to degrees: 180/π ≈ 57.2958.
         /// </summary>
-        public const float rationOfAngle = 180.0f / (float)Math.PI;
+        public const float rationOfAngle = 180.0f / (float)System.Math.PI;
 
         //10.1.5加入 用于数据交换的时候做预检查用。
         public string version = ClientConfig.DataVersion;
@@ -139,7 +138,7 @@ namespace zalroVex.Data
         public void AdjustImpactHandDataByGyro()
         {
             // 获取当前峰值点。
-            int peakIndex = peakData[(int)HitState.ImpactHandData];
+            int peakIndex = peakData[(int)HitState.ClubVertical];
 
             // 如果没有峰值点， 那么直接退出。
             if (peakIndex == -1)
@@ -231,7 +230,7 @@ namespace zalroVex.Data
         public void Fun1()
         {
             // 获取当前峰值点。
-            int peakIndex = peakData[(int)HitState.ImpactHandData];
+            int peakIndex = peakData[(int)HitState.ClubVertical];
 
             // 如果没有峰值点， 那么直接退出。
             if (peakIndex == -1)
@@ -335,7 +334,7 @@ namespace zalroVex.Data
         public void Fun2()
         {
             // 获取当前峰值点。
-            int peakIndex = peakData[(int)HitState.ImpactHandData];
+            int peakIndex = peakData[(int)HitState.ClubVertical];
 
             // 如果没有峰值点， 那么直接退出。
             if (peakIndex == -1)
@@ -442,7 +441,7 @@ namespace zalroVex.Data
             ClubInfo clubInfo = userInfo.bagInfo.GetCurrentClub();
 
             // 获取当前峰值点。
-            int peakIndex = peakData[(int)HitState.ImpactHandData];
+            int peakIndex = peakData[(int)HitState.ClubVertical];
             // 如果没有峰值点， 那么直接退出。
             if (peakIndex == -1)
             {
@@ -594,7 +593,7 @@ namespace zalroVex.Data
         public void Fun4()
         {
             // 获取当前峰值点。
-            int peakIndex = peakData[(int)HitState.ImpactHandData];
+            int peakIndex = peakData[(int)HitState.ClubVertical];
             // 如果没有峰值点， 那么直接退出。
             if (peakIndex == -1)
             {
@@ -703,7 +702,7 @@ namespace zalroVex.Data
         public void Fun5()
         {
             // 获取当前峰值点。
-            int peakIndex = peakData[(int)HitState.ImpactHandData];
+            int peakIndex = peakData[(int)HitState.ClubVertical];
 
             // 如果没有峰值点， 那么直接退出。
             if (peakIndex == -1)
@@ -862,7 +861,7 @@ namespace zalroVex.Data
         public void Fun6()
         {
             // 获取当前峰值点。
-            int peakIndex = peakData[(int)HitState.ImpactHandData];
+            int peakIndex = peakData[(int)HitState.ClubVertical];
             // 如果没有峰值点， 那么直接退出。
             if (peakIndex == -1)
             {
@@ -1219,11 +1218,11 @@ namespace zalroVex.Data
             //判定是不是鸳鸯手
             bool isYangYangShou = userInfo.userBaseInfo.grasp_ClubeStyle;
 
-            int hitPeakIndex = peakData[(int)HitState.Hit];
+            int hitPeakIndex = peakData[(int)HitState.ClubPlan];
 
-            int BackPeakIndex = peakData[(int)HitState.Back];
+            int BackPeakIndex = peakData[(int)HitState.ClubHeightMax];
 
-            int impactHandsDataPeakData = peakData[(int)HitState.ImpactHandData];
+            int impactHandsDataPeakData = peakData[(int)HitState.ClubVertical];
 
             // Without an impact frame nothing is recomputed, and peakData stays as it was.
             if (impactHandsDataPeakData == -1)
@@ -1244,8 +1243,8 @@ namespace zalroVex.Data
             // None and EndHitData always point at the last two frames. For example, with 500
             // frames they are 498 and 499. The impact and follow-through searches below stop
             // before EndHitData.
-            peakData[(int)HitState.None] = hitData.Count - 2;
-            peakData[(int)HitState.EndHitData] = hitData.Count - 1;
+            peakData[(int)HitState.ClubHeightEndMax] = hitData.Count - 2;
+            peakData[(int)HitState.End] = hitData.Count - 1;
 
             // 开始准备
             if (Base.It.ConfigData.SwingHitDataQueue_CleanData_Type == 1)
@@ -1258,7 +1257,7 @@ namespace zalroVex.Data
                     {
                         if (data.skeletonsData[21].angleSpeed.magnitude < Base.It.ConfigData.startAngleSpeedThreshold * Mathf.Deg2Rad)
                         {
-                            peakData[(int)HitState.Start] = i;
+                            peakData[(int)HitState.Idle] = i;
                             break;
                         }
                     }
@@ -1266,7 +1265,7 @@ namespace zalroVex.Data
                     {
                         if (data.skeletonsData[21].angleSpeed.magnitude < Base.It.ConfigData.startAngleSpeedThreshold * Mathf.Deg2Rad)
                         {
-                            peakData[(int)HitState.Start] = i;
+                            peakData[(int)HitState.Idle] = i;
                             break;
                         }
                     }
@@ -1283,7 +1282,7 @@ namespace zalroVex.Data
                     {
                         // Start is only written when a lower speed than at hitPeakIndex is found.
                         // Otherwise it keeps its earlier value.
-                        peakData[(int)HitState.Start] = i;
+                        peakData[(int)HitState.Idle] = i;
                         minAngleSpeedData = data;
                     }
                 }
@@ -1305,7 +1304,7 @@ namespace zalroVex.Data
                     dis = Vector3.Angle(direction, Quaternion.Euler(data.skeletonsData[21].rotation) * Vector3.down);
                     if (dis > maxDis)
                     {
-                        peakData[(int)HitState.Start] = i;
+                        peakData[(int)HitState.Idle] = i;
                         maxDis = dis;
                     }
                     else if (maxDis - dis >= Base.It.ConfigData.SwingHitDataQueue_CleanData_AngleGate)
@@ -1313,7 +1312,7 @@ namespace zalroVex.Data
                         break;
                     }
                 }
-                int startIndex = peakData[(int)HitState.Start];
+                int startIndex = peakData[(int)HitState.Idle];
                 // Then step forward to the first frame that has come back by ReturnAngle or is
                 // already turning faster than the start threshold. If neither happens, Start
                 // becomes hitPeakIndex.
@@ -1323,13 +1322,13 @@ namespace zalroVex.Data
                     dis = Vector3.Angle(direction, Quaternion.Euler(data.skeletonsData[21].rotation) * Vector3.down);
                     if (maxDis - dis >= Base.It.ConfigData.SwingHitDataQueue_CleanData_ReturnAngle || data.skeletonsData[21].angleSpeed.magnitude >= Base.It.ConfigData.startAngleSpeedThreshold * Mathf.Deg2Rad)
                     {
-                        peakData[(int)HitState.Start] = startIndex;
+                        peakData[(int)HitState.Idle] = startIndex;
                         break;
                     }
                 }
                 if (startIndex == hitPeakIndex)
                 {
-                    peakData[(int)HitState.Start] = startIndex;
+                    peakData[(int)HitState.Idle] = startIndex;
                 }
             }
 
@@ -1337,7 +1336,7 @@ namespace zalroVex.Data
             for (int i = BackPeakIndex; i > hitPeakIndex; i--)
             {
                 horizontalZDirction = isYangYangShou ? Vector3.right : Vector3.left;
-                clubDistinction = isYangYangShou ? SkeletonType.RightUnderArm : SkeletonType.LeftUnderArm;
+                clubDistinction = isYangYangShou ? SkeletonType.RightForeArm : SkeletonType.LeftForeArm;
                 initialDirection = isYangYangShou ? Vector3.left : Vector3.right;
                 cacleDirection = Quaternion.Euler(hitData[i].skeletonsData[(int)clubDistinction].rotation) * initialDirection;
                 // Only the x and y parts of the forearm direction are compared, so rotation about
@@ -1349,7 +1348,7 @@ namespace zalroVex.Data
                     Peakindex = i;
                 }
             }
-            peakData[(int)HitState.Prepare] = Peakindex;
+            peakData[(int)HitState.LForeArmPlan] = Peakindex;
 
             stepAngle = 180.0f;
             angle = 0.0f;
@@ -1359,7 +1358,7 @@ namespace zalroVex.Data
             for (int i = BackPeakIndex; i < impactHandsDataPeakData; i++)
             {
                 horizontalZDirction = isYangYangShou ? Vector3.right : Vector3.left;
-                clubDistinction = isYangYangShou ? SkeletonType.RightUnderArm : SkeletonType.LeftUnderArm;
+                clubDistinction = isYangYangShou ? SkeletonType.RightForeArm : SkeletonType.LeftForeArm;
                 initialDirection = isYangYangShou ? Vector3.left : Vector3.right;
                 cacleDirection = Quaternion.Euler(hitData[i].skeletonsData[(int)clubDistinction].rotation) * initialDirection;
                 angle = Vector3.Angle(horizontalZDirction, new Vector3(cacleDirection.x, cacleDirection.y, 0));
@@ -1369,14 +1368,14 @@ namespace zalroVex.Data
                     Peakindex = i;
                 }
             }
-            peakData[(int)HitState.HitToUnderArm] = Peakindex;
+            peakData[(int)HitState.LForeArmPlanBack] = Peakindex;
 
             stepAngle = 180.0f;
             angle = 0.0f;
             Peakindex = 0;
 
             // 在发力点后查找杆身旋转量最小的点
-            for (int i = impactHandsDataPeakData; i < peakData[(int)HitState.EndHitData]; i++)
+            for (int i = impactHandsDataPeakData; i < peakData[(int)HitState.End]; i++)
             {
                 horizontalZDirction = isYangYangShou ? Vector3.left : Vector3.right;
                 clubDistinction = SkeletonType.Club;
@@ -1389,17 +1388,17 @@ namespace zalroVex.Data
                     Peakindex = i;
                 }
             }
-            peakData[(int)HitState.Impact] = Peakindex;
+            peakData[(int)HitState.ClubPlanOver] = Peakindex;
 
             stepAngle = 180.0f;
             angle = 0.0f;
             Peakindex = 0;
 
             // 在发力点后查找手底臂夹角最大的点
-            for (int i = impactHandsDataPeakData; i < peakData[(int)HitState.EndHitData]; i++)
+            for (int i = impactHandsDataPeakData; i < peakData[(int)HitState.End]; i++)
             {
                 horizontalZDirction = isYangYangShou ? Vector3.left : Vector3.right;
-                clubDistinction = isYangYangShou ? SkeletonType.LeftUnderArm : SkeletonType.RightUnderArm;
+                clubDistinction = isYangYangShou ? SkeletonType.LeftForeArm : SkeletonType.RightForeArm;
                 initialDirection = isYangYangShou ? Vector3.right : Vector3.left;
                 cacleDirection = Quaternion.Euler(hitData[i].skeletonsData[(int)clubDistinction].rotation) * initialDirection;
                 angle = Vector3.Angle(horizontalZDirction, new Vector3(cacleDirection.x, cacleDirection.y, 0));
@@ -1409,12 +1408,12 @@ namespace zalroVex.Data
                     Peakindex = i;
                 }
             }
-            peakData[(int)HitState.FollowThrough] = Peakindex;
+            peakData[(int)HitState.RForeArmPlan] = Peakindex;
 
             // 剔除开始点之前的数据
-            if (Base.It.ConfigData.SwingClubData_EnableCleanPreposition && peakData[(int)HitState.Start] > 0)
+            if (Base.It.ConfigData.SwingClubData_EnableCleanPreposition && peakData[(int)HitState.Idle] > 0)
             {
-                int index = peakData[(int)HitState.Start];
+                int index = peakData[(int)HitState.Idle];
                 // 从开始处剔除数据
                 hitData.RemoveRange(0, index);
                 // 从各时间点减去偏移值
