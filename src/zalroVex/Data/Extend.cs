@@ -5,7 +5,7 @@ namespace zalroVex.Data
     /// <summary>
     /// Extension methods of the data code.
     /// </summary>
-    public static class Extend
+    public static partial class Extend
     {
         /// <summary>
         /// A number written with a '.' decimal point, whatever the machine's culture.
