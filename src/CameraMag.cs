@@ -1,11 +1,8 @@
 using UnityEngine;
 using Client.Utils;
-using WordSpace;
 using ICSharpCode.SharpZipLib.Tar;
 using Client;
-using GolfRecord.CSVOperation;
 using System;
-using BELRALIO.Utility;
 using Client.Skin;
 using zalroVex;
 using zalroVex.UI.Pad;

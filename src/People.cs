@@ -1,6 +1,5 @@
 using Client.TableConversion;
 using Client.Utils;
-using com.torvafen.bvhcalculate;
 using Com.Torvafen.Utils;
 using DG.Tweening;
 using System;
@@ -8,7 +7,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using zalroVex;
-using zalroVex.Analysis;
 using zalroVex.Calculate;
 using zalroVex.Data;
 using zalroVex.UI;
@@ -680,7 +678,7 @@ public class People : MonoBehaviour {
         hitStates.Clear();
         testRealReceivedCount = 0;
         testBufferDatas.Clear();
-        if (MonoSingleton<PeopleMag>.Instance.SystemState != SystemState.Record)
+        if (MonoSingleton<PeopleMag>.Instance.SystemState != SystemState.Recording)
         {
             CurrentTestGaugeData = null;
         }
@@ -713,7 +711,7 @@ public class People : MonoBehaviour {
         }
 
 
-        if ((ClientConfig.modelType == EnumModelType.TorvafenBone && CurrentSwingClubData == null) || (CurrentSwingClubData != null && CurrentSwingClubData.modelType == EnumModelType.TorvafenBone))
+        if ((ClientConfig.modelType == EnumModelType.FullBody && CurrentSwingClubData == null) || (CurrentSwingClubData != null && CurrentSwingClubData.modelType == EnumModelType.FullBody))
         {
             massCenterObj.gameObject.SetActive(true);
             massCenterObj.position = skeletonList[0].transform.position;
@@ -792,7 +790,7 @@ public class People : MonoBehaviour {
         }
 
 
-        if ((ClientConfig.modelType == EnumModelType.TorvafenBone && CurrentSwingClubData == null) || (CurrentSwingClubData != null && CurrentSwingClubData.modelType == EnumModelType.TorvafenBone)) {
+        if ((ClientConfig.modelType == EnumModelType.FullBody && CurrentSwingClubData == null) || (CurrentSwingClubData != null && CurrentSwingClubData.modelType == EnumModelType.FullBody)) {
             massCenterObj.gameObject.SetActive(true);
             massCenterObj.position = skeletonList[0].transform.position;
         } else {
@@ -863,7 +861,7 @@ public class People : MonoBehaviour {
         } else {
             SystemState state = MonoSingleton<PeopleMag>.Instance.SystemState;
             if (MonoSingleton<MainUIContext>.Instance.CurrentOpenDataType == OpenDataType.Screens) {
-                if (state == SystemState.Record) {
+                if (state == SystemState.Recording) {
                     cur = (float)playCurrentIndex / 480;
                     end = (float)hitDatas.Count / 480;
                 } else {
@@ -1490,7 +1488,7 @@ public class People : MonoBehaviour {
         }
 
 
-        if ((ClientConfig.modelType == EnumModelType.TorvafenBone && CurrentSwingClubData == null) || (CurrentSwingClubData != null && CurrentSwingClubData.modelType == EnumModelType.TorvafenBone)) {
+        if ((ClientConfig.modelType == EnumModelType.FullBody && CurrentSwingClubData == null) || (CurrentSwingClubData != null && CurrentSwingClubData.modelType == EnumModelType.FullBody)) {
             if (data.massCenter != Vector3.zero) {
                 massCenterObj.gameObject.SetActive(true);
                 massCenterObj.transform.position = data.massCenter;
@@ -2341,9 +2339,9 @@ public class People : MonoBehaviour {
         skeletonList[21].eulerAngles = skeletonDataArray[21].rotation;
         skeletonList[21].position = skeletonDataArray[21].position;
         
-        // The mass-centre marker is shown only for the TorvafenBone model: either as the
+        // The mass-centre marker is shown only for the FullBody model: either as the
         // configured default when no swing is loaded, or when the loaded swing uses that model.
-        if ((ClientConfig.modelType == EnumModelType.TorvafenBone && CurrentSwingClubData == null) || (CurrentSwingClubData != null && CurrentSwingClubData.modelType == EnumModelType.TorvafenBone)) {
+        if ((ClientConfig.modelType == EnumModelType.FullBody && CurrentSwingClubData == null) || (CurrentSwingClubData != null && CurrentSwingClubData.modelType == EnumModelType.FullBody)) {
             massCenterObj.gameObject.SetActive(true);
             massCenterObj.transform.localPosition = massCenterGlobalPosition;
         } else {

@@ -275,7 +275,7 @@ public class PeopleMag : MonoSingleton<PeopleMag> {
     {
         UnityEngine.Debug.LogError("ScreenRecordingCountdownOver .... ");
         peopleList[0].StartTestRecording();
-        if (Client.Utils.MonoSingleton<SenserManager>.Instance.currentSenserAxisMode == SenserAxisMode.BodyMode)
+        if (Client.Utils.MonoSingleton<SenserManager>.Instance.currentSenserAxisMode == EnmSenserAxisMode.Nine)
         {
             Client.Utils.MonoSingleton<SenserManager>.Instance.ResumeDataCollecting();
         }
@@ -339,7 +339,7 @@ public class PeopleMag : MonoSingleton<PeopleMag> {
         // Without a connection, neither the sensors nor the test on the main model are stopped.
         if (Client.Utils.MonoSingleton<SenserManager>.Instance.currentConnectionStatus == EnumConnectionStatus.Connect)
         {
-            if (Client.Utils.MonoSingleton<SenserManager>.Instance.currentSenserAxisMode==SenserAxisMode.BodyMode)
+            if (Client.Utils.MonoSingleton<SenserManager>.Instance.currentSenserAxisMode==EnmSenserAxisMode.Nine)
             {
                 Client.Utils.MonoSingleton<SenserManager>.Instance.StopDataCollecting(false, false);
             }
@@ -385,7 +385,7 @@ public class PeopleMag : MonoSingleton<PeopleMag> {
         {
             peopleList[0].ClearScreenStepData();
             peopleList[0].StartNextScreenRecord();
-            if (Client.Utils.MonoSingleton<SenserManager>.Instance.currentSenserAxisMode == SenserAxisMode.BodyMode)
+            if (Client.Utils.MonoSingleton<SenserManager>.Instance.currentSenserAxisMode == EnmSenserAxisMode.Nine)
             {
                 Client.Utils.MonoSingleton<SenserManager>.Instance.ResumeDataCollecting();
             }
@@ -520,7 +520,7 @@ public class PeopleMag : MonoSingleton<PeopleMag> {
         {
             if (!forceStopCollecting)
             {
-                if (Client.Utils.MonoSingleton<SenserManager>.Instance.currentSenserAxisMode == SenserAxisMode.BodyMode)
+                if (Client.Utils.MonoSingleton<SenserManager>.Instance.currentSenserAxisMode == EnmSenserAxisMode.Nine)
                 {
                     Client.Utils.MonoSingleton<SenserManager>.Instance.ResumeDataCollecting();
                 }

@@ -21,7 +21,7 @@ namespace ALROVO {
         //==============================
         //  建构式
         //==============================
-        public DropDownListItem(string name, bool isShowItem, int groupID, bool isEnable,bool isShowIcon) {
+        public DropDownListItem(string name, bool isShowItem, int groupID, bool isEnable = true, bool isShowIcon = false) {
             this.name = name;
             this.isShowItem = isShowItem;
             this.groupID = groupID;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Rect, Bounds, Ray, Plane, RaycastHit and Physics (engine stand-in): the shapes are real;
+// Stand-in for Unity's Rect, Bounds, Ray, Plane, RaycastHit, Rigidbody and Physics (engine stand-in): the shapes are real;
 // there is no physics scene, so every raycast answers "no hit".
 using System;
 using System.Globalization;
@@ -164,6 +164,11 @@ namespace UnityEngine
     public class Collider : Component
     {
         [field: SerializeField] public bool enabled { get; set; } = true;
+    }
+
+    public sealed class Rigidbody : Component
+    {
+        [field: SerializeField] public bool freezeRotation { get; set; }
     }
 
     // There is no physics scene: every cast answers "no hit".

@@ -21,6 +21,9 @@ namespace UnityEngine
 
     public sealed class GL
     {
+        public const int LINES = 1;
+        public static void Begin(int mode) { }
+        public static void End() { }
         public static void Color(Color c) { }
         public static void Vertex(Vector3 v) { }
     }

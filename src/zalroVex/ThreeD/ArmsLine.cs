@@ -1,7 +1,6 @@
 using Client.Effect;
 using Client.Utils;
 using zalroVex.ThreeD;
-using zalroVex.Console;
 using UnityEngine;
 using zalroVex.UI.Pad;
 

@@ -1,10 +1,8 @@
 using UnityEngine;
 using Client.Utils;
 using zalroVex.UI.Pad;
-using zalroVex.UI.DataScreen;
 using Client.Effect;
 using Com.Torvafen.ZalroVexPro.Model;
-using Com.Torvafen.ZalroVexPro.Evaluation;
 using zalroVex.Data;
 
 namespace zalroVex.ThreeD

@@ -1,12 +1,9 @@
 using UnityEngine;
 using Client.Utils;
 using zalroVex.UI.Pad;
-using zalroVex.UI.DataScreen;
 using Client.Effect;
 using Com.Torvafen.ZalroVexPro.Model;
-using Com.Torvafen.ZalroVexPro.Evaluation;
 using zalroVex.Data;
-using EDH.GolfSensorLocal;
 
 namespace zalroVex.ThreeD
 {

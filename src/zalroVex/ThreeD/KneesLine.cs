@@ -1,13 +1,10 @@
 using Client.Effect;
 using UnityEngine;
 using UnityEngine.UI;
-using Client.UI;
 using Client.Utils;
 using Com.Torvafen.ZalroVexPro.Model;
 using zalroVex.Data;
-using zalroVex.UI.MainUI;
 using zalroVex.UI.Pad;
-using zalroVex.Utils;
 
 namespace zalroVex.ThreeD
 {
@@ -136,7 +133,7 @@ namespace zalroVex.ThreeD
                             // training play, and only while the default training object state is
                             // active. Otherwise the number goes back to the normal colour.
                             if (MonoSingleton<MainUIContext>.Instance.CurrentOpenDataType == OpenDataType.Train&&MonoSingleton<MainUIContext>.Instance.PlayerTrainState==PlayerTrainState.Play
-                                &&TrainActionView.CurrentTrainObjectState==TrainObjectState.Default)
+                                &&TrainActionView.CurrentTrainObjectState==TrainObjectState.Knees)
                             {
                                 BodyLineUtils.SetOutRangeAlert(currentAngle,lineLabel,TrainObjectState.Knees);
                                 MonoSingleton<MainUIContext>.Instance.TrainActionModel.SetCurrentValue(currentAngle, TrainObjectState.Knees);

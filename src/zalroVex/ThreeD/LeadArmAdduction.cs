@@ -1,13 +1,9 @@
 using Client.Effect;
 using UnityEngine;
-using Client.UI;
 using Client.Utils;
 using Com.Torvafen.ZalroVexPro.Model;
 using zalroVex.Data;
-using zalroVex.SocketLogic;
-using zalroVex.UI.MainUI;
 using zalroVex.UI.Pad;
-using zalroVex.Utils;
 
 namespace zalroVex.ThreeD
 {

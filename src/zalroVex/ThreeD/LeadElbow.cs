@@ -1,5 +1,4 @@
 using Client.Effect;
-using Client.ToolScript;
 using Client.Utils;
 using Com.Torvafen.ZalroVexPro.Model;
 using zalroVex.Data;

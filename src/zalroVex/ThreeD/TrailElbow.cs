@@ -5,7 +5,6 @@ using Client.Utils;
 using Client.Effect;
 using zalroVex.Data;
 using zalroVex.UI.Pad;
-using zalroVex.Device;
 using Com.Torvafen.ZalroVexPro.Model;
 
 namespace zalroVex.ThreeD
@@ -43,7 +42,7 @@ namespace zalroVex.ThreeD
                 {
                     // All children are put on the main or secondary skeleton layer, so each
                     // person's lines are drawn only by the camera that renders that person.
-                    t.gameObject.layer = people.IsMain ? (int)ThreeDlayer.M_LSkeleton : (int)ThreeDlayer.S_LSkeleton;
+                    t.gameObject.layer = people.IsMain ? LayerDefine.PEOPLE1 : LayerDefine.PEOPLE2;
                 }
             }
 
@@ -53,7 +52,7 @@ namespace zalroVex.ThreeD
                 Common.AddChild(transform, TrailArmLineObj.transform);
                 foreach (Transform t in TrailArmLineObj.GetComponentsInChildren<Transform>())
                 {
-                    t.gameObject.layer = people.IsMain ? (int)ThreeDlayer.M_LSkeleton : (int)ThreeDlayer.S_LSkeleton;
+                    t.gameObject.layer = people.IsMain ? LayerDefine.PEOPLE1 : LayerDefine.PEOPLE2;
                 }
             }
 
@@ -64,7 +63,7 @@ namespace zalroVex.ThreeD
                 TrailElbowAngleModel = Common.GetComponet<SurfaceModel>(elbowAngleModelObj);
                 foreach (Transform t in elbowAngleModelObj.GetComponentsInChildren<Transform>())
                 {
-                    t.gameObject.layer = people.IsMain ? (int)ThreeDlayer.M_LSkeleton : (int)ThreeDlayer.S_LSkeleton;
+                    t.gameObject.layer = people.IsMain ? LayerDefine.PEOPLE1 : LayerDefine.PEOPLE2;
                 }
                 // init runs only when the arc is created here. An arc assigned in the inspector is
                 // expected to be initialised already.

@@ -28,6 +28,10 @@ namespace zalroVex.UI.Pad
 		LeadKneeAngle,
 		TrailKneeAngle,
 		RibcageForwardTilt,
-		HipForwardTilt
+		HipForwardTilt,
+		Null,
+		FrontHead,
+		Spine,
+		Multi
 	}
 }

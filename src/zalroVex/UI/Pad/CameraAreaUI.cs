@@ -333,7 +333,7 @@ namespace zalroVex.UI.Pad {
                     PeopleMaskerImage.gameObject.SetActive(false);
                 } else if (type == PlayTimePoint.RecordFail) {
                     PeopleMaskerImage.gameObject.SetActive(false);
-                } else if (type == PlayTimePoint.NORMAL) {
+                } else if (type == PlayTimePoint.None) {
                     PeopleMaskerImage.gameObject.SetActive(false);
                 }
             }
@@ -775,7 +775,7 @@ namespace zalroVex.UI.Pad {
         /// </summary>
         public void OnClickClearPeople1() {
             if (SenserManager.Instance.currentSenserAxisMode == EnmSenserAxisMode.Six && MainUIContext.Instance.currentPage == PageType.Swing) {
-                TimeCallManager.GetInstance().addTimeCall(1.5f,  OnRestAxisWaitEnd);
+                TimeCallManager.GetInstance().addTimeCall(1.5f,  OnRestAxisWaitEnd, null);
                 var countDown= ApplicationUI.Instance.openWindowObject<CountdownUI>(WINDOWOBJECT_TYPE.COUNTDOWN, SHOW_EFFECT.NONE, true, false);
                 countDown.StartCountDown(3, CountdownOver);
             } else {

@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Client.Skin;
 using Client.Utils;
-using Client.Data;
 using ALROVO;
 
 

@@ -6,11 +6,8 @@ using ICSharpCode.SharpZipLib.Zip;
 using zalroVex;
 using Client.Skin;
 using DG.Tweening;
-using Util;
-using Client.Data;
 using Client.Utils;
 using UnityEngine;
-using UExpressionEditor;
 using UnityEngine.UI;
 namespace zalroVex.UI.Pad
 {
@@ -194,7 +191,7 @@ namespace zalroVex.UI.Pad
             // Archives always unpack into the persistent hit data folder, using the same password
             // as the export.
             string zipFilename = importPath;
-            string unZipLoc = Client.Data.CommonVariable.PersistentHitDataPath;
+            string unZipLoc = CommonVariable.PersistentHitDataPath;
 
             bool isSuccess = ZipHelper.UnZip(zipFilename, unZipLoc, "<ZIP_PASSWORD>");
             if (isSuccess)

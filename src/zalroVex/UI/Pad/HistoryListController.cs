@@ -156,12 +156,12 @@ namespace zalroVex.UI.Pad{
 
             foreach (HitDataUIItem dataObj in selectItemList) 
             {
-				SyncManager.Instance.AddSyncObject(dataObj.data);
+				SyncManager.Instance.AddSyncObject(dataObj.data, null, null);
             }
 
             foreach (HitDataUIItem dataObj in hitItemList) 
             {
-				SyncManager.Instance.AddSyncObject(dataObj.data);
+				SyncManager.Instance.AddSyncObject(dataObj.data, null, null);
             }
 
             // Only the selection is cleared; hitItemList keeps its rows.

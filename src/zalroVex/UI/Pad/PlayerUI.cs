@@ -135,19 +135,19 @@ namespace zalroVex.UI.Pad
             #endregion
             #region messagedelegate
 
-            Messenger<People>.AddListener(EventType.m_evt_people_current_playindex_change.ToString(), OnPeoplePlayCurrentIndexChange);
-            Messenger<People>.AddListener(EventType.m_evt_people_current_playerstate_change.ToString(), OnPeopleStateChange);
+            Messenger<People>.AddListener(People.M_EVT_PEOPLE_CURRENT_PLAYINDEX_CHANGED, OnPeoplePlayCurrentIndexChange);
+            Messenger<People>.AddListener(People.M_EVT_PEOPLE_CURRENT_PLAYERSTATE_CHANGED, OnPeopleStateChange);
 
-            Messenger.AddListener(EventType.m_evt_connection_state_changed.ToString(), OnHubStateChange);
-            Messenger<People>.AddListener(EventType.m_ui_evt_current_teststep_change.ToString(), OnTestStepChange);
-            Messenger<People>.AddListener(EventType.m_evt_people_current_swingclubdata_change.ToString(), OnPeopleSwingDataChange);
-            Messenger.AddListener(EventType.m_ui_evt_mainui_current_opendatatype_changed.ToString(), OnOpenDataChange);
-            Messenger<People>.AddListener(EventType.m_evt_people_current_testconfigdata_change.ToString(), OnCurrentTestConfigDataChange);
-            Messenger<People>.AddListener(EventType.m_evt_clear_people.ToString(), OnClearPeople);
+            Messenger.AddListener(SenserManager.M_EVT_CONNECTIONSTATE_CHANGED, OnHubStateChange);
+            Messenger<People>.AddListener(People.M_UI_EVT_CURRENT_TESTSTEP_CHANGED, OnTestStepChange);
+            Messenger<People>.AddListener(People.M_EVT_PEOPLE_CURRENT_SWINGCLUBDATA_CHANGED, OnPeopleSwingDataChange);
+            Messenger.AddListener(MainUIContext.M_UI_EVT_CURRENT_OPENDATATYPE_CHANGED, OnOpenDataChange);
+            Messenger<People>.AddListener(People.M_EVT_PEOPLE_CURRENT_TESTCONFIGDATA_CHANGED, OnCurrentTestConfigDataChange);
+            Messenger<People>.AddListener(People.M_EVT_CLEAR_PEOPLE, OnClearPeople);
 
-            Messenger.AddListener(EventType.m_ui_evt_mainui_current_page_changed.ToString(), OnPageChange);
-            Messenger<People>.AddListener(EventType.m_evt_people_current_swingclubdata_change.ToString(), FreezeAvatorSwingDate);
-            Messenger<bool>.AddListener(EventType.m_ui_evt_app_max_min_changed.ToString(), OnAppMaxMin);
+            Messenger.AddListener(MainUIContext.M_UI_EVT_CURRENT_PAGE_CHANGED, OnPageChange);
+            Messenger<People>.AddListener(People.M_EVT_PEOPLE_CURRENT_SWINGCLUBDATA_CHANGED, FreezeAvatorSwingDate);
+            Messenger<bool>.AddListener(MainUIContext.M_UI_EVT_APP_MAX_MIN_CHANGED, OnAppMaxMin);
             
             #endregion
 
@@ -164,16 +164,16 @@ namespace zalroVex.UI.Pad
         private void OnDestroy()
         {
             #region messagedelegate
-            Messenger<People>.RemoveListener(EventType.m_evt_people_current_playindex_change.ToString(), OnPeoplePlayCurrentIndexChange);
-            Messenger<People>.RemoveListener(EventType.m_evt_people_current_playerstate_change.ToString(), OnPeopleStateChange);
-            Messenger.RemoveListener(EventType.m_evt_connection_state_changed.ToString(), OnHubStateChange);
-            Messenger<People>.RemoveListener(EventType.m_ui_evt_current_teststep_change.ToString(), OnTestStepChange);
-            Messenger<People>.RemoveListener(EventType.m_evt_people_current_swingclubdata_change.ToString(), OnPeopleSwingDataChange);
-            Messenger.RemoveListener(EventType.m_ui_evt_mainui_current_opendatatype_changed.ToString(), OnOpenDataChange);
-            Messenger<People>.RemoveListener(EventType.m_evt_people_current_testconfigdata_change.ToString(), OnCurrentTestConfigDataChange);
-            Messenger<People>.RemoveListener(EventType.m_evt_clear_people.ToString(), OnClearPeople);
-            Messenger.RemoveListener(EventType.m_ui_evt_mainui_current_page_changed.ToString(), OnPageChange);
-            Messenger<bool>.RemoveListener(EventType.m_ui_evt_app_max_min_changed.ToString(), OnAppMaxMin);
+            Messenger<People>.RemoveListener(People.M_EVT_PEOPLE_CURRENT_PLAYINDEX_CHANGED, OnPeoplePlayCurrentIndexChange);
+            Messenger<People>.RemoveListener(People.M_EVT_PEOPLE_CURRENT_PLAYERSTATE_CHANGED, OnPeopleStateChange);
+            Messenger.RemoveListener(SenserManager.M_EVT_CONNECTIONSTATE_CHANGED, OnHubStateChange);
+            Messenger<People>.RemoveListener(People.M_UI_EVT_CURRENT_TESTSTEP_CHANGED, OnTestStepChange);
+            Messenger<People>.RemoveListener(People.M_EVT_PEOPLE_CURRENT_SWINGCLUBDATA_CHANGED, OnPeopleSwingDataChange);
+            Messenger.RemoveListener(MainUIContext.M_UI_EVT_CURRENT_OPENDATATYPE_CHANGED, OnOpenDataChange);
+            Messenger<People>.RemoveListener(People.M_EVT_PEOPLE_CURRENT_TESTCONFIGDATA_CHANGED, OnCurrentTestConfigDataChange);
+            Messenger<People>.RemoveListener(People.M_EVT_CLEAR_PEOPLE, OnClearPeople);
+            Messenger.RemoveListener(MainUIContext.M_UI_EVT_CURRENT_PAGE_CHANGED, OnPageChange);
+            Messenger<bool>.RemoveListener(MainUIContext.M_UI_EVT_APP_MAX_MIN_CHANGED, OnAppMaxMin);
             #endregion
         }
 
@@ -812,7 +812,7 @@ namespace zalroVex.UI.Pad
                     {
                         TestConfigData currentConfigData = MonoSingleton<PeopleMag>.Instance.G_PeopleList[0].CurrentTestConfigData;
                         int currentSetp = MonoSingleton<PeopleMag>.Instance.G_PeopleList[0].CurrentTestStep;
-                        Client.TableConversion.MT_Data_TestConfig configData = null;
+                        MT_Data_TestConfig configData = null;
                         if (currentConfigData != null)
                         {
                             configData = Client.TableConversion.TableManager.Instance.TableTestConfig.GetElement(currentConfigData.testID);
@@ -913,7 +913,7 @@ namespace zalroVex.UI.Pad
                         }
                         TestConfigData currentConfigData = MonoSingleton<PeopleMag>.Instance.G_PeopleList[0].CurrentTestConfigData;
                         int currentSetp = MonoSingleton<PeopleMag>.Instance.G_PeopleList[0].CurrentTestStep;
-                        Client.TableConversion.MT_Data_TestConfig configData = null;
+                        MT_Data_TestConfig configData = null;
                         if (currentConfigData != null)
                         {
                             configData = Client.TableConversion.TableManager.Instance.TableTestConfig.GetElement(currentConfigData.testID);
@@ -1062,7 +1062,7 @@ namespace zalroVex.UI.Pad
 
                     TestConfigData currentConfigData = MonoSingleton<PeopleMag>.Instance.G_PeopleList[0].CurrentTestConfigData;
                     int currentSetp = MonoSingleton<PeopleMag>.Instance.G_PeopleList[0].CurrentTestStep;
-                    Client.TableConversion.MT_Data_TestConfig configData = null;
+                    MT_Data_TestConfig configData = null;
                     if (currentConfigData != null)
                     {
                         configData = Client.TableConversion.TableManager.Instance.TableTestConfig.GetElement(currentConfigData.testID);
@@ -1115,7 +1115,7 @@ namespace zalroVex.UI.Pad
                     PlayerSaveBtn.gameObject.SetActive(false);
                     TestConfigData currentConfigData = MonoSingleton<PeopleMag>.Instance.G_PeopleList[0].CurrentTestConfigData;
                     int currentSetp = MonoSingleton<PeopleMag>.Instance.G_PeopleList[0].CurrentTestStep;
-                    Client.TableConversion.MT_Data_TestConfig configData = null;
+                    MT_Data_TestConfig configData = null;
                     if (currentConfigData != null)
                     {
                         configData = Client.TableConversion.TableManager.Instance.TableTestConfig.GetElement(currentConfigData.testID);

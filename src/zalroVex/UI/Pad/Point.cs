@@ -1,7 +1,6 @@
 using UnityEngine.UI;
 using UnityEngine;
 using Client.Utils;
-using Client.Debug.Log;
 
 namespace zalroVex.UI.Pad
 {

@@ -1,7 +1,6 @@
 using Client.Utils;
 using zalroVex;
 using System.Collections.Generic;
-using Ui;
 using UnityEngine;
 using UnityEngine.UI;
 

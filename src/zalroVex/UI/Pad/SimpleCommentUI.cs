@@ -3,8 +3,6 @@ namespace zalroVex.UI.Pad
 	using System;
 	using Client.Utils;
 	using zalroVex.Data;
-	using UI.Pad.Common;
-	using UI.Pad.Swing;
 	using UnityEngine;
 	using UnityEngine.UI;
 

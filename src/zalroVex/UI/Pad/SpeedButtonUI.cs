@@ -1,7 +1,6 @@
 using UnityEngine.UI;
 using zalroVex;
 using UnityEngine;
-using Client.Debug.Log;
 
 namespace zalroVex.UI.Pad
 {

@@ -284,7 +284,7 @@ namespace zalroVex.UI.Pad
             {
                 // People are cleared before the type changes, so data from the old view is not
                 // kept into the new one.
-                MonoSingleton<PeopleMag>.Instance.Clear(isKeep: false);
+                MonoSingleton<PeopleMag>.Instance.Clear(false);
                 MonoSingleton<MainUIContext>.Instance.CurrentOpenDataType = OpenDataType.Swing;
                 // Swing opens with the curve graph menu.
                 MonoSingleton<GraphContext>.Instance.CurrentGraphMenuType = GraphMenuType.Curve;
@@ -322,7 +322,7 @@ namespace zalroVex.UI.Pad
             }
             if (MonoSingleton<MainUIContext>.Instance.CurrentOpenDataType != OpenDataType.Screens)
             {
-                MonoSingleton<PeopleMag>.Instance.Clear(isKeep: false);
+                MonoSingleton<PeopleMag>.Instance.Clear(false);
                 MonoSingleton<MainUIContext>.Instance.CurrentOpenDataType = OpenDataType.Screens;
                 // The screen view uses the 3D box graph menu instead of curves.
                 MonoSingleton<GraphContext>.Instance.CurrentGraphMenuType = GraphMenuType.Screens3DBox;
@@ -360,7 +360,7 @@ namespace zalroVex.UI.Pad
             }
             if (MonoSingleton<MainUIContext>.Instance.CurrentOpenDataType != OpenDataType.Train)
             {
-                MonoSingleton<PeopleMag>.Instance.Clear(isKeep: false);
+                MonoSingleton<PeopleMag>.Instance.Clear(false);
                 MonoSingleton<MainUIContext>.Instance.CurrentOpenDataType = OpenDataType.Train;
                 // Train leaves the graph menu type as it was.
                 SetButtonVis(MonoSingleton<MainUIContext>.Instance.CurrentOpenDataType);
@@ -391,7 +391,7 @@ namespace zalroVex.UI.Pad
             }
             if (MonoSingleton<MainUIContext>.Instance.CurrentOpenDataType != OpenDataType.Blank)
             {
-                MonoSingleton<PeopleMag>.Instance.Clear(isKeep: false);
+                MonoSingleton<PeopleMag>.Instance.Clear(false);
                 MonoSingleton<MainUIContext>.Instance.CurrentOpenDataType = OpenDataType.Blank;
                 MonoSingleton<GraphContext>.Instance.CurrentGraphMenuType = GraphMenuType.Curve;
                 SetButtonVis(MonoSingleton<MainUIContext>.Instance.CurrentOpenDataType);
@@ -411,7 +411,7 @@ namespace zalroVex.UI.Pad
 
         public void OnClickSettingButton()
         {
-            Singleton<ApplicationUI>.Instance.openWindowObject(WINDOWOBJECT_TYPE.IP_SETTINGSWINDOW, SHOW_EFFECT.ZOOM, isShowBG: true, isAutoClose: false);
+            Singleton<ApplicationUI>.Instance.openWindowObject(WINDOWOBJECT_TYPE.IP_SETTINGSWINDOW, SHOW_EFFECT.ZOOM, true, false);
         }
 
         /// <summary>
