@@ -69,7 +69,7 @@ public class BodyLineUtils
         TrainActionView.isOutRange = MonoSingleton<MainUIContext>.Instance.TrainActionModel.IsOutRange();
 
         //== 圆形
-        if (TrainActionView.CurrentTrainGroupState == TrainGroupState.None)
+        if (TrainActionView.CurrentTrainGroupState == TrainGroupState.FreeTrain)
         {
             if (MonoSingleton<MainUIContext>.Instance.TrainActionModel.Contains(TrainObjectState.Knees) ||
                                         MonoSingleton<MainUIContext>.Instance.TrainActionModel.Contains(TrainObjectState.Thighs) ||

@@ -133,7 +133,7 @@ namespace zalroVex.ThreeD
                             // training play, and only while the default training object state is
                             // active. Otherwise the number goes back to the normal colour.
                             if (MonoSingleton<MainUIContext>.Instance.CurrentOpenDataType == OpenDataType.Train&&MonoSingleton<MainUIContext>.Instance.PlayerTrainState==PlayerTrainState.Play
-                                &&TrainActionView.CurrentTrainObjectState==TrainObjectState.Knees)
+                                &&TrainActionView.CurrentTrainObjectState==TrainObjectState.Default)
                             {
                                 BodyLineUtils.SetOutRangeAlert(currentAngle,lineLabel,TrainObjectState.Knees);
                                 MonoSingleton<MainUIContext>.Instance.TrainActionModel.SetCurrentValue(currentAngle, TrainObjectState.Knees);

@@ -29,9 +29,10 @@ namespace zalroVex.UI.Pad
 		TrailKneeAngle,
 		RibcageForwardTilt,
 		HipForwardTilt,
-		Null,
+		// Defaults of the body lines' RefreshLabel; appended so that no member is renumbered.
 		FrontHead,
 		Spine,
-		Multi
+		Multi,
+		Null = None
 	}
 }
