@@ -30,6 +30,6 @@ public class MotionEngine : MonoBehaviour
     /// </summary>
     public void GetHandAndClubInfo(ref Vector3 handEuler, Quaternion clubRotation)
     {
-        clubUpThrowAngle = Mathf.DeltaAngle(handEuler.x, clubRotation.eulerAngles.x);
+        clubUpThrowAngle = Mathf.Repeat(clubRotation.eulerAngles.x - handEuler.x + 180f, 360f) - 180f;
     }
 }
