@@ -305,7 +305,7 @@ public class PeopleShowMag :MonoSingleton<PeopleShowMag>
         if(peopleIndex >=0 && peopleIndex <= 1)    
         this.SetRenderVis(isShow,index, peoples[peopleIndex]);
     }
-    public void ShowBodysObj(bool isShow, int peopleIndex = 0)
+    public void ShowBodysObj(bool isShow, int peopleIndex)
     {
         // Body parts run from 0 to 16. renderArray must hold at least 17 entries.
         for (int i = 0; i < 17; i++)
