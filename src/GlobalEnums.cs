@@ -460,5 +460,10 @@ public enum TableType
 	Pelvis_Rotation_and_Tilts = 15,
 	Ribcage_Rotation_and_Tilts = 16,
 	Test_Body_Y_Rotate = 50,
-	Test_Hand_Z_Rotate = 51
+	Test_Hand_Z_Rotate = 51,
+	// SwingCurveGraphItem's names of the bar tables: SwingCurveImageGraphItem tests the same places with 10, 12, 13 and 14.
+	TableType_DescentAngle = Pelvis_Sway_Trust_Lift,
+	TableType_HitRate = Hand_X,
+	TableType_Offsetvalue = Hand_Y,
+	TableType_Test = Hand_Z
 }

@@ -48,6 +48,7 @@ namespace zalroVex
         None = 0,
         Normal,
         Sunshine,
+        PushingBlack,
     }
 
     public enum EnumLanguage

@@ -6,7 +6,7 @@ namespace Client.Utils
     /// <summary>
     /// Static helpers with no state of their own; every member is called on the class.
     /// </summary>
-    public class Common
+    public static class Common
     {
 
         #region mono
@@ -63,7 +63,7 @@ namespace Client.Utils
             return addComponent<T>(obj.gameObject);
         }
 
-        public static T GetComponet<T>(GameObject obj) where T : Component 
+        public static T GetComponet<T>(this GameObject obj) where T : Component 
         {
             if (null == obj)
             {
@@ -105,7 +105,7 @@ namespace Client.Utils
 			addtran.localEulerAngles = Vector3.zero;
         }
 
-        public static void AddChildRecTransform(Transform parent, Transform addtran)
+        public static void AddChildRecTransform(this Transform parent, Transform addtran)
         {
             if (null == parent || null == addtran)
             {
@@ -117,7 +117,7 @@ namespace Client.Utils
 			addtran.localEulerAngles = Vector3.zero;
         }
 
-        public static void AddChildRecTransform(RectTransform parent, RectTransform addtran)
+        public static void AddChildRecTransform(this RectTransform parent, RectTransform addtran)
         {
             if (null == parent || null == addtran)
             {
@@ -157,7 +157,7 @@ namespace Client.Utils
             }
         }
 
-        public static void ClearChildren(Component com)
+        public static void ClearChildren(this Component com)
         {
             if (null == com)
             {

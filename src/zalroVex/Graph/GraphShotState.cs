@@ -8,6 +8,8 @@ namespace zalroVex.Graph
 		None,
 		Working,
 		Success,
-		Fail
+		Fail,
+		// A new job is queued as None and waits for its first update.
+		Wait = None
 	}
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Client.TableConversion;
 using Client.Utils;
-using zalroVex.UI.Main;
 
 namespace zalroVex.Graph
 {

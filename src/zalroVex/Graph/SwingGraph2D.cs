@@ -1,5 +1,4 @@
 using UnityEngine;
-using zalroVex.UI.Main;
 
 namespace zalroVex.Graph
 {

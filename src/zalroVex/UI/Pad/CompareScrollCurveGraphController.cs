@@ -7,7 +7,6 @@ using Client.Utils;
 using System.Collections;
 using System.Collections.Generic;
 using Client.TableConversion;
-using Client.Event;
 using System.Linq;
 
 namespace zalroVex.UI.Pad{
@@ -33,7 +32,7 @@ namespace zalroVex.UI.Pad{
         /// Keyed by the graph's table ID cast to TableType. _grapIdList keeps the same IDs in
         /// display order, so list index and scroll position line up.
         /// </summary>
-        private Dictionary<Client.TableConversion.TableType, CompareScrollCurveGraphItem> _graphItemDic = new Dictionary<TableType, CompareScrollCurveGraphItem>();
+        private Dictionary<TableType, CompareScrollCurveGraphItem> _graphItemDic = new Dictionary<TableType, CompareScrollCurveGraphItem>();
         private List<int> _grapIdList = new List<int>();
         private List<MT_Data_Graph> dicSort = null;
         public bool isInit = false;
@@ -199,7 +198,7 @@ namespace zalroVex.UI.Pad{
                 {
                     var graphData = dicSort[_index];
 
-                    var _item = _graphItemDic[(TableType)graphData.Type];
+                    var _item = _graphItemDic[(TableType)graphData.ID];
                     _item.Clear();
                     if (_item != null)
                     {

@@ -63,7 +63,7 @@ namespace zalroVex.UI.Pad
             }
         }
 
-        public void init(Client.TableConversion.MT_Data_Graph tableData, GraphGridType isVerticl, GraphType type)
+        public void init(MT_Data_Graph tableData, GraphGridType isVerticl, GraphType type)
         {	
             if (items != null && items.Length > 0)
             {

@@ -1,14 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 using zalroVex.Data;
-using zalroVex.Shared;
 using Client;
 using Client.Skin;
 using UnityEngine.UI;
-using ThermalImage;
-using zalroVex.Util;
-using Flight;
-using zalroVex.UI.Pad.Golf;
 namespace zalroVex.UI.Pad
 {
     public class CompareScrollGraphKeyDataController : MonoBehaviour

@@ -7,6 +7,8 @@ namespace zalroVex.UI.Pad
 	{
 		None,
 		Verticel,
-		Big
+		Big,
+		// The unset type, as ScrollGraphItem tests it: it counts as small.
+		Half = None
 	}
 }

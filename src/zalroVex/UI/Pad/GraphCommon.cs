@@ -1,4 +1,3 @@
-using Base;
 using Client.Language;
 using Client.Skin;
 using Client.TableConversion;

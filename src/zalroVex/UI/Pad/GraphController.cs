@@ -2,11 +2,8 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using Client.Utils;
-using Client.Utils.Json;
-using c_message = Client.Message;
 using zalroVex.Graph;
 using Client.Language;
-using UnityEngine.Profiling;
 
 namespace zalroVex.UI.Pad
 {

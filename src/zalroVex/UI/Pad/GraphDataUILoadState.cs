@@ -7,6 +7,7 @@ namespace zalroVex.UI.Pad
 	{
 		None,
 		InitWidget,
-		GraphLoaded
+		GraphLoaded,
+		MINI
 	}
 }

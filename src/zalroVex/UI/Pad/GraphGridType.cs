@@ -11,6 +11,8 @@ namespace zalroVex.UI.Pad
 		CompareVec,
 		CompareVecBig,
 		SimpleBig,
-		SimpleFull
+		SimpleFull,
+		// The grid a controller holds before its first init.
+		Default = None
 	}
 }

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Client.Utils;
-using zalroVex.Json;
-using c_message = Client.Message;
 using zalroVex.Graph;
 
 namespace zalroVex.UI.Pad

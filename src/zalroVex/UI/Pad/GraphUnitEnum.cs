@@ -8,6 +8,9 @@ namespace zalroVex.UI.Pad
 		None,
 		AngularVelocity,
 		Angle,
-		MMLength
+		MMLength,
+		// The names the graph items give the length unit (millimetres in the data).
+		Length = MMLength,
+		UnitType_Length = MMLength
 	}
 }

@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Client.Utils;
-using Client.Utils.Json;
-using c_message = Client.Message;
 using zalroVex.Graph;
 using Client.Skin;
 using Client.Language;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Client.Utils;
-using c_message = Client.Message;
-using zalroVex.Json;
 
 namespace zalroVex.UI.Pad
 {

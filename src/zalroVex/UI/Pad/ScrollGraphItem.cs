@@ -6,7 +6,6 @@ using zalroVex.UI.Pad;
 using zalroVex.Data;
 using zalroVex.Graph;
 using UnityEngine.UI;
-using EDH.GolfSensorLocal.Table;
 
 namespace zalroVex.UI.Pad
 {

@@ -267,7 +267,7 @@ namespace zalroVex.UI.Pad
                 LeadArmAdduction_TS.SetCurrentValue(Mathf.RoundToInt(LeadArm_Top) - Mathf.RoundToInt(LeadArmMin), GraphCommon.getKeyDegreeString);
 
                 //=====================Sway Thrust Lift===========================
-                if (_swingClubData.modelType == Data.ModelType.Std)
+                if (_swingClubData.modelType == Client.Utils.EnumModelType.FullBody)
                 {
                     // These pass isSwitchInt false and isLengthType true, so the value keeps its
                     // decimals and the threshold is converted to metric when metric units are on.

@@ -5,7 +5,6 @@ using Client.Utils;
 using zalroVex.Data;
 using UnityEngine.UI;
 using Client.TableConversion;
-using Client.IP;
 
 namespace zalroVex.UI.Pad
 {

@@ -5,9 +5,7 @@ using Client.Utils;
 using UnityEngine;
 using zalroVex.Graph;
 using zalroVex.Data;
-using zalroVex.UI.Common;
 using UnityEngine.UI;
-using SimpleJSON;
 using DG.Tweening;
 using Vectrosity;
 
@@ -244,7 +242,7 @@ namespace zalroVex.UI.Pad
                    
                     // textureSize and texturelocalposition must be set before SetParam and before
                     // the label positions are refreshed, because both of them use these values.
-                    textureSize = GraphCommon.GetRenderTextureSize(itemType, texture,ref texturelocalposition);
+                    textureSize = GraphCommon.GetRenderTextureSize(itemType, texture.rectTransform,ref texturelocalposition);
                     baseGraph.SetParam(lineGridType, textureSize, graphData);
                     baseGraph.Initialize();
 

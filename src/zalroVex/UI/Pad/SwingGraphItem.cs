@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Client.Utils;
 using DG.Tweening;
-using EDH.GolfSensorLocal.Table;
 using zalroVex.Data;
 using zalroVex.UI;
 using zalroVex.UI.Pad;

@@ -2,12 +2,10 @@ using Client.Utils;
 using zalroVex.Data;
 using zalroVex.UI.Pad;
 using zalroVex.UI;
-using Selfie;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using zalroVex.Graph;
-using EDH.GolfSensorLocal.Table;
 
 namespace zalroVex.UI.Pad
 {

@@ -4,7 +4,6 @@ using Client.Utils;
 using zalroVex.Graph;
 using zalroVex.UI;
 using zalroVex.UI.Pad;
-using EDH.GolfSensorLocal.Table;
 using Client.TableConversion;
 
 namespace zalroVex.UI.Pad

@@ -9,10 +9,6 @@ using UnityEngine.EventSystems;
 using Client.Utils;
 using Client.TableConversion;
 using DG.Tweening;
-using DG.Tweening.Core;
-using Client.Graph;
-using Client.Golf;
-using EDH;
 
 namespace zalroVex.UI.Pad{
 	public class ScrollGraphController: MonoBehaviour{
