@@ -125,7 +125,7 @@ namespace zalroVex.UI.Pad{
 			} else {
 				for (int i = 0; i < dicSort.Count; i++) {
 					MT_Data_Graph graphData = dicSort [i];
-					ScrollCurveImageGraphItem _item = _graphItemDic [(TableType)graphData.Type];
+					ScrollCurveImageGraphItem _item = _graphItemDic [(TableType)graphData.ID];
 					_item.Clear ();
 					if (_item != null) {
 						_item.initUI (i, graphData, graphGridType, graphType);
