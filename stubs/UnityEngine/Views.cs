@@ -7,6 +7,8 @@
 // A field value for a UnityEngine.Object member is a path relative to the view's root ("" is the root);
 // a list of paths fills an array or List<T> of them; other values are converted to the member's type
 // (numbers, bools, strings, enums by name, lists, Color/Vector as [x, y, ...], objects for [Serializable] classes).
+// A member given null stays null (it is not wired); a name given to an asset member (Material, Texture2D, ...)
+// makes a blank placeholder asset of that name.
 // "events" gives a UnityEvent member of the node's components the persistent calls the editor would have set:
 // a call is { "target": path, "method": name[, "component": full type name][, "arg": fixed argument] }; without
 // "arg" the method gets the event's own value, or nothing.
@@ -37,6 +39,7 @@ namespace UnityEngine
                 throw new FormatException("View " + file + ": " + e.Message, e);
             }
             List<KeyValuePair<GameObject, Dictionary<string, object>>> nodes = new List<KeyValuePair<GameObject, Dictionary<string, object>>>();
+            Dictionary<Component, HashSet<string>> keptNull = new Dictionary<Component, HashSet<string>>();
             EngineHost.BeginDetached();
             try
             {
@@ -46,14 +49,18 @@ namespace UnityEngine
                     object fields;
                     if (node.Value.TryGetValue("fields", out fields))
                         foreach (KeyValuePair<string, object> field in (Dictionary<string, object>)fields)
-                            ApplyField(node.Key, root, field.Key, field.Value, file);
+                            ApplyField(node.Key, root, field.Key, field.Value, file, keptNull);
                     if (node.Value.TryGetValue("events", out fields))
                         foreach (KeyValuePair<string, object> evt in (Dictionary<string, object>)fields)
                             ApplyEvent(node.Key, root, evt.Key, (List<object>)evt.Value, file);
                 }
                 foreach (KeyValuePair<GameObject, Dictionary<string, object>> node in nodes)
                     foreach (Component c in node.Key.m_Components.ToArray())
-                        if (c.GetType().Assembly != typeof(Object).Assembly) Wire(c, new HashSet<Type> { c.GetType() });
+                    {
+                        HashSet<string> kept;
+                        keptNull.TryGetValue(c, out kept);
+                        if (c.GetType().Assembly != typeof(Object).Assembly) Wire(c, new HashSet<Type> { c.GetType() }, kept);
+                    }
                 return root;
             }
             finally
@@ -115,7 +122,7 @@ namespace UnityEngine
         }
 
         // The first component on the node with a field or writable property of the name gets the value.
-        static void ApplyField(GameObject go, GameObject root, string name, object json, string file)
+        static void ApplyField(GameObject go, GameObject root, string name, object json, string file, Dictionary<Component, HashSet<string>> keptNull)
         {
             foreach (Component c in go.m_Components)
             {
@@ -128,6 +135,12 @@ namespace UnityEngine
                     object value = Convert(json, type, root, file);
                     if (f != null) f.SetValue(c, value);
                     else p.SetValue(c, value, null);
+                    HashSet<string> kept;
+                    if (json == null)
+                    {
+                        if (!keptNull.TryGetValue(c, out kept)) keptNull[c] = kept = new HashSet<string>();
+                        kept.Add(name);
+                    }
                     return;
                 }
             }
@@ -167,7 +180,13 @@ namespace UnityEngine
         internal static object Convert(object json, Type type, GameObject root, string file)
         {
             if (json == null) return null;
-            if (typeof(Object).IsAssignableFrom(type)) return root != null ? Resolve(root, (string)json, type, file) : null;
+            if (typeof(Object).IsAssignableFrom(type))
+            {
+                if (root == null) return null;
+                if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type == typeof(Object))
+                    return Resolve(root, (string)json, type, file);
+                return MakeAsset(type, (string)json);
+            }
             if (type == typeof(string)) return System.Convert.ToString(json, CultureInfo.InvariantCulture);
             if (type.IsEnum) return json is string ? Enum.Parse(type, (string)json, true) : Enum.ToObject(type, System.Convert.ToInt64(json));
             if (type.IsPrimitive) return System.Convert.ChangeType(json, type, CultureInfo.InvariantCulture);
@@ -222,7 +241,7 @@ namespace UnityEngine
         }
 
         // Fills the still-null serialized fields of a project component, as a prefab saved in the editor has them.
-        static void Wire(Component c, HashSet<Type> chain)
+        static void Wire(Component c, HashSet<Type> chain, HashSet<string> keptNull = null)
         {
             foreach (FieldInfo f in Serialization.SerializedFields(c.GetType()))
             {
@@ -230,7 +249,7 @@ namespace UnityEngine
                 Type type = f.FieldType;
                 if (typeof(Object).IsAssignableFrom(type))
                 {
-                    if ((value as Object) == null) f.SetValue(c, MakeObject(c, f.Name, type, chain));
+                    if ((value as Object) == null && (keptNull == null || !keptNull.Contains(f.Name))) f.SetValue(c, MakeObject(c, f.Name, type, chain));
                 }
                 else if (value == null)
                 {
@@ -257,6 +276,11 @@ namespace UnityEngine
                 return added;
             }
             if (type.IsAbstract || type == typeof(Object)) return null;
+            return MakeAsset(type, name);
+        }
+
+        static Object MakeAsset(Type type, string name)
+        {
             Object asset = type == typeof(Sprite) ? Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f))
                 : type == typeof(Texture2D) ? new Texture2D(1, 1)
                 : type == typeof(RenderTexture) ? new RenderTexture(1, 1, 0)
