@@ -295,7 +295,9 @@ public enum PlayTimePoint
 	RecordSuccess = 3,
 	LoadDataSuccess = 4,
 	PlayStart = 5,
-	PlayEnd = 6
+	PlayEnd = 6,
+	// Compared by RadarMonitor.
+	OpenScreeDataSuccess = 7
 }
 
 public enum PlayerMode
@@ -413,7 +415,9 @@ public enum SkeletonTypeUI
 public enum SyncDataType
 {
 	SwingData = 0,
-	ScreenData = 1
+	ScreenData = 1,
+	// WebAccessManager's name for SwingData.
+	HitData = SwingData
 }
 
 public enum SyncState
@@ -424,7 +428,9 @@ public enum SyncState
 	UpFail = 3,
 	Downing = 4,
 	Downed = 5,
-	DonwFail = 6
+	DonwFail = 6,
+	// SyncObject's name for None: a queued item not yet uploaded.
+	NormalNotUp = None
 }
 
 public enum SystemState

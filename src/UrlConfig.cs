@@ -33,4 +33,20 @@ public class UrlConfig
     public static string UpLoadSnapShotUrl = "http://192.168.2.240:8080/myswservice/client/uploadSnapShot";
 
     public static string UpdateSnapShotDataUrl = string.Empty;
+
+    // NetSynchronization's endpoints (as UrlAddress), under the same base address.
+    public static string PreLogin { get { return baseUrl + "preLogin"; } }
+    public static string Login { get { return baseUrl + "userLogin"; } }
+    public static string Activation { get { return baseUrl + "activation"; } }
+    public static string checkLogin { get { return baseUrl + "checkLogin"; } }
+    public static string chkVersion { get { return baseUrl + "chkVersion"; } }
+    public static string syncSwingDataList { get { return baseUrl + "syncSwingDataList"; } }
+    public static string syncUserInfo { get { return baseUrl + "syncUserInfo"; } }
+}
+
+/// <summary>
+/// NetSynchronization's name for the server endpoints: the same list as UrlConfig.
+/// </summary>
+public class UrlAddress : UrlConfig
+{
 }

@@ -9,5 +9,7 @@ namespace zalroVex
 		FilghtScope,
 		TrackMan,
 		Calculate,
+		// RadarDataShow's name for none.
+		None = none,
 	}
 }

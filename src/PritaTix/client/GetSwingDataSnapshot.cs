@@ -9,9 +9,7 @@ using zalroVex;
 using zalroVex.Data;
 using PritaTix.client;
 using Ionic.Zip;
-using EDH.Data;
 using Client.Utils;
-using Client.Skin.Sprites;
 using Client.MiniJson.Extension;
 using zalroVex.UI.Pad;
 namespace PritaTix.client
@@ -420,7 +418,7 @@ namespace PritaTix.client
                 // it needs.
                 p.bodyLine.SetAllLines(false);
             }
-            MonoSingleton<PeopleShowMag>.Instance.ShowBodysObj(true);
+            MonoSingleton<PeopleShowMag>.Instance.ShowBodysObj(true, 0);
             MonoSingleton<PeopleShowMag>.Instance.setClubVisual(true);
             MonoSingleton<PeopleShowMag>.Instance.ShowClub(false);
             MonoSingleton<PeopleShowMag>.Instance.ShowJointsLineClear();

@@ -2,19 +2,13 @@ using Client.Utils;
 using Ionic.BZip2;
 using MiniJSON;
 using zalroVex.Data;
-using zalroVex.Math;
-using zalroVex.Records;
-using zalroVex.Users;
-using SimpleJSON;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using swingAI;
 
 namespace PritaTix.client
 {

@@ -4,11 +4,8 @@ using System.IO;
 using Client.Language;
 using zalroVex;
 using zalroVex.Data;
-using zalroVex.ui;
 using zalroVex.UI;
-using zalroVex.UI.Main;
 using zalroVex.UI.Pad;
-using zalroVex.UI.User;
 using PritaTix.client;
 using PdfSharp;
 using PdfSharp.Drawing;
@@ -93,11 +90,11 @@ namespace PritaTix.client
             }
             // All fonts use Unicode encoding so that the Chinese font and localized strings embed
             // with their glyphs.
-            font_Title = new XFont(fontNameTitle, FontSize_Title, XFontStyle.Bold, new XPdfFontOptions(PdfFontEncoding.Unicode));
-            font_Content = new XFont(fontNameContent, FontSize_Content, XFontStyle.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
-            font_Content_14 = new XFont(fontNameContent, FontSize_14, XFontStyle.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
-            font_HeadPage_Name = new XFont(fontNameTitle, FontSize_HeadPage_Name, XFontStyle.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
-            font_HeadPage_Date = new XFont(fontNameTitle, FontSize_HeadPage_Date, XFontStyle.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
+            font_Title = new XFont(fontNameTitle, FontSize_Title, XFontStyleEx.Bold, new XPdfFontOptions(PdfFontEncoding.Unicode));
+            font_Content = new XFont(fontNameContent, FontSize_Content, XFontStyleEx.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
+            font_Content_14 = new XFont(fontNameContent, FontSize_14, XFontStyleEx.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
+            font_HeadPage_Name = new XFont(fontNameTitle, FontSize_HeadPage_Name, XFontStyleEx.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
+            font_HeadPage_Date = new XFont(fontNameTitle, FontSize_HeadPage_Date, XFontStyleEx.Regular, new XPdfFontOptions(PdfFontEncoding.Unicode));
 
             pdfDocument = new PdfDocument();
 
@@ -953,7 +950,7 @@ namespace PritaTix.client
 
         private XForm createTable(XGraphics gfx, XUnit formWidth, XUnit formHeight, int rows, int columns, List<PDFThresholdItem> dicStr, float[] closRatio = null)
         {
-            XForm _img_sortArrow = new XForm(gfx, formWidth, formHeight);
+            XForm _img_sortArrow = new XForm(pdfDocument, formWidth, formHeight);
             XGraphics _grf = XGraphics.FromForm(_img_sortArrow);
 
             var isChangeCloWidths = false;
@@ -1046,7 +1043,7 @@ namespace PritaTix.client
             double rightPartWidth = rate2 * pageWidth;
             // pic 2 :
 
-            XForm img_right = new XForm(gfx,
+            XForm img_right = new XForm(pdfDocument,
               (XUnit)rightPartWidth
               , (XUnit)(pageHeight * 0.3f));
             XGraphics _grf = XGraphics.FromForm(img_right);
@@ -1137,7 +1134,7 @@ namespace PritaTix.client
 
             //xform start 
 
-            XForm _img_sortArrow = new XForm(gfx, pageWidth, (XUnit)(pageHeight * 0.3f));
+            XForm _img_sortArrow = new XForm(pdfDocument, pageWidth, (XUnit)(pageHeight * 0.3f));
             XGraphics _grf = XGraphics.FromForm(_img_sortArrow);
 
             XColor cl = PdfSharp.Drawing.XColor.FromArgb(240, 240, 240);

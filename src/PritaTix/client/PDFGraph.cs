@@ -22,7 +22,7 @@ namespace PritaTix.client
 		/// <summary>
 		/// Only n of 1 or 2 draws anything; any other value hides both graph items.
 		/// </summary>
-		public void RefreshGraph(int n, SwingClubData swingClubData, int index)
+		public void RefreshGraph(int n, SwingClubData swingClubData, int index = 0)
 		{
 			_item2.gameObject.SetActive(n == 2);
 			_item1.gameObject.SetActive(n == 1);

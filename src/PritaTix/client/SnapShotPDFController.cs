@@ -5,7 +5,6 @@ using System.IO;
 using System.Text;
 using Client.Language;
 using Client.Utils;
-using EDH.Golf;
 using ALROVO;
 using zalroVex;
 using zalroVex.Data;
@@ -265,7 +264,7 @@ namespace PritaTix.client
             //生成默认pdf的名称，语言为英语名字为姓，其他语言日文名字
             string firstNameFirstTwo = string.IsNullOrEmpty(configData.userInfo.userBaseInfo.firstName) ? string.Empty : configData.userInfo.userBaseInfo.firstName.Substring(0, 1).ToUpper() + "_";
             string playerInfoName = string.Empty;
-            if (LocalLanguage.instance.CurrentLanguage == Client.LanguageType.English) {
+            if (LocalLanguage.instance.CurrentLanguage == EnumLanguage.English) {
                 playerInfoName = firstNameFirstTwo + configData.userInfo.userBaseInfo.lastName;
             }
             else {

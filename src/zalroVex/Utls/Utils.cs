@@ -10,7 +10,7 @@ namespace zalroVex.Utls
     /// Helpers of the data and graph code: ids, record folder names, times, colours, lengths and
     /// axis ranges.
     /// </summary>
-    public class Utils
+    public partial class Utils
     {
         /// <summary>
         /// GB2312 codes where the level-1 Chinese characters of each pinyin initial begin; they are

@@ -5,10 +5,8 @@ using MiniJSON;
 using PritaTix.client;
 using Client.Utils;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 
-using Client.Logic;
 
 namespace zalroVex.UI.Pad
 {

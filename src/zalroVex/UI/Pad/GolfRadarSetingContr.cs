@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Client.Utils;
-using UnityEngine.SceneManagement;
-using zalroVex.Equipment;
 using zalroVex.Data;
 namespace zalroVex.UI.Pad
 {

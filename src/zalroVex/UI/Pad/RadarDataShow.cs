@@ -7,7 +7,6 @@ using UnityEngine.EventSystems;
 using Client.Utils;
 using UnityEngine.UI;
 using DG.Tweening;
-using EventHandler = Client.EventHandler;
 
 namespace zalroVex.UI.Pad
 {

@@ -102,7 +102,7 @@ namespace zalroVex.UI.Pad
 		/// </summary>
 		public void ChangeRadarLanguage(ref string input)
 		{
-			if (Client.Language.LocalLanguage.instance.CurrentLanguage == Client.Language.LanguageType.English)
+			if (Client.Language.LocalLanguage.instance.CurrentLanguage == EnumLanguage.English)
 			{
 				return;
 			}

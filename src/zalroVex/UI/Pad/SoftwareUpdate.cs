@@ -7,7 +7,6 @@ using DG.Tweening;
 using PritaTix.client;
 using Client.Utils;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 
 namespace zalroVex.UI.Pad
