@@ -88,6 +88,8 @@ namespace PritaTix.client
                 fontNameTitle = "等线";
                 fontNameContent = "等线";
             }
+            if (PdfSharp.Fonts.GlobalFontSettings.FontResolver == null)
+                PdfSharp.Fonts.GlobalFontSettings.FontResolver = new PDFFontResolver();
             // All fonts use Unicode encoding so that the Chinese font and localized strings embed
             // with their glyphs.
             font_Title = new XFont(fontNameTitle, FontSize_Title, XFontStyleEx.Bold, new XPdfFontOptions(PdfFontEncoding.Unicode));
