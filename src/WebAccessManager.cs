@@ -207,20 +207,19 @@ public class WebAccessManager : MonoSingleton<WebAccessManager>, UpdateComponent
                     upLoad_dic.Add("swingDesc", _configObject.swingDesc);
                     upLoad_dic.Add("swingGrade", Json.Serialize(_configObject.swingGrade.Serialize(ClientConfig.DataVersionCode)));
 
-                    Dictionary<string, string> upLoadFile_dic = new Dictionary<string, string>();
-                    // The path uses the swing id twice. For id "abc" it is
-                    // {PersistentHitDataPath}/abc/SwingData/abc.hd. If the file is missing, the
-                    // swingData part is left out and the metadata is posted alone.
-                    string fileName = string.Format("{0}/{1}/SwingData/{2}.hd", CommonVariable.PersistentHitDataPath, _configObject.swingVersion.id, _configObject.swingVersion.id);
+                    Dictionary<string, byte[]> upLoadFile_dic = new Dictionary<string, byte[]>();
+                    // The swing's data file as saved (encrypted, as the web player reads it back).
+                    // If the file is missing, the swingData part is left out and the metadata is
+                    // posted alone.
+                    string fileName = _configObject.GetEncryptSwingDataFileName();
                     Debug.LogError("============2222====fileName========="+fileName);
                     if (File.Exists(fileName))
                     {
-                        string jsonDataString = FileHelper.ReadJsonFromFileString(fileName);
-                        upLoadFile_dic.Add("swingData", jsonDataString);
+                        upLoadFile_dic.Add("swingData", File.ReadAllBytes(fileName));
                     }
 
                     CoroutineParam uploadParam = new CoroutineParam();
-                    yield return Post(UrlConfig.UpLoadSwingDataUrl, upLoad_dic, upLoadFile_dic, null, uploadParam);
+                    yield return Post(UrlConfig.UpLoadSwingDataUrl, upLoad_dic, null, upLoadFile_dic, uploadParam);
 
                     if (!uploadParam.param.ToString().Equals("-1"))
                     {
@@ -254,7 +253,7 @@ public class WebAccessManager : MonoSingleton<WebAccessManager>, UpdateComponent
                             upLoad_dic.Add("swingSyncVersion", Json.Serialize(_configObject.swingVersion.Serialize(ClientConfig.DataVersionCode)));
                             upLoad_dic.Add("syncVersion", Json.Serialize(syncVersion.Serialize(ClientConfig.DataVersionCode)));
                             Dictionary<string, string> upLoadFile_dic = new Dictionary<string, string>();
-                            string jsonDataString = Json.Serialize(_swingComent);
+                            string jsonDataString = Json.Serialize(_swingComent.Serialize(ClientConfig.DataVersionCode));
                             upLoadFile_dic.Add("commentData", jsonDataString);
 
                             CoroutineParam uploadParam = new CoroutineParam();
