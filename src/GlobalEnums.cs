@@ -256,7 +256,9 @@ public enum HitState
 public enum KeyCalcuTilt
 {
 	SpineForward = 0,
-	SpineSide = 1
+	SpineSide = 1,
+	// The forward tilt of the spine (GraphKeyCalculate.GetSkeletonsTilt).
+	Spine = SpineForward
 }
 
 public enum KeyCalcuTurn

@@ -1,5 +1,4 @@
 using System;
-using EDH.GolfSensorLocal;
 using zalroVex.Data;
 using UnityEngine;
 

@@ -3,8 +3,6 @@ using Client.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using EDH.GolfSensorLocal;
-using Client.Common;
 namespace zalroVex.Utls
 {
 	public class TrainActionUtils

@@ -2,8 +2,6 @@ using Client.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using EDH.GolfSensorLocal;
-using Client.Common;
 using zalroVex.Graph;
 
 namespace zalroVex.Utls

@@ -28,6 +28,11 @@ namespace zalroVex.UI.Pad
 		LeadKneeAngle,
 		TrailKneeAngle,
 		RibcageForwardTilt,
-		HipForwardTilt
+		HipForwardTilt,
+		// Defaults of the body lines' RefreshLabel; appended so that no member is renumbered.
+		FrontHead,
+		Spine,
+		Multi,
+		Null = None
 	}
 }

@@ -86,7 +86,7 @@ namespace zalroVex.UI.Pad
         private void init()
         {
 
-            if (type == BodyLineUIEnum.ONE)
+            if (type == BodyLineUIEnum.People1)
             {
                 this.people = Client.Utils.MonoSingleton<PeopleMag>.Instance.G_PeopleList[0];
 
@@ -1683,7 +1683,7 @@ namespace zalroVex.UI.Pad
             TrainActionView.isOutRange = Client.Utils.MonoSingleton<MainUIContext>.Instance.TrainActionModel.IsOutRange();
             // The circle is updated only for the upper group and only when the drill contains one
             // of the listed rotation states. Tilt states alone never move it.
-            if (TrainActionView.CurrentTrainGroupState == TrainBodyState.UPPER)
+            if (TrainActionView.CurrentTrainGroupState == TrainGroupState.FreeTrain)
             {
                 if (Client.Utils.MonoSingleton<MainUIContext>.Instance.TrainActionModel.Contains(TrainObjectState.Knees) ||
                           Client.Utils.MonoSingleton<MainUIContext>.Instance.TrainActionModel.Contains(TrainObjectState.Thighs) ||

@@ -61,19 +61,19 @@ namespace zalroVex.UI.Pad
 				circleList.Add(insGo);
 				angle++;
 			}
-			Messenger.AddListener(EventName.m_ui_evt_mainui_current_opendatatype_changed, OnOpenDataChange);
-			Messenger.AddListener(EventName.m_ui_evt_mainui_current_page_changed, OnPageChange);
-			Messenger.AddListener(EventName.m_evt_people_current_playertrainstate_change, OnTrainStateChange);
-			Messenger.AddListener(EventName.m_evt_current_apply_user_id_changed, OnCurrentApplyUserChange);
-			Messenger<bool>.AddListener(EventName.m_ui_evt_studentmodle_currentHandedness_changed, OnCurrentHandednessChange);
+			Messenger.AddListener(MainUIContext.M_UI_EVT_CURRENT_OPENDATATYPE_CHANGED, OnOpenDataChange);
+			Messenger.AddListener(MainUIContext.M_UI_EVT_CURRENT_PAGE_CHANGED, OnPageChange);
+			Messenger.AddListener(MainUIContext.M_EVT_PEOPLE_CURRENT_PLAYERTRAINSTATE_CHANGED, OnTrainStateChange);
+			Messenger.AddListener(UserContext.M_EVT_CURRENT_APPlY_USER_ID_CHANGED, OnCurrentApplyUserChange);
+			Messenger<bool>.AddListener(MainUIContext.M_UI_EVT_STUDENTMODLE_CURRENThANDEDNESS_CHANGED, OnCurrentHandednessChange);
         }
 
         private void Destroy()
         {
-			Messenger.RemoveListener(EventName.m_ui_evt_mainui_current_opendatatype_changed, OnOpenDataChange);
-			Messenger.RemoveListener(EventName.m_ui_evt_mainui_current_page_changed, OnPageChange);
-			Messenger.RemoveListener(EventName.m_evt_people_current_playertrainstate_change, OnTrainStateChange);
-			Messenger.RemoveListener(EventName.m_evt_current_apply_user_id_changed, OnCurrentApplyUserChange);
+			Messenger.RemoveListener(MainUIContext.M_UI_EVT_CURRENT_OPENDATATYPE_CHANGED, OnOpenDataChange);
+			Messenger.RemoveListener(MainUIContext.M_UI_EVT_CURRENT_PAGE_CHANGED, OnPageChange);
+			Messenger.RemoveListener(MainUIContext.M_EVT_PEOPLE_CURRENT_PLAYERTRAINSTATE_CHANGED, OnTrainStateChange);
+			Messenger.RemoveListener(UserContext.M_EVT_CURRENT_APPlY_USER_ID_CHANGED, OnCurrentApplyUserChange);
         }
 		
 		private void InitListAngle()

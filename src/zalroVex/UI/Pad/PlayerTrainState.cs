@@ -7,6 +7,8 @@ namespace zalroVex.UI.Pad
 	{
 		None,
 		Play,
-		Stop
+		Stop,
+		// Training is open but not started (TrainActionView resets its choices on it).
+		Enable = None
 	}
 }

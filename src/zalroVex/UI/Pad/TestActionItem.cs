@@ -1,6 +1,5 @@
 using Client.Utils;
 using System;
-using EDH.GolfSensorLocal.Table;
 using UnityEngine;
 using UnityEngine.UI;
 using zalroVex.Graph;

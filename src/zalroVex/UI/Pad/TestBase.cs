@@ -2,7 +2,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using Client.Utils;
-using Client.Audio;
 using zalroVex.UI;
 using zalroVex.UI.Pad;
 using zalroVex.Data;

@@ -1,12 +1,9 @@
 using zalroVex.Graph;
-using zalroVex.UI.Components;
-using Client.ImportFileTools;
 using Client.Language;
 using Client.TableConversion;
 using Client.Utils;
 using UnityEngine;
 using UnityEngine.UI;
-using sydavan.tstd.lib.extendedFile;
 using Vectrosity;
 
 namespace zalroVex.UI.Pad

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Com.Torvafen.ZalroVexPro.Model;
-using EDH;
-using EDH.SocketSystem;
 using Client;
 using Client.Skin;
 using Client.Utils;

@@ -2,15 +2,10 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.Events;
 using System.Collections.Generic;
-using Localization;
 using Client.Utils;
 using Client;
-using zalroVex.Net;
 using zalroVex.Graph;
 using Client.TableConversion;
-using SC.lib.Event;
-using Client.Plugins.MultiLanguage;
-using Client.Plugins.MultiLanguage.ResourceService;
 
 namespace zalroVex.UI.Pad
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Localization;
 using Client.TableConversion;
 using System;
 using Com.Torvafen.ZalroVexPro.Model;

@@ -65,7 +65,7 @@ namespace zalroVex.UI.Pad
             { //右键添加用户
                 path = "PC/UI/Swing/SelectUser_Window";
             }
-            else if (type == WinPanelType.NONE)
+            else if (type == WinPanelType.None)
             { //不显示窗口
                 // NONE only removes the current panel.
                 if (PanelObject != null)

@@ -22,6 +22,8 @@ namespace Com.Torvafen.ZalroVexPro.Model
         AdvancedSideTilts = 2,
         AdvancedForwardTilts = 3,
         ElbowAngleAndRibcageRotation = 4,
+        // Free training: single measures, no group.
+        FreeTrain = None,
     }
 
     /// <summary>
@@ -50,6 +52,8 @@ namespace Com.Torvafen.ZalroVexPro.Model
         TrailElbow = 16,
         LeadKnee = 17,
         TrailKnee = 18,
+        // The default-initialised part.
+        Default = Knees,
     }
 
     /// <summary>
