@@ -131,7 +131,7 @@ namespace zalroVex.Calculate
 			HitData hitData = (HitData) data;
 			// Uses the right foot-to-knee vector rather than a bone direction, measured against
 			// +x. It is positive when z < 0.
-			Vector3 middlefoot = hitData.skeletonsData[(int) SkeletonType.RightFootMiddle].position;
+			Vector3 middlefoot = hitData.skeletonsData[(int) SkeletonType.RightFoot].position;
 			Vector3 knee = hitData.skeletonsData[(int) SkeletonType.RightLeg].position;
 			Vector3 initialPoint = knee - middlefoot;
 			value = Vector3.Angle(new Vector3(initialPoint.x, 0, initialPoint.z), Vector3.right);
@@ -300,7 +300,7 @@ namespace zalroVex.Calculate
 			//测量Y根据左右手
 			HitData hitData = (HitData) data;
 			UserInfo userInfo = (UserInfo) userData;
-			var rotation = hitData.skeletonsData[(int) SkeletonType.Root].rotation;
+			var rotation = hitData.skeletonsData[(int) SkeletonType.Hips].rotation;
 			var initialPoint = HitDataCalculate.getSkeletonDirection(hitData, SkeletonType.Hips, userInfo.userBaseInfo.grasp_ClubeStyle ? Vector3.right : Vector3.left);
 			// Reference axis is +x or -x by grasp_ClubeStyle. The result is unsigned, 0..180.
 			value = Vector3.Angle(new Vector3(initialPoint.x, 0, initialPoint.z), userInfo.userBaseInfo.grasp_ClubeStyle ? Vector3.right : Vector3.left);
@@ -313,7 +313,7 @@ namespace zalroVex.Calculate
 			//测量Y根据左右手
 			HitData hitData = (HitData) data;
 			UserInfo userInfo = (UserInfo) userData;
-			var centor = hitData.skeletonsData[(int) SkeletonType.Root].position;
+			var centor = hitData.skeletonsData[(int) SkeletonType.Hips].position;
 			var left = hitData.skeletonsData[6].position;
 			var right = hitData.skeletonsData[3].position;
 			// Midpoint of skeletonsData[6] and [3].
