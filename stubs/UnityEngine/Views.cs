@@ -8,8 +8,8 @@
 // a list of paths fills an array or List<T> of them; other values are converted to the member's type
 // (numbers, bools, strings, enums by name, lists, Color/Vector as [x, y, ...], objects for [Serializable] classes).
 // "events" gives a UnityEvent member of the node's components the persistent calls the editor would have set:
-// a call is { "target": path, "method": name[, "component": full type name][, "arg": fixed argument] }; without
-// "arg" the method gets the event's own value, or nothing.
+// a call is { "target": path, "method": name[, "component": full type name][, "arg": fixed argument]
+// [, "argObject": path of a fixed object argument] }; without either the method gets the event's own value, or nothing.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -158,6 +158,13 @@ namespace UnityEngine
                 Component receiver = owner == null ? null : type != null ? owner.GetComponent(type)
                     : owner.m_Components.FirstOrDefault(c => c.GetType().GetMethods(Members).Any(mi => mi.Name == (string)method));
                 if (receiver == null) Debug.LogError("View " + file + ": nothing on '" + path + "' has a method " + method);
+                else if (call.TryGetValue("argObject", out arg))
+                {
+                    // An object argument: the object at the path, as the component the method takes.
+                    Type taken = receiver.GetType().GetMethods(Members).Where(mi => mi.Name == (string)method && mi.GetParameters().Length == 1)
+                        .Select(mi => mi.GetParameters()[0].ParameterType).FirstOrDefault(t => typeof(Object).IsAssignableFrom(t)) ?? typeof(GameObject);
+                    target.AddPersistentCall(receiver, (string)method, null, Resolve(root, (string)arg, taken, file));
+                }
                 else target.AddPersistentCall(receiver, (string)method,
                     call.TryGetValue("arg", out arg) ? System.Convert.ToString(arg, CultureInfo.InvariantCulture) : null);
             }

@@ -24,6 +24,7 @@ namespace UnityEngine.Events
         [SerializeField] internal string method;
         [SerializeField] internal string argument;
         [SerializeField] internal bool fixedArgument;
+        [SerializeField] internal Object objectArgument;
     }
 
     /// <summary>
@@ -39,9 +40,10 @@ namespace UnityEngine.Events
         [NonSerialized]
         private List<Delegate> m_Calls;
 
-        internal void AddPersistentCall(Object target, string method, string argument)
+        internal void AddPersistentCall(Object target, string method, string argument, Object objectArgument = null)
         {
-            m_PersistentCalls.Add(new PersistentCall { target = target, method = method, argument = argument, fixedArgument = argument != null });
+            m_PersistentCalls.Add(new PersistentCall { target = target, method = method, argument = argument,
+                fixedArgument = argument != null || objectArgument != null, objectArgument = objectArgument });
         }
 
         /// <summary>Runs the persistent calls whose target still exists; value is the event's argument, if any.</summary>
@@ -53,12 +55,13 @@ namespace UnityEngine.Events
                 MethodInfo[] methods = call.target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                     .Where(m => m.Name == call.method).ToArray();
                 MethodInfo one = methods.FirstOrDefault(m => m.GetParameters().Length == 1
-                    && (call.fixedArgument || (hasValue && (value == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(value)))));
+                    && (call.objectArgument != null ? m.GetParameters()[0].ParameterType.IsInstanceOfType(call.objectArgument)
+                        : call.fixedArgument || (hasValue && (value == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(value)))));
                 MethodInfo none = methods.FirstOrDefault(m => m.GetParameters().Length == 0);
                 if (one != null)
                 {
                     Type type = one.GetParameters()[0].ParameterType;
-                    object arg = !call.fixedArgument ? value : type.IsEnum ? Enum.Parse(type, call.argument)
+                    object arg = !call.fixedArgument ? value : call.objectArgument != null ? call.objectArgument : type.IsEnum ? Enum.Parse(type, call.argument)
                         : Convert.ChangeType(call.argument, type, System.Globalization.CultureInfo.InvariantCulture);
                     one.Invoke(call.target, new object[] { arg });
                 }
