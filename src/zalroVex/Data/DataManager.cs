@@ -12,13 +12,11 @@ using System.IO;
 using System.Threading;
 using Client.MiniJson.Extension;
 using zalroVex.Utls;
-using Client.Network;
 using Client.TableConversion;
 using zalroVex.UI.Pad;
 using System.Xml;
 using System.Linq;
 using Ionic.Zip;
-using zalroVex.UI.Setting;
 namespace zalroVex.Data
 {
     public class DataManager : Singleton<DataManager>

@@ -27,6 +27,10 @@ namespace zalroVex.Data
         public SyncVersion snapShotVersion;
         public List<SyncVersion> snapShotVersionList = new List<SyncVersion>();
         public RadarType radarType;
+        // The radar summary RadarMonitor fills through Utils.SwitchRadar; not saved.
+        public float RadarClubSpeed;
+        public int RadarClubSpeedRegion;
+        public string RadarTrajectory;
         public DateTime time = DateTime.Now;
         public float time_zone;
         public long swingDataCreateTime;
