@@ -92,7 +92,7 @@ namespace UnityEngine
                 foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (needed != null && GetComponent(needed) == null) AddComponent(needed);
 
-            Component c = (Component)Activator.CreateInstance(componentType, true);
+            Component c = (Component)Serialization.NewInstance(componentType);
             c.m_GameObject = this;
             m_Components.Add(c);
             MonoBehaviour b = c as MonoBehaviour;

@@ -61,11 +61,22 @@ namespace UnityEngine
                 && !t.Assembly.GetName().Name.StartsWith("System");
         }
 
+        // A type without a parameterless constructor still gets its base classes' own (the engine's fields).
         internal static object NewInstance(Type t)
         {
-            return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                ? Activator.CreateInstance(t, true)
-                : FormatterServices.GetUninitializedObject(t);
+            if (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                return Activator.CreateInstance(t, true);
+            object instance = FormatterServices.GetUninitializedObject(t);
+            for (Type b = t.BaseType; b != null; b = b.BaseType)
+            {
+                ConstructorInfo ctor = b.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                if (ctor != null)
+                {
+                    ctor.Invoke(instance, null);
+                    break;
+                }
+            }
+            return instance;
         }
 
         // Copies every serialized field from source to target, remapping references into the cloned hierarchy.
@@ -197,7 +208,7 @@ namespace UnityEngine
             foreach (Component c in source.m_Components)
             {
                 if (c is Transform || c.m_Destroyed) continue;
-                Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
+                Component copy = (Component)Serialization.NewInstance(c.GetType());
                 copy.m_GameObject = go;
                 go.m_Components.Add(copy);
                 if (c is Behaviour) ((Behaviour)copy).m_Enabled = ((Behaviour)c).m_Enabled;
