@@ -1,4 +1,5 @@
 using Client.Utils;
+using PritaTix.client;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using zalroVex;
@@ -50,9 +51,15 @@ public class zalroVexClient : MonoBehaviour
     private void OnConfigDataCopied()
     {
         dataManager = Singleton<DataManager>.Instance;
+        dataManager.SetUrlConfig();
+        // What the scene held: the config, the hub device and the sensors, the figures and cameras,
+        // and the web parts; the figures read the config and the sensors as they start.
         new GameObject("Base").AddComponent<Base>();
-        // The scene objects of the other parts come here as their parts join the build:
-        // DependencyInjection, SenserManager, PeopleMag with its People, PeopleShowMag, CameraMag.
+        new GameObject("DependencyInjection").AddComponent<DependencyInjection>();
+        new GameObject("SenserManager").AddComponent<SenserManager>();
+        Instantiate(Resources.Load<GameObject>("Scene/SwingScene"));
+        new GameObject("BgNetManagerSimple").AddComponent<BgNetManagerSimple>();
+        new GameObject("NetSynchronization").AddComponent<NetSynchronization>();
         Singleton<ApplicationUI>.Instance.init();
         Singleton<ApplicationUI>.Instance.openWindowObject(WINDOWOBJECT_TYPE.IP_MAINUI, SHOW_EFFECT.NONE, false, true);
     }

@@ -71,6 +71,7 @@ LANGUAGE = [
     ("PopWnd.SelectClub.9Iron", "9 Iron", "9番アイアン", "九号铁"),
     ("PopWnd.SelectClub.1Wedge", "PW", "PW", "劈起杆"),
     ("PopWnd.SelectClub.2Wedge", "SW", "SW", "沙坑杆"),
+    ("PopWnd.SelectClub.3Wedge", "LW", "LW", "高抛杆"),
     ("PopWnd.SelectPlayer.Title", "Player", "プレーヤー", "球员"),
     ("PopWnd.Handedness.Title", "Handedness", "利き手", "惯用手"),
     ("PopWnd.StudentMode.Title", "Sensors worn", "センサーの装着", "传感器佩戴"),
@@ -124,7 +125,7 @@ SKIN_COLOR = [
     (6, "Common.PopWndUI.PlainTxt", 1, 5),
 ]
 
-# Club: ID (the club's number in ClubWindow), Name, Type (EnumClub), Number, ClubLength (inch),
+# Club: ID (the club's number in ClubWindow; BagInfo.GetCurrentClub falls back to the 13th club), Name, Type (EnumClub), Number, ClubLength (inch),
 # SwingLength, GripLength, GraspLength (cm), LieAngle, LoftAngle (degrees).
 CLUB = [
     (1, "Driver", 0, "1", 45.0, 114.3, 27.0, 10.0, 59.0, 10.5),
@@ -139,6 +140,7 @@ CLUB = [
     (10, "HyBrid", 6, "1", 40.5, 102.9, 27.0, 10.0, 59.0, 21.0),
     (11, "PW", 2, "", 35.75, 90.8, 27.0, 10.0, 63.5, 45.0),
     (12, "SW", 4, "", 35.25, 89.5, 27.0, 10.0, 64.0, 56.0),
+    (13, "LW", 5, "", 35.0, 88.9, 27.0, 10.0, 64.0, 60.0),
 ]
 
 # UrlConfig: ID, Url, Type. Row 1 is the base every other row's Url is appended to (DataManager.SetUrlConfig).

@@ -122,10 +122,11 @@ namespace UnityEngine
             }
         }
 
-        // The first component on the node with a field or writable property of the name gets the value.
+        // The first component on the node with a field or writable property of the name gets the value; the transform
+        // comes last, so a project component's member named like one of the transform's (parent, ...) gets it.
         static void ApplyField(GameObject go, GameObject root, string name, object json, string file, Dictionary<Component, HashSet<string>> keptNull)
         {
-            foreach (Component c in go.m_Components)
+            foreach (Component c in go.m_Components.OrderBy(c => c is Transform))
             {
                 for (Type t = c.GetType(); t != null && t != typeof(Object); t = t.BaseType)
                 {
