@@ -11,23 +11,20 @@ namespace ALROVO
     public delegate void ECalendarCallBack(int wid,DateTime time,bool isChek, GameObject go);
 
     /// <summary>
-    /// A date picker: its owner writes the picked range into its result label and closes it.
+    /// The date picker itself: its owner shows the picked range on it and closes it.
     /// </summary>
     public class ECalendar : MonoBehaviour
     {
-        public Text G_ShowSelectResult;
+        public Text selectResult;
 
-        public void SetG_ShowSelectResult(string text)
+        public void SetG_ShowSelectResult(string result)
         {
-            G_ShowSelectResult.text = text;
+            selectResult.text = result;
         }
 
-        /// <summary>
-        /// Hides the calendar when isClose is set; go is the object the calendar reported from.
-        /// </summary>
-        public void OnClickCloseCalendar(bool isClose, GameObject go)
+        public void OnClickCloseCalendar(bool isCheck, GameObject go)
         {
-            gameObject.SetActive(!isClose);
+            gameObject.SetActive(false);
         }
     }
 }
