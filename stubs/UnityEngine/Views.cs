@@ -1,14 +1,14 @@
 // Stand-in for Unity's prefabs (engine stand-in): builds a view file (<path>.prefab.json) into a template
 // hierarchy outside the scene, applies its "fields", then wires the still-null serialized fields of the
 // project's components as Unity's deserializer gives a prefab its references.
+// A member a view gives null stays null (it is not wired); a name given to an asset member (Material,
+// Texture2D, ...) makes a blank placeholder asset of that name.
 //
 // A node: { "name": "...", "components": ["Full.Type.Name", ...], "active": false, "text": "...",
 //           "fields": { "member": value, ... }, "events": { "onClick": [ call, ... ] }, "children": [ node, ... ] }
 // A field value for a UnityEngine.Object member is a path relative to the view's root ("" is the root);
 // a list of paths fills an array or List<T> of them; other values are converted to the member's type
 // (numbers, bools, strings, enums by name, lists, Color/Vector as [x, y, ...], objects for [Serializable] classes).
-// A member given null stays null (it is not wired); a name given to an asset member (Material, Texture2D, ...)
-// makes a blank placeholder asset of that name.
 // "events" gives a UnityEvent member of the node's components the persistent calls the editor would have set:
 // a call is { "target": path, "method": name[, "component": full type name][, "arg": fixed argument] }; without
 // "arg" the method gets the event's own value, or nothing.
