@@ -67,7 +67,8 @@ public enum EnumSenserChannel
 	C_2402 = 2,
 	C_2448 = 3,
 	C_2475 = 4,
-	C_2470 = 5
+	C_2470 = 5,
+	C_UNKNOW = 6
 }
 
 public enum EnumUrl
@@ -256,7 +257,9 @@ public enum HitState
 public enum KeyCalcuTilt
 {
 	SpineForward = 0,
-	SpineSide = 1
+	SpineSide = 1,
+	// The forward tilt of the spine (GraphKeyCalculate.GetSkeletonsTilt).
+	Spine = SpineForward
 }
 
 public enum KeyCalcuTurn
@@ -295,7 +298,9 @@ public enum PlayTimePoint
 	RecordSuccess = 3,
 	LoadDataSuccess = 4,
 	PlayStart = 5,
-	PlayEnd = 6
+	PlayEnd = 6,
+	// Compared by RadarMonitor.
+	OpenScreeDataSuccess = 7
 }
 
 public enum PlayerMode
@@ -356,6 +361,7 @@ public enum SkeleMoveType
 /// </summary>
 public enum SkeletonType
 {
+	norsmal = -1,
 	Hips = 0,
 	RightUpLeg = 1,
 	RightLeg = 2,
@@ -413,7 +419,9 @@ public enum SkeletonTypeUI
 public enum SyncDataType
 {
 	SwingData = 0,
-	ScreenData = 1
+	ScreenData = 1,
+	// WebAccessManager's name for SwingData.
+	HitData = SwingData
 }
 
 public enum SyncState
@@ -424,7 +432,9 @@ public enum SyncState
 	UpFail = 3,
 	Downing = 4,
 	Downed = 5,
-	DonwFail = 6
+	DonwFail = 6,
+	// SyncObject's name for None: a queued item not yet uploaded.
+	NormalNotUp = None
 }
 
 public enum SystemState
