@@ -8,7 +8,7 @@ namespace zalroVex.UI.Pad
     /// Pairs an Image with a skeleton type; sprite is filled from this object in Start.
     /// </summary>
     public class SenserImageItem : MonoBehaviour {
-        public SkeletonType skeletonType = SkeletonType.norsmal;
+        public SkeletonType skeletonType = (SkeletonType)(-1);
         public Image sprite;
 
 
