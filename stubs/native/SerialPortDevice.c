@@ -12,8 +12,11 @@
  *   ZALROVEX_HUB_SENSORS       the sensors switched on, "id[:MHz[:level]]" items and "a-b" ranges,
  *                              comma-separated (default "1-18": the full-body set, 18 the club); MHz is
  *                              the sensor's channel (default the hub's), level its battery 0..7
- *                              (default 6). Read when the port opens: opening switches them on.
- *   ZALROVEX_HUB_PORT          the only port name that opens (default: any name opens).
+ *                              (default 6). Read when the port opens: opening switches them on. Read
+ *                              again when it changes: the sensors it lists are then the ones there,
+ *                              switched on (a sensor switched on by hand, such as a spare).
+ *   ZALROVEX_HUB_PORT          the only port name that opens (default: any name opens). Set to another
+ *                              name while the port is open, the hub is unplugged: the port closes.
  *   ZALROVEX_HUB_FIRMWARE_DIR  folder with the plain firmware images (mbh_b.bin, mbh_a.bin, mbs_b.bin,
  *                              mbs_am0.bin, mbs_am4.bin); a part that is flashed takes the version of
  *                              its image there (read at 0x400 as SenserManager reads it), because the
@@ -168,6 +171,7 @@ typedef struct
 {
     int used;
     int open;
+    char port[256];
     ReceivedDataCallback onData;
     StatusChangedCallback onStatus;
     double openedAt;
@@ -238,28 +242,17 @@ static void add_sensor(int id, int mhz, int level)
     s->id = id;
     s->mhz = mhz;
     s->level = level;
+    s->on = 1;
     for (int i = 0; i < 3; i++)
     {
         set_version(s->version[i], 1, 0, 1, 0);
     }
 }
 
-static void hub_setup(void)
+/* Reads ZALROVEX_HUB_SENSORS when it differs from the last one read: the sensors it lists are then
+ * the ones there, switched on (as by hand). */
+static void read_sensor_setting(void)
 {
-    if (!hub.ready)
-    {
-        hub.ready = 1;
-        hub.mhz = 2402;
-        set_version(hub.boot, 1, 0, 1, 0);
-        set_version(hub.app, 1, 0, 1, 0);
-        hub.threshold = 1000;
-        srand((unsigned)time(NULL) ^ (unsigned)(uintptr_t)&hub);
-        for (int i = 0; i < 16; i++)
-        {
-            hub.cert[i] = (uint8_t)(rand() & 0xFF);
-        }
-        hub.sensorSetting[0] = 1; /* differs from any setting text, so the first open reads it */
-    }
     const char *setting = getenv("ZALROVEX_HUB_SENSORS");
     if (setting == NULL || *setting == 0)
     {
@@ -301,6 +294,25 @@ static void hub_setup(void)
             }
         }
     }
+}
+
+static void hub_setup(void)
+{
+    if (!hub.ready)
+    {
+        hub.ready = 1;
+        hub.mhz = 2402;
+        set_version(hub.boot, 1, 0, 1, 0);
+        set_version(hub.app, 1, 0, 1, 0);
+        hub.threshold = 1000;
+        srand((unsigned)time(NULL) ^ (unsigned)(uintptr_t)&hub);
+        for (int i = 0; i < 16; i++)
+        {
+            hub.cert[i] = (uint8_t)(rand() & 0xFF);
+        }
+        hub.sensorSetting[0] = 1; /* differs from any setting text, so the first open reads it */
+    }
+    read_sensor_setting();
     for (int i = 0; i < hub.count; i++)
     {
         hub.sensors[i].on = 1;
@@ -639,6 +651,7 @@ static void gyro_result(Device *d, uint8_t seq, long k)
 static void pump(Device *d)
 {
     long k = tick_now(d);
+    read_sensor_setting();
     for (int i = 0; i < 4; i++)
     {
         if (d->gyroDue[i] > 0 && now_seconds() >= d->gyroDue[i])
@@ -1107,6 +1120,7 @@ int OpenSerialPort(uintptr_t sp, const char *portName, int baudRate)
     {
         hub_setup();
         d->open = 1;
+        snprintf(d->port, sizeof(d->port), "%s", portName);
         d->openedAt = now_seconds();
         d->mode = MODE_IDLE;
         d->nineAxis = 1;
@@ -1163,8 +1177,14 @@ int SerialPortRead(uintptr_t sp, uint8_t *buffer, int bufferLen)
 
 int IsSerialPortOpenning(uintptr_t sp)
 {
+    const char *only = getenv("ZALROVEX_HUB_PORT");
     pthread_mutex_lock(&lock);
     Device *d = device_of(sp);
+    if (d != NULL && d->open && only != NULL && *only != 0 && strcmp(only, d->port) != 0)
+    {
+        d->open = 0;
+        d->mode = MODE_IDLE;
+    }
     int status = d == NULL ? PORT_INVALID : d->open ? PORT_OPENED : PORT_CLOSED;
     pthread_mutex_unlock(&lock);
     return status;

@@ -145,6 +145,7 @@ namespace Com.Torvafen.PNLibrary
         public static void destroy()
         {
             PNLibCSharpImporter.PNLib.PNLibRelease();
+            PNLibManager.currentAvatarId = -1;
         }
 
         public static void PNPushData(byte[] data, int len)

@@ -135,7 +135,7 @@ namespace Com.Torvafen.PNSerialPort
             }
         }
 
-        private void OnApplicationQuit()
+        private void OnDestroy()
         {
             CloseSerialPort(true);
         }

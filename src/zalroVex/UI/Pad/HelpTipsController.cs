@@ -82,7 +82,7 @@ namespace zalroVex.UI.Pad
                 okButtonGameObject.SetActive(false);
                 // The toggle starts from the axis mode already in use: on for three-axis, off for
                 // anything else.
-                bool _isChooseAxisMode = WindowsPanelContext.Instance.currentToggleSenserAxisMode == EnmSenserAxisMode.Nine ? true : false;
+                bool _isChooseAxisMode = WindowsPanelContext.Instance.currentToggleSenserAxisMode == EnmSenserAxisMode.Six ? true : false;
                 // Only the picture for the current language is shown. With neither language
                 // selected, both stay hidden.
                 CalibrationImgChs.gameObject.SetActive(LocalLanguage.instance.CurrentLanguage == EnumLanguage.Chinese);
@@ -180,7 +180,7 @@ namespace zalroVex.UI.Pad
 
                 WindowsPanelContext.Instance.isNewCalibrateMode = false;
                 // Toggle on means three-axis, off means six-axis.
-                WindowsPanelContext.Instance.tempSenserAxisMode = AxisModleToggle.isOn == true ? EnmSenserAxisMode.Nine : EnmSenserAxisMode.Six;
+                WindowsPanelContext.Instance.tempSenserAxisMode = AxisModleToggle.isOn == true ? EnmSenserAxisMode.Six : EnmSenserAxisMode.Nine;
 
                 ApplicationUI.Instance.openWindowObject(WINDOWOBJECT_TYPE.IP_CALIBRATATION, SHOW_EFFECT.ZOOM, true, true);
             }
@@ -205,7 +205,7 @@ namespace zalroVex.UI.Pad
                 }
 
                 WindowsPanelContext.Instance.isNewCalibrateMode = true;
-                WindowsPanelContext.Instance.tempSenserAxisMode = AxisModleToggle.isOn == true ? EnmSenserAxisMode.Nine : EnmSenserAxisMode.Six;
+                WindowsPanelContext.Instance.tempSenserAxisMode = AxisModleToggle.isOn == true ? EnmSenserAxisMode.Six : EnmSenserAxisMode.Nine;
 
                 ApplicationUI.Instance.openWindowObject(WINDOWOBJECT_TYPE.IP_CALIBRATATION, SHOW_EFFECT.ZOOM, true, true);
             }
