@@ -67,7 +67,8 @@ public enum EnumSenserChannel
 	C_2402 = 2,
 	C_2448 = 3,
 	C_2475 = 4,
-	C_2470 = 5
+	C_2470 = 5,
+	C_UNKNOW = 6
 }
 
 public enum EnumUrl
@@ -297,7 +298,9 @@ public enum PlayTimePoint
 	RecordSuccess = 3,
 	LoadDataSuccess = 4,
 	PlayStart = 5,
-	PlayEnd = 6
+	PlayEnd = 6,
+	// Compared by RadarMonitor.
+	OpenScreeDataSuccess = 7
 }
 
 public enum PlayerMode
@@ -358,6 +361,7 @@ public enum SkeleMoveType
 /// </summary>
 public enum SkeletonType
 {
+	norsmal = -1,
 	Hips = 0,
 	RightUpLeg = 1,
 	RightLeg = 2,
@@ -415,7 +419,9 @@ public enum SkeletonTypeUI
 public enum SyncDataType
 {
 	SwingData = 0,
-	ScreenData = 1
+	ScreenData = 1,
+	// WebAccessManager's name for SwingData.
+	HitData = SwingData
 }
 
 public enum SyncState
@@ -426,7 +432,9 @@ public enum SyncState
 	UpFail = 3,
 	Downing = 4,
 	Downed = 5,
-	DonwFail = 6
+	DonwFail = 6,
+	// SyncObject's name for None: a queued item not yet uploaded.
+	NormalNotUp = None
 }
 
 public enum SystemState
@@ -462,5 +470,10 @@ public enum TableType
 	Pelvis_Rotation_and_Tilts = 15,
 	Ribcage_Rotation_and_Tilts = 16,
 	Test_Body_Y_Rotate = 50,
-	Test_Hand_Z_Rotate = 51
+	Test_Hand_Z_Rotate = 51,
+	// SwingCurveGraphItem's names of the bar tables: SwingCurveImageGraphItem tests the same places with 10, 12, 13 and 14.
+	TableType_DescentAngle = Pelvis_Sway_Trust_Lift,
+	TableType_HitRate = Hand_X,
+	TableType_Offsetvalue = Hand_Y,
+	TableType_Test = Hand_Z
 }

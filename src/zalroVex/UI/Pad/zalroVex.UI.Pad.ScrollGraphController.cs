@@ -9,10 +9,6 @@ using UnityEngine.EventSystems;
 using Client.Utils;
 using Client.TableConversion;
 using DG.Tweening;
-using DG.Tweening.Core;
-using Client.Graph;
-using Client.Golf;
-using EDH;
 
 namespace zalroVex.UI.Pad{
 	public class ScrollGraphController: MonoBehaviour{
@@ -129,7 +125,7 @@ namespace zalroVex.UI.Pad{
 			} else {
 				for (int i = 0; i < dicSort.Count; i++) {
 					MT_Data_Graph graphData = dicSort [i];
-					ScrollCurveImageGraphItem _item = _graphItemDic [(TableType)graphData.Type];
+					ScrollCurveImageGraphItem _item = _graphItemDic [(TableType)graphData.ID];
 					_item.Clear ();
 					if (_item != null) {
 						_item.initUI (i, graphData, graphGridType, graphType);
