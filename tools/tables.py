@@ -20,6 +20,13 @@ TABLES = {
     "Club": ("6CF7F97E0DE7F5B7FF7C5FD445842E7B", "int str int str float float float float float float"),
     "UrlConfig": ("0B76D9BFFDF889856EE58FA1F1B235EC", "int str int"),
     "Settings": ("41D92C26CD4343C466EABEAA47328177", "int str str[] str[] str[]"),
+    "TestConfig": ("A9C64A759D99F8F4AB6AE7E06719299C", "int int str int[] str str str int[]"),
+    "TestAction": ("5F85220F68373DFC68AC8A3B71D39E49", "int int int int[] str str str str str"),
+    "TestGaugeIndex": ("107B125A9293CE269AABAF9310F2F4C9", "int str str int int str int int int str str str str str str int[] int[] int[]"),
+    "TrainConfig": ("5AEB4D0BEACC5126E6E15B9E68DAB6AE", "int int str str int int int"),
+    "Turorial": ("2DC140A913DF6923641225FB5F662FC8", "int str str int[]"),
+    "TurorialCatalog": ("09CA2A508277B31679594409DFA17BF7", "int str int[]"),
+    "TurorialID": ("A33CC996F44A6EEC2B8087528E01B284", "int str"),
 }
 
 # Language: Name, English, Japanese, Chinese (the ID is the row's place).
@@ -88,6 +95,152 @@ LANGUAGE = [
     ("Common.Loading", "Loading...", "読み込み中...", "加载中..."),
 ]
 
+# Screening tests, training and help (TESTHELP).
+LANGUAGE += [
+    ("Capture.Screen.Label.OneStep", "One step", "1 ステップ", "单步"),
+    ("Capture.Screen.Label.StepIndex", "Step {0} of {1}", "ステップ {0}/{1}", "第 {0} 步，共 {1} 步"),
+    ("KeyGraphUI.GraphTitle_Address", "Address", "アドレス", "准备"),
+    ("KeyGraphUI.GraphTitle_TopofBackswing", "Top of backswing", "トップ", "上杆顶点"),
+    ("KeyGraphUI.GraphTitle_Impact", "Impact", "インパクト", "击球"),
+    ("HelpPage.Navigation.SecondPage", "Getting started", "はじめに", "入门"),
+    ("HelpPage.Navigation.ThirdPage", "Sensor tools", "センサーツール", "传感器工具"),
+    ("HelpPage.Navigation.ForthPage", "Swing and screens", "スイングとスクリーン", "挥杆与筛查"),
+    ("TestConfig.1", "Rotation screen", "回旋スクリーン", "旋转筛查"),
+    ("TestConfig.2", "Tilt screen", "傾きスクリーン", "倾斜筛查"),
+    ("TestConfig.3", "Leg screen", "脚スクリーン", "腿部筛查"),
+    ("TestConfig.4", "Shoulder 90/90 screen", "肩 90/90 スクリーン", "肩部 90/90 筛查"),
+    ("TestConfig.5", "Hip speed screen", "ヒップスピードスクリーン", "髋部速度筛查"),
+    ("TestConfig.6", "Lower body screen", "下半身スクリーン", "下半身筛查"),
+    ("TestAction.1.Desc", "Turn the head, the chest and the pelvis as far as you can to both sides.", "頭、胸、骨盤をできるだけ左右に回してください。", "尽量向两侧转动头部、胸部和骨盆。"),
+    ("TestAction.2.Desc", "Tilt the pelvis forward and back.", "骨盤を前後に傾けてください。", "前后倾斜骨盆。"),
+    ("TestAction.3.Desc", "Bend to the left and to the right.", "左右に体を曲げてください。", "向左右侧弯。"),
+    ("TestAction.4.Desc", "Lift each leg in turn, then bend the spine forward.", "片脚ずつ上げ、背骨を前に曲げてください。", "依次抬起双腿，然后向前弯曲脊柱。"),
+    ("TestAction.5.Desc", "Hold the arms at 90/90 and rotate the shoulders.", "腕を 90/90 に構え、肩を回してください。", "双臂保持 90/90 并旋转肩部。"),
+    ("TestAction.6.Desc", "Turn the hips as fast as you can when the countdown starts.", "カウントダウンが始まったら腰をできるだけ速く回してください。", "倒计时开始后尽快转动髋部。"),
+    ("TestAction.7.Desc", "Turn each leg, swing the forearm back and shift the pelvis.", "脚を回し、前腕を後ろに振り、骨盤を横に動かしてください。", "转动双腿，向后摆动前臂并平移骨盆。"),
+    ("TestGauge.1", "Head turn", "頭の回旋", "头部转动"),
+    ("TestGauge.2", "Chest turn", "胸の回旋", "胸部转动"),
+    ("TestGauge.3", "Pelvis turn", "骨盤の回旋", "骨盆转动"),
+    ("TestGauge.4", "Knees turn", "膝の回旋", "膝部转动"),
+    ("TestGauge.21", "Pelvic tilt", "骨盤の傾き", "骨盆倾斜"),
+    ("TestGauge.31", "Shoulder side bend", "肩の側屈", "肩部侧弯"),
+    ("TestGauge.32", "Spine side bend", "背骨の側屈", "脊柱侧弯"),
+    ("TestGauge.33", "Pelvis side bend", "骨盤の側屈", "骨盆侧弯"),
+    ("TestGauge.51", "Right leg raise", "右脚の挙上", "右腿抬起"),
+    ("TestGauge.52", "Left leg raise", "左脚の挙上", "左腿抬起"),
+    ("TestGauge.53", "Spine tilt", "背骨の傾き", "脊柱倾斜"),
+    ("TestGauge.71", "Right shoulder 90/90", "右肩 90/90", "右肩 90/90"),
+    ("TestGauge.72", "Left shoulder 90/90", "左肩 90/90", "左肩 90/90"),
+    ("TestGauge.91", "Right leg turn", "右脚の回旋", "右腿转动"),
+    ("TestGauge.92", "Left leg turn", "左脚の回旋", "左腿转动"),
+    ("TestGauge.93", "Hip rotation", "股関節の回旋", "髋关节旋转"),
+    ("TestGauge.100", "Forearm back swing", "前腕のバックスイング", "前臂后摆"),
+    ("TestGauge.110", "Hip speed", "ヒップスピード", "髋部速度"),
+    ("TestGauge.120", "Pelvis sway", "骨盤のスウェー", "骨盆平移"),
+]
+
+# TestConfig: ID (= Index), Type, image (a sprite in Pad/UI/ScreenDataUI/TestImage), Action (TestAction IDs, one
+# step each), Desc, Title, TitleLocalKey, Page [page, place on the page]. Test 5 has the countdown and pass/fail.
+TEST_CONFIG = [
+    (1, 1, "Turn", [1], "", "Rotation screen", "TestConfig.1", [1, 1]),
+    (2, 1, "Tilt", [2, 3], "", "Tilt screen", "TestConfig.2", [1, 2]),
+    (3, 1, "Legs", [4], "", "Leg screen", "TestConfig.3", [1, 3]),
+    (4, 1, "Shoulders", [5], "", "Shoulder 90/90 screen", "TestConfig.4", [1, 4]),
+    (5, 1, "HipSpeed", [6], "", "Hip speed screen", "TestConfig.5", [2, 1]),
+    (6, 1, "LowerBody", [7], "", "Lower body screen", "TestConfig.6", [2, 2]),
+]
+
+# TestAction: ID, Graph, Type, Gauges (TestGaugeIndex IDs), Title, TitleLocalKey, Image (the step picture), Desc, DescLocalKey.
+TEST_ACTION = [
+    (1, 0, 0, [1, 2, 3, 4], "Turn", "", "Turn", "", "TestAction.1.Desc"),
+    (2, 0, 0, [21], "Pelvic tilt", "", "Tilt", "", "TestAction.2.Desc"),
+    (3, 0, 0, [31, 32, 33], "Side bend", "", "SideBend", "", "TestAction.3.Desc"),
+    (4, 0, 0, [51, 52, 53], "Leg raise", "", "Legs", "", "TestAction.4.Desc"),
+    (5, 0, 0, [71, 72], "90/90", "", "Shoulders", "", "TestAction.5.Desc"),
+    (6, 0, 0, [93, 110], "Hip speed", "", "HipSpeed", "", "TestAction.6.Desc"),
+    (7, 0, 0, [91, 92, 100, 120], "Lower body", "", "LowerBody", "", "TestAction.7.Desc"),
+]
+
+# TestGaugeIndex: ID (= its TestGaugeType), Title, TitleLocalKey, Max, Min, Unitsymbol, Type (TestGaugeType),
+# HitDataCounterType (the turn gauges read the swing's counter), ChangeType (1 two directions, 4 three ranges
+# from 0), left name and key, centre name and key, right name and key, LeftRange, CenterRange, RightRange.
+def gauge(id, title, lo, hi, unit, counter, change, names, ranges):
+    left, centre, right = names
+    return (id, title, "TestGauge.%d" % id, hi, lo, unit, id, counter, change, left, "", centre, "", right, "") + ranges
+
+TURN = ("Left", "Centre", "Right")
+SIDE = ("Lead", "Level", "Trail")
+SIGNED = ([-90, -10], [-10, 10], [10, 90])
+TEST_GAUGE_INDEX = [
+    gauge(1, "Head turn", -90, 90, "°", 23, 1, TURN, SIGNED),
+    gauge(2, "Chest turn", -90, 90, "°", 21, 1, TURN, SIGNED),
+    gauge(3, "Pelvis turn", -90, 90, "°", 22, 1, TURN, SIGNED),
+    gauge(4, "Knees turn", -90, 90, "°", 43, 1, TURN, SIGNED),
+    gauge(21, "Pelvic tilt", -45, 45, "°", 0, 1, ("Back", "Neutral", "Forward"), ([-45, -5], [-5, 5], [5, 45])),
+    gauge(31, "Shoulder side bend", -60, 60, "°", 0, 1, SIDE, ([-60, -5], [-5, 5], [5, 60])),
+    gauge(32, "Spine side bend", -60, 60, "°", 0, 1, SIDE, ([-60, -5], [-5, 5], [5, 60])),
+    gauge(33, "Pelvis side bend", -60, 60, "°", 0, 1, SIDE, ([-60, -5], [-5, 5], [5, 60])),
+    gauge(51, "Right leg raise", -90, 90, "°", 0, 1, ("Down", "Level", "Up"), SIGNED),
+    gauge(52, "Left leg raise", -90, 90, "°", 0, 1, ("Down", "Level", "Up"), SIGNED),
+    gauge(53, "Spine tilt", -90, 90, "°", 0, 1, ("Back", "Upright", "Forward"), SIGNED),
+    gauge(71, "Right shoulder 90/90", -180, 180, "°", 0, 1, ("Down", "Level", "Up"), ([-180, -10], [-10, 10], [10, 180])),
+    gauge(72, "Left shoulder 90/90", -180, 180, "°", 0, 1, ("Down", "Level", "Up"), ([-180, -10], [-10, 10], [10, 180])),
+    gauge(91, "Right leg turn", -90, 90, "°", 0, 1, ("In", "Neutral", "Out"), SIGNED),
+    gauge(92, "Left leg turn", -90, 90, "°", 0, 1, ("In", "Neutral", "Out"), SIGNED),
+    gauge(93, "Hip rotation", 0, 180, "°", 0, 4, ("Small", "Normal", "Large"), ([0, 30], [30, 60], [60, 180])),
+    gauge(100, "Forearm back swing", -90, 90, "°", 0, 1, ("Down", "Level", "Up"), SIGNED),
+    gauge(110, "Hip speed", 0, 180, "°", 0, 4, ("Slow", "Normal", "Fast"), ([0, 60], [60, 120], [120, 180])),
+    gauge(120, "Pelvis sway", -200, 200, "mm", 0, 1, ("Trail", "Centre", "Lead"), ([-200, -20], [-20, 20], [20, 200])),
+]
+
+# TrainConfig: ID = part * 3 + position + 1 (TrainObjectState, TrainPositionState), Title (the part's class: 0
+# rotation, 1 tilt, 2 angle), Name, NameLocalKey, Position, the default min and max at address, top and impact.
+TRAIN_PARTS = [
+    (0, "Knees", [(-5, 5), (-25, -10), (10, 25)]),
+    (0, "Thighs", [(-5, 5), (-35, -20), (20, 35)]),
+    (0, "Pelvis", [(-5, 5), (-50, -35), (30, 45)]),
+    (0, "Shoulders", [(-5, 5), (-100, -80), (0, 15)]),
+    (0, "Ribcage", [(-5, 5), (-90, -70), (10, 25)]),
+    (0, "Head", [(-5, 5), (-15, 5), (-10, 5)]),
+    (1, "Forward tilt", [(30, 40), (30, 40), (25, 35)]),
+    (1, "Forward pelvis", [(10, 20), (10, 20), (5, 15)]),
+    (1, "Forward ribcage", [(25, 35), (25, 35), (20, 30)]),
+    (1, "Side tilt", [(-5, 5), (-40, -30), (20, 30)]),
+    (1, "Side pelvis", [(-5, 5), (-15, -5), (5, 15)]),
+    (1, "Side ribcage", [(-5, 5), (-35, -25), (15, 25)]),
+    (1, "Shoulder tilt", [(5, 15), (30, 45), (25, 40)]),
+    (2, "Lead wrist", [(0, 20), (0, 20), (0, 20)]),
+    (2, "Lead arm adduction", [(70, 100), (70, 100), (70, 100)]),
+    (2, "Lead elbow", [(160, 180), (160, 180), (160, 180)]),
+    (2, "Trail elbow", [(150, 180), (80, 100), (140, 170)]),
+    (2, "Lead knee", [(150, 170), (150, 170), (160, 180)]),
+    (2, "Trail knee", [(150, 170), (150, 170), (140, 165)]),
+]
+TRAIN_CONFIG = [(part * 3 + position + 1, title, name, "", position, low, high)
+                for part, (title, name, ranges) in enumerate(TRAIN_PARTS)
+                for position, (low, high) in enumerate(ranges)]
+
+# TurorialCatalog: ID (1 opens the FAQ page), image, IDS (its Turorial entries). Turorial: ID, Title, image,
+# IDS (its detail pages; 11-14 have none and open the sensor tools). TurorialID: ID, imgNum (the page picture).
+# The pictures are placeholders in Resources Pad/UI/Tutorial2 (English) and Pad/UI/Tutorial_Chs (Chinese).
+TUTORIAL_CATALOG = [
+    (1, "Catalog_FAQ", []),
+    (2, "Catalog_Start", [1, 2]),
+    (3, "Catalog_Sensor", [11, 12, 13, 14]),
+    (4, "Catalog_Swing", [3, 4]),
+]
+TUTORIAL = [
+    (1, "Wearing the sensors", "Tutorial_Wear", [1, 2, 3]),
+    (2, "Calibration", "Tutorial_Calibrate", [4, 5]),
+    (3, "Recording a swing", "Tutorial_Record", [6, 7]),
+    (4, "Screens and training", "Tutorial_Screens", [8, 9]),
+    (11, "Steady calibration", "Tutorial_Steady", []),
+    (12, "Rotation calibration", "Tutorial_Rotation", []),
+    (13, "Firmware update", "Tutorial_Firmware", []),
+    (14, "Replace a spare sensor", "Tutorial_Backup", []),
+]
+TUTORIAL_ID = [(i, "Detail_%d" % i) for i in range(1, 10)]
+
 # StringMessage: ID, English, Chinese. 1-99 are button texts; a prompt's message has its prompt's ID.
 STRING_MESSAGE = [
     (1, "OK", "确定"),
@@ -95,6 +248,8 @@ STRING_MESSAGE = [
     (5000, "Delete it?", "确定删除吗？"),
     (5007, "Quit zalroVex Pro?", "确定退出 zalroVex Pro 吗？"),
     (5037, "Save the new student before deleting.", "请先保存新学员。"),
+    (5048, "Enter a whole number within the allowed range.", "请输入允许范围内的整数。"),
+    (5049, "Choose a body part or a group first.", "请先选择身体部位或组合。"),
 ]
 
 # Prompt: ID, MessageInfo (StringMessage ID), ShowTime (-1: no countdown), MessageBox (1 or 2 buttons), Button1Text, Button2Text.
@@ -102,6 +257,8 @@ PROMPT = [
     (5000, 5000, -1.0, 2, 1, 2),
     (5007, 5007, -1.0, 2, 1, 2),
     (5037, 5037, -1.0, 1, 1, 2),
+    (5048, 5048, -1.0, 1, 1, 2),
+    (5049, 5049, -1.0, 1, 1, 2),
 ]
 
 # ColorCard: ID, RGBA 0-255.
@@ -165,6 +322,13 @@ ROWS = {
     "Club": CLUB,
     "UrlConfig": URL_CONFIG,
     "Settings": SETTINGS,
+    "TestConfig": TEST_CONFIG,
+    "TestAction": TEST_ACTION,
+    "TestGaugeIndex": TEST_GAUGE_INDEX,
+    "TrainConfig": TRAIN_CONFIG,
+    "Turorial": TUTORIAL,
+    "TurorialCatalog": TUTORIAL_CATALOG,
+    "TurorialID": TUTORIAL_ID,
 }
 
 # Other files of StreamingAssets that config.txt copies to the config data folder.
