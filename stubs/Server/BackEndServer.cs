@@ -27,6 +27,11 @@ namespace Server
         readonly SwingStore store;
         Thread thread;
 
+        /// <summary>
+        /// Each request served, as "path [form fields] -> status", oldest first.
+        /// </summary>
+        public readonly List<string> Requests = new List<string>();
+
         public int Port { get; private set; }
         public string DataFolder { get; private set; }
 
@@ -95,8 +100,13 @@ namespace Server
                 {
                     reply = Reply.Of(500, new { status = 0, msg = e.Message });
                 }
-                Console.WriteLine("{0} {1} [{2}] -> {3}", context.Request.HttpMethod, context.Request.Url.AbsolutePath,
+                string request = string.Format("{0} [{1}] -> {2}", context.Request.Url.AbsolutePath,
                     form == null ? string.Empty : string.Join(",", form.Names), reply.Status);
+                lock (Requests)
+                {
+                    Requests.Add(request);
+                }
+                Console.WriteLine(context.Request.HttpMethod + " " + request);
                 try
                 {
                     context.Response.StatusCode = reply.Status;

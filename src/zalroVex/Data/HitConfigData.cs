@@ -49,12 +49,6 @@ namespace zalroVex.Data
         /// The history list's delete tick; not stored.
         /// </summary>
         public bool isDelete;
-        /// <summary>
-        /// The radar summary Utils.SwitchRadar fills when the radar data is saved; not stored.
-        /// </summary>
-        public float RadarClubSpeed;
-        public int RadarClubSpeedRegion;
-        public string RadarTrajectory = string.Empty;
 
         public HitConfigData()
         {
