@@ -53,6 +53,12 @@ public class zalroVexClient : MonoBehaviour
         new GameObject("Base").AddComponent<Base>();
         // The scene objects of the other parts come here as their parts join the build:
         // DependencyInjection, SenserManager, PeopleMag with its People, PeopleShowMag, CameraMag.
+        // The web back end's scene objects (found by type), its addresses from the UrlConfig table, and the
+        // web player's plug-in that a hosting page sends its calls to.
+        new GameObject("BgNetManagerSimple").AddComponent<PritaTix.client.BgNetManagerSimple>();
+        new GameObject("NetSynchronization").AddComponent<PritaTix.client.NetSynchronization>();
+        new GameObject("WebPlayerPlugin").AddComponent<WebPlayerPlugin>();
+        dataManager.SetUrlConfig();
         Singleton<ApplicationUI>.Instance.init();
         Singleton<ApplicationUI>.Instance.openWindowObject(WINDOWOBJECT_TYPE.IP_MAINUI, SHOW_EFFECT.NONE, false, true);
     }
