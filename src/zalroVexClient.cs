@@ -60,6 +60,7 @@ public class zalroVexClient : MonoBehaviour
         Instantiate(Resources.Load<GameObject>("Scene/SwingScene"));
         new GameObject("BgNetManagerSimple").AddComponent<BgNetManagerSimple>();
         new GameObject("NetSynchronization").AddComponent<NetSynchronization>();
+        new GameObject("WebPlayerPlugin").AddComponent<WebPlayerPlugin>();
         Singleton<ApplicationUI>.Instance.init();
         Singleton<ApplicationUI>.Instance.openWindowObject(WINDOWOBJECT_TYPE.IP_MAINUI, SHOW_EFFECT.NONE, false, true);
     }
