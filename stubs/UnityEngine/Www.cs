@@ -1,5 +1,5 @@
 // Stand-in for Unity's WWW and WWWForm (engine stand-in): real HTTP with HttpWebRequest on a background
-// thread ("file://" URLs read local files); a coroutine that yields the WWW resumes when it is done.
+// thread ("file://" URLs read local files at once); a coroutine that yields the WWW resumes when it is done.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,6 +29,12 @@ namespace UnityEngine
         WWW(string url, byte[] postData, Dictionary<string, string> headers, string method)
         {
             m_Url = url;
+            // A local file is read at once, so what waits for it goes on in the next frame, as in Unity.
+            if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+            {
+                Run(postData, headers, method);
+                return;
+            }
             Thread worker = new Thread(() => Run(postData, headers ?? new Dictionary<string, string>(), method));
             worker.IsBackground = true;
             worker.Start();

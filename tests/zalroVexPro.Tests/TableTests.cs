@@ -17,12 +17,15 @@ namespace zalroVexPro.Tests
             WriteLanguageTable("Language", "79E10B7BCE9E5DE09E54D602FD5CB4E4");
             WriteLanguageTable("Prompt", "79E10B7BCE9E5DE09E54D602FD5CB4E4");
 
-            MT_Table_Language language = TableManager.Instance.TableLanguage;
+            // Read here rather than through TableManager, whose tables the program's own (copied at its start) fill.
+            MT_Table_Language language = new MT_Table_Language("Language", 0);
+            language.CheckVersion();
+            language.Initialize();
             Assert.Equal(2, language.Count());
             Assert.Equal("Common.Start", language.GetElement(2).Name);
             Assert.Equal("开始", language.GetElement(2).Value_ChineseSimplified);
 
-            Assert.Throws<Exception>(() => TableManager.Instance.TablePrompt);
+            Assert.Throws<Exception>(() => new MT_Table_Prompt("Prompt", 0).CheckVersion());
         }
 
         // The layout MT_Table reads: counts, fingerprint, a pair of ints per column, then the rows.
