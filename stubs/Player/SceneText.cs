@@ -49,7 +49,8 @@ namespace Player
         }
 
         // What the object's enabled UI components show: a Text's text, a Button marker, a Toggle's state, an
-        // InputField's text, a Slider's or Scrollbar's value, a Dropdown's choice, and interactable=false.
+        // InputField's text, a Slider's or Scrollbar's value, a Dropdown's choice, a graphic's colour other than
+        // white, and interactable=false.
         static string Describe(GameObject go)
         {
             string shown = "";
@@ -67,10 +68,19 @@ namespace Player
                 else if (c is Scrollbar) shown += " [scrollbar " + Number(((Scrollbar)c).value) + "]";
                 else if (dropdown != null)
                     shown += " [dropdown " + dropdown.value + (dropdown.value < dropdown.options.Count ? " " + Quote(dropdown.options[dropdown.value].text) : "") + "]";
+                Graphic graphic = c as Graphic;
+                if (graphic != null && graphic.color != Color.white) shown += " " + Hex(graphic.color);
                 Selectable selectable = c as Selectable;
                 if (selectable != null && !selectable.IsInteractable()) shown += " interactable=false";
             }
             return shown;
+        }
+
+        // A colour as #RRGGBB, with the alpha when it isn't opaque.
+        static string Hex(Color color)
+        {
+            Color32 c = color;
+            return "#" + c.r.ToString("X2") + c.g.ToString("X2") + c.b.ToString("X2") + (c.a < 255 ? c.a.ToString("X2") : "");
         }
 
         static string Quote(string text)
