@@ -20,6 +20,8 @@ TABLES = {
     "Club": ("6CF7F97E0DE7F5B7FF7C5FD445842E7B", "int str int str float float float float float float"),
     "UrlConfig": ("0B76D9BFFDF889856EE58FA1F1B235EC", "int str int"),
     "Settings": ("41D92C26CD4343C466EABEAA47328177", "int str str[] str[] str[]"),
+    "Graph": ("8FA303FA5DF3ADEDB54D7DB7DD670F61", "int int int int int int[] int int float float str str"),
+    "GraphCurve": ("B0C4BBA6F986BA510CD298BB6DC4ACA1", "int int int int str str"),
 }
 
 # Language: Name, English, Japanese, Chinese (the ID is the row's place).
@@ -156,6 +158,81 @@ URL_CONFIG = [
 # Settings: ID, title, Conent, Conent_CH, Conent_JP.
 SETTINGS = []
 
+# GraphCurve: ID, Type (HandleType), HitDataCounterType, Color (GraphUtils.GetCurveColor index), Title,
+# TitleLocalKey. The ID is the HandleType where the histogram matches a curve to its bar by it; the graph
+# items print IDs 19, 21-25 and 54-56 with a decimal and 61-63 as signed wrist angles.
+GRAPH_CURVE = [
+    (7, 7, 54, 0, "Pelvis", "TableGraph.GraphCurve.Title.7"),
+    (10, 10, 51, 1, "Ribcage", "TableGraph.GraphCurve.Title.10"),
+    (9, 9, 53, 2, "Lead arm", "TableGraph.GraphCurve.Title.9"),
+    (8, 8, 55, 3, "Club", "TableGraph.GraphCurve.Title.8"),
+    (46, 46, 78, 4, "Lead wrist set", "TableGraph.GraphCurve.Title.46"),
+    (11, 11, 56, 5, "Handle twist", "TableGraph.GraphCurve.Title.11"),
+    (5, 5, 22, 0, "Pelvis turn", "TableGraph.GraphCurve.Title.5"),
+    (6, 6, 21, 1, "Ribcage turn", "TableGraph.GraphCurve.Title.6"),
+    (45, 45, 77, 2, "Lead arm adduction", "TableGraph.GraphCurve.Title.45"),
+    (1, 1, 41, 3, "Shoulders turn", "TableGraph.GraphCurve.Title.1"),
+    (12, 12, 76, 4, "X-factor", "TableGraph.GraphCurve.Title.12"),
+    (15, 15, 67, 5, "Pelvis side tilt", "TableGraph.GraphCurve.Title.15"),
+    (16, 16, 69, 6, "Pelvis forward tilt", "TableGraph.GraphCurve.Title.16"),
+    (3, 3, 68, 7, "Ribcage side tilt", "TableGraph.GraphCurve.Title.3"),
+    (4, 4, 70, 8, "Ribcage forward tilt", "TableGraph.GraphCurve.Title.4"),
+    (19, 13, 4, 0, "Pelvis sway", "TableGraph.GraphCurve.Title.19"),
+    (21, 21, 5, 1, "Pelvis thrust", "TableGraph.GraphCurve.Title.21"),
+    (22, 22, 6, 2, "Pelvis lift", "TableGraph.GraphCurve.Title.22"),
+    (23, 23, 7, 0, "Ribcage sway", "TableGraph.GraphCurve.Title.23"),
+    (24, 24, 8, 1, "Ribcage thrust", "TableGraph.GraphCurve.Title.24"),
+    (25, 25, 9, 2, "Ribcage lift", "TableGraph.GraphCurve.Title.25"),
+    (54, 54, 10, 0, "Centre of mass sway", "TableGraph.GraphCurve.Title.54"),
+    (55, 55, 12, 2, "Centre of mass lift", "TableGraph.GraphCurve.Title.55"),
+    (56, 56, 11, 1, "Centre of mass thrust", "TableGraph.GraphCurve.Title.56"),
+    (61, 42, 31, 9, "Supination", "TableGraph.GraphCurve.Title.61"),
+    (62, 43, 32, 10, "Ulnar deviation", "TableGraph.GraphCurve.Title.62"),
+    (63, 44, 33, 11, "Flexion", "TableGraph.GraphCurve.Title.63"),
+]
+
+# Graph: ID (= Type, the TableType the chart is selected by), Type, UnitType (GraphUnitEnum: 1 deg/s, 2 deg,
+# 3 mm), Sort, ShowMode (ChartShowMode: 1 body), GraphCurve IDs, XtitleCount, YtitleCount, MinyValueThreshold,
+# MaxyValueThresHold, TableName, TableNameKey. Types 10, 12 and 13 are the sway/thrust/lift bars (type 10
+# shows two of them), 14 the wrist bars; the Lite grade shows only type 1. The lists show the kinematic sequence
+# first, then the bars.
+GRAPH = [
+    (1, 1, 1, 1, 1, [7, 10, 9, 8], 4, 4, -3000.0, 3000.0, "Kinematic sequence", "TableGraph.Graph.1"),
+    (2, 2, 1, 6, 1, [7, 10], 4, 4, -3000.0, 3000.0, "Pelvis and ribcage sequence", "TableGraph.Graph.2"),
+    (3, 3, 1, 7, 1, [10, 9], 4, 4, -3000.0, 3000.0, "Ribcage and lead arm sequence", "TableGraph.Graph.3"),
+    (4, 4, 1, 8, 1, [9, 8], 4, 4, -3000.0, 3000.0, "Lead arm and shaft sequence", "TableGraph.Graph.4"),
+    (5, 5, 2, 9, 1, [46], 4, 4, -180.0, 180.0, "Lead wrist set angle", "TableGraph.Graph.5"),
+    (6, 6, 1, 10, 1, [11], 4, 4, -3000.0, 3000.0, "Handle twist velocity", "TableGraph.Graph.6"),
+    (7, 7, 2, 11, 1, [5, 6], 4, 4, -180.0, 180.0, "Spine turn", "TableGraph.Graph.7"),
+    (8, 8, 2, 12, 1, [45], 4, 4, -180.0, 180.0, "Lead arm adduction", "TableGraph.Graph.8"),
+    (9, 9, 2, 13, 1, [1, 6], 4, 4, -180.0, 180.0, "Shoulders and ribcage", "TableGraph.Graph.9"),
+    (10, 10, 3, 4, 1, [19, 22, 21], 4, 4, -500.0, 500.0, "Pelvis sway, thrust and lift", "TableGraph.Graph.10"),
+    (11, 11, 2, 14, 1, [12], 4, 4, -180.0, 180.0, "Shoulders against ribcage turn", "TableGraph.Graph.11"),
+    (12, 12, 3, 2, 1, [54, 55, 56], 4, 4, -500.0, 500.0, "Centre of mass sway, thrust and lift", "TableGraph.Graph.12"),
+    (13, 13, 3, 5, 1, [23, 25, 24], 4, 4, -500.0, 500.0, "Ribcage sway, thrust and lift", "TableGraph.Graph.13"),
+    (14, 14, 2, 3, 1, [61, 62, 63], 4, 4, -180.0, 180.0, "Lead wrist", "TableGraph.Graph.14"),
+    (15, 15, 2, 15, 1, [5, 15, 16], 4, 4, -180.0, 180.0, "Pelvis rotation and tilts", "TableGraph.Graph.15"),
+    (16, 16, 2, 16, 1, [6, 3, 4], 4, 4, -180.0, 180.0, "Ribcage rotation and tilts", "TableGraph.Graph.16"),
+]
+
+# The graph panel's language rows (Name, English, Japanese, Chinese): chart and curve titles, units and the
+# wrist angle names; appended to LANGUAGE.
+GRAPH_LANGUAGE = [("TableGraph.Graph.%d" % row[0], row[10], row[10], row[10]) for row in GRAPH] + [
+    (row[5], row[4], row[4], row[4]) for row in GRAPH_CURVE] + [
+    ("Common.Unit.Title", "Unit: ", "単位: ", "单位: "),
+    ("Common.Unit.AngularVelocity", "deg/s", "度/秒", "度/秒"),
+    ("Common.Unit.Angle", "deg", "度", "度"),
+    ("Common.Unit.Length.Inch", "in", "インチ", "英寸"),
+    ("Common.Unit.Length.Metric", "cm", "cm", "厘米"),
+    ("TableGraph.GraphCurve.Title.Supination", "Supination", "回外", "旋后"),
+    ("TableGraph.GraphCurve.Title.Pronation", "Pronation", "回内", "旋前"),
+    ("TableGraph.GraphCurve.Title.UlnarDev", "Ulnar deviation", "尺屈", "尺偏"),
+    ("TableGraph.GraphCurve.Title.RadialDev", "Radial deviation", "橈屈", "桡偏"),
+    ("TableGraph.GraphCurve.Title.Flexion", "Flexion", "掌屈", "屈曲"),
+    ("TableGraph.GraphCurve.Title.Extension", "Extension", "背屈", "伸展"),
+]
+LANGUAGE += GRAPH_LANGUAGE
+
 ROWS = {
     "Language": [(i + 1,) + row for i, row in enumerate(LANGUAGE)],
     "StringMessage": STRING_MESSAGE,
@@ -165,6 +242,8 @@ ROWS = {
     "Club": CLUB,
     "UrlConfig": URL_CONFIG,
     "Settings": SETTINGS,
+    "Graph": GRAPH,
+    "GraphCurve": GRAPH_CURVE,
 }
 
 # Other files of StreamingAssets that config.txt copies to the config data folder.

@@ -51,8 +51,8 @@ namespace zalroVex.Graph
             // Working falls through and returns false until StartWork sets a final state.
             if (this.state == GraphShotState.Wait)
             {
-                Common.StartCoroutine(this.StartWork());
                 this.state = GraphShotState.Working;
+                Common.StartCoroutine(this.StartWork());
             }
             else if (this.state == GraphShotState.Success)
             {
