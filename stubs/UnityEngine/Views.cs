@@ -1,14 +1,14 @@
 // Stand-in for Unity's prefabs (engine stand-in): builds a view file (<path>.prefab.json) into a template
 // hierarchy outside the scene, applies its "fields", then wires the still-null serialized fields of the
 // project's components as Unity's deserializer gives a prefab its references.
+// A member a view gives null stays null (it is not wired); a name given to an asset member (Material,
+// Texture2D, ...) makes a blank placeholder asset of that name.
 //
 // A node: { "name": "...", "components": ["Full.Type.Name", ...], "active": false, "text": "...",
 //           "fields": { "member": value, ... }, "events": { "onClick": [ call, ... ] }, "children": [ node, ... ] }
 // A field value for a UnityEngine.Object member is a path relative to the view's root ("" is the root);
 // a list of paths fills an array or List<T> of them; other values are converted to the member's type
 // (numbers, bools, strings, enums by name, lists, Color/Vector as [x, y, ...], objects for [Serializable] classes).
-// A member given null stays null (it is not wired); a name given to an asset member (Material, Texture2D, ...)
-// makes a blank placeholder asset of that name.
 // "events" gives a UnityEvent member of the node's components the persistent calls the editor would have set:
 // a call is { "target": path, "method": name[, "component": full type name][, "arg": fixed argument][, "object": path
 // of a GameObject passed as the argument, or its component of the parameter's type] }; without "arg" or "object"
@@ -122,10 +122,11 @@ namespace UnityEngine
             }
         }
 
-        // The first component on the node with a field or writable property of the name gets the value.
+        // The first component on the node with a field or writable property of the name gets the value; the transform
+        // comes last, so a project component's member named like one of the transform's (parent, ...) gets it.
         static void ApplyField(GameObject go, GameObject root, string name, object json, string file, Dictionary<Component, HashSet<string>> keptNull)
         {
-            foreach (Component c in go.m_Components)
+            foreach (Component c in go.m_Components.OrderBy(c => c is Transform))
             {
                 for (Type t = c.GetType(); t != null && t != typeof(Object); t = t.BaseType)
                 {
