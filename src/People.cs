@@ -962,7 +962,7 @@ public class People : MonoBehaviour {
         }
 
         MeshRenderer cubeMaterial = null;
-        cubeMaterial = HeadCubeTransparent.gameObject.GetComponentInChildren<MeshRenderer>();
+        cubeMaterial = HeadCubeTransparent.gameObject.GetComponentInChildren<MeshRenderer>(true);
         cubeMaterial.materials[0].shader = Resources.Load<Shader>("Pad/FreezeAavatar/myWireFrame");
 
         // standardHeadLength starts as the current user's head length, so the ratio is only above
