@@ -22,17 +22,38 @@ namespace Player
 
         /// <summary>
         /// A fresh engine whose data folder (created if missing) is also the working folder; Resources and
-        /// StreamingAssets come from the folder this program ships in.
+        /// StreamingAssets come from the folder this program ships in. The program's own singletons start
+        /// empty, as in a new process, so that tests can run one session after another.
         /// </summary>
         public Session(string dataFolder, TextWriter output)
         {
             Output = output;
             EngineHost.Reset();
+            ForgetSingletons(Assembly.Load(GameAssembly));
             string data = Path.GetFullPath(dataFolder);
             Directory.CreateDirectory(data);
             Environment.CurrentDirectory = data;
             EngineHost.DataFolder = data;
             EngineHost.AssetsFolder = Path.GetDirectoryName(typeof(Session).Assembly.Location);
+        }
+
+        /// <summary>
+        /// Empties every static field that holds an instance of its own class (the lazy singletons: Singleton&lt;T&gt;,
+        /// TimeCallManager, TableManager...), so the next use makes a new one. Only classes without a static
+        /// initialiser are touched: reading or writing a static field would run it out of the program's order.
+        /// </summary>
+        static void ForgetSingletons(Assembly game)
+        {
+            Type[] types;
+            try { types = game.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+            var owners = types.Where(t => !t.ContainsGenericParameters)
+                .Concat(types.Select(t => t.BaseType).Where(b => b != null && b.IsGenericType && !b.ContainsGenericParameters))
+                .Where(t => t.TypeInitializer == null).Distinct();
+            foreach (Type owner in owners)
+                foreach (FieldInfo field in owner.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!field.IsLiteral && !field.IsInitOnly && owner.IsAssignableFrom(field.FieldType) && !typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType))
+                        field.SetValue(null, null);
         }
 
         public TextWriter Output { get; }
