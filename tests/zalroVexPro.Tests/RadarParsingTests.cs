@@ -25,7 +25,7 @@ namespace zalroVexPro.Tests
         public void AFlightScopeResultGivesTheTilesWithFaceToPathAndItsShotName()
         {
             string xml = "<FlightScopeResult><ClubheadSpeed>42.5</ClubheadSpeed><CarryDist>182.3</CarryDist><Smash>1.45</Smash>"
-                + "<ClubStrikeDir>-1.5</ClubStrikeDir><ClubFaceAngle>2</ClubFaceAngle><RightHandedClassification>Push_Fade</RightHandedClassification>"
+                + "<ClubStrikeDir>-1.5</ClubStrikeDir><ClubFaceAngle>2</ClubFaceAngle><RightHandedClassification>Push/Fade</RightHandedClassification>"
                 + "<LaunchSpeed>61.6</LaunchSpeed><ClubStrikeDirVert>-3.2</ClubStrikeDirVert><LaunchElev>12.4</LaunchElev><LaunchAzim>2.6</LaunchAzim>"
                 + "<SwingPlaneTilt>58.1</SwingPlaneTilt><SwingPlaneRotation>1.9</SwingPlaneRotation></FlightScopeResult>";
             FlightScopeResultData data = (FlightScopeResultData)new XmlSerializer(typeof(FlightScopeResultData)).Deserialize(new StringReader(xml));
@@ -37,7 +37,7 @@ namespace zalroVexPro.Tests
             Assert.Equal(42.5f, tiles.ClubSpeed.value, 3);
             Assert.Equal(182.3f, tiles.Carry.value, 3);
             Assert.Equal(-3.2f, tiles.AttackAngle.value, 3);
-            Assert.Equal("Push_Fade", tiles.Trajectory.unitStr);
+            Assert.Equal("Push/Fade", tiles.Trajectory.unitStr);
             Assert.Equal(RadarDataValueType.Text, tiles.Trajectory.radarDataValueType);
             Assert.Equal(RadarDataValueType.Length, tiles.Carry.radarDataValueType);
         }
@@ -53,7 +53,7 @@ namespace zalroVexPro.Tests
             Assert.Equal(95.2f, tiles.ClubSpeed.value, 3);
             Assert.Equal(231.7f, tiles.Carry.value, 3);
             Assert.Equal(1.6f, tiles.FaceToPath.value, 3);
-            Assert.Equal("Pull_Draw", tiles.Trajectory.unitStr);
+            Assert.Equal("Pull Draw", tiles.Trajectory.unitStr);
             // An element the stroke lacks reads as 0.
             Assert.Equal(0f, tiles.AttackAngle.value);
         }

@@ -198,7 +198,7 @@ namespace zalroVex.Data
                 float sp = float.Parse(SpinAxisVerticcal);
                 // Carry, launch azimuth and Side are parsed only so that a bad value stops
                 // classification; the shape uses spin axis and horizontal angle.
-                Trajectory = ClassifyShot(sp, float.Parse(HorizontalLaunch)).ToString();
+                Trajectory = ClassifyShot(sp, float.Parse(HorizontalLaunch)).ToString().Replace("_", " ");
             }
             catch (Exception e)
             {

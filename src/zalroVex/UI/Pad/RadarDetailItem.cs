@@ -40,6 +40,11 @@ namespace zalroVex.UI.Pad
 		public int PosNumOriginal;
 		public RadarDataShow radarShow;
 
+        // The engine makes components through a parameterless constructor.
+        public RadarDetailItem()
+        {
+        }
+
         /// <summary>
         /// 构造参数
         /// </summary>
