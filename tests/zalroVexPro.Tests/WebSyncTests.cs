@@ -22,6 +22,7 @@ namespace zalroVexPro.Tests
     {
         const string Coach = "coach@demo.example";
         readonly BackEndServer server;
+        readonly ProgramRun run;
         readonly Session session;
 
         public WebSyncTests()
@@ -31,9 +32,9 @@ namespace zalroVexPro.Tests
             File.WriteAllText(Path.Combine(serverData, "accounts.txt"), Coach + " secret\n");
             server = new BackEndServer(0, serverData);
             server.Start();
-            session = new Session(Path.Combine(TestData.Folder, "Data"), TextWriter.Null);
-            session.Start();
-            RunUntil(() => GameObject.Find("BgNetManagerSimple") != null, "the start has made the web back end's objects");
+            run = new ProgramRun();
+            session = run.Session;
+            run.RunUntil(() => GameObject.Find("BgNetManagerSimple") != null, "the start has made the web back end's objects");
             foreach (FieldInfo field in typeof(UrlConfig).GetFields(BindingFlags.Public | BindingFlags.Static))
             {
                 field.SetValue(null, ((string)field.GetValue(null)).Replace("http://127.0.0.1:8090", server.BaseUrl));
@@ -45,17 +46,8 @@ namespace zalroVexPro.Tests
 
         public void Dispose()
         {
-            session.Close();
+            run.Dispose();
             server.Stop();
-        }
-
-        void RunUntil(Func<bool> done, string what)
-        {
-            for (int i = 0; i < 400 && !done(); i++)
-            {
-                session.Execute("wait 0.05");
-            }
-            Assert.True(done(), what);
         }
 
         List<string> Requests(string endpoint)
@@ -70,7 +62,7 @@ namespace zalroVexPro.Tests
         {
             CoroutineParam login = new CoroutineParam();
             WebAccessManager.Instance.UserLogin(Coach, "secret", login);
-            RunUntil(() => Equals(login.param, 1), "the coach logs in");
+            run.RunUntil(() => Equals(login.param, 1), "the coach logs in");
         }
 
         HitConfigData SaveSwing()
@@ -78,14 +70,14 @@ namespace zalroVexPro.Tests
             List<HitData> frames = new List<HitData> { new HitData(), new HitData() };
             HitConfigData config = DataManager.Instance.AsyncSaveSwingClubData(frames, new Dictionary<HitState, int>(), DataManager.Instance.CurrentUser,
                 "Range day", "Driver, light fade", "1", "2", "3", null);
-            RunUntil(() => File.Exists(config.GetEncryptSwingDataFileName()), "the swing is saved");
+            run.RunUntil(() => File.Exists(config.GetEncryptSwingDataFileName()), "the swing is saved");
             return config;
         }
 
         SyncObject Upload(HitConfigData config)
         {
             SyncObject item = SyncManager.Instance.getSyncObject(SyncManager.Instance.AddSyncObject(config, null, null));
-            RunUntil(() => item.state == SyncState.Uped || item.state == SyncState.UpFail, "the upload ends");
+            run.RunUntil(() => item.state == SyncState.Uped || item.state == SyncState.UpFail, "the upload ends");
             return item;
         }
 
@@ -135,7 +127,7 @@ namespace zalroVexPro.Tests
 
             SyncObject item = SyncManager.Instance.getSyncObject(SyncManager.Instance.AddSyncObject(config, null, null));
             Assert.Equal(SyncState.NormalNotUp, item.state);
-            RunUntil(() => item.state == SyncState.UpFail, "the upload fails");
+            run.RunUntil(() => item.state == SyncState.UpFail, "the upload fails");
         }
 
         [Fact]
@@ -144,7 +136,7 @@ namespace zalroVexPro.Tests
             string token = DataManager.Instance.userToken;
             CoroutineParam refused = new CoroutineParam();
             WebAccessManager.Instance.UserLogin(Coach, "wrong", refused);
-            RunUntil(() => Requests("login").Count == 1, "the login is answered");
+            run.RunUntil(() => Requests("login").Count == 1, "the login is answered");
             session.Execute("frames 5");
             Assert.Equal(-1, refused.param);
             Assert.Equal(token, DataManager.Instance.userToken);
@@ -154,7 +146,7 @@ namespace zalroVexPro.Tests
             student.userBaseInfo.coachID = Coach;
             DataManager.Instance.usersData.AddUser(student);
             Login();
-            RunUntil(() => Requests("userDataCheck").Count == 1, "the user list is sent");
+            run.RunUntil(() => Requests("userDataCheck").Count == 1, "the user list is sent");
 
             Assert.True(File.Exists(Path.Combine(server.DataFolder, "users", Coach.Replace(".", "_"), "anna@demo_example.json")));
         }
@@ -178,7 +170,7 @@ namespace zalroVexPro.Tests
 
             bool merged = false;
             BgNetManagerSimple.Instances.mergeUserData(() => merged = true);
-            RunUntil(() => merged, "the merge ends");
+            run.RunUntil(() => merged, "the merge ends");
 
             Assert.False(File.Exists(merge));
             Assert.Equal("Nia", DataManager.Instance.usersData.GetUserInfoByID("new@demo.example").userBaseInfo.firstName);
@@ -191,7 +183,7 @@ namespace zalroVexPro.Tests
             File.WriteAllBytes(Path.Combine(server.DataFolder, "files", "zalroVexPro_7.exe"), new byte[] { 77, 90, 1, 2, 3 });
             PlayerPrefs.DeleteKey("zalroVexProUpdateDelay");
             BgNetManagerSimple.Instances.CheckVersion(true);
-            RunUntil(() => GameObject.Find("SoftwareUpdate(Clone)") != null, "the update window opens");
+            run.RunUntil(() => GameObject.Find("SoftwareUpdate(Clone)") != null, "the update window opens");
         }
 
         [Fact]
@@ -202,7 +194,7 @@ namespace zalroVexPro.Tests
 
             session.Execute("click SoftwareUpdate/MainPanel/Update");
             string installer = CommonVariable.UpdatestzalroVexProPath + "/zalroVexPro_7.exe";
-            RunUntil(() => File.Exists(installer), "the installer is downloaded");
+            run.RunUntil(() => File.Exists(installer), "the installer is downloaded");
             Assert.Equal(new byte[] { 77, 90, 1, 2, 3 }, File.ReadAllBytes(installer));
             File.Delete(installer);
         }
@@ -217,7 +209,7 @@ namespace zalroVexPro.Tests
             Assert.Null(GameObject.Find("SoftwareUpdate(Clone)"));
 
             BgNetManagerSimple.Instances.CheckVersion(true);
-            RunUntil(() => Requests("chkVersion").Count == 2, "the second check is answered");
+            run.RunUntil(() => Requests("chkVersion").Count == 2, "the second check is answered");
             session.Execute("frames 5");
             Assert.Null(GameObject.Find("SoftwareUpdate(Clone)"));
         }
@@ -230,7 +222,7 @@ namespace zalroVexPro.Tests
             session.Execute("type ActiveWindow/MainPain/ActivationLogin/UserNameIpt " + Coach);
             session.Execute("type ActiveWindow/MainPain/ActivationLogin/PassWordIpt secret");
             session.Execute("click ActiveWindow/MainPain/ActivationLogin/Login");
-            RunUntil(() => Requests("activation").Count == 1, "the activation request goes out");
+            run.RunUntil(() => Requests("activation").Count == 1, "the activation request goes out");
             session.Execute("wait 0.5");
 
             Assert.Equal(new[] { "/myswservice/client/activation [email,password,sessionid,versioninfo] -> 403" }, Requests("activation"));
