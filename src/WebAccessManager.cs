@@ -84,6 +84,7 @@ public class WebAccessManager : MonoSingleton<WebAccessManager>, UpdateComponent
                 if (_userInfo == null)
                 {
                     _userInfo = new UserInfo();
+                    _userInfo.bagInfo.CreateDefaultClubs();
                     _userInfo.userBaseInfo.email = email;
                     DataManager.Instance.usersData.AddUser(_userInfo);
                 }

@@ -11,6 +11,7 @@ using UnityEngine;
 using Xunit;
 using zalroVex;
 using zalroVex.Data;
+using zalroVex.UI.Pad;
 
 namespace zalroVexPro.Tests
 {
@@ -67,6 +68,9 @@ namespace zalroVexPro.Tests
 
         HitConfigData SaveSwing()
         {
+            // A swing is recorded with a club picked, as the player bar asks for one first.
+            BagInfo bag = DataManager.Instance.CurrentUser.bagInfo;
+            bag.currentClubId = bag.clubs[0].uid;
             List<HitData> frames = new List<HitData> { new HitData(), new HitData() };
             HitConfigData config = DataManager.Instance.AsyncSaveSwingClubData(frames, new Dictionary<HitState, int>(), DataManager.Instance.CurrentUser,
                 "Range day", "Driver, light fade", "1", "2", "3", null);
@@ -116,6 +120,23 @@ namespace zalroVexPro.Tests
             string commentId = config.commentVersionList[0].id;
             Dictionary<string, object> comment = MiniJSON.Json.Deserialize(File.ReadAllText(Path.Combine(stored, "comments", commentId + ".json"))) as Dictionary<string, object>;
             Assert.Equal(commentId, ((Dictionary<string, object>)comment["syncVersion"])["id"]);
+        }
+
+        [Fact]
+        public void TheWebPlayerLoadsASwingFromTheServerAndPlaysIt()
+        {
+            Login();
+            HitConfigData first = SaveSwing();
+            Upload(first);
+
+            // The host page's calls, as the player's send command makes them.
+            session.Execute("send WebPlayerPlugin WebPlayerInitOver");
+            session.Execute("send WebPlayerPlugin SetUrl " + server.BaseUrl + BackEndServer.ClientPath + "loadSwingData");
+            session.Execute("send WebPlayerPlugin Review " + first.swingVersion.id);
+            People figure = PeopleMag.Instance.G_PeopleList[0];
+            run.RunUntil(() => figure.CurrentSwingClubData != null, "the swing is downloaded and played");
+            Assert.Equal("Range day", figure.CurrentHitConfigData.swingDescTitle);
+            Assert.Equal(2, figure.CurrentSwingClubData.hitData.Count);
         }
 
         [Fact]
