@@ -27,6 +27,8 @@ TABLES = {
     "Turorial": ("2DC140A913DF6923641225FB5F662FC8", "int str str int[]"),
     "TurorialCatalog": ("09CA2A508277B31679594409DFA17BF7", "int str int[]"),
     "TurorialID": ("A33CC996F44A6EEC2B8087528E01B284", "int str"),
+    "Graph": ("8FA303FA5DF3ADEDB54D7DB7DD670F61", "int int int int int int[] int int float float str str"),
+    "GraphCurve": ("B0C4BBA6F986BA510CD298BB6DC4ACA1", "int int int int str str"),
 }
 
 # Language: Name, English, Japanese, Chinese (the ID is the row's place).
@@ -96,6 +98,81 @@ LANGUAGE = [
     ("Common.Loading", "Loading...", "読み込み中...", "加载中..."),
 ]
 
+# The sensor windows (English in every column): Name, text.
+SENSOR_LANGUAGE = [
+    ("SenserStatusUI.SensorItem_Head", "Head"), ("SenserStatusUI.SensorItem_Club", "Club"),
+    ("SenserStatusUI.SensorItem_Ribcage", "Ribcage"), ("SenserStatusUI.SensorItem_Pelvis", "Pelvis"),
+    ("SenserStatusUI.SensorItem_LShoulder", "L shoulder"), ("SenserStatusUI.SensorItem_RShoulder", "R shoulder"),
+    ("SenserStatusUI.SensorItem_LArm", "L upper arm"), ("SenserStatusUI.SensorItem_RArm", "R upper arm"),
+    ("SenserStatusUI.SensorItem_LForearm", "L forearm"), ("SenserStatusUI.SensorItem_RForearm", "R forearm"),
+    ("SenserStatusUI.SensorItem_LHand", "L hand"), ("SenserStatusUI.SensorItem_RHand", "R hand"),
+    ("SenserStatusUI.SensorItem_LThigh", "L thigh"), ("SenserStatusUI.SensorItem_RThigh", "R thigh"),
+    ("SenserStatusUI.SensorItem_LShin", "L shin"), ("SenserStatusUI.SensorItem_RShin", "R shin"),
+    ("SenserStatusUI.SensorItem_LFoot", "L foot"), ("SenserStatusUI.SensorItem_RFoot", "R foot"),
+    ("SenserStatusUI.Channel1", "Channel 1"), ("SenserStatusUI.Channel2", "Channel 2"),
+    ("SenserStatusUI.Channel3", "Channel 3"), ("SenserStatusUI.Channel4", "Channel 4"),
+    ("SenserStatusUI.Channel5", "Channel 5"),
+    ("HelpTips.Connect", "Switch the hub and the sensors on, then connect."),
+    ("HelpTips.Calibration", "Stand in each pose until its capture ends."),
+    ("CalibrateWindow.Posdesc1", "T-pose: stand straight, arms out."), ("CalibrateWindow.Posdesc2", "A-pose: arms down."),
+    ("CalibrateWindow.Posdesc3", "S-pose: address the ball."), ("CalibrateWindow.Posdesc4", "N-pose: stand at ease."),
+    ("CalibrateWindow.newPosdesc1", "Walk a few steps and stand still."), ("CalibrateWindow.newPosdesc2", "T-pose: stand straight, arms out."),
+    ("CalibrateWindow.newPosdesc3", "Lean forward, arms down."), ("CalibrateWindow.newPosdesc4", "Squat, arms forward."),
+    ("SensorCali.Calibrate", "Calibrate"), ("SensorCali.SteadyCaliFailed", "Gyroscope calibration failed: keep the sensors still."),
+    ("SensorCali.CaliFinish", "Compass calibration finished."), ("SensorCali.RotationCaliTitle", "Compass calibration"),
+    ("SensorCali.RotationCaliFailed", "Compass calibration failed."),
+    ("SensorCali.RotationCali.Complete", "Samples complete: writing the calibration."),
+    ("SensorCali.RotationCali.MessageBegin", "Press OK, then turn each sensor every way."),
+    ("SensorCali.RotationCali.MessageBeginConnect", "Connecting the sensors..."),
+    ("SensorCali.RotationCali.MessageSensorConnecting", "Waiting for the sensors..."),
+    ("SensorCali.RotationCali.MessageSensorWeak", "No sensor sends enough data; press Refresh."),
+    ("SensorCali.RotationCali.MessageTryAgain", "Try again."),
+    ("SensorCali.RotationCali.MessageRunning", "Turn each sensor every way."),
+    ("SensorCali.RotationCali.MessageFailStart", "The sensors did not enter calibration."),
+    ("SensorCali.RotationCali.MessageWriteConfData", "Writing sensor {0}..."),
+    ("SensorCali.RotationCali.MessageWriteConfDataTry", "Writing sensor {0}, try {1}..."),
+    ("SensorCali.RotationCali.MessageWriteConfDataFailed", "Writing sensor {0} failed."),
+    ("SensorCali.RotationCali.MessageDone", "Done."),
+    ("SensorCali.RotationCali.Note.Done", "Done"), ("SensorCali.RotationCali.Note.Fail", "Failed"),
+    ("BackupSensor.Next", "Next"), ("BackupSensor.Finish", "Finish"), ("BackupSensor.Restart", "Restart"),
+    ("BackupSensor.PromptChangeMessage", "Make this sensor the <color={1}>{0}</color> sensor?"),
+    ("BackupSensor.BuckupSuccess", "The sensor is now the <color={1}>{0}</color> sensor."),
+    ("UpdFirware.success", "Done."), ("UpdFirware.DownloadError", "The firmware download failed."),
+    ("UpdFirware.hubUpdFailed", "The hub update failed."), ("UpdFirware.sensorUpdFailed", "A sensor update failed."),
+    ("UpdFirware.downloadlatest", "Downloading the latest firmware..."),
+    ("UpdFirware.genupdatelist", "Comparing versions..."), ("UpdFirware.checkElectricQuantity", "Checking the batteries..."),
+    ("FirmwareUpdate.MessageBegin", "Press Start to update."), ("FirmwareUpdate.MessageBeginConnect", "Press Connect."),
+    ("FirmwareUpdate.MessageDownloading", "Downloading the firmware..."),
+    ("FirmwareUpdate.MessageDownloadErrorFormat", "Download failed: {0}"),
+    ("FirmwareUpdate.MessageDownloadMD5Error", "Checksum {0} differs from {1}."),
+    ("FirmwareUpdate.MessageDownloadUncompressError", "The firmware archive cannot be opened."),
+    ("FirmwareUpdate.MessageTurnOnSensors", "Switch on the sensors to update, then press Connect."),
+    ("FirmwareUpdate.MessageRetrieveList", "Reading the versions..."),
+    ("FirmwareUpdate.MessageRetrieveTryAgain", "No versions read; press Connect again."),
+    ("FirmwareUpdate.MessageSensorWeak", "Some sensors send too little data."),
+    ("FirmwareUpdate.MessageRunning", "Updating..."), ("FirmwareUpdate.MessageSuccessful", "The update succeeded."),
+    ("FirmwareUpdate.MessageFailed", "The update failed."),
+    ("FirmwareUpdate.Message.HubFirmwareUpgrade", "Updating the hub..."),
+    ("FirmwareUpdate.Message.HubFirmware1UploadFailure", "Hub boot upload failed."),
+    ("FirmwareUpdate.Message.HubFirmware1UpgradeFailure", "Hub boot update failed."),
+    ("FirmwareUpdate.Message.HubFirmware1UpgradeDone", "Hub boot updated."),
+    ("FirmwareUpdate.Message.HubFirmware2UploadFailure", "Hub application upload failed."),
+    ("FirmwareUpdate.Message.HubFirmware2UpgradeFailure", "Hub application update failed."),
+    ("FirmwareUpdate.Message.HubFirmware2UpgradeDone", "Hub application updated."),
+    ("FirmwareUpdate.Message.SensorFirmware1Upload", "Uploading the sensor boot..."),
+    ("FirmwareUpdate.Message.SensorFirmware1UploadFailure", "Sensor boot upload failed."),
+    ("FirmwareUpdate.Message.SensorFirmware1UpgradeRunning", "Updating the sensor boot..."),
+    ("FirmwareUpdate.Message.SensorFirmware2Upload", "Uploading the sensor M0..."),
+    ("FirmwareUpdate.Message.SensorFirmware2UploadFailure", "Sensor M0 upload failed."),
+    ("FirmwareUpdate.Message.SensorFirmware2UpgradeRunning", "Updating the sensor M0..."),
+    ("FirmwareUpdate.Message.SensorFirmware3Upload", "Uploading the sensor M4..."),
+    ("FirmwareUpdate.Message.SensorFirmware3UploadFailure", "Sensor M4 upload failed."),
+    ("FirmwareUpdate.Message.SensorFirmware3UpgradeRunning", "Updating the sensor M4..."),
+    ("FirmwareUpdate.Message.JumpAllSensors", "Restarting the sensors..."),
+    ("FirmwareUpdate.Message.Jumping", "Restarting..."), ("FirmwareUpdate.Message.JumpDone", "Restarted"),
+    ("FirmwareUpdate.Message.JumpFailed", "Restart failed"),
+]
+LANGUAGE += [(name, text, text, text) for name, text in SENSOR_LANGUAGE]
 # Screening tests, training and help (TESTHELP).
 LANGUAGE += [
     ("Capture.Screen.Label.OneStep", "One step", "1 ステップ", "单步"),
@@ -249,6 +326,16 @@ STRING_MESSAGE = [
     (5000, "Delete it?", "确定删除吗？"),
     (5007, "Quit zalroVex Pro?", "确定退出 zalroVex Pro 吗？"),
     (5037, "Save the new student before deleting.", "请先保存新学员。"),
+    (5010, "The sensors are not connected.", "传感器未连接。"),
+    (5014, "The sensors are not connected: nothing to power off.", "传感器未连接，无法关闭。"),
+    (5021, "The hub is not connected.", "集线器未连接。"),
+    (5028, "The sensors lost their connection: calibrate again.", "传感器断开，请重新校准。"),
+    (5030, "Calibration failed: calibrate again.", "校准失败，请重新校准。"),
+    (5050, "Switch on the hub and the sensors to update.", "请打开集线器和传感器以更新。"),
+    (5051, "The hub firmware is too old for this mode.", "集线器固件版本过低。"),
+    (5052, "Start the compass calibration?", "开始罗盘校准吗？"),
+    (5054, "Changing the channel moves the sensors to it.", "更换通道会使传感器切换到该通道。"),
+    (5055, "Not all sensors are connected.", "部分传感器未连接。"),
     (5048, "Enter a whole number within the allowed range.", "请输入允许范围内的整数。"),
     (5049, "Choose a body part or a group first.", "请先选择身体部位或组合。"),
 ]
@@ -258,6 +345,16 @@ PROMPT = [
     (5000, 5000, -1.0, 2, 1, 2),
     (5007, 5007, -1.0, 2, 1, 2),
     (5037, 5037, -1.0, 1, 1, 2),
+    (5010, 5010, -1.0, 1, 1, 2),
+    (5014, 5014, -1.0, 1, 1, 2),
+    (5021, 5021, -1.0, 1, 1, 2),
+    (5028, 5028, -1.0, 1, 1, 2),
+    (5030, 5030, -1.0, 1, 1, 2),
+    (5050, 5050, -1.0, 1, 1, 2),
+    (5051, 5051, -1.0, 1, 1, 2),
+    (5052, 5052, -1.0, 2, 1, 2),
+    (5054, 5054, -1.0, 1, 1, 2),
+    (5055, 5055, -1.0, 1, 1, 2),
     (5048, 5048, -1.0, 1, 1, 2),
     (5049, 5049, -1.0, 1, 1, 2),
 ]
@@ -315,6 +412,81 @@ URL_CONFIG = [
 # Settings: ID, title, Conent, Conent_CH, Conent_JP.
 SETTINGS = []
 
+# GraphCurve: ID, Type (HandleType), HitDataCounterType, Color (GraphUtils.GetCurveColor index), Title,
+# TitleLocalKey. The ID is the HandleType where the histogram matches a curve to its bar by it; the graph
+# items print IDs 19, 21-25 and 54-56 with a decimal and 61-63 as signed wrist angles.
+GRAPH_CURVE = [
+    (7, 7, 54, 0, "Pelvis", "TableGraph.GraphCurve.Title.7"),
+    (10, 10, 51, 1, "Ribcage", "TableGraph.GraphCurve.Title.10"),
+    (9, 9, 53, 2, "Lead arm", "TableGraph.GraphCurve.Title.9"),
+    (8, 8, 55, 3, "Club", "TableGraph.GraphCurve.Title.8"),
+    (46, 46, 78, 4, "Lead wrist set", "TableGraph.GraphCurve.Title.46"),
+    (11, 11, 56, 5, "Handle twist", "TableGraph.GraphCurve.Title.11"),
+    (5, 5, 22, 0, "Pelvis turn", "TableGraph.GraphCurve.Title.5"),
+    (6, 6, 21, 1, "Ribcage turn", "TableGraph.GraphCurve.Title.6"),
+    (45, 45, 77, 2, "Lead arm adduction", "TableGraph.GraphCurve.Title.45"),
+    (1, 1, 41, 3, "Shoulders turn", "TableGraph.GraphCurve.Title.1"),
+    (12, 12, 76, 4, "X-factor", "TableGraph.GraphCurve.Title.12"),
+    (15, 15, 67, 5, "Pelvis side tilt", "TableGraph.GraphCurve.Title.15"),
+    (16, 16, 69, 6, "Pelvis forward tilt", "TableGraph.GraphCurve.Title.16"),
+    (3, 3, 68, 7, "Ribcage side tilt", "TableGraph.GraphCurve.Title.3"),
+    (4, 4, 70, 8, "Ribcage forward tilt", "TableGraph.GraphCurve.Title.4"),
+    (19, 13, 4, 0, "Pelvis sway", "TableGraph.GraphCurve.Title.19"),
+    (21, 21, 5, 1, "Pelvis thrust", "TableGraph.GraphCurve.Title.21"),
+    (22, 22, 6, 2, "Pelvis lift", "TableGraph.GraphCurve.Title.22"),
+    (23, 23, 7, 0, "Ribcage sway", "TableGraph.GraphCurve.Title.23"),
+    (24, 24, 8, 1, "Ribcage thrust", "TableGraph.GraphCurve.Title.24"),
+    (25, 25, 9, 2, "Ribcage lift", "TableGraph.GraphCurve.Title.25"),
+    (54, 54, 10, 0, "Centre of mass sway", "TableGraph.GraphCurve.Title.54"),
+    (55, 55, 12, 2, "Centre of mass lift", "TableGraph.GraphCurve.Title.55"),
+    (56, 56, 11, 1, "Centre of mass thrust", "TableGraph.GraphCurve.Title.56"),
+    (61, 42, 31, 9, "Supination", "TableGraph.GraphCurve.Title.61"),
+    (62, 43, 32, 10, "Ulnar deviation", "TableGraph.GraphCurve.Title.62"),
+    (63, 44, 33, 11, "Flexion", "TableGraph.GraphCurve.Title.63"),
+]
+
+# Graph: ID (= Type, the TableType the chart is selected by), Type, UnitType (GraphUnitEnum: 1 deg/s, 2 deg,
+# 3 mm), Sort, ShowMode (ChartShowMode: 1 body), GraphCurve IDs, XtitleCount, YtitleCount, MinyValueThreshold,
+# MaxyValueThresHold, TableName, TableNameKey. Types 10, 12 and 13 are the sway/thrust/lift bars (type 10
+# shows two of them), 14 the wrist bars; the Lite grade shows only type 1. The lists show the kinematic sequence
+# first, then the bars.
+GRAPH = [
+    (1, 1, 1, 1, 1, [7, 10, 9, 8], 4, 4, -3000.0, 3000.0, "Kinematic sequence", "TableGraph.Graph.1"),
+    (2, 2, 1, 6, 1, [7, 10], 4, 4, -3000.0, 3000.0, "Pelvis and ribcage sequence", "TableGraph.Graph.2"),
+    (3, 3, 1, 7, 1, [10, 9], 4, 4, -3000.0, 3000.0, "Ribcage and lead arm sequence", "TableGraph.Graph.3"),
+    (4, 4, 1, 8, 1, [9, 8], 4, 4, -3000.0, 3000.0, "Lead arm and shaft sequence", "TableGraph.Graph.4"),
+    (5, 5, 2, 9, 1, [46], 4, 4, -180.0, 180.0, "Lead wrist set angle", "TableGraph.Graph.5"),
+    (6, 6, 1, 10, 1, [11], 4, 4, -3000.0, 3000.0, "Handle twist velocity", "TableGraph.Graph.6"),
+    (7, 7, 2, 11, 1, [5, 6], 4, 4, -180.0, 180.0, "Spine turn", "TableGraph.Graph.7"),
+    (8, 8, 2, 12, 1, [45], 4, 4, -180.0, 180.0, "Lead arm adduction", "TableGraph.Graph.8"),
+    (9, 9, 2, 13, 1, [1, 6], 4, 4, -180.0, 180.0, "Shoulders and ribcage", "TableGraph.Graph.9"),
+    (10, 10, 3, 4, 1, [19, 22, 21], 4, 4, -500.0, 500.0, "Pelvis sway, thrust and lift", "TableGraph.Graph.10"),
+    (11, 11, 2, 14, 1, [12], 4, 4, -180.0, 180.0, "Shoulders against ribcage turn", "TableGraph.Graph.11"),
+    (12, 12, 3, 2, 1, [54, 55, 56], 4, 4, -500.0, 500.0, "Centre of mass sway, thrust and lift", "TableGraph.Graph.12"),
+    (13, 13, 3, 5, 1, [23, 25, 24], 4, 4, -500.0, 500.0, "Ribcage sway, thrust and lift", "TableGraph.Graph.13"),
+    (14, 14, 2, 3, 1, [61, 62, 63], 4, 4, -180.0, 180.0, "Lead wrist", "TableGraph.Graph.14"),
+    (15, 15, 2, 15, 1, [5, 15, 16], 4, 4, -180.0, 180.0, "Pelvis rotation and tilts", "TableGraph.Graph.15"),
+    (16, 16, 2, 16, 1, [6, 3, 4], 4, 4, -180.0, 180.0, "Ribcage rotation and tilts", "TableGraph.Graph.16"),
+]
+
+# The graph panel's language rows (Name, English, Japanese, Chinese): chart and curve titles, units and the
+# wrist angle names; appended to LANGUAGE.
+GRAPH_LANGUAGE = [("TableGraph.Graph.%d" % row[0], row[10], row[10], row[10]) for row in GRAPH] + [
+    (row[5], row[4], row[4], row[4]) for row in GRAPH_CURVE] + [
+    ("Common.Unit.Title", "Unit: ", "単位: ", "单位: "),
+    ("Common.Unit.AngularVelocity", "deg/s", "度/秒", "度/秒"),
+    ("Common.Unit.Angle", "deg", "度", "度"),
+    ("Common.Unit.Length.Inch", "in", "インチ", "英寸"),
+    ("Common.Unit.Length.Metric", "cm", "cm", "厘米"),
+    ("TableGraph.GraphCurve.Title.Supination", "Supination", "回外", "旋后"),
+    ("TableGraph.GraphCurve.Title.Pronation", "Pronation", "回内", "旋前"),
+    ("TableGraph.GraphCurve.Title.UlnarDev", "Ulnar deviation", "尺屈", "尺偏"),
+    ("TableGraph.GraphCurve.Title.RadialDev", "Radial deviation", "橈屈", "桡偏"),
+    ("TableGraph.GraphCurve.Title.Flexion", "Flexion", "掌屈", "屈曲"),
+    ("TableGraph.GraphCurve.Title.Extension", "Extension", "背屈", "伸展"),
+]
+LANGUAGE += GRAPH_LANGUAGE
+
 ROWS = {
     "Language": [(i + 1,) + row for i, row in enumerate(LANGUAGE)],
     "StringMessage": STRING_MESSAGE,
@@ -331,6 +503,8 @@ ROWS = {
     "Turorial": TUTORIAL,
     "TurorialCatalog": TUTORIAL_CATALOG,
     "TurorialID": TUTORIAL_ID,
+    "Graph": GRAPH,
+    "GraphCurve": GRAPH_CURVE,
 }
 
 # Other files of StreamingAssets that config.txt copies to the config data folder.
