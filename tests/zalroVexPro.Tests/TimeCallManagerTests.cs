@@ -1,6 +1,8 @@
 using System.Collections;
+using System.IO;
 using System.Collections.Generic;
 using Client.Utils;
+using Player;
 using UnityEngine;
 using Xunit;
 
@@ -11,7 +13,8 @@ namespace zalroVexPro.Tests
         [Fact]
         public void CallsBackOnceAfterItsTime()
         {
-            EngineHost.Reset();
+            // A new run: the engine and the program's singletons as a new process has them.
+            new Session(Path.Combine(TestData.Folder, "Data"), TextWriter.Null);
             List<object> calls = new List<object>();
             TimeCallManager.GetInstance().addGameTimeCall(1f, args => Record(calls, args), "due");
 
