@@ -22,6 +22,42 @@ namespace zalroVexPro.Tests
         }
 
         [Fact]
+        public void TheUsersPageAddsSearchesAndDeletesAStudent()
+        {
+            Session session = StartTests.StartProgram();
+            // The Users tab's own handler: TopMenuController.Start hides the tab, as written.
+            SceneText.Find("TopMenuUI").GetComponent<TopMenuController>().OnClickUsersButton(true);
+            StartTests.Run(session, "frames 1", "click SearchUI/AddUser",
+                "type " + Editor + "FirstName/Input Anna", "type " + Editor + "LastName/Input Smith",
+                "type " + Editor + "Email/Input anna@users.example", "set " + Editor + "Gender/Female on",
+                "click " + Editor + "Age", "click PopWnd/Grid/3",
+                "type " + Editor + "BodyHeight/Input 170", "type " + Editor + "BodyWingspan/Input 168", "click " + Editor + "Save");
+
+            UserInfo anna = DataManager.Instance.ReadUsersData().GetUserInfoByID("anna@users.example");
+            Assert.Equal("Smith", anna.userBaseInfo.lastName);
+            Assert.Equal(GenderEnum.Female, anna.userBaseInfo.gender);
+            Assert.Equal(UserAgeGroup.AgeGroup4, anna.userBaseInfo.userAgeEnum);
+            Assert.Equal(UserType.Student, anna.userBaseInfo.userType);
+            Assert.Equal(170f, anna.bodyInfo.bodyHeightSkeleton);
+            Assert.Equal(15.1f, anna.bodyInfo.head, 3);
+            Assert.Equal(25.2f, anna.bodyInfo.upperArm, 3);
+            Assert.NotNull(Row("SearchUI/Scroll/userGrid", "Anna Smith"));
+
+            StartTests.Run(session, "type SearchUI/searchInput bob");
+            Assert.False(Row("SearchUI/Scroll/userGrid", "Anna Smith").activeSelf);
+            StartTests.Run(session, "type SearchUI/searchInput \"\"");
+            Assert.True(Row("SearchUI/Scroll/userGrid", "Anna Smith").activeSelf);
+
+            string row = SceneText.PathOf(Row("SearchUI/Scroll/userGrid", "Anna Smith"));
+            string shown = StartTests.Run(session, "click \"" + row + "\"", "click \"" + row + "/delObject\"",
+                "show IP_MessageBox2Button/panel/text", "click IP_MessageBox2Button/panel/OK", "frames 2");
+            Assert.Contains("\"Delete it?\"", shown);
+            Assert.Null(Row("SearchUI/Scroll/userGrid", "Anna Smith"));
+            Assert.Equal(SyncDataProcesState.DELETE, DataManager.Instance.ReadUsersData().GetUserInfoByID("anna@users.example").syncVersion.state);
+            session.Close();
+        }
+
+        [Fact]
         public void ChoosingThePlayerAndTheClubChangesThemAndTellsTheScreens()
         {
             Session session = StartTests.StartProgram();
