@@ -22,7 +22,7 @@ namespace zalroVexPro.Tests
         }
 
         [Fact]
-        public void TheUsersPageAddsSearchesAndDeletesAStudent()
+        public void TheUsersPageAddsSearchesEditsAndDeletesAStudent()
         {
             Session session = StartTests.StartProgram();
             // The Users tab's own handler: TopMenuController.Start hides the tab, as written.
@@ -48,11 +48,15 @@ namespace zalroVexPro.Tests
             StartTests.Run(session, "type SearchUI/searchInput \"\"");
             Assert.True(Row("SearchUI/Scroll/userGrid", "Anna Smith").activeSelf);
 
+            // Chosen from the list, the student's profile is edited in place.
             string row = SceneText.PathOf(Row("SearchUI/Scroll/userGrid", "Anna Smith"));
+            StartTests.Run(session, "click \"" + row + "\"", "type " + Editor + "FirstName/Input Anne", "click " + Editor + "Save");
+            Assert.Equal("Anne", DataManager.Instance.ReadUsersData().GetUserInfoByID("anna@users.example").userBaseInfo.firstName);
+            row = SceneText.PathOf(Row("SearchUI/Scroll/userGrid", "Anne Smith"));
             string shown = StartTests.Run(session, "click \"" + row + "\"", "click \"" + row + "/delObject\"",
                 "show IP_MessageBox2Button/panel/text", "click IP_MessageBox2Button/panel/OK", "frames 2");
             Assert.Contains("\"Delete it?\"", shown);
-            Assert.Null(Row("SearchUI/Scroll/userGrid", "Anna Smith"));
+            Assert.Null(Row("SearchUI/Scroll/userGrid", "Anne Smith"));
             Assert.Equal(SyncDataProcesState.DELETE, DataManager.Instance.ReadUsersData().GetUserInfoByID("anna@users.example").syncVersion.state);
             session.Close();
         }
