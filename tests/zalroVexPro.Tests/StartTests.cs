@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Client.Utils;
 using Player;
 using UnityEngine;
@@ -19,6 +20,13 @@ namespace zalroVexPro.Tests
         internal static Session StartProgram()
         {
             Session session = new Session(TestData.In("Data"), new StringWriter());
+            // As in a new process, no listener of an earlier run's destroyed objects is left: the first commit's
+            // UI removes its listeners in methods misspelt Destory, which never run.
+            foreach (string name in MessengerInternal.eventTable.Keys.Where(name => MessengerInternal.eventTable[name] != null).ToList())
+            {
+                MessengerInternal.eventTable[name] = Delegate.Combine(MessengerInternal.eventTable[name].GetInvocationList()
+                    .Where(listener => !(listener.Target is UnityEngine.Object) || (UnityEngine.Object)listener.Target != null).ToArray());
+            }
             session.Start();
             session.RunFrames(5);
             return session;
