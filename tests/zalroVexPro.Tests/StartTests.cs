@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Client.Utils;
 using Player;
 using UnityEngine;
@@ -11,8 +13,13 @@ using zalroVex.UI.Pad;
 
 namespace zalroVexPro.Tests
 {
-    public class StartTests
+    public class StartTests : IDisposable
     {
+        public void Dispose()
+        {
+            EndProgram();
+        }
+
         /// <summary>
         /// The program as the player runs it on the test run's data folder: the start component on its
         /// own object, then its first frames (the config copy, the main window).
@@ -20,16 +27,34 @@ namespace zalroVexPro.Tests
         internal static Session StartProgram()
         {
             Session session = new Session(TestData.In("Data"), new StringWriter());
-            // As in a new process, no listener of an earlier run's destroyed objects is left: the first commit's
-            // UI removes its listeners in methods misspelt Destory, which never run.
-            foreach (string name in MessengerInternal.eventTable.Keys.Where(name => MessengerInternal.eventTable[name] != null).ToList())
-            {
-                MessengerInternal.eventTable[name] = Delegate.Combine(MessengerInternal.eventTable[name].GetInvocationList()
-                    .Where(listener => !(listener.Target is UnityEngine.Object) || (UnityEngine.Object)listener.Target != null).ToArray());
-            }
+            ForgetDestroyedObjects();
             session.Start();
             session.RunFrames(5);
             return session;
+        }
+
+        /// <summary>
+        /// Ends a run as a process end would: its objects are gone, and so are their listeners and update
+        /// components, which the first commit's UI never removes (its Destory methods don't run).
+        /// </summary>
+        internal static void EndProgram()
+        {
+            EngineHost.Reset();
+            ForgetDestroyedObjects();
+        }
+
+        static void ForgetDestroyedObjects()
+        {
+            Func<object, bool> alive = target => !(target is UnityEngine.Object) || (UnityEngine.Object)target != null;
+            foreach (string name in MessengerInternal.eventTable.Keys.Where(name => MessengerInternal.eventTable[name] != null).ToList())
+            {
+                MessengerInternal.eventTable[name] = Delegate.Combine(MessengerInternal.eventTable[name].GetInvocationList().Where(l => alive(l.Target)).ToArray());
+            }
+            IList entries = (IList)typeof(UpdateComponentManager).GetField("entries", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UpdateComponentManager.Instance);
+            foreach (object entry in entries.Cast<object>().Where(e => !alive(e.GetType().GetField("component").GetValue(e))).ToList())
+            {
+                entries.Remove(entry);
+            }
         }
 
         /// <summary>The player's answer to the commands.</summary>
@@ -56,7 +81,6 @@ namespace zalroVexPro.Tests
             // The Normal skin's MainUI.Background is colour card 2.
             Color background = SceneText.Find("Pad_MainUI/Background").GetComponent<Image>().color;
             Assert.Equal(new Color(31 / 255f, 34 / 255f, 43 / 255f, 1f), background);
-            session.Close();
         }
 
         [Fact]
@@ -70,7 +94,6 @@ namespace zalroVexPro.Tests
             Assert.Equal(PageType.Compare, MainUIContext.Instance.currentPage);
             Assert.True(SceneText.Find("TopMenuUI/rect_Anchor1/compareToggle/Highlight").activeSelf);
             Assert.False(SceneText.Find("TopMenuUI/rect_Anchor1/reviewToggle/Highlight").activeSelf);
-            session.Close();
         }
 
         [Fact]

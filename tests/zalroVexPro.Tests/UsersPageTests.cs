@@ -10,8 +10,13 @@ using zalroVex.UI.Pad;
 
 namespace zalroVexPro.Tests
 {
-    public class UsersPageTests
+    public class UsersPageTests : System.IDisposable
     {
+        public void Dispose()
+        {
+            StartTests.EndProgram();
+        }
+
         const string Editor = "EditInfoUI/MainScrollView/";
 
         // The row of a list (children of the object at the path) whose texts hold the text.
@@ -58,7 +63,6 @@ namespace zalroVexPro.Tests
             Assert.Contains("\"Delete it?\"", shown);
             Assert.Null(Row("SearchUI/Scroll/userGrid", "Anne Smith"));
             Assert.Equal(SyncDataProcesState.DELETE, DataManager.Instance.ReadUsersData().GetUserInfoByID("anna@users.example").syncVersion.state);
-            session.Close();
         }
 
         [Fact]
@@ -88,7 +92,6 @@ namespace zalroVexPro.Tests
             Assert.Equal(1, playerEvents);
             Assert.Equal(7, bob.bagInfo.GetCurrentClubNum());
             Assert.True(clubEvents > 0);
-            session.Close();
         }
 
         [Fact]
@@ -111,7 +114,6 @@ namespace zalroVexPro.Tests
             StartTests.Run(session, "frames 1", "set IP_zalroVexProModeTypeBox/dark_panel/UpperBodyTog_dark on", "click IP_zalroVexProModeTypeBox/dark_panel/OK", "frames 1");
             Assert.Equal(EnumModelType.UpperBody, ClientConfig.modelType);
             Assert.Equal((int)EnumModelType.UpperBody, PlayerPrefs.GetInt(PlayerPrefsConfig.KEY_Model_TYPE));
-            session.Close();
             // The next start of this test run begins from the defaults again.
             player.userBaseInfo.grasp_ClubeStyle = true;
             DataManager.Instance.SaveUserData();
