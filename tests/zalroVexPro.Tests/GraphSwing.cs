@@ -6,9 +6,10 @@ namespace zalroVexPro.Tests
 {
     /// <summary>
     /// A swing as the replay hands it to the graphs: 100 frames a second, address until frame 40, top at 120,
-    /// impact at 150. The pelvis turns to -45 degrees at the top and +40 at impact, the ribcage to -90 and
-    /// +30 (about y, the player facing +z); the spine leans 30 degrees forward; the club turns about z
-    /// (backswing 270 degrees, impact 0); the pelvis sways 10 mm back to the top and 50 mm forward to impact.
+    /// impact at 150. Seen by the key data of a right-handed player, the pelvis turns 45 degrees back to the
+    /// top and 45 through to impact, the ribcage 90 and 30 (about y, the player facing +z); the spine leans
+    /// 30 degrees forward; the club turns about z (backswing 270 degrees, impact 0); the pelvis sways 10 mm
+    /// back to the top and 114 mm (4.5 inches) toward the target to impact.
     /// </summary>
     static class GraphSwing
     {
@@ -32,9 +33,9 @@ namespace zalroVexPro.Tests
             for (int i = 0; i < Count; i++)
             {
                 var frame = new HitData { time = i / 100f, frameIndex = i, totalIndex = i };
-                float pelvis = Curve(i, 45, -40, -60), ribcage = Curve(i, 90, -30, -90), club = Curve(i, 270, 0, -200);
+                float pelvis = Curve(i, 45, -45, -60), ribcage = Curve(i, 90, -30, -90), club = Curve(i, 270, 0, -200);
                 frame.skeletonsData[(int)SkeletonType.Hips].rotation = new Vector3(0, pelvis, 0);
-                frame.skeletonsData[(int)SkeletonType.Hips].position = new Vector3(Curve(i, -0.01f, 0.05f, 0.06f), 1f, 0);
+                frame.skeletonsData[(int)SkeletonType.Hips].position = new Vector3(Curve(i, 0.01f, -0.114f, -0.12f), 1f, 0);
                 frame.skeletonsData[(int)SkeletonType.Spine3].rotation = new Vector3(30, ribcage, 0);
                 frame.skeletonsData[(int)SkeletonType.Spine3].position = new Vector3(0, 1.3f, 0);
                 frame.skeletonsData[(int)SkeletonType.LeftArm].position = new Vector3(0.2f, 1.4f, 0);

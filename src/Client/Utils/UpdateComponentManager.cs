@@ -6,8 +6,8 @@ namespace Client.Utils
     /// <summary>
     /// Drives the registered UpdateComponents from one update call a frame: NONE runs them every
     /// frame, the other UPDATE_SPACE values once their interval of real time has passed, with the
-    /// time summed since their last run. Components added with addUpdateComponent are dropped once
-    /// their object is destroyed; those added with addAlwayUpdateComponet stay for good.
+    /// time summed since their last run. A component whose object is destroyed is dropped, however
+    /// it was added: its update would reach what was destroyed with it.
     /// </summary>
     public class UpdateComponentManager : Singleton<UpdateComponentManager>
     {
@@ -15,7 +15,6 @@ namespace Client.Utils
         {
             public UpdateComponent component;
             public float interval;
-            public bool always;
             public float deltaTime;
             public float fixedDeltaTime;
             public float realDeltaTime;
@@ -25,17 +24,17 @@ namespace Client.Utils
 
         public void addAlwayUpdateComponet(UpdateComponent component, UPDATE_SPACE space)
         {
-            add(component, space, true);
+            add(component, space);
         }
 
         public void addUpdateComponent(UpdateComponent component, UPDATE_SPACE space)
         {
-            add(component, space, false);
+            add(component, space);
         }
 
-        private void add(UpdateComponent component, UPDATE_SPACE space, bool always)
+        private void add(UpdateComponent component, UPDATE_SPACE space)
         {
-            entries.Add(new Entry { component = component, interval = Interval(space), always = always });
+            entries.Add(new Entry { component = component, interval = Interval(space) });
         }
 
         private static float Interval(UPDATE_SPACE space)
@@ -56,7 +55,7 @@ namespace Client.Utils
             foreach (Entry entry in entries.ToArray())
             {
                 Object unityObject = entry.component as Object;
-                if (!entry.always && !ReferenceEquals(unityObject, null) && unityObject == null)
+                if (!ReferenceEquals(unityObject, null) && unityObject == null)
                 {
                     entries.Remove(entry);
                     continue;
