@@ -10,8 +10,13 @@ using zalroVex.UI.Pad;
 
 namespace zalroVexPro.Tests
 {
-    public class UsersPageTests
+    public class UsersPageTests : System.IDisposable
     {
+        public void Dispose()
+        {
+            StartTests.EndProgram();
+        }
+
         const string Editor = "EditInfoUI/MainScrollView/";
 
         // The row of a list (children of the object at the path) whose texts hold the text.
@@ -19,6 +24,45 @@ namespace zalroVexPro.Tests
         {
             return SceneText.Find(list).GetComponentsInChildren<Text>(true).Where(t => t.text == text)
                 .Select(t => t.transform.parent.gameObject).FirstOrDefault();
+        }
+
+        [Fact]
+        public void TheUsersPageAddsSearchesEditsAndDeletesAStudent()
+        {
+            Session session = StartTests.StartProgram();
+            // The Users tab's own handler: TopMenuController.Start hides the tab, as written.
+            SceneText.Find("TopMenuUI").GetComponent<TopMenuController>().OnClickUsersButton(true);
+            StartTests.Run(session, "frames 1", "click SearchUI/AddUser",
+                "type " + Editor + "FirstName/Input Anna", "type " + Editor + "LastName/Input Smith",
+                "type " + Editor + "Email/Input anna@users.example", "set " + Editor + "Gender/Female on",
+                "click " + Editor + "Age", "click PopWnd/Grid/3",
+                "type " + Editor + "BodyHeight/Input 170", "type " + Editor + "BodyWingspan/Input 168", "click " + Editor + "Save");
+
+            UserInfo anna = DataManager.Instance.ReadUsersData().GetUserInfoByID("anna@users.example");
+            Assert.Equal("Smith", anna.userBaseInfo.lastName);
+            Assert.Equal(GenderEnum.Female, anna.userBaseInfo.gender);
+            Assert.Equal(UserAgeGroup.AgeGroup4, anna.userBaseInfo.userAgeEnum);
+            Assert.Equal(UserType.Student, anna.userBaseInfo.userType);
+            Assert.Equal(170f, anna.bodyInfo.bodyHeightSkeleton);
+            Assert.Equal(15.1f, anna.bodyInfo.head, 3);
+            Assert.Equal(25.2f, anna.bodyInfo.upperArm, 3);
+            Assert.NotNull(Row("SearchUI/Scroll/userGrid", "Anna Smith"));
+
+            StartTests.Run(session, "type SearchUI/searchInput bob");
+            Assert.False(Row("SearchUI/Scroll/userGrid", "Anna Smith").activeSelf);
+            StartTests.Run(session, "type SearchUI/searchInput \"\"");
+            Assert.True(Row("SearchUI/Scroll/userGrid", "Anna Smith").activeSelf);
+
+            // Chosen from the list, the student's profile is edited in place.
+            string row = SceneText.PathOf(Row("SearchUI/Scroll/userGrid", "Anna Smith"));
+            StartTests.Run(session, "click \"" + row + "\"", "type " + Editor + "FirstName/Input Anne", "click " + Editor + "Save");
+            Assert.Equal("Anne", DataManager.Instance.ReadUsersData().GetUserInfoByID("anna@users.example").userBaseInfo.firstName);
+            row = SceneText.PathOf(Row("SearchUI/Scroll/userGrid", "Anne Smith"));
+            string shown = StartTests.Run(session, "click \"" + row + "\"", "click \"" + row + "/delObject\"",
+                "show IP_MessageBox2Button/panel/text", "click IP_MessageBox2Button/panel/OK", "frames 2");
+            Assert.Contains("\"Delete it?\"", shown);
+            Assert.Null(Row("SearchUI/Scroll/userGrid", "Anne Smith"));
+            Assert.Equal(SyncDataProcesState.DELETE, DataManager.Instance.ReadUsersData().GetUserInfoByID("anna@users.example").syncVersion.state);
         }
 
         [Fact]
@@ -48,7 +92,6 @@ namespace zalroVexPro.Tests
             Assert.Equal(1, playerEvents);
             Assert.Equal(7, bob.bagInfo.GetCurrentClubNum());
             Assert.True(clubEvents > 0);
-            session.Close();
         }
 
         [Fact]
@@ -71,7 +114,6 @@ namespace zalroVexPro.Tests
             StartTests.Run(session, "frames 1", "set IP_zalroVexProModeTypeBox/dark_panel/UpperBodyTog_dark on", "click IP_zalroVexProModeTypeBox/dark_panel/OK", "frames 1");
             Assert.Equal(EnumModelType.UpperBody, ClientConfig.modelType);
             Assert.Equal((int)EnumModelType.UpperBody, PlayerPrefs.GetInt(PlayerPrefsConfig.KEY_Model_TYPE));
-            session.Close();
             // The next start of this test run begins from the defaults again.
             player.userBaseInfo.grasp_ClubeStyle = true;
             DataManager.Instance.SaveUserData();
