@@ -339,6 +339,20 @@ STRING_MESSAGE = [
     (5048, "Enter a whole number within the allowed range.", "请输入允许范围内的整数。"),
     (5049, "Choose a body part or a group first.", "请先选择身体部位或组合。"),
 ]
+# The swing capture, replay and history prompts.
+SWING_PROMPTS = [
+    (5013, 1, "The demo player can't record screening tests: choose a player first."),
+    (5015, 1, "No swing was found in the capture."),
+    (5016, 1, "Nothing was captured."),
+    (5017, 1, "The record holds no frames."),
+    (5019, 1, "The swing could not be read or written."),
+    (5020, 1, "There is no capture to save."),
+    (5043, 2, "Not all sensors are active. Calibrate anyway?"),
+    (5047, 2, "Make the report of this swing?"),
+    (5059, 1, "The swings were exported."),
+    (5060, 1, "The swings were imported."),
+]
+STRING_MESSAGE += [(id, text, text) for id, _, text in SWING_PROMPTS]
 
 # Prompt: ID, MessageInfo (StringMessage ID), ShowTime (-1: no countdown), MessageBox (1 or 2 buttons), Button1Text, Button2Text.
 PROMPT = [
@@ -358,6 +372,7 @@ PROMPT = [
     (5048, 5048, -1.0, 1, 1, 2),
     (5049, 5049, -1.0, 1, 1, 2),
 ]
+PROMPT += [(id, id, -1.0, buttons, 1, 2) for id, buttons, _ in SWING_PROMPTS]
 
 # ColorCard: ID, RGBA 0-255.
 COLOR_CARD = [
@@ -409,8 +424,22 @@ URL_CONFIG = [
     (8, "uploadSnapShot", 25),
 ]
 
-# Settings: ID, title, Conent, Conent_CH, Conent_JP.
-SETTINGS = []
+# Settings: ID, title, Conent, Conent_CH, Conent_JP. The display options window's groups; its toggles are
+# numbered across the groups in this order (0..50), the numbers SettingControlProcess acts on.
+SETTINGS_GROUPS = [
+    ("Body", ["Pelvis", "Spine", "Ribcage", "Neck", "Head", "Lead upper arm", "Trail upper arm", "Lead forearm",
+              "Trail forearm", "Lead hand", "Trail hand", "Lead thigh", "Lead shin", "Lead foot", "Trail thigh",
+              "Trail shin", "Trail foot", "Club"]),
+    ("Traces", ["Trail elbow", "Hand", "Trail knee", "Lead knee", "Pelvis", "Trail arm", "Club path"]),
+    ("Lines", ["Knees", "Thighs", "Pelvis", "Shoulders", "Ribcage", "Head"]),
+    ("Tilts", ["Spine forward tilt", "Pelvis forward tilt", "Ribcage forward tilt", "Spine side tilt",
+               "Pelvis side tilt", "Ribcage side tilt", "Shoulder tilt"]),
+    ("Angles", ["Lead wrist", "Lead arm adduction", "Lead elbow", "Trail elbow", "Lead knee", "Trail knee"]),
+    ("Extras", ["Head box", "Tush plane", "Shaft plane", "Elbow plane", "Squared shoulder plane",
+                "Turned shoulder plane", "Reserved"]),
+]
+SETTINGS = [(i + 1, title, items, items, items) for i, (title, items) in enumerate(SETTINGS_GROUPS)]
+LANGUAGE += [("Settings.Title." + title, title, title, title) for title, _ in SETTINGS_GROUPS]
 
 # GraphCurve: ID, Type (HandleType), HitDataCounterType, Color (GraphUtils.GetCurveColor index), Title,
 # TitleLocalKey. The ID is the HandleType where the histogram matches a curve to its bar by it; the graph

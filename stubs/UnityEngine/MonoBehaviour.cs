@@ -39,12 +39,18 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName, object value)
         {
             MethodInfo method = Messages.Find(GetType(), methodName, value != null ? 1 : 0);
-            if (method == null || !typeof(IEnumerator).IsAssignableFrom(method.ReturnType))
+            if (method == null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
             object[] args = method.GetParameters().Length == 1 ? new[] { value } : new object[0];
+            // A method that is not a coroutine is just called, as Unity does.
+            if (!typeof(IEnumerator).IsAssignableFrom(method.ReturnType))
+            {
+                Messages.Invoke(this, method, args);
+                return null;
+            }
             return StartCoroutine((IEnumerator)method.Invoke(this, args), methodName);
         }
 
