@@ -58,6 +58,7 @@ public class zalroVexClient : MonoBehaviour
         new GameObject("DependencyInjection").AddComponent<DependencyInjection>();
         new GameObject("SenserManager").AddComponent<SenserManager>();
         Instantiate(Resources.Load<GameObject>("Scene/SwingScene"));
+        Instantiate(Resources.Load<GameObject>("Scene/TrainCircle"));
         new GameObject("BgNetManagerSimple").AddComponent<BgNetManagerSimple>();
         new GameObject("NetSynchronization").AddComponent<NetSynchronization>();
         Singleton<ApplicationUI>.Instance.init();

@@ -334,7 +334,7 @@ ROWS = {
 }
 
 # Other files of StreamingAssets that config.txt copies to the config data folder.
-CONFIG_FILES = ["/config/BaseConfig.xml", "/config/NetBaseConfig.xml"]
+CONFIG_FILES = ["/config/BaseConfig.xml", "/config/NetBaseConfig.xml", "/config/faqhtml/index.html"]
 
 
 def pack(kind, value):

@@ -23,8 +23,9 @@ namespace zalroVexPro.Tests
             Assert.False(model.IsOutRange(TrainObjectState.Head));
             Assert.True(model.IsOutRange());
 
-            // A new range for the same measure keeps the reading and judges it again.
-            model.AddTrainObjectRange(TrainObjectState.Shoulders, -20, 40);
+            // A new range for the same measure keeps the reading and judges it again; the limits count
+            // either way round.
+            model.AddTrainObjectRange(TrainObjectState.Shoulders, 40, -20);
             Assert.False(model.IsOutRange());
         }
 

@@ -14,10 +14,15 @@ namespace Com.Torvafen.ZalroVexPro.Model
         // Null until the live figure has given a reading for this measure.
         public float? currValue;
 
-        // A measure without a reading yet is in range.
+        // A measure without a reading yet is in range. The limits count either way round, as the ring
+        // (Circle) draws them: a minimum of 30 open and a maximum of 5 open span 5 to 30.
         public bool IsOutRange
         {
-            get { return currValue.HasValue && (currValue.Value < minValue || currValue.Value > maxValue); }
+            get
+            {
+                return currValue.HasValue && (currValue.Value < System.Math.Min(minValue, maxValue)
+                    || currValue.Value > System.Math.Max(minValue, maxValue));
+            }
         }
     }
 }
