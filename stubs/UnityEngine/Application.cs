@@ -71,13 +71,25 @@ namespace UnityEngine
         {
             s_Width = 1920;
             s_Height = 1080;
-            fullScreen = true;
+            s_FullScreen = s_RequestedFullScreen = true;
         }
 
         public static int width { get { return s_Width; } }
         public static int height { get { return s_Height; } }
         public static float dpi { get { return 96f; } }
-        public static bool fullScreen { get; set; }
+        static bool s_FullScreen, s_RequestedFullScreen;
+
+        // As Unity's, a change of the full-screen mode takes effect at the end of the frame.
+        public static bool fullScreen
+        {
+            get { return s_FullScreen; }
+            set { s_RequestedFullScreen = value; }
+        }
+
+        internal static void EndOfFrame()
+        {
+            s_FullScreen = s_RequestedFullScreen;
+        }
 
         public static Resolution currentResolution
         {

@@ -77,6 +77,7 @@ namespace UnityEngine
                 s_Phase = Phase.EndOfFrame;
                 RunCoroutines(true);
                 RunDestroys();
+                Screen.EndOfFrame();
             }
             finally
             {
