@@ -1,4 +1,5 @@
 using System.IO;
+using Client.Utils;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -9,10 +10,18 @@ namespace zalroVexPro.Tests
     // Issue 12: the Help page's tutorials, from the Turorial, TurorialCatalog and TurorialID tables.
     public class HelpPageTests
     {
+        // A fresh start as a new run of the player: listeners that earlier sessions' windows left on the
+        // (process-wide) Messenger go first.
+        internal static Session StartProgram()
+        {
+            MessengerInternal.eventTable.Clear();
+            return StartTests.StartProgram();
+        }
+
         // The Help tab is hidden at start (TopMenuController.Start); its handler is what a click on it calls.
         internal static Session OpenHelpPage()
         {
-            Session session = StartTests.StartProgram();
+            Session session = StartProgram();
             Object.FindObjectOfType<TopMenuController>().OnClickTutorialButton(true);
             session.RunFrames(2);
             return session;
@@ -21,17 +30,16 @@ namespace zalroVexPro.Tests
         [Fact]
         public void TheCatalogueLeadsToAPageItsDetailsAndBackAndTheFaqOpensItsPage()
         {
-            Session session = OpenHelpPage();
             StringWriter log = new StringWriter();
             EngineHost.LogWriter = log;
+            Session session = OpenHelpPage();
 
             StartTests.Run(session, "click pageHelp/ContentPage/2", "frames 2");
-            string shown = Show(session, "pageHelp");
-            Assert.Contains("Text \"Getting started\"", shown);
+            Assert.Contains("BackIndexBtn", Show(session, "pageHelp"));
             Assert.Equal(2, Count(Show(session, "pageHelp/ContentPage"), "[button]"));
 
             StartTests.Run(session, "click pageHelp/ContentPage/1");
-            shown = Show(session, "pageHelp/detailPanel");
+            string shown = Show(session, "pageHelp/detailPanel");
             Assert.Equal(3, Count(shown, "DetailPageItem(Clone)"));
             Assert.DoesNotContain("previousBtn", shown);
 
@@ -58,7 +66,7 @@ namespace zalroVexPro.Tests
         [Fact]
         public void EscapeSwitchesTheWindowModeAndTheMinimiseButtonGoesToTheHost()
         {
-            Session session = StartTests.StartProgram();
+            Session session = StartProgram();
             StringWriter log = new StringWriter();
             EngineHost.LogWriter = log;
 
