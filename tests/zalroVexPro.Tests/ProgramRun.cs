@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
-using Client.TableConversion;
 using Client.Utils;
 using Player;
 using Xunit;
@@ -9,8 +7,8 @@ using Xunit;
 namespace zalroVexPro.Tests
 {
     /// <summary>
-    /// One run of the program through the player's session, as from a fresh start: no listeners or
-    /// loaded tables are left over from an earlier run in this test process, and none are left after.
+    /// One run of the program through the player's session, as from a fresh start: no listeners are
+    /// left over from an earlier run in this test process, and none are left after.
     /// </summary>
     sealed class ProgramRun : IDisposable
     {
@@ -18,7 +16,7 @@ namespace zalroVexPro.Tests
 
         public ProgramRun()
         {
-            MessengerInternal.eventTable.Clear();
+            Forget();
             Session = new Session(Path.Combine(TestData.Folder, "Data"), TextWriter.Null);
             Session.Start();
         }
@@ -35,8 +33,14 @@ namespace zalroVexPro.Tests
         public void Dispose()
         {
             Session.Close();
+            Forget();
+        }
+
+        // The session starts the program's singletons empty; the listeners' table is a static the
+        // session leaves alone.
+        static void Forget()
+        {
             MessengerInternal.eventTable.Clear();
-            typeof(TableManager).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }
     }
 }
