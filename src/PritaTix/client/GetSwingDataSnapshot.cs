@@ -324,7 +324,7 @@ namespace PritaTix.client
                 string ClubHHHh = data.userInfo.bagInfo.GetCurrentClubNameEn();
                 // Driver, 3 Wood and Hybrid use the driver ranges. Every other club name uses the
                 // 6-iron ranges.
-                if (ClubHHHh == "Driver" || ClubHHHh == "3 Wood" || ClubHHHh == "Hybrid")
+                if (ClubHHHh == "Driver" || ClubHHHh == "3 Wood" || ClubHHHh == "HyBrid")
                 {
                     ScrollGraphThresholdKeyData = ScrollGraphKeyDataController.ThresholdKey_Driver;
                     Debug.Log("1----" + ClubHHHh);
