@@ -5,6 +5,7 @@ using System.Linq;
 using Client.Utils;
 using Player;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using zalroVex.Data;
@@ -35,6 +36,13 @@ namespace zalroVexPro.Tests
                 session.Execute("wait 0.05");
             }
             Assert.True(done(), what);
+        }
+
+        // A click on one of the history rows, which share one name: the player's click, on that object.
+        void Click(GameObject target)
+        {
+            ExecuteEvents.ExecuteHierarchy(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            session.RunFrames(1);
         }
 
         static People Figure(int index)
@@ -71,15 +79,31 @@ namespace zalroVexPro.Tests
             return config;
         }
 
-        // Opens the history window from the left view and picks the swing's row.
-        void OpenFromHistory(HitConfigData config)
+        // Opens the history window from the left (or right) view and picks the swing's row.
+        void OpenFromHistory(HitConfigData config, string open = LeftOpen, int figure = 0)
         {
             // Windows zoom in over a fifth of a second; a pick or a close before that is undone by it.
-            StartTests.Run(session, "click " + LeftOpen, "wait 0.5");
-            GameObject row = SceneText.Find("HistoryListWindowSwing/Swings/Content").GetComponentsInChildren<HLSSwingData>()
-                .First(r => r.HitDateConfig == config).gameObject;
-            StartTests.Run(session, "click \"" + SceneText.PathOf(row) + "\"");
-            RunUntil(() => Figure(0).CurrentHitConfigData == config && Figure(0).IsCanPlay(), "the swing is loaded into the left figure");
+            StartTests.Run(session, "click " + open, "wait 0.5");
+            Click(Row(config).gameObject);
+            RunUntil(() => Figure(figure).CurrentSwingClubData != null && Figure(figure).CurrentSwingClubData.syncVersion.id == config.swingVersion.id
+                && Figure(figure).IsCanPlay(), "the swing is loaded into the figure");
+        }
+
+        [Fact]
+        public void TwoSwingsAreComparedSideBySide()
+        {
+            HitConfigData left = SaveSwing("Left " + Guid.NewGuid().ToString("N"));
+            HitConfigData right = SaveSwing("Right " + Guid.NewGuid().ToString("N"));
+            StartTests.Run(session, "click TopMenuUI/rect_Anchor1/compareToggle", "frames 2");
+            OpenFromHistory(left, LeftOpen, 0);
+            OpenFromHistory(right, "CameraAreaUI/CameraAreaParent/CameraArea_02/RightOpen", 1);
+            Assert.Equal(left.swingVersion.id, Figure(0).CurrentSwingClubData.syncVersion.id);
+
+            StartTests.Run(session, "set " + Player + "Speed 3", "click " + Player + "Play", "frames 2");
+            Assert.Equal(PlayerState.Play, Figure(0).playerState);
+            Assert.Equal(PlayerState.Play, Figure(1).playerState);
+            RunUntil(() => Figure(1).PlayCurrentIndex > 0, "the right figure moves on");
+            StartTests.Run(session, "set " + Player + "Speed 0");
         }
 
         [Fact]
@@ -210,8 +234,8 @@ namespace zalroVexPro.Tests
         void EditAndConfirm(string mode, HitConfigData config)
         {
             StartTests.Run(session, "click " + History + "Edit/" + mode, "wait 0.5");
-            StartTests.Run(session, "click \"" + SceneText.PathOf(Row(config).deletePattern.gameObject) + "\"",
-                "click " + History + "Edit/DetailPanel/Confirm", "wait 0.5");
+            Click(Row(config).deletePattern.gameObject);
+            StartTests.Run(session, "click " + History + "Edit/DetailPanel/Confirm", "wait 0.5");
         }
 
         [Fact]
@@ -220,8 +244,8 @@ namespace zalroVexPro.Tests
             HitConfigData config = SaveSwing("Before " + Guid.NewGuid().ToString("N"));
             string title = "Range " + Guid.NewGuid().ToString("N");
             StartTests.Run(session, "click " + LeftOpen, "wait 0.5");
-            StartTests.Run(session, "click \"" + SceneText.PathOf(Row(config).gameObject) + "/EditTitle\"", "wait 0.5",
-                "type SimpleCommentUI/title " + title, "click SimpleCommentUI/OKEdit", "wait 0.5");
+            Click(Row(config).transform.Find("EditTitle").gameObject);
+            StartTests.Run(session, "wait 0.5", "type SimpleCommentUI/title " + title, "click SimpleCommentUI/OKEdit", "wait 0.5");
             Assert.Equal(title, config.swingDescTitle);
             Assert.Equal(title, Row(config).GetComponentsInChildren<Text>().First(t => t.name == "Title").text);
 
