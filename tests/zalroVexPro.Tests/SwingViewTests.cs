@@ -29,9 +29,9 @@ namespace zalroVexPro.Tests
             StartTests.EndProgram();
         }
 
-        void RunUntil(Func<bool> done, string what)
+        void RunUntil(Func<bool> done, string what, int tries = 200)
         {
-            for (int i = 0; i < 200 && !done(); i++)
+            for (int i = 0; i < tries && !done(); i++)
             {
                 session.Execute("wait 0.05");
             }
@@ -277,6 +277,100 @@ namespace zalroVexPro.Tests
             {
                 Environment.SetEnvironmentVariable(FileSave.FILE_DIALOG_SETTING, null);
             }
+        }
+
+        const string Quick = "PlayerUI/quickUI/";
+
+        // The Swing page, whose tab the first commit hides (TopMenuController.Start): its own handler.
+        void SwingPage()
+        {
+            UnityEngine.Object.FindObjectOfType<TopMenuController>().OnClickSwingButton(true);
+            session.RunFrames(2);
+        }
+
+        // The hub streaming the recording and the sensors collecting, as the end of the calibration
+        // leaves them, with the 7 iron chosen (the record button asks for a club first).
+        void Streaming(string recording)
+        {
+            Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(SwingViewTests).Assembly.Location), "..", "..", "..", "..", "data", recording)));
+            DataManager.Instance.CurrentApplyUser.bagInfo.setCurrentClubByClubNum(7);
+            SenserManager.Instance.StartSensors(EnmSenserAxisMode.Nine);
+            RunUntil(() => SenserManager.Instance.currentConnectionStatus == EnumConnectionStatus.Connect, "the hub and its sensors connect");
+            SenserManager.Instance.StartDataCollecting();
+            SenserManager.Instance.StartHitDataBroadcasting();
+        }
+
+        [Fact]
+        public void TheLiveFigureFollowsTheSensors()
+        {
+            SwingPage();
+            try
+            {
+                Streaming("hub_swing.txt");
+                Transform forearm = Figure(0).GetSkeleton(SkeletonType.LeftForeArm);
+                Quaternion before = forearm.rotation;
+                RunUntil(() => Quaternion.Angle(before, forearm.rotation) > 5f, "the lead forearm turns with the recorded swing");
+                Assert.NotNull(Figure(0).CurrentHitData);
+            }
+            finally
+            {
+                SenserManager.Instance.StopDataCollecting();
+                Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", null);
+            }
+        }
+
+        [Fact]
+        public void ACaptureWithoutASwingShowsTheMissedSwingNotice()
+        {
+            SwingPage();
+            try
+            {
+                Streaming("hub_static.txt");
+                StartTests.Run(session, "click " + Quick + "Record", "wait 3.5");
+                Assert.Equal(PlayerState.Recording, Figure(0).playerState);
+                RunUntil(() => SceneText.Find("SwingMissedWindow") != null, "the missed-swing window opens after 20 s without a swing", 500);
+                Assert.Equal(PlayerState.ReadyToRecord, Figure(0).playerState);
+                Assert.Equal(0, Figure(0).HitDatas.Count);
+            }
+            finally
+            {
+                SenserManager.Instance.StopDataCollecting();
+                Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", null);
+            }
+        }
+
+        [Fact]
+        public void ACaptureIsSavedWithItsTitleAndCommentAndListedInHistory()
+        {
+            SwingPage();
+            // Where a capture ends (People.StopRecording): the frames and key positions in the figure,
+            // its swing data set, then the save, which asks for the title and the comment.
+            HitConfigData sample = SaveSwing("Sample " + Guid.NewGuid().ToString("N"));
+            List<HitData> frames = new List<HitData>();
+            Dictionary<HitState, int> keys = new Dictionary<HitState, int>();
+            for (int i = 0; i < 240; i++)
+            {
+                HitData frame = new HitData { time = i / 480f };
+                frames.Add(frame);
+            }
+            for (int k = 0; k <= (int)HitState.End; k++)
+            {
+                keys[(HitState)k] = k * 23;
+            }
+            Figure(0).importHitDatas(frames, keys);
+            Figure(0).CurrentSwingClubData = new SwingClubData { hitData = frames, userInfo = DataManager.Instance.CurrentApplyUser };
+            PeopleMag.Instance.SaveHitData();
+            string title = "Driver " + Guid.NewGuid().ToString("N");
+            StartTests.Run(session, "wait 0.5", "type SimpleCommentUI/title " + title, "type SimpleCommentUI/content Slight fade", "click SimpleCommentUI/OK");
+
+            HitConfigData saved = null;
+            RunUntil(() => (saved = DataManager.Instance.HitConfigDataList.FirstOrDefault(c => c.swingDescTitle == title)) != null
+                && File.Exists(saved.GetEncryptSwingDataFileName()), "the swing, its mapping and its comment are written");
+            Assert.Equal("Slight fade", saved.swingDesc);
+            Assert.True(Directory.GetFiles(saved.GetHitConfigDataDir(), "*", SearchOption.AllDirectories).Length >= 2);
+
+            StartTests.Run(session, "click TopMenuUI/rect_Anchor1/reviewToggle", "frames 2", "click " + LeftOpen, "wait 0.5");
+            Assert.NotNull(Row(saved));
         }
     }
 }
