@@ -23,8 +23,15 @@ namespace zalroVexPro.Tests
         const string Player = "PlayerUI/playerUI/";
         readonly Session session = StartTests.StartProgram();
 
+        bool streaming;
+
         public void Dispose()
         {
+            if (streaming)
+            {
+                SenserManager.Instance.StopDataCollecting();
+                Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", null);
+            }
             session.Close();
             StartTests.EndProgram();
         }
@@ -292,6 +299,7 @@ namespace zalroVexPro.Tests
         // leaves them, with the 7 iron chosen (the record button asks for a club first).
         void Streaming(string recording)
         {
+            streaming = true;
             Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(SwingViewTests).Assembly.Location), "..", "..", "..", "..", "data", recording)));
             DataManager.Instance.CurrentApplyUser.bagInfo.setCurrentClubByClubNum(7);
             SenserManager.Instance.StartSensors(EnmSenserAxisMode.Nine);
@@ -304,39 +312,23 @@ namespace zalroVexPro.Tests
         public void TheLiveFigureFollowsTheSensors()
         {
             SwingPage();
-            try
-            {
-                Streaming("hub_swing.txt");
-                Transform forearm = Figure(0).GetSkeleton(SkeletonType.LeftForeArm);
-                Quaternion before = forearm.rotation;
-                RunUntil(() => Quaternion.Angle(before, forearm.rotation) > 5f, "the lead forearm turns with the recorded swing");
-                Assert.NotNull(Figure(0).CurrentHitData);
-            }
-            finally
-            {
-                SenserManager.Instance.StopDataCollecting();
-                Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", null);
-            }
+            Streaming("hub_swing.txt");
+            Transform forearm = Figure(0).GetSkeleton(SkeletonType.LeftForeArm);
+            Quaternion before = forearm.rotation;
+            RunUntil(() => Quaternion.Angle(before, forearm.rotation) > 5f, "the lead forearm turns with the recorded swing");
+            Assert.NotNull(Figure(0).CurrentHitData);
         }
 
         [Fact]
         public void ACaptureWithoutASwingShowsTheMissedSwingNotice()
         {
             SwingPage();
-            try
-            {
-                Streaming("hub_static.txt");
-                StartTests.Run(session, "click " + Quick + "Record", "wait 3.5");
-                Assert.Equal(PlayerState.Recording, Figure(0).playerState);
-                RunUntil(() => SceneText.Find("SwingMissedWindow") != null, "the missed-swing window opens after 20 s without a swing", 500);
-                Assert.Equal(PlayerState.ReadyToRecord, Figure(0).playerState);
-                Assert.Equal(0, Figure(0).HitDatas.Count);
-            }
-            finally
-            {
-                SenserManager.Instance.StopDataCollecting();
-                Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", null);
-            }
+            Streaming("hub_static.txt");
+            StartTests.Run(session, "click " + Quick + "Record", "wait 3.5");
+            Assert.Equal(PlayerState.Recording, Figure(0).playerState);
+            RunUntil(() => SceneText.Find("SwingMissedWindow") != null, "the missed-swing window opens after 20 s without a swing", 500);
+            Assert.Equal(PlayerState.ReadyToRecord, Figure(0).playerState);
+            Assert.Equal(0, Figure(0).HitDatas.Count);
         }
 
         [Fact]
