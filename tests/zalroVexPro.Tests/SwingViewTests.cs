@@ -61,7 +61,7 @@ namespace zalroVexPro.Tests
         /// A swing of 240 frames saved by the data manager as a capture would be: the club turning
         /// through the swing, the key positions spread over it.
         /// </summary>
-        HitConfigData SaveSwing(string title)
+        HitConfigData SaveSwing(string title, bool blank = false)
         {
             List<HitData> frames = new List<HitData>();
             for (int i = 0; i < 240; i++)
@@ -81,8 +81,9 @@ namespace zalroVexPro.Tests
             }
             // A capture is made with a club chosen (the record button asks for one first).
             DataManager.Instance.CurrentApplyUser.bagInfo.setCurrentClubByClubNum(7);
-            HitConfigData config = DataManager.Instance.AsyncSaveSwingClubData(frames, keys, DataManager.Instance.CurrentApplyUser, title, "", "", "", "", null);
-            RunUntil(() => File.Exists(config.GetEncryptSwingDataFileName()), "the swing is saved");
+            HitConfigData config = blank ? DataManager.Instance.AsyncSaveBlankData(frames, keys, DataManager.Instance.CurrentApplyUser, title, "", "", "", "", null)
+                : DataManager.Instance.AsyncSaveSwingClubData(frames, keys, DataManager.Instance.CurrentApplyUser, title, "", "", "", "", null);
+            RunUntil(() => File.Exists(blank ? config.GetEncryptBlankDataFileName() : config.GetEncryptSwingDataFileName()), "the capture is saved");
             return config;
         }
 
@@ -363,6 +364,17 @@ namespace zalroVexPro.Tests
 
             StartTests.Run(session, "click TopMenuUI/rect_Anchor1/reviewToggle", "frames 2", "click " + LeftOpen, "wait 0.5");
             Assert.NotNull(Row(saved));
+        }
+
+        [Fact]
+        public void ABlankCaptureReplaysFromItsHistoryList()
+        {
+            HitConfigData blank = SaveSwing("Blank " + Guid.NewGuid().ToString("N"), true);
+            StartTests.Run(session, "set " + Left + "swingButtonUI/Blank on", "frames 2", "click " + LeftOpen, "wait 0.5");
+            HitDataUIItem row = SceneText.Find("HistoryListWindow/Scroll/grid").GetComponentsInChildren<HitDataUIItem>().First(r => r.data.swingVersion.id == blank.swingVersion.id);
+            Click(row.gameObject);
+            RunUntil(() => Figure(0).CurrentHitConfigData != null && Figure(0).CurrentHitConfigData.swingVersion.id == blank.swingVersion.id
+                && Figure(0).IsCanPlay(), "the blank capture is loaded into the left figure");
         }
     }
 }
