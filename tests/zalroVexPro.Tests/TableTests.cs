@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using Client.TableConversion;
 using Xunit;
@@ -16,6 +17,9 @@ namespace zalroVexPro.Tests
             // MD5 of the Language columns "ID:int,Name:string,Value_English:string,Value_Japanese:string,Value_ChineseSimplified:string".
             WriteLanguageTable("Language", "79E10B7BCE9E5DE09E54D602FD5CB4E4");
             WriteLanguageTable("Prompt", "79E10B7BCE9E5DE09E54D602FD5CB4E4");
+            // The tables a program start loaded earlier in this run are forgotten before and after.
+            FieldInfo tables = typeof(TableManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
+            tables.SetValue(null, null);
 
             MT_Table_Language language = TableManager.Instance.TableLanguage;
             Assert.Equal(2, language.Count());
@@ -23,6 +27,7 @@ namespace zalroVexPro.Tests
             Assert.Equal("开始", language.GetElement(2).Value_ChineseSimplified);
 
             Assert.Throws<Exception>(() => TableManager.Instance.TablePrompt);
+            tables.SetValue(null, null);
         }
 
         // The layout MT_Table reads: counts, fingerprint, a pair of ints per column, then the rows.
