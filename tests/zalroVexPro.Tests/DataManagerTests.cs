@@ -12,7 +12,7 @@ using zalroVex.Data;
 
 namespace zalroVexPro.Tests
 {
-    public class DataManagerTests
+    public class DataManagerTests : IDisposable
     {
         // A start of the program as far as the data goes: a fresh engine in the data folder (the
         // working folder, where c:/zalroVex/zalroVexPro lands), the club table the start copies, and
@@ -30,9 +30,20 @@ namespace zalroVexPro.Tests
                     Directory.CreateDirectory(CommonVariable.PersistentTableDataPath);
                     File.Copy(Path.Combine(Application.streamingAssetsPath, "table/Club.txt"), club);
                 }
-                _instance = null;
+                Forget();
                 return Instance;
             }
+
+            public static void Forget()
+            {
+                _instance = null;
+            }
+        }
+
+        // The program started by the next test makes its own DataManager in its own folder.
+        public void Dispose()
+        {
+            Start.Forget();
         }
 
         private static string UsersFile(string extension)
