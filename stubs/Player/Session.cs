@@ -22,14 +22,15 @@ namespace Player
 
         /// <summary>
         /// A fresh engine whose data folder (created if missing) is also the working folder; Resources and
-        /// StreamingAssets come from the folder this program ships in. The program's own singletons start
-        /// empty, as in a new process, so that tests can run one session after another.
+        /// StreamingAssets come from the folder this program ships in. The program's own singletons and its
+        /// event listeners start empty, as in a new process, so that tests can run one session after another.
         /// </summary>
         public Session(string dataFolder, TextWriter output)
         {
             Output = output;
             EngineHost.Reset();
             ForgetSingletons(Assembly.Load(GameAssembly));
+            Client.Utils.MessengerInternal.eventTable.Clear();
             string data = Path.GetFullPath(dataFolder);
             Directory.CreateDirectory(data);
             Environment.CurrentDirectory = data;
