@@ -4,6 +4,7 @@ using Client.Utils;
 using Player;
 using UnityEngine;
 using Xunit;
+using zalroVex.UI.Pad;
 
 namespace zalroVexPro.Tests
 {
@@ -205,6 +206,32 @@ namespace zalroVexPro.Tests
             Run("click SenserStatusUI/offset/PowerOff");
             RunUntil(() => Rate("Head") == 0, "the sensors are off");
             Assert.Equal(EnumConnectionStatus.Connect, program.Do(() => SenserManager.Instance.currentConnectionStatus));
+        }
+
+        [Fact]
+        public void QuickCalibrationCountsDownAndCapturesEachPoseByHandOrByItselfThenCollects()
+        {
+            Connect();
+            // What the player bar's calibration button opens.
+            program.Do(() =>
+            {
+                Singleton<ApplicationUI>.Instance.openWindowObject<HelpTipsController>(WINDOWOBJECT_TYPE.IP_HELPTIPS, SHOW_EFFECT.ZOOM, true, true).RefreshUI(TipsTypeEnum.Calibration);
+                return 0;
+            });
+            Run("click IP_HelpTips/QuickCalibrationBtn", "wait 1");
+            Assert.Equal("Step 1 of 3", Shows("CalibrateWindow/stepText"));
+
+            // By hand: the first pose starts on the button, after the countdown.
+            Run("click CalibrateWindow/CalibrateButton");
+            Assert.True(Shown("Countdown"));
+            RunUntil(() => Shows("CalibrateWindow/stepText") == "Step 2 of 3", "the first pose is captured", 10);
+            Assert.True(program.Do(() => SenserManager.Instance.calibrationProgress) > 0.99f);
+            // By itself: the next poses follow one another.
+            Run("set CalibrateWindow/isAutoCalibration off", "click CalibrateWindow/CalibrateButton");
+            RunUntil(() => Run("show CalibrateWindow/calibrationSlider").Contains("[slider 0."), "the capture's progress shows", 10);
+            RunUntil(() => !Shown("CalibrateWindow"), "all three poses are captured", 20);
+            Assert.Null(Prompt());
+            Assert.True(program.Do(() => SenserManager.Instance.enableReceiveHitData));
         }
     }
 }
