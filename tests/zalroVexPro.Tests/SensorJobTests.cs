@@ -109,6 +109,7 @@ namespace zalroVexPro.Tests
             {
                 Run("wait 0.1");
             }
+            if (!done()) File.WriteAllText("/tmp/fail.txt", Run("show"));
             Assert.True(done(), what);
         }
 
@@ -232,6 +233,39 @@ namespace zalroVexPro.Tests
             RunUntil(() => !Shown("CalibrateWindow"), "all three poses are captured", 20);
             Assert.Null(Prompt());
             Assert.True(program.Do(() => SenserManager.Instance.enableReceiveHitData));
+        }
+
+        [Fact]
+        public void GyroscopeCalibrationRetriesAMovedRunThenSucceedsStill()
+        {
+            Hub("ZALROVEX_HUB_RECORDING", Recording("hub_swing.txt"));
+            // What the help page's gyroscope calibration item opens.
+            program.Do(() => Singleton<ApplicationUI>.Instance.openWindowObject<SteadyCaliController>(WINDOWOBJECT_TYPE.IP_SENSOR_STTEADY_CALI, SHOW_EFFECT.ZOOM, true, false).name);
+            RunUntil(() => Shows("SteadyCalibrateSensor/Panel/OkButton/Label") == "Calibrate", "all the sensors send", 20);
+            Run("click SteadyCalibrateSensor/Panel/OkButton");
+            RunUntil(() => Shown("SteadyCalibrateSensor/PromptLayer"), "the moved sensors fail and a retry is offered");
+
+            Hub("ZALROVEX_HUB_RECORDING", Recording("hub_static.txt"));
+            Run("click SteadyCalibrateSensor/PromptLayer/OK");
+            RunUntil(() => Shown("SteadyCalibrateSensor/Panel/Finish"), "the second run ends");
+            Assert.Equal("Done.", Shows("SteadyCalibrateSensor/Panel/Finish/UpdateResultLabel"));
+        }
+
+        [Fact]
+        public void CompassCalibrationFitsTheSamplesAndWritesEachSensorsCorrection()
+        {
+            // Sensor 13 alone, turned every way.
+            Hub("ZALROVEX_HUB_RECORDING", Recording("hub_rotate.txt"));
+            Hub("ZALROVEX_HUB_SENSORS", "13");
+            program.Do(() => Singleton<ApplicationUI>.Instance.openWindowObject<RotationCaliController>(WINDOWOBJECT_TYPE.IP_SENSOR_ROTATION_CALI, SHOW_EFFECT.ZOOM, true, false).name);
+            RunUntil(() => Shows("RotationCalibrateSensor/Panel/ProgressMessage") == "Connecting the sensors...", "the window starts");
+            Run("click RotationCalibrateSensor/Panel/RefreshButton");
+            RunUntil(() => !Run("show RotationCalibrateSensor/Panel/OkButton").Contains("interactable=false"), "the sensor enters calibration", 20);
+            Run("click RotationCalibrateSensor/Panel/OkButton", "click IP_MessageBox2Button/panel/OK");
+            RunUntil(() => Shown("RotationCalibrateSensor/Panel/Finish"), "the samples are fitted and written", 30);
+
+            Assert.Equal("Compass calibration finished.", Shows("RotationCalibrateSensor/Panel/Finish/UpdateResultLabel"));
+            Assert.Equal(48, program.Do(() => SenserManager.Instance.sensorCaliParams[13].Length));
         }
     }
 }
