@@ -94,6 +94,12 @@ namespace zalroVexPro.Tests
             Assert.Equal(PageType.Compare, MainUIContext.Instance.currentPage);
             Assert.True(SceneText.Find("TopMenuUI/rect_Anchor1/compareToggle/Highlight").activeSelf);
             Assert.False(SceneText.Find("TopMenuUI/rect_Anchor1/reviewToggle/Highlight").activeSelf);
+            // The Compare page: the figures, the player, the left and right panels; not the Users page.
+            foreach (string panel in new[] { "anchor_Center/CameraAreaUI", "anchor_Bottom/PlayerUI", "anchor_Left/LeftActionUI", "anchor_Right/TopSwitchMenuUI" })
+            {
+                Assert.True(SceneText.Find("Pad_MainUI/" + panel).activeInHierarchy, panel);
+            }
+            Assert.False(SceneText.Find("Pad_MainUI/anchor_Center2/UserPageUI").activeInHierarchy);
         }
 
         [Fact]
