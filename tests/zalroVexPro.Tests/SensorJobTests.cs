@@ -116,21 +116,22 @@ namespace zalroVexPro.Tests
         // What the object at the path shows (a Text's text), null when it is not there or not active.
         string Shows(string path)
         {
-            string[] lines = Run("show " + path).Split('\n');
+            string[] lines = Run("show \"" + path + "\"").Split('\n');
             int quote = lines.Length > 1 ? lines[1].IndexOf('"') : -1;
             return quote < 0 ? null : lines[1].Substring(quote + 1, lines[1].LastIndexOf('"') - quote - 1);
         }
 
         bool Shown(string path)
         {
-            string shown = Run("show " + path);
+            string shown = Run("show \"" + path + "\"");
             return !shown.Contains("No object at") && !shown.Contains(" is not active.");
         }
 
-        // A sensor's data rate in the panel's row, in percent.
+        // A sensor's data rate in the panel's row, in percent; -1 when the row is not shown.
         int Rate(string sensor)
         {
-            return int.Parse(Shows("SenserStatusUI/offset/grid/" + sensor + "/ratioSprite").TrimEnd('%'));
+            string rate = Shows("SenserStatusUI/offset/grid/" + sensor + "/ratioSprite");
+            return rate == null ? -1 : int.Parse(rate.TrimEnd('%'));
         }
 
         string Prompt()
@@ -266,6 +267,33 @@ namespace zalroVexPro.Tests
 
             Assert.Equal("Compass calibration finished.", Shows("RotationCalibrateSensor/Panel/Finish/UpdateResultLabel"));
             Assert.Equal(48, program.Do(() => SenserManager.Instance.sensorCaliParams[13].Length));
+        }
+
+        [Fact]
+        public void SpareSensorWizardSwitchesAllSensorsOffThenGivesTheSpareTheChosenId()
+        {
+            Connect();
+            // What the help page's spare sensor item opens.
+            program.Do(() => Singleton<ApplicationUI>.Instance.openWindowObject<BackupSensorStepsController>(WINDOWOBJECT_TYPE.IP_BACKUP_SENSOR_STEPS, SHOW_EFFECT.ZOOM, true, false).name);
+            RunUntil(() => Shows("BackupSensorSteps/Panel/OkButton/Label") == "Next", "the wizard starts");
+            Run("click BackupSensorSteps/Panel/OkButton");
+            RunUntil(() => Shown("BackupSensorSteps/Panel/ChooseChannel"), "every channel's sensors are switched off", 40);
+            Assert.Equal(0, Rate("Head"));
+
+            // The spare, a sensor recorded as 5 (left thigh), is switched on at channel 4.
+            Hub("ZALROVEX_HUB_SENSORS", "5:2475");
+            Run("click BackupSensorSteps/Panel/ChooseChannel/Channels/Channel4");
+            RunUntil(() => Shown("BackupSensorSteps/Panel/OkButton"), "the one sensor on channel 4 is found", 20);
+            Run("click BackupSensorSteps/Panel/OkButton", "click BackupSensorSteps/Panel/ChooseSegment/Segments/Segment16", "click BackupSensorSteps/Panel/OkButton");
+            Assert.Contains("Head", Shows("BackupSensorSteps/PromptLayer/ChangeSensorID/promptSegmentMessage"));
+            Run("click BackupSensorSteps/PromptLayer/ChangeSensorID/Change");
+            RunUntil(() => Shown("BackupSensorSteps/Panel/Finish"), "the spare sends as the head sensor", 20);
+
+            Assert.Contains("Head", Shows("BackupSensorSteps/Panel/Finish/SelectSegmantMessage"));
+            RunUntil(() => Rate("Head") >= 80 && Rate("L thigh") == 0, "the head's row shows the spare's data");
+            // The hub goes back to channel 2, with the spare.
+            Run("set SenserStatusUI/offset/Channel/dropdown 3");
+            RunUntil(() => Shows("SenserStatusUI/offset/Channel/ChannelText") == "Channel 2", "the hub is back on channel 2");
         }
     }
 }
