@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Client.Utils;
+using ICSharpCode.SharpZipLib.Zip;
 using Player;
+using Server;
 using UnityEngine;
 using Xunit;
 using zalroVex.UI.Pad;
@@ -18,11 +21,11 @@ namespace zalroVexPro.Tests
         Session session;
         readonly StringWriter output = new StringWriter();
 
-        public static ProgramRunner Start(out AppDomain domain)
+        public static ProgramRunner Start(string data, out AppDomain domain)
         {
             domain = AppDomain.CreateDomain("program", null, new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(typeof(ProgramRunner).Assembly.Location) });
             ProgramRunner runner = (ProgramRunner)domain.CreateInstanceAndUnwrap(typeof(ProgramRunner).Assembly.FullName, typeof(ProgramRunner).FullName);
-            runner.StartProgram(Path.Combine(TestData.Folder, "sensors", "Data"));
+            runner.StartProgram(data);
             return runner;
         }
 
@@ -67,8 +70,10 @@ namespace zalroVexPro.Tests
     /// </summary>
     public class SensorJobTests : IDisposable
     {
-        readonly AppDomain domain;
-        readonly ProgramRunner program;
+        const string ExtensionArgus = @"C:\programdata\zalroVexProSimu\/extension_argus.txt";
+        static readonly string DataFolder = Path.Combine(TestData.Folder, "sensors", "Data");
+        AppDomain domain;
+        ProgramRunner program;
         // The player makes its data folder the working folder, which the process shares.
         readonly string workingFolder = Environment.CurrentDirectory;
 
@@ -77,14 +82,27 @@ namespace zalroVexPro.Tests
             Hub("ZALROVEX_HUB_RECORDING", Recording("hub_static.txt"));
             Hub("ZALROVEX_HUB_SENSORS", "1-18");
             Hub("ZALROVEX_HUB_PORT", null);
-            program = ProgramRunner.Start(out domain);
+            Hub("ZALROVEX_HUB_FIRMWARE_DIR", null);
+        }
+
+        // The start, with the extension settings (extension_argus.txt in its fixed folder, which is a
+        // name in the data folder here) given as JSON.
+        void StartProgram(string extensionArgus = "{}")
+        {
+            string file = Path.Combine(DataFolder, ExtensionArgus);
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, extensionArgus);
+            program = ProgramRunner.Start(DataFolder, out domain);
             RunUntil(() => Shown("SenserStatusUI/offset/Connect"), "the sensor panel is loaded");
         }
 
         public void Dispose()
         {
-            program.Stop();
-            AppDomain.Unload(domain);
+            if (program != null)
+            {
+                program.Stop();
+                AppDomain.Unload(domain);
+            }
             Environment.CurrentDirectory = workingFolder;
         }
 
@@ -148,6 +166,7 @@ namespace zalroVexPro.Tests
         [Fact]
         public void ConnectingShowsEachSensorsRateAndASensorThatStopsAsLost()
         {
+            StartProgram();
             Connect();
 
             Assert.Equal(EnumConnectionStatus.Connect, program.Do(() => SenserManager.Instance.currentConnectionStatus));
@@ -161,6 +180,7 @@ namespace zalroVexPro.Tests
         [Fact]
         public void WithoutAHubConnectingFailsWithPrompt5021AndAnUnpluggedHubDisconnects()
         {
+            StartProgram();
             Hub("ZALROVEX_HUB_PORT", "COM9");
             Run("click SenserStatusUI/offset/Connect", "click IP_HelpTips/okButtonGameObject");
             RunUntil(() => Prompt() != null, "a prompt shows");
@@ -177,6 +197,7 @@ namespace zalroVexPro.Tests
         [Fact]
         public void ChoosingAChannelMovesTheSensorsAndThePanelFollows()
         {
+            StartProgram();
             Connect();
             Assert.Equal("Channel 2", Shows("SenserStatusUI/offset/Channel/ChannelText"));
 
@@ -193,6 +214,7 @@ namespace zalroVexPro.Tests
         [Fact]
         public void PowerOffAndSleepAskForAConnectionFirstThenStopTheSensors()
         {
+            StartProgram();
             Run("click SenserStatusUI/offset/Sleep");
             Assert.Equal("The sensors are not connected.", Prompt());
             Run("click IP_MessageBox1Button/Panel/OK", "click SenserStatusUI/offset/PowerOff");
@@ -213,6 +235,7 @@ namespace zalroVexPro.Tests
         [Fact]
         public void QuickCalibrationCountsDownAndCapturesEachPoseByHandOrByItselfThenCollects()
         {
+            StartProgram();
             Connect();
             // What the player bar's calibration button opens.
             program.Do(() =>
@@ -239,6 +262,7 @@ namespace zalroVexPro.Tests
         [Fact]
         public void GyroscopeCalibrationRetriesAMovedRunThenSucceedsStill()
         {
+            StartProgram();
             Hub("ZALROVEX_HUB_RECORDING", Recording("hub_swing.txt"));
             // What the help page's gyroscope calibration item opens.
             program.Do(() => Singleton<ApplicationUI>.Instance.openWindowObject<SteadyCaliController>(WINDOWOBJECT_TYPE.IP_SENSOR_STTEADY_CALI, SHOW_EFFECT.ZOOM, true, false).name);
@@ -255,6 +279,7 @@ namespace zalroVexPro.Tests
         [Fact]
         public void CompassCalibrationFitsTheSamplesAndWritesEachSensorsCorrection()
         {
+            StartProgram();
             // Sensor 13 alone, turned every way.
             Hub("ZALROVEX_HUB_RECORDING", Recording("hub_rotate.txt"));
             Hub("ZALROVEX_HUB_SENSORS", "13");
@@ -272,6 +297,7 @@ namespace zalroVexPro.Tests
         [Fact]
         public void SpareSensorWizardSwitchesAllSensorsOffThenGivesTheSpareTheChosenId()
         {
+            StartProgram();
             Connect();
             // What the help page's spare sensor item opens.
             program.Do(() => Singleton<ApplicationUI>.Instance.openWindowObject<BackupSensorStepsController>(WINDOWOBJECT_TYPE.IP_BACKUP_SENSOR_STEPS, SHOW_EFFECT.ZOOM, true, false).name);
@@ -294,6 +320,94 @@ namespace zalroVexPro.Tests
             // The hub goes back to channel 2, with the spare.
             Run("set SenserStatusUI/offset/Channel/dropdown 3");
             RunUntil(() => Shows("SenserStatusUI/offset/Channel/ChannelText") == "Channel 2", "the hub is back on channel 2");
+        }
+
+        // A firmware image as the version check reads it: its version uuencoded at 0x400, the test
+        // number at 0x404.
+        static byte[] Image(int main, int sub, int ctrl, int test)
+        {
+            byte[] image = new byte[2000];
+            new System.Random(main * 1000 + sub * 100 + ctrl).NextBytes(image);
+            int[] six = { 0, main >> 4, (main & 0xF) << 2 | sub >> 2, (sub & 3) << 4 | ctrl };
+            for (int i = 0; i < 4; i++)
+            {
+                image[0x400 + i] = (byte)(six[i] == 0 ? 0x60 : six[i] + 0x20);
+            }
+            image[0x404] = (byte)test;
+            return image;
+        }
+
+        // The firmware files, the version list of their MD5s and firmware.zip of them all in the
+        // server's files; the plain images are where the hub stand-in reads a flashed part's version.
+        static string Firmware(string serverData, bool wrongChecksum)
+        {
+            string folder = TestData.In("firmware-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Dictionary<string, object> version = new Dictionary<string, object>();
+            foreach (string name in new[] { "mbh_b.bin", "mbh_a.bin", "mbs_b.bin", "mbs_am0.bin", "mbs_am4.bin" })
+            {
+                File.WriteAllBytes(Path.Combine(folder, name), Image(2, 1, 3, 0));
+                string md5 = string.Empty;
+                long length = 0;
+                FileHelper.GetMD5HashFromFile(Path.Combine(folder, name), ref md5, ref length);
+                version[name] = wrongChecksum ? md5.Replace('a', 'b') : md5;
+            }
+            File.WriteAllText(Path.Combine(folder, "version"), MiniJSON.Json.Serialize(version));
+            Directory.CreateDirectory(Path.Combine(serverData, "files"));
+            new FastZip().CreateZip(Path.Combine(serverData, "files", "firmware.zip"), folder, false, null);
+            return folder;
+        }
+
+        [Fact]
+        public void FirmwareUpdateDownloadsChecksAndFlashesEveryPartThatIsBehind()
+        {
+            string serverData = TestData.In("server-" + Guid.NewGuid().ToString("N"));
+            Hub("ZALROVEX_HUB_FIRMWARE_DIR", Firmware(serverData, false));
+            Hub("ZALROVEX_HUB_SENSORS", "16-17");
+            BackEndServer server = new BackEndServer(0, serverData);
+            server.Start();
+            try
+            {
+                StartProgram("{\"FirmwareDownloadAddr\": \"" + server.BaseUrl + "/files/\"}");
+                // Behind the support password: what its OK opens.
+                program.Do(() => Singleton<ApplicationUI>.Instance.openWindowObject<FirmwareUpdateHubController>(WINDOWOBJECT_TYPE.IP_FIRMWARE_UPDATE, SHOW_EFFECT.ZOOM, true, false).name);
+                RunUntil(() => Shows("UpdateFirmware/Panel/ProgressMessage") == "Switch on the sensors to update, then press Connect.", "the firmware is downloaded and checked");
+                Assert.Contains("[input \"2.1.3.0\"]", Run("show UpdateFirmware/Panel/Latest/sensorFirmware3"));
+
+                Run("click IP_MessageBox1Button/Panel/OK", "click UpdateFirmware/Panel/connectBtn");
+                RunUntil(() => !Run("show UpdateFirmware/Panel/startBtn").Contains("interactable=false"), "the versions are read and compared", 40);
+                Assert.Equal("Head", Shows("UpdateFirmware/Panel/itemContents/SensorItem1/sensorTitle"));
+                Assert.Equal("1.0.1.0", Shows("UpdateFirmware/Panel/itemContents/SensorItem1/firmware1Title"));
+
+                Run("click UpdateFirmware/Panel/startBtn");
+                RunUntil(() => Shows("UpdateFirmware/Panel/ProgressMessage") == "The update succeeded.", "every part is flashed and read back", 90);
+                Assert.Equal("2.1.3.0", Shows("UpdateFirmware/Panel/itemContents/SensorItem1/firmware3Title"));
+                Assert.Equal("Done", Shows("UpdateFirmware/Panel/itemContents/SensorItem2/NoteTitle"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void FirmwareWhoseChecksumDiffersIsRefused()
+        {
+            string serverData = TestData.In("server-" + Guid.NewGuid().ToString("N"));
+            Firmware(serverData, true);
+            BackEndServer server = new BackEndServer(0, serverData);
+            server.Start();
+            try
+            {
+                StartProgram("{\"FirmwareDownloadAddr\": \"" + server.BaseUrl + "/files/\"}");
+                program.Do(() => Singleton<ApplicationUI>.Instance.openWindowObject<FirmwareUpdateHubController>(WINDOWOBJECT_TYPE.IP_FIRMWARE_UPDATE, SHOW_EFFECT.ZOOM, true, false).name);
+                RunUntil(() => (Shows("UpdateFirmware/Panel/ProgressMessage") ?? "").StartsWith("Download failed: Checksum"), "the download is refused");
+                Assert.Contains("interactable=false", Run("show UpdateFirmware/Panel/connectBtn"));
+            }
+            finally
+            {
+                server.Stop();
+            }
         }
     }
 }

@@ -222,6 +222,46 @@ namespace zalroVex.UI.Pad
         }
 
         /// <summary>
+        /// Ends the ratio sampling and lists each sensor that answered, a part behind the latest in
+        /// red. Such a sensor joins the upgrade unless its link is weak: that one is greyed, to be
+        /// mended first. Start is offered when the hub or a sensor has something to take.
+        /// </summary>
+        private void RetriveSensorCollectionToUpdate()
+        {
+            CancelInvoke("RetriveSensorRatioSummary");
+            ProgressMessage.text = MESSAGE_BEGIN;
+            foreach (SensorVersion sv in SenserManager.Instance.GetSensorsVersion())
+            {
+                SenserStatusInfo status = SenserManager.Instance.senserStatusList.Values.FirstOrDefault(s => s.sensorId == sv.sensorId);
+                FirwareUpdateHubItemController item = AddSensorItem(sv.sensorId, status == null ? sv.sensorId.ToString() : status.sensorName,
+                    sv.bootVer.str(), sv.m0Ver.str(), sv.m4Ver.str(), string.Empty);
+                if (item == null)
+                {
+                    continue;
+                }
+                item.setFirmware1Color(sv.bootVer.Equals(latestVersion.sensor.bootVer) ? SAME_COLOR : DIFF_COLOR);
+                item.setFirmware2Color(sv.m0Ver.Equals(latestVersion.sensor.m0Ver) ? SAME_COLOR : DIFF_COLOR);
+                item.setFirmware3Color(sv.m4Ver.Equals(latestVersion.sensor.m4Ver) ? SAME_COLOR : DIFF_COLOR);
+                if (IsSensorWithAGoodConnectionByDataRatio(sv))
+                {
+                    item.SetItemGray(Color.gray);
+                    item.SetNoteText(MESSAGE_SENSOR_WEAK);
+                    ProgressMessage.text = MESSAGE_SENSOR_WEAK;
+                }
+                else if (IsNotAnyKindOfSensorVerAsTheLatestIgnoreBoot(sv))
+                {
+                    sensorIdsToUpgrade.Add(sv.sensorId);
+                }
+            }
+            HubVersion hub = SenserManager.Instance.GetHubVersion();
+            EnableConnectionButton();
+            if (sensorIdsToUpgrade.Any() || !hub.bootVer.Equals(latestVersion.hub.bootVer) || !hub.appVer.Equals(latestVersion.hub.appVer))
+            {
+                EnableStartButton();
+            }
+        }
+
+        /// <summary>
         /// 读取固件版本
         /// </summary>
         private void GetHubSensorVersions()
