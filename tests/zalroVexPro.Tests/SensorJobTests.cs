@@ -127,7 +127,6 @@ namespace zalroVexPro.Tests
             {
                 Run("wait 0.1");
             }
-            if (!done()) File.WriteAllText("/tmp/fail.txt", Run("show"));
             Assert.True(done(), what);
         }
 
@@ -369,7 +368,13 @@ namespace zalroVexPro.Tests
             try
             {
                 StartProgram("{\"FirmwareDownloadAddr\": \"" + server.BaseUrl + "/files/\"}");
-                // Behind the support password: what its OK opens.
+                // The support password stays in front of the update.
+                program.Do(() => Singleton<ApplicationUI>.Instance.openWindowObject<BackupSensorPasswdController>(WINDOWOBJECT_TYPE.IP_BACKUP_SENSOR_PASSWD, SHOW_EFFECT.ZOOM, true, false).name);
+                Run("frames 2", "type BackupSensorPasswd/Panel/inputPasswd guess", "click BackupSensorPasswd/Panel/btnOK");
+                Assert.True(Shown("BackupSensorPasswd/Panel/passWordtip"));
+                Assert.False(Shown("UpdateFirmware"));
+                Run("click BackupSensorPasswd/Panel/Close", "wait 1");
+                // Behind it: what its OK opens.
                 program.Do(() => Singleton<ApplicationUI>.Instance.openWindowObject<FirmwareUpdateHubController>(WINDOWOBJECT_TYPE.IP_FIRMWARE_UPDATE, SHOW_EFFECT.ZOOM, true, false).name);
                 RunUntil(() => Shows("UpdateFirmware/Panel/ProgressMessage") == "Switch on the sensors to update, then press Connect.", "the firmware is downloaded and checked");
                 Assert.Contains("[input \"2.1.3.0\"]", Run("show UpdateFirmware/Panel/Latest/sensorFirmware3"));
@@ -408,6 +413,29 @@ namespace zalroVexPro.Tests
             {
                 server.Stop();
             }
+        }
+
+        [Fact]
+        public void RecordedHubTrafficIsReplayedByTheSimulatedDevice()
+        {
+            StartProgram("{\"SaveSerialPortData\": true}");
+            Connect();
+            program.Stop();
+            AppDomain.Unload(domain);
+            program = null;
+            // The recorder writes its hex lines beside the fixed folder (the folder's name and the
+            // file's run together here); the replay lists the folder and opens the name beside it.
+            string folder = Path.GetDirectoryName(Path.Combine(DataFolder, ExtensionArgus));
+            string recorded = Directory.GetFiles(DataFolder, Path.GetFileName(folder) + "positiondata*.txt")[0];
+            Assert.StartsWith("FD ", File.ReadAllLines(recorded)[0]);
+            File.Copy(recorded, Path.Combine(folder, Path.GetFileName(recorded).Substring(Path.GetFileName(folder).Length)));
+
+            // No hub at all: the simulated device plays the recording.
+            Hub("ZALROVEX_HUB_PORT", "COM9");
+            StartProgram("{\"SerialPortSimu\": true}");
+            Run("click SenserStatusUI/offset/Connect", "click IP_HelpTips/okButtonGameObject");
+            RunUntil(() => Rate("Head") > 0 && Rate("Club") > 0, "the replayed sensors send");
+            Assert.Equal(EnumConnectionStatus.Connect, program.Do(() => SenserManager.Instance.currentConnectionStatus));
         }
     }
 }
