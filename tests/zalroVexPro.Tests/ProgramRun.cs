@@ -17,6 +17,7 @@ namespace zalroVexPro.Tests
         public ProgramRun()
         {
             Forget();
+            TestData.Wipe();
             Session = new Session(Path.Combine(TestData.Folder, "Data"), TextWriter.Null);
             Session.Start();
         }

@@ -26,6 +26,7 @@ namespace zalroVexPro.Tests
         /// </summary>
         internal static Session StartProgram()
         {
+            TestData.Wipe();
             Session session = new Session(TestData.In("Data"), new StringWriter());
             ForgetDestroyedObjects();
             session.Start();

@@ -27,5 +27,21 @@ namespace zalroVexPro.Tests
         {
             return Path.Combine(Folder, name);
         }
+
+        /// <summary>
+        /// Empties the data folder and the program's folder beside it, so that a test's program starts with
+        /// nothing an earlier test saved: no users, swings or settings.
+        /// </summary>
+        public static void Wipe()
+        {
+            foreach (string folder in new[] { "Data", "zalroVex" })
+            {
+                if (Directory.Exists(In(folder)))
+                {
+                    Directory.Delete(In(folder), true);
+                }
+            }
+            Directory.CreateDirectory(In("Data"));
+        }
     }
 }
