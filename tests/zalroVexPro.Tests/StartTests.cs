@@ -1,8 +1,6 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Client.Utils;
 using Player;
 using UnityEngine;
@@ -34,26 +32,23 @@ namespace zalroVexPro.Tests
         }
 
         /// <summary>
-        /// Ends a run as a process end would: its objects are gone, and so are their listeners and update
-        /// components, which the first commit's UI never removes (its Destory methods don't run).
+        /// Ends a run as closing the window and the process end would: the program lets its devices go
+        /// (OnApplicationQuit), its objects are gone, and so are their Messenger listeners, which the first
+        /// commit's UI never removes (its Destory methods don't run) and a new session would still call.
         /// </summary>
         internal static void EndProgram()
         {
+            Application.Quit();
             EngineHost.Reset();
             ForgetDestroyedObjects();
         }
 
         static void ForgetDestroyedObjects()
         {
-            Func<object, bool> alive = target => !(target is UnityEngine.Object) || (UnityEngine.Object)target != null;
             foreach (string name in MessengerInternal.eventTable.Keys.Where(name => MessengerInternal.eventTable[name] != null).ToList())
             {
-                MessengerInternal.eventTable[name] = Delegate.Combine(MessengerInternal.eventTable[name].GetInvocationList().Where(l => alive(l.Target)).ToArray());
-            }
-            IList entries = (IList)typeof(UpdateComponentManager).GetField("entries", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UpdateComponentManager.Instance);
-            foreach (object entry in entries.Cast<object>().Where(e => !alive(e.GetType().GetField("component").GetValue(e))).ToList())
-            {
-                entries.Remove(entry);
+                MessengerInternal.eventTable[name] = Delegate.Combine(MessengerInternal.eventTable[name].GetInvocationList()
+                    .Where(listener => !(listener.Target is UnityEngine.Object) || (UnityEngine.Object)listener.Target != null).ToArray());
             }
         }
 
