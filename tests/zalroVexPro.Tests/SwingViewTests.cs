@@ -376,5 +376,18 @@ namespace zalroVexPro.Tests
             RunUntil(() => Figure(0).CurrentHitConfigData != null && Figure(0).CurrentHitConfigData.swingVersion.id == blank.swingVersion.id
                 && Figure(0).IsCanPlay(), "the blank capture is loaded into the left figure");
         }
+
+        [Fact]
+        public void AScreeningSessionOpensFromItsHistoryList()
+        {
+            TestConfigData test = new TestConfigData { testID = 1, userInfo = DataManager.Instance.CurrentApplyUser };
+            DataManager.Instance.WriteTestGaugeData(new TestGaugeData(), test);
+            DataManager.Instance.WriteTestMapping(test);
+            StartTests.Run(session, "set " + Left + "swingButtonUI/Screen on", "frames 2", "click " + LeftOpen, "wait 0.5");
+            TestDataUIItem row = SceneText.Find("HistoryListWindow/Scroll/grid").GetComponentsInChildren<TestDataUIItem>().Single();
+            Click(row.gameObject);
+            Assert.Equal(test.userInfo.userBaseInfo.email, Figure(0).testSortTempObject.email);
+            RunUntil(() => SceneText.Find("HistoryListWindow") == null, "the history window closes");
+        }
     }
 }
