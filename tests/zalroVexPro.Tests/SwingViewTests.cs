@@ -61,7 +61,7 @@ namespace zalroVexPro.Tests
         /// A swing of 240 frames saved by the data manager as a capture would be: the club turning
         /// through the swing, the key positions spread over it.
         /// </summary>
-        HitConfigData SaveSwing(string title, bool blank = false)
+        HitConfigData SaveSwing(string title, bool blank = false, UserInfo player = null)
         {
             List<HitData> frames = new List<HitData>();
             for (int i = 0; i < 240; i++)
@@ -80,9 +80,10 @@ namespace zalroVexPro.Tests
                 keys[(HitState)k] = k * 23;
             }
             // A capture is made with a club chosen (the record button asks for one first).
-            DataManager.Instance.CurrentApplyUser.bagInfo.setCurrentClubByClubNum(7);
-            HitConfigData config = blank ? DataManager.Instance.AsyncSaveBlankData(frames, keys, DataManager.Instance.CurrentApplyUser, title, "", "", "", "", null)
-                : DataManager.Instance.AsyncSaveSwingClubData(frames, keys, DataManager.Instance.CurrentApplyUser, title, "", "", "", "", null);
+            player = player ?? DataManager.Instance.CurrentApplyUser;
+            player.bagInfo.setCurrentClubByClubNum(7);
+            HitConfigData config = blank ? DataManager.Instance.AsyncSaveBlankData(frames, keys, player, title, "", "", "", "", null)
+                : DataManager.Instance.AsyncSaveSwingClubData(frames, keys, player, title, "", "", "", "", null);
             RunUntil(() => File.Exists(blank ? config.GetEncryptBlankDataFileName() : config.GetEncryptSwingDataFileName()), "the capture is saved");
             return config;
         }
@@ -117,6 +118,15 @@ namespace zalroVexPro.Tests
         [Fact]
         public void ASavedSwingReplaysFromHistoryWithSpeedPauseFrameStepsAndLoop()
         {
+            // Swings of another player, whose name comes first: the window opens on that player's
+            // swings, and the user picks the player of the new swing in the player list.
+            UserInfo other = new UserInfo(DataManager.Instance.CurrentApplyUser.Serialize(ClientConfig.DataVersionCode), ClientConfig.DataVersionCode);
+            other.userBaseInfo.firstName = "Aaron";
+            other.userBaseInfo.lastName = "";
+            for (int i = 0; i < 3; i++)
+            {
+                SaveSwing("Other " + i, false, other);
+            }
             HitConfigData config = SaveSwing("Replay " + Guid.NewGuid().ToString("N"));
             OpenFromHistory(config);
             People figure = Figure(0);
@@ -232,10 +242,18 @@ namespace zalroVexPro.Tests
 
         const string History = "HistoryListWindowSwing/";
 
-        // The history window's row of the swing.
-        static HLSSwingData Row(HitConfigData config)
+        // The history window's row of the swing: the window lists one player's swings, so when the
+        // row isn't shown the user picks its player in the player list first.
+        HLSSwingData Row(HitConfigData config)
         {
-            return SceneText.Find(History + "Swings/Content").GetComponentsInChildren<HLSSwingData>().FirstOrDefault(r => r.HitDateConfig == config);
+            Func<HLSSwingData> shown = () => SceneText.Find(History + "Swings/Content").GetComponentsInChildren<HLSSwingData>().FirstOrDefault(r => r.HitDateConfig == config);
+            HLSPlayerItem player = SceneText.Find(History + "Players/Content").GetComponentsInChildren<HLSPlayerItem>()
+                .FirstOrDefault(p => p.NameKey() == config.userInfo.userBaseInfo.getCurrentLanguageShowName());
+            if (shown() == null && player != null)
+            {
+                Click(player.gameObject);
+            }
+            return shown();
         }
 
         // An edit mode of the history window on the swing's row, then its confirmation.
@@ -371,7 +389,10 @@ namespace zalroVexPro.Tests
         {
             HitConfigData blank = SaveSwing("Blank " + Guid.NewGuid().ToString("N"), true);
             StartTests.Run(session, "set " + Left + "swingButtonUI/Blank on", "frames 2", "click " + LeftOpen, "wait 0.5");
-            HitDataUIItem row = SceneText.Find("HistoryListWindow/Scroll/grid").GetComponentsInChildren<HitDataUIItem>().First(r => r.data.swingVersion.id == blank.swingVersion.id);
+            // The rows after the first six come one a frame.
+            HitDataUIItem row = null;
+            RunUntil(() => (row = SceneText.Find("HistoryListWindow/Scroll/grid").GetComponentsInChildren<HitDataUIItem>().FirstOrDefault(r => r.data.swingVersion.id == blank.swingVersion.id)) != null,
+                "the blank capture is listed");
             Click(row.gameObject);
             RunUntil(() => Figure(0).CurrentHitConfigData != null && Figure(0).CurrentHitConfigData.swingVersion.id == blank.swingVersion.id
                 && Figure(0).IsCanPlay(), "the blank capture is loaded into the left figure");
@@ -384,7 +405,10 @@ namespace zalroVexPro.Tests
             DataManager.Instance.WriteTestGaugeData(new TestGaugeData(), test);
             DataManager.Instance.WriteTestMapping(test);
             StartTests.Run(session, "set " + Left + "swingButtonUI/Screen on", "frames 2", "click " + LeftOpen, "wait 0.5");
-            TestDataUIItem row = SceneText.Find("HistoryListWindow/Scroll/grid").GetComponentsInChildren<TestDataUIItem>().Single();
+            // One row a player and day, newest day first.
+            TestDataUIItem row = null;
+            RunUntil(() => (row = SceneText.Find("HistoryListWindow/Scroll/grid").GetComponentsInChildren<TestDataUIItem>().FirstOrDefault(r => r.data.email == test.userInfo.userBaseInfo.email
+                && r.data.date == test.time.ToString("yyyy-MM-dd"))) != null, "the session is listed");
             Click(row.gameObject);
             Assert.Equal(test.userInfo.userBaseInfo.email, Figure(0).testSortTempObject.email);
             RunUntil(() => SceneText.Find("HistoryListWindow") == null, "the history window closes");
