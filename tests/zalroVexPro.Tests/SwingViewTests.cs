@@ -98,6 +98,17 @@ namespace zalroVexPro.Tests
                 && Figure(figure).IsCanPlay(), "the swing is loaded into the figure");
         }
 
+        // A student of the coach, with the coach's clubs.
+        static UserInfo Student(string name)
+        {
+            UserInfo student = new UserInfo(DataManager.Instance.CurrentApplyUser.Serialize(ClientConfig.DataVersionCode), ClientConfig.DataVersionCode);
+            student.userBaseInfo.firstName = name;
+            student.userBaseInfo.lastName = "";
+            student.userBaseInfo.email = name.ToLower() + "@users.example";
+            student.userBaseInfo.userType = UserType.Student;
+            return student;
+        }
+
         [Fact]
         public void TwoSwingsAreComparedSideBySide()
         {
@@ -120,9 +131,7 @@ namespace zalroVexPro.Tests
         {
             // Swings of another player, whose name comes first: the window opens on that player's
             // swings, and the user picks the player of the new swing in the player list.
-            UserInfo other = new UserInfo(DataManager.Instance.CurrentApplyUser.Serialize(ClientConfig.DataVersionCode), ClientConfig.DataVersionCode);
-            other.userBaseInfo.firstName = "Aaron";
-            other.userBaseInfo.lastName = "";
+            UserInfo other = Student("Aaron");
             for (int i = 0; i < 3; i++)
             {
                 SaveSwing("Other " + i, false, other);
@@ -348,6 +357,31 @@ namespace zalroVexPro.Tests
             RunUntil(() => SceneText.Find("SwingMissedWindow") != null, "the missed-swing window opens after 20 s without a swing", 500);
             Assert.Equal(PlayerState.ReadyToRecord, Figure(0).playerState);
             Assert.Equal(0, Figure(0).HitDatas.Count);
+        }
+
+        [Fact]
+        public void ABlankCaptureRecordsWhatTheSensorsSendAndIsSavedAsBlank()
+        {
+            SwingPage();
+            Streaming("hub_static.txt");
+            UserInfo bob = Student("Bob");
+            DataManager.Instance.usersData.AddUser(bob);
+            // A coach records a blank capture for a student: the record button asks for one first.
+            StartTests.Run(session, "set " + Left + "swingButtonUI/Blank on", "frames 2", "click " + Quick + "Record", "frames 2");
+            Assert.NotEqual(PlayerState.Recording, Figure(0).playerState);
+            GameObject pick = SceneText.Find("PlayerSelect/panel/Grid").GetComponentsInChildren<Text>(true).First(t => t.text == bob.userBaseInfo.email).transform.parent.gameObject;
+            StartTests.Run(session, "click \"" + SceneText.PathOf(pick) + "\"", "frames 2", "click " + Quick + "Record", "wait 3.5");
+            Assert.Equal(PlayerState.Recording, Figure(0).playerState);
+            RunUntil(() => Figure(0).blankBufferDatas.Count > 100, "the frames are kept");
+            StartTests.Run(session, "click " + Quick + "StopRecord", "wait 0.5");
+            Assert.Equal(PlayerState.ReadyToPlay, Figure(0).playerState);
+            Assert.True(Figure(0).HitDatas.Count > 100);
+            string title = "Blank " + Guid.NewGuid().ToString("N");
+            StartTests.Run(session, "type SimpleCommentUI/title " + title, "click SimpleCommentUI/OK");
+            HitConfigData saved = null;
+            RunUntil(() => (saved = DataManager.Instance.BlankConfigDataList.FirstOrDefault(c => c.swingDescTitle == title)) != null
+                && File.Exists(saved.GetEncryptBlankDataFileName()), "the capture is saved among the blank ones");
+            Assert.DoesNotContain(DataManager.Instance.HitConfigDataList, c => c.swingDescTitle == title);
         }
 
         [Fact]
