@@ -21,6 +21,8 @@ namespace zalroVexPro.Tests
         {
             EngineHost.DataFolder = Path.Combine(Folder, "Data");
             Directory.CreateDirectory(EngineHost.DataFolder);
+            // The player's working folder too, where the code's relative c:/... paths land.
+            Environment.CurrentDirectory = EngineHost.DataFolder;
         }
 
         public static string In(string name)
