@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using Client.Utils;
 using Player;
 using UnityEngine;
@@ -12,8 +14,8 @@ using zalroVex.UI.Pad;
 namespace zalroVexPro.Tests
 {
     /// <summary>
-    /// Issue 7's jobs from the player: a saved swing is replayed into the figure as the history list does, and
-    /// the right-hand graph panel is driven with the player's commands.
+    /// Issue 7's jobs from the player: a saved swing is replayed from the history window, and the right-hand
+    /// graph panel is driven with the player's commands.
     /// </summary>
     public class GraphJobTests : System.IDisposable
     {
@@ -24,7 +26,8 @@ namespace zalroVexPro.Tests
             StartTests.EndProgram();
         }
 
-        // Saves the swing as a recording is saved and plays it in figure 1 (or 2) as a history item does.
+        // Saves the swing as a recording is saved and plays it in the left figure (or the right one) as the
+        // user does: the view's history button, then the swing's row.
         static SwingClubData Replay(Session session, SwingClubData swing, bool second = false)
         {
             var states = new Dictionary<HitState, int>();
@@ -33,12 +36,24 @@ namespace zalroVexPro.Tests
                 if (swing.peakData[i] >= 0) states[(HitState)i] = swing.peakData[i];
             }
             HitConfigData config = Singleton<DataManager>.Instance.AsyncSaveSwingClubData(swing.hitData, states, swing.userInfo, "graph", "", "", "", "", null);
-            session.RunFrames(3);
-            PeopleMag people = MonoSingleton<PeopleMag>.Instance;
-            if (second) people.SetPeople2(); else people.SetPeople1();
-            people.HistoryPlay(config);
-            session.RunFrames(60);
-            return PeopleMag.CurrentPeolpe.CurrentSwingClubData;
+            StartTests.Run(session, "frames 3", "click CameraAreaUI/CameraAreaParent/" + (second ? "CameraArea_02/RightOpen" : "CameraArea_01/LeftOpen"), "wait 0.5");
+            GameObject row = SceneText.Find("HistoryListWindowSwing/Swings/Content").GetComponentsInChildren<HLSSwingData>().First(r => r.HitDateConfig.swingVersion.id == config.swingVersion.id).gameObject;
+            StartTests.Run(session, "click \"" + SceneText.PathOf(row) + "\"");
+            People figure = MonoSingleton<PeopleMag>.Instance.G_PeopleList[second ? 1 : 0];
+            // The swing is read from its file on another thread.
+            RunUntil(session, () => figure.CurrentSwingClubData != null && figure.CurrentSwingClubData.syncVersion.id == config.swingVersion.id && figure.IsCanPlay());
+            StartTests.Run(session, "frames 30");
+            return figure.CurrentSwingClubData;
+        }
+
+        // Playback and the reading of files go by the wall clock: the frames run until the condition holds.
+        static void RunUntil(Session session, System.Func<bool> done)
+        {
+            for (int i = 0; i < 100 && !done(); i++)
+            {
+                StartTests.Run(session, "wait 0.1");
+            }
+            Assert.True(done());
         }
 
         // The swing of the player the program has chosen, played with the club of the given number.
@@ -50,9 +65,85 @@ namespace zalroVexPro.Tests
             return swing;
         }
 
+        static Text Label(string path)
+        {
+            return SceneText.Find(path).GetComponent<Text>();
+        }
+
         static bool OutOfRange(string item)
         {
             return !SceneText.Find(item + "/highlightImg").GetComponent<ALROVO.EOutLine>().isClear;
+        }
+
+        [Fact]
+        public void TheCurvesOfAReplayedSwingFollowThePlayCursorAndZoomInAndOut()
+        {
+            Session session = StartTests.StartProgram();
+            SwingClubData swing = Replay(session, Swing(1));
+            People people = MonoSingleton<PeopleMag>.Instance.G_PeopleList[0];
+
+            // The list holds the Graph table's charts in their order; the first is drawn from the cached picture.
+            string shown = StartTests.Run(session, "show " + List + "SimpleVec_item0000", "show " + List + "SimpleVec_item0001/tableNamelabel");
+            Assert.Contains("tableNamelabel \"Kinematic sequence\"", shown);
+            Assert.Contains("\"Centre of mass sway, thrust and lift\"", shown);
+            RawImage curve = SceneText.Find(List + "SimpleVec_item0000/texture").GetComponent<RawImage>();
+            Assert.Equal(330, curve.texture.width);
+            Assert.True(File.Exists(Path.Combine(CommonVariable.GraphCachePath, SwingCurveImageFactory.GetGraphPictureName(GraphGridType.SimpleVec, GraphType.Curve, swing.syncVersion.id, 1))));
+            // The top and impact are marked, and the colour tiles show the curves' values where the play cursor
+            // is; its line moves with it.
+            Assert.True(SceneText.Find(List + "SimpleVec_item0000/p4_line").GetComponent<RectTransform>().anchoredPosition.x
+                < SceneText.Find(List + "SimpleVec_item0000/p7_line").GetComponent<RectTransform>().anchoredPosition.x);
+            float[] club = swing.dataStore.GetCounterStore(HitDataCounterType.ClubAngleSpeed);
+            RectTransform cursor = SceneText.Find(List + "SimpleVec_item0000/ProgressLine").GetComponent<RectTransform>();
+            StartTests.Run(session, "set PlayerUI/playerUI/Speed 3", "click PlayerUI/playerUI/Play");
+            RunUntil(session, () => cursor.gameObject.activeSelf);
+            float x = cursor.anchoredPosition.x;
+            int index = people.PlayCurrentIndex;
+            Assert.Equal(string.Format("Club: {0:F0}", club[index]), Label(List + "SimpleVec_item0000/titleGrid/YValueTile_3/valueLabel").text);
+            RunUntil(session, () => people.PlayCurrentIndex > index);
+            Assert.Equal(string.Format("Club: {0:F0}", club[people.PlayCurrentIndex]), Label(List + "SimpleVec_item0000/titleGrid/YValueTile_3/valueLabel").text);
+            Assert.True(cursor.anchoredPosition.x > x);
+
+            // A click enlarges the chart over the strip of the others; its buttons go to full size and back.
+            StartTests.Run(session, "click " + List + "SimpleVec_item0000", "wait 0.2");
+            Assert.Equal(SimpleShowType.BigAndHorizontal, GraphContext.Instance.CurrentSimpleShowType);
+            Assert.Contains("\"Kinematic sequence\"", StartTests.Run(session, "show GraphUI/simpleGraphController/bigItemParent"));
+            string big = "GraphUI/simpleGraphController/bigItemParent/ScrollVerticelImageGraphItem/itemButtonUI/";
+            StartTests.Run(session, "click " + big + "zoomOutButton", "wait 0.2");
+            Assert.Equal(SimpleShowType.FullScreen, GraphContext.Instance.CurrentSimpleShowType);
+            Assert.Equal(1288, SceneText.Find("GraphUI/simpleGraphController/bigItemParent/ScrollVerticelImageGraphItem/texture").GetComponent<RawImage>().texture.width);
+            StartTests.Run(session, "click " + big + "zoomInButton", "wait 0.2", "click " + big + "zoomInButton", "wait 0.2");
+            Assert.Equal(SimpleShowType.Verticel, GraphContext.Instance.CurrentSimpleShowType);
+            Assert.True(SceneText.Find(List + "SimpleVec_item0000").activeInHierarchy);
+            session.Close();
+        }
+
+        [Fact]
+        public void The3DViewShowsHistogramsAndTheSwayAndWristBarsOfTheCurrentFrame()
+        {
+            Session session = StartTests.StartProgram();
+            ClientConfig.graphShowGraph = GraphShowGrade.All;
+            SwingClubData swing = Replay(session, Swing(1));
+            People people = MonoSingleton<PeopleMag>.Instance.G_PeopleList[0];
+
+            StartTests.Run(session, "click GraphUI/menu/threedChartToggle", "wait 0.3");
+
+            // The kinematic sequence is a 3D histogram, drawn by its camera into the chart's texture.
+            Assert.Equal(GraphType.Histogram, GraphContext.Instance.CurrentGraphType);
+            Assert.Equal(300, SceneText.Find(List + "SimpleVec_item0000/texture").GetComponent<RawImage>().texture.width);
+            // The pelvis moves (sway and lift: this chart leaves thrust out) and the wrist angles are bars at the
+            // frame the progress bar is moved to.
+            StartTests.Run(session, "set PlayerUI/playerUI/anchor_progress/progress 0.75", "frames 1");
+            int frame = people.PlayCurrentIndex;
+            Assert.InRange(frame, 100, 199);
+            float sway = swing.dataStore.GetCounterStore(HitDataCounterType.HipSway)[frame];
+            string pelvis = List + "SimpleVec_item0003/threeAxisGraphItem/";
+            Assert.Equal(string.Format("Pelvis sway: {0:F1}", sway / 25.4f), Label(pelvis + "offset_COM/x_AxisBarItem/_colorItme/valueLabel").text);
+            Assert.False(SceneText.Find(pelvis + "offset_COM/z_AxisBarItem").activeSelf);
+            string wrist = List + "SimpleVec_item0002/threeAxisGraphItem/";
+            Assert.True(SceneText.Find(wrist + "offset_WristAngle").activeSelf);
+            Assert.False(SceneText.Find(wrist + "offset_COM").activeSelf);
+            session.Close();
         }
 
         [Fact]
