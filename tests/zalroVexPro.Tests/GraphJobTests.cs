@@ -176,6 +176,13 @@ namespace zalroVexPro.Tests
             {
                 Base.It.ConfigData.isMetricUnit = false;
             }
+
+            // The hybrid is held to the driver's ranges, as the woods are: 45 degrees through at impact is inside
+            // 28 to 48.
+            Replay(session, Swing(10));
+            shown = StartTests.Run(session, "click GraphUI/menu/curveToggle", "click GraphUI/menu/keyDataToggle", "show " + table + "PelvisRotation/PelvisRotationItem_I");
+            Assert.Contains("thresholdValueTxt \"28 <color=#ffff00>O</color> - 48 <color=#ffff00>O</color>\"", shown);
+            Assert.False(OutOfRange(table + "PelvisRotation/PelvisRotationItem_I"));
             session.Close();
         }
 
@@ -184,7 +191,7 @@ namespace zalroVexPro.Tests
         {
             Session session = StartTests.StartProgram();
             StartTests.Run(session, "click TopMenuUI/rect_Anchor1/compareToggle");
-            SwingClubData first = Replay(session, Swing(1));
+            SwingClubData first = Replay(session, Swing(10));
             SwingClubData second = Swing(6);
             for (int i = 0; i < second.hitData.Count; i++)
             {
@@ -211,7 +218,7 @@ namespace zalroVexPro.Tests
             Assert.Equal(CompareShowType.Verticel, GraphContext.Instance.CurrentCompareShowType);
 
             // The key data show both swings' pelvis turns at the top, 45 degrees and half of it (22.5, rounded to
-            // even), each against its club's range: the driver's and the 6 iron's.
+            // even), each against its club's range: the hybrid's (the driver's) and the 6 iron's.
             string keys = "GraphUI/compareGraphController/keyDataGraph/";
             shown = StartTests.Run(session, "click GraphUI/menu/keyDataToggle", "show " + keys + "PelvisRotation/PelvisRotationItem_T", "show " + keys + "PelvisRotation_1/PelvisRotationItem_T_1");
             Assert.Contains("curValueTxt \"45 <color=#00cc00>C</color>\"\n  thresholdValueTxt \"37 <color=#00cc00>C</color> - 50 <color=#00cc00>C</color>\"", shown);

@@ -236,7 +236,7 @@ namespace zalroVex.UI.Pad
                 string currentClub = _swingClubData.userInfo.bagInfo.GetCurrentClubNameEn();
                 // Exact, case-sensitive match on the English club name. Any other name, including
                 // an empty one, falls back to the iron ranges.
-                if (currentClub == "Driver" || currentClub == "3 Wood" || currentClub =="Hybrid")
+                if (currentClub == "Driver" || currentClub == "3 Wood" || currentClub =="HyBrid")
                 {
                     current = ScrollGraphKeyDataController.ThresholdKey_Driver;
                     Debug.Log("1----" + currentClub);
@@ -451,7 +451,7 @@ namespace zalroVex.UI.Pad
             {
                 #region DIFF CHANGE
                 string currentClub = _swingClubData.userInfo.bagInfo.GetCurrentClubNameEn();
-                if (currentClub == "Driver" || currentClub == "3 Wood" || currentClub == "Hybrid")
+                if (currentClub == "Driver" || currentClub == "3 Wood" || currentClub == "HyBrid")
                 {
                     current = ScrollGraphKeyDataController.ThresholdKey_Driver;
                     Debug.Log("1----" + currentClub);

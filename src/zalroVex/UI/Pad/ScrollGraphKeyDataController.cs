@@ -128,7 +128,7 @@ namespace zalroVex.UI.Pad
             if(_swingClubData!=null)
             {
                 string NowClubName = _swingClubData.userInfo.bagInfo.GetCurrentClubNameEn();
-                if ( NowClubName== "Driver" || NowClubName == "3 Wood" || NowClubName == "Hybrid")
+                if ( NowClubName== "Driver" || NowClubName == "3 Wood" || NowClubName == "HyBrid")
                 {
                     vt = ThresholdKey_Driver;
                     Debug.Log("1----"+NowClubName);
