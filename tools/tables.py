@@ -392,6 +392,7 @@ SKIN_COLOR = [
     (4, "TopSwitchMenuUI.Text_Menu_hightlight", 3, 3),
     (5, "TopSwitchMenuUI.Text_Menu_unchecklight", 4, 4),
     (6, "Common.PopWndUI.PlainTxt", 1, 5),
+    (7, "Graph.ColorTitle.Text", 1, 5),
 ]
 
 # Club: ID (the club's number in ClubWindow; BagInfo.GetCurrentClub falls back to the 13th club), Name, Type (EnumClub), Number, ClubLength (inch),

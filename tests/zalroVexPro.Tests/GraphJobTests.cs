@@ -236,6 +236,9 @@ namespace zalroVexPro.Tests
             Assert.Equal(GraphShowGrade.Lite, ClientConfig.graphShowGraph);
             Assert.False(SceneText.Find(List + "SimpleVec_item0000/background_vip").activeSelf);
             Assert.True(SceneText.Find(List + "SimpleVec_item0001/background_vip").activeSelf);
+            // A locked chart's colour tiles are greyed.
+            Assert.Equal(0.5f, Label(List + "SimpleVec_item0001/titleGrid/YValueTile_0/valueLabel").color.a);
+            Assert.Equal(1f, Label(List + "SimpleVec_item0000/titleGrid/YValueTile_0/valueLabel").color.a);
             StartTests.Run(session, "click " + List + "SimpleVec_item0001", "wait 0.2");
             Assert.Equal(SimpleShowType.Verticel, GraphContext.Instance.CurrentSimpleShowType);
 
