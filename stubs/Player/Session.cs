@@ -18,7 +18,7 @@ namespace Player
         public const string DefaultStartType = "zalroVexClient";
         public const float DefaultStep = 1f / 30f;
         const string GameAssembly = "zalroVexPro";
-        const string Commands = "frames N, wait SECONDS, show [PATH], click PATH, type PATH TEXT, set PATH VALUE, key NAME, send OBJECT METHOD [ARG], quit";
+        const string Commands = "frames N, wait SECONDS, show [PATH], click PATH, drag PATH FROM TO, type PATH TEXT, set PATH VALUE, key NAME, send OBJECT METHOD [ARG], quit";
 
         /// <summary>
         /// A fresh engine whose data folder (created if missing) is also the working folder; Resources and
@@ -101,6 +101,7 @@ namespace Player
                     case "wait": Wait(float.Parse(rest.Trim(), CultureInfo.InvariantCulture)); break;
                     case "show": Show(NextWord(ref rest)); break;
                     case "click": Click(Resolve(NextWord(ref rest))); break;
+                    case "drag": Drag(Resolve(NextWord(ref rest)), RestValue(rest)); break;
                     case "type": TypeInto(Resolve(NextWord(ref rest)), RestValue(rest)); break;
                     case "set": Set(Resolve(NextWord(ref rest)), RestValue(rest)); break;
                     case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), rest.Trim(), true)); break;
@@ -205,6 +206,33 @@ namespace Player
                 GameObject clicked = ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerClickHandler);
                 if (pressed == null && released == null && clicked == null)
                     Output.WriteLine("Nothing at {0} takes a click.", SceneText.PathOf(target));
+            });
+        }
+
+        // A drag across the object at its middle height, from one fraction of its width to another: pointer down,
+        // begin drag, drag, end drag and up, each to the object or the nearest parent that takes it.
+        void Drag(GameObject target, string fractions)
+        {
+            if (!target.activeInHierarchy) throw new PathException(SceneText.PathOf(target) + " is not active.");
+            string[] parts = fractions.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length != 2) throw new FormatException("drag needs the fractions of the width it goes from and to");
+            RectTransform rect = target.GetComponent<RectTransform>();
+            Func<string, Vector2> point = fraction => rect.TransformPoint(new Vector3(
+                rect.rect.xMin + float.Parse(fraction, CultureInfo.InvariantCulture) * rect.rect.width, rect.rect.center.y, 0f));
+            Vector2 from = point(parts[0]), to = point(parts[1]);
+            Act(() =>
+            {
+                PointerEventData pointer = new PointerEventData(EventSystem.current) { position = from, pressPosition = from };
+                ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerDownHandler);
+                pointer.dragging = true;
+                GameObject dragged = ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.beginDragHandler);
+                pointer.delta = to - from;
+                pointer.position = to;
+                ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.dragHandler);
+                ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.endDragHandler);
+                pointer.dragging = false;
+                ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerUpHandler);
+                if (dragged == null) Output.WriteLine("Nothing at {0} takes a drag.", SceneText.PathOf(target));
             });
         }
 

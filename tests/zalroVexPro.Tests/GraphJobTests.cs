@@ -109,6 +109,25 @@ namespace zalroVexPro.Tests
             Assert.Equal(SimpleShowType.BigAndHorizontal, GraphContext.Instance.CurrentSimpleShowType);
             Assert.Contains("\"Kinematic sequence\"", StartTests.Run(session, "show GraphUI/simpleGraphController/bigItemParent"));
             string big = "GraphUI/simpleGraphController/bigItemParent/ScrollVerticelImageGraphItem/itemButtonUI/";
+
+            // A drag across the big chart zooms its curves to the dragged span and its time axis to their times:
+            // the plot lies between 3 and 95 % of the picture's width, so 72 to 26 % is its middle half. Its button
+            // shows the whole again.
+            string bigPath = "GraphUI/simpleGraphController/bigItemParent/ScrollVerticelImageGraphItem/";
+            var bigChart = SceneText.Find(bigPath).GetComponent<ScrollCurveImageGraphItem>();
+            RawImage bigPicture = SceneText.Find(bigPath + "texture").GetComponent<RawImage>();
+            int[] range = (int[])bigChart.graphCalcData.CurveRange.Clone();
+            string[] axis = bigChart.XAxisLableArray.Select(label => label.text).ToArray();
+            Texture whole = bigPicture.texture;
+            StartTests.Run(session, "drag " + bigPath + "texParentRect 0.72 0.26");
+            RunUntil(session, () => bigPicture.texture != whole);
+            int[] zoomed = bigChart.graphCalcData.CurveRange;
+            Assert.InRange(zoomed[0], range[0] + (range[1] - range[0]) / 4 - 1, range[0] + (range[1] - range[0]) / 4 + 1);
+            Assert.InRange(zoomed[1], range[0] + (range[1] - range[0]) * 3 / 4 - 1, range[0] + (range[1] - range[0]) * 3 / 4 + 1);
+            Assert.Equal(string.Format("{0:F1}", bigChart.graphCalcData.XValue[zoomed[0]]), bigChart.XAxisLableArray[0].text);
+            StartTests.Run(session, "click " + big + "dragLargenButton", "wait 0.2");
+            Assert.Equal(range, bigChart.graphCalcData.CurveRange);
+            Assert.Equal(axis, bigChart.XAxisLableArray.Select(label => label.text));
             StartTests.Run(session, "click " + big + "zoomOutButton", "wait 0.2");
             Assert.Equal(SimpleShowType.FullScreen, GraphContext.Instance.CurrentSimpleShowType);
             Assert.Equal(1288, SceneText.Find("GraphUI/simpleGraphController/bigItemParent/ScrollVerticelImageGraphItem/texture").GetComponent<RawImage>().texture.width);

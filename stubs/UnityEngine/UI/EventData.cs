@@ -31,6 +31,11 @@ namespace UnityEngine.EventSystems
             button = InputButton.Left;
         }
 
+        /// <summary>The pointer's screen position, and where it was pressed.</summary>
+        public Vector2 position { get; set; }
+
+        public Vector2 pressPosition { get; set; }
+
         /// <summary>Movement since the last event.</summary>
         public Vector2 delta { get; set; }
 
