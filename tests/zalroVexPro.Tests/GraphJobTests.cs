@@ -104,6 +104,12 @@ namespace zalroVexPro.Tests
             Assert.Equal(string.Format("Club: {0:F0}", club[people.PlayCurrentIndex]), Label(List + "SimpleVec_item0000/titleGrid/YValueTile_3/valueLabel").text);
             Assert.True(cursor.anchoredPosition.x > x);
 
+            // The small charts of the list don't zoom.
+            var small = SceneText.Find(List + "SimpleVec_item0000").GetComponent<ScrollCurveImageGraphItem>();
+            int[] smallRange = (int[])small.graphCalcData.CurveRange.Clone();
+            StartTests.Run(session, "drag " + List + "SimpleVec_item0000/texParentRect 0.72 0.26");
+            Assert.Equal(smallRange, small.graphCalcData.CurveRange);
+
             // A click enlarges the chart over the strip of the others; its buttons go to full size and back.
             StartTests.Run(session, "click " + List + "SimpleVec_item0000", "wait 0.2");
             Assert.Equal(SimpleShowType.BigAndHorizontal, GraphContext.Instance.CurrentSimpleShowType);
