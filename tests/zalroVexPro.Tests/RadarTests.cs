@@ -73,26 +73,45 @@ namespace zalroVexPro.Tests
             return tile.transform.Find("value").GetComponent<Text>().text;
         }
 
+        // A shot of the radar chosen in the radar window, once the monitor has it.
+        void Shoot(string toggle, string file)
+        {
+            SetRadar(toggle);
+            run.RunUntil(() => radar.ClientCount == 1 && MonoSingleton<RadarDataManager>.Instance.isConnected, "the monitor connects");
+            radar.SendShot(Shot(file));
+            run.RunUntil(() => MonoSingleton<RadarMonitor>.Instance.isGetRealData, "the shot arrives");
+            session.Execute("frames 3");
+        }
+
         [Fact]
         public void AShotFromEitherRadarShowsAsTilesWithUnitsFaceToPathAndTheShotShape()
         {
-            SetRadar("1FlightScope");
-            run.RunUntil(() => radar.ClientCount == 1, "the monitor connects");
-            radar.SendShot(Shot("radar_flightscope_shot.xml"));
-            run.RunUntil(() => MonoSingleton<RadarMonitor>.Instance.isGetRealData, "the FlightScope shot arrives");
-            session.Execute("frames 3");
+            Shoot("1FlightScope", "radar_flightscope_shot.xml");
             Assert.Equal("<size=24>3.5</size><size=16> deg</size>", Tile("Face to Path"));
             Assert.Equal("<size=24>153.0</size><size=16> mph</size>", Tile("Clubhead Speed"));
             Assert.Equal("<size=24>Push Slice</size><size=16> </size>", Tile("Trajectory"));
 
-            SetRadar("2TrackMan");
-            run.RunUntil(() => radar.ClientCount == 1 && MonoSingleton<RadarDataManager>.Instance.isConnected, "the monitor connects as TrackMan");
-            radar.SendShot(Shot("radar_trackman_shot.xml"));
-            run.RunUntil(() => MonoSingleton<RadarMonitor>.Instance.isGetRealData, "the TrackMan shot arrives");
-            session.Execute("frames 3");
+            Shoot("2TrackMan", "radar_trackman_shot.xml");
             Assert.Equal("<size=24>1.6</size><size=16> deg</size>", Tile("Face to Path"));
             // Spin axis -6.5 to the left of the line: a pull draw, which the tile names a hook.
             Assert.Equal("<size=24>Hook</size><size=16> </size>", Tile("Trajectory"));
+        }
+
+        [Fact]
+        public void SavingTheSwingSavesItsRadarDataWithIt()
+        {
+            Shoot("1FlightScope", "radar_flightscope_shot.xml");
+            BagInfo bag = DataManager.Instance.CurrentUser.bagInfo;
+            bag.currentClubId = bag.clubs[0].uid;
+            HitConfigData config = DataManager.Instance.AsyncSaveSwingClubData(Enumerable.Range(0, 3).Select(i => new HitData()).ToList(),
+                new System.Collections.Generic.Dictionary<HitState, int>(), DataManager.Instance.CurrentUser, "Range day", "", "1", "2", "3", null);
+            run.RunUntil(() => File.Exists(config.GetEncryptSwingDataFileName()), "the swing is saved");
+            // What the save's callback does once the swing's files are written, with the saved swing on the figure.
+            PeopleMag.Instance.FirstPeople.CurrentHitConfigData = config;
+            PeopleMag.Instance.GenerateSnapShotListCallback();
+            Assert.Equal(RadarType.FilghtScope, config.radarType);
+            Assert.Equal(42.5f, DataManager.Instance.ReadFlightScopeData(config).ClubSpeed.value, 3);
+
         }
 
         [Fact]
