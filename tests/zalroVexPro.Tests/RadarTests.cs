@@ -98,7 +98,7 @@ namespace zalroVexPro.Tests
         }
 
         [Fact]
-        public void SavingTheSwingSavesItsRadarDataWithIt()
+        public void SavingTheSwingSavesItsRadarDataWhichTheReplayShowsAgain()
         {
             Shoot("1FlightScope", "radar_flightscope_shot.xml");
             BagInfo bag = DataManager.Instance.CurrentUser.bagInfo;
@@ -111,6 +111,10 @@ namespace zalroVexPro.Tests
             PeopleMag.Instance.GenerateSnapShotListCallback();
             Assert.Equal(RadarType.FilghtScope, config.radarType);
             Assert.Equal(42.5f, DataManager.Instance.ReadFlightScopeData(config).ClubSpeed.value, 3);
+
+            UnityEngine.Object.FindObjectOfType<TopMenuController>().OnClickReviewButton(true);
+            PeopleMag.Instance.HistoryPlay(config);
+            run.RunUntil(() => Tile("Face to Path") == "<size=24>3.5</size><size=16> deg</size>", "the replay shows the saved shot");
 
         }
 

@@ -123,7 +123,7 @@ namespace zalroVexPro.Tests
         }
 
         [Fact]
-        public void TheWebPlayerLoadsASwingFromTheServerAndPlaysIt()
+        public void TheWebPlayerLoadsSwingsFromTheServerAndPlaysThem()
         {
             Login();
             HitConfigData first = SaveSwing();
@@ -137,6 +137,13 @@ namespace zalroVexPro.Tests
             run.RunUntil(() => figure.CurrentSwingClubData != null, "the swing is downloaded and played");
             Assert.Equal("Range day", figure.CurrentHitConfigData.swingDescTitle);
             Assert.Equal(2, figure.CurrentSwingClubData.hitData.Count);
+
+            HitConfigData second = SaveSwing();
+            Upload(second);
+            session.Execute("send WebPlayerPlugin Compare " + first.swingVersion.id + "&" + second.swingVersion.id);
+            run.RunUntil(() => Requests("loadSwingData").Count == 3 && PeopleMag.Instance.G_PeopleList[1].CurrentSwingClubData != null, "both swings are downloaded");
+            Assert.Equal(PageType.Compare, MainUIContext.Instance.currentPage);
+            Assert.Equal(second.swingVersion.id, PeopleMag.Instance.G_PeopleList[1].CurrentSwingClubData.syncVersion.id);
         }
 
         [Fact]
