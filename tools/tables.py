@@ -325,7 +325,8 @@ STRING_MESSAGE = [
     (2, "Cancel", "取消"),
     (5000, "Delete it?", "确定删除吗？"),
     (5007, "Quit zalroVex Pro?", "确定退出 zalroVex Pro 吗？"),
-    (5037, "Save the new student before deleting.", "请先保存新学员。"),
+    # Two callers: UserItem (delete while adding a student) and SnapShotPDFController (the report is written).
+    (5037, "Reports are saved on the Desktop; a new student must be saved before deleting.", "报告保存在桌面；新学员需先保存才能删除。"),
     (5010, "The sensors are not connected.", "传感器未连接。"),
     (5014, "The sensors are not connected: nothing to power off.", "传感器未连接，无法关闭。"),
     (5021, "The hub is not connected.", "集线器未连接。"),
@@ -345,13 +346,15 @@ SWING_PROMPTS = [
     (5015, 1, "No swing was found in the capture."),
     (5016, 1, "Nothing was captured."),
     (5017, 1, "The record holds no frames."),
-    (5019, 1, "The swing could not be read or written."),
+    (5019, 1, "The swing or its report could not be read or written."),
     (5020, 1, "There is no capture to save."),
     (5043, 2, "Not all sensors are active. Calibrate anyway?"),
     (5047, 2, "Make the report of this swing?"),
     (5059, 1, "The swings were exported."),
     (5060, 1, "The swings were imported."),
 ]
+# The back end's prompt (BgNetManagerSimple, PromptType): its OK quits.
+SWING_PROMPTS.append((5061, 2, "The account is closed or has expired: zalroVex Pro will quit."))
 STRING_MESSAGE += [(id, text, text) for id, _, text in SWING_PROMPTS]
 
 # Prompt: ID, MessageInfo (StringMessage ID), ShowTime (-1: no countdown), MessageBox (1 or 2 buttons), Button1Text, Button2Text.
@@ -515,6 +518,25 @@ GRAPH_LANGUAGE = [("TableGraph.Graph.%d" % row[0], row[10], row[10], row[10]) fo
     ("TableGraph.GraphCurve.Title.Extension", "Extension", "背屈", "伸展"),
 ]
 LANGUAGE += GRAPH_LANGUAGE
+
+# The swing report (SnapShotPDFController, PDFPageContent, PDFGenerate): page titles, picture captions, value
+# labels and the segment names of the transition phase ("Common.Body." + name without blanks).
+REPORT_LANGUAGE = [("zalroVex.ReportPdf.PageTitle_" + name, title) for name, title in [
+    ("Swing", "Swing"), ("Position_at_Address", "Position at address"), ("Position_at_Top", "Position at top"),
+    ("Position_at_Impact", "Position at impact"), ("Lead_Wrist_Set_Angle", "Lead wrist set angle"),
+    ("Lead_Arm_Adduction_Angle", "Lead arm adduction angle"), ("Kinematic_Sequence", "Kinematic sequence"),
+    ("Pelvis_Sway_Thrust_Lift", "Pelvis sway, thrust and lift"), ("Downswing_Phase", "Downswing phase"), ("RadarData", "Radar data")]] + [
+    ("zalroVex.ReportPdf.PageDownSwingTitle_Info", " (peak speed of each segment)"),
+    ("zalroVex.ReportPdf.Result", "Result"), ("zalroVex.ReportPdf.Range", "Range"),
+    ("zalroVex.ReportPdf.ImageTitle_PelvisPeak", "Pelvis peak"), ("zalroVex.ReportPdf.ImageTitle_RibcagePeak", "Ribcage peak"),
+    ("zalroVex.ReportPdf.ImageTitle_LeadArmPeak", "Lead arm peak"), ("zalroVex.ReportPdf.ImageTitle_ClubPeak", "Club peak"),
+    ("KeyGraphUI.GraphTitle_Top", "Top"), ("KeyGraphUI.GraphTitle_Finish", "Finish"), ("KeyGraphUI.positionataddress", "Position at address"),
+    ("KeyGraphUI.ItemTitle_MaxSet", "Max set"), ("KeyGraphUI.ItemTitle_Min", "Min"), ("KeyGraphUI.ItemTitle_ForwardTilt", "Forward tilt"),
+    ("KeyGraphUI.ItemTitle_SideTilt", "Side tilt"), ("KeyGraphUI.ItemTitle_PelvisRotation", "Pelvis rotation"),
+    ("KeyGraphUI.ItemTitle_RibcageRotation", "Ribcage rotation"), ("KeyGraphUI.ItemTitle_Sway", "Sway"),
+    ("KeyGraphUI.ItemTitle_Thrust", "Thrust"), ("KeyGraphUI.ItemTitle_Lift", "Lift"),
+    ("Common.Body.Pelvis", "Pelvis"), ("Common.Body.Ribcage", "Ribcage"), ("Common.Body.LeadArm", "Lead arm"), ("Common.Body.Club", "Club")]
+LANGUAGE += [(name, text, text, text) for name, text in REPORT_LANGUAGE]
 
 ROWS = {
     "Language": [(i + 1,) + row for i, row in enumerate(LANGUAGE)],

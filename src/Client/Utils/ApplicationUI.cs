@@ -392,6 +392,7 @@ namespace Client.Utils
                 // If the instantiation fails, obj.windowObject is null here. It is still added to
                 // showObjects, and showWindowObjectEffect will then fail on it.
                 openWindow(ref obj.windowObject ,obj.res);
+                obj.windowObject.transform.SetParent(mainUIObject.transform);
                 showObjects.Add(obj.windowObject);
                 obj.state = UI_STATE.SHOWING;
                 Common.StartCoroutine(showWindowObjectEffect(obj, type ,isShadow, isNeenCloseShadow));
