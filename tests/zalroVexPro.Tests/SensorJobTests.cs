@@ -77,8 +77,13 @@ namespace zalroVexPro.Tests
         // The player makes its data folder the working folder, which the process shares.
         readonly string workingFolder = Environment.CurrentDirectory;
 
+        // The hub settings as the other tests have them, given back at the end.
+        readonly string[] settings = { "ZALROVEX_HUB_RECORDING", "ZALROVEX_HUB_SENSORS", "ZALROVEX_HUB_PORT", "ZALROVEX_HUB_FIRMWARE_DIR" };
+        readonly string[] otherValues;
+
         public SensorJobTests()
         {
+            otherValues = Array.ConvertAll(settings, Environment.GetEnvironmentVariable);
             Hub("ZALROVEX_HUB_RECORDING", Recording("hub_static.txt"));
             Hub("ZALROVEX_HUB_SENSORS", "1-18");
             Hub("ZALROVEX_HUB_PORT", null);
@@ -104,6 +109,10 @@ namespace zalroVexPro.Tests
                 AppDomain.Unload(domain);
             }
             Environment.CurrentDirectory = workingFolder;
+            for (int i = 0; i < settings.Length; i++)
+            {
+                Hub(settings[i], otherValues[i]);
+            }
         }
 
         internal static string Recording(string name)
@@ -159,7 +168,7 @@ namespace zalroVexPro.Tests
         void Connect()
         {
             Run("click SenserStatusUI/offset/Connect", "click IP_HelpTips/okButtonGameObject");
-            RunUntil(() => Rate("Head") >= 90 && Rate("Club") >= 90, "the sensors send");
+            RunUntil(() => Rate("Head") >= 90 && Rate("Club") >= 90 && !Shown("CheckSenserStateWindow"), "the sensors send and their check ends");
         }
 
         [Fact]
@@ -223,8 +232,7 @@ namespace zalroVexPro.Tests
             Connect();
             Run("click SenserStatusUI/offset/Sleep");
             RunUntil(() => Rate("Head") == 0, "the sleeping sensors send nothing");
-            Run("click SenserStatusUI/offset/Connect", "click IP_HelpTips/okButtonGameObject");
-            RunUntil(() => Rate("Head") >= 90, "the sensors wake");
+            Connect();
 
             Run("click SenserStatusUI/offset/PowerOff");
             RunUntil(() => Rate("Head") == 0, "the sensors are off");
