@@ -239,17 +239,22 @@ namespace zalroVexPro.Tests
             Assert.Equal(EnumConnectionStatus.Connect, program.Do(() => SenserManager.Instance.currentConnectionStatus));
         }
 
-        [Fact]
-        public void QuickCalibrationCountsDownAndCapturesEachPoseByHandOrByItselfThenCollects()
+        // What the player bar's calibration button opens.
+        void OpenCalibrationTips()
         {
-            StartProgram();
-            Connect();
-            // What the player bar's calibration button opens.
             program.Do(() =>
             {
                 Singleton<ApplicationUI>.Instance.openWindowObject<HelpTipsController>(WINDOWOBJECT_TYPE.IP_HELPTIPS, SHOW_EFFECT.ZOOM, true, true).RefreshUI(TipsTypeEnum.Calibration);
                 return 0;
             });
+        }
+
+        [Fact]
+        public void QuickCalibrationCountsDownAndCapturesEachPoseByHandOrByItselfThenCollects()
+        {
+            StartProgram();
+            Connect();
+            OpenCalibrationTips();
             Run("click IP_HelpTips/QuickCalibrationBtn", "wait 1");
             Assert.Equal("Step 1 of 3", Shows("CalibrateWindow/stepText"));
 
@@ -262,6 +267,24 @@ namespace zalroVexPro.Tests
             Run("set CalibrateWindow/isAutoCalibration off", "click CalibrateWindow/CalibrateButton");
             RunUntil(() => Run("show CalibrateWindow/calibrationSlider").Contains("[slider 0."), "the capture's progress shows", 10);
             RunUntil(() => !Shown("CalibrateWindow"), "all three poses are captured", 20);
+            Assert.Null(Prompt());
+            Assert.True(program.Do(() => SenserManager.Instance.enableReceiveHitData));
+        }
+
+        [Fact]
+        public void AdvancedCalibrationTakesTheWalkThenThreePosesThenCollects()
+        {
+            StartProgram();
+            Connect();
+            OpenCalibrationTips();
+            // The tips offer the quick calibration only; the window's mode toggle turns it advanced.
+            Run("click IP_HelpTips/QuickCalibrationBtn", "wait 1", "set CalibrateWindow/CalibrationMode on");
+            Assert.Equal("Advanced", Shows("CalibrateWindow/CalibratModeLabel"));
+            Assert.Equal("Step 1 of 4", Shows("CalibrateWindow/stepText"));
+
+            Run("set CalibrateWindow/isAutoCalibration off", "click CalibrateWindow/CalibrateButton");
+            RunUntil(() => Shows("CalibrateWindow/stepText") == "Step 2 of 4", "the walk is captured", 30);
+            RunUntil(() => !Shown("CalibrateWindow"), "all four poses are captured", 30);
             Assert.Null(Prompt());
             Assert.True(program.Do(() => SenserManager.Instance.enableReceiveHitData));
         }
