@@ -84,6 +84,11 @@ namespace zalroVexPro.Tests
         public SensorJobTests()
         {
             otherValues = Array.ConvertAll(settings, Environment.GetEnvironmentVariable);
+            // Each test starts from an empty data folder, with no settings saved by another.
+            if (Directory.Exists(DataFolder))
+            {
+                Directory.Delete(DataFolder, true);
+            }
             Hub("ZALROVEX_HUB_RECORDING", Recording("hub_static.txt"));
             Hub("ZALROVEX_HUB_SENSORS", "1-18");
             Hub("ZALROVEX_HUB_PORT", null);
