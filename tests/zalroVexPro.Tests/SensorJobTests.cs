@@ -294,13 +294,24 @@ namespace zalroVexPro.Tests
             Assert.True(program.Do(() => SenserManager.Instance.enableReceiveHitData));
         }
 
+        // A sensor tool from the help page's sensor catalogue (its items 11 to 14). The Help tab is
+        // hidden at start; its handler is what a click on it calls.
+        void OpenFromHelpPage(int item)
+        {
+            program.Do(() =>
+            {
+                UnityEngine.Object.FindObjectOfType<TopMenuController>().OnClickTutorialButton(true);
+                return 0;
+            });
+            Run("frames 2", "click pageHelp/ContentPage/3", "frames 2", "click pageHelp/ContentPage/" + item);
+        }
+
         [Fact]
         public void GyroscopeCalibrationRetriesAMovedRunThenSucceedsStill()
         {
             StartProgram();
             Hub("ZALROVEX_HUB_RECORDING", Recording("hub_swing.txt"));
-            // What the help page's gyroscope calibration item opens.
-            program.Do(() => Singleton<ApplicationUI>.Instance.openWindowObject<SteadyCaliController>(WINDOWOBJECT_TYPE.IP_SENSOR_STTEADY_CALI, SHOW_EFFECT.ZOOM, true, false).name);
+            OpenFromHelpPage(11);
             RunUntil(() => Shows("SteadyCalibrateSensor/Panel/OkButton/Label") == "Calibrate", "all the sensors send", 20);
             Run("click SteadyCalibrateSensor/Panel/OkButton");
             RunUntil(() => Shown("SteadyCalibrateSensor/PromptLayer"), "the moved sensors fail and a retry is offered");
@@ -318,7 +329,7 @@ namespace zalroVexPro.Tests
             // Sensor 13 alone, turned every way.
             Hub("ZALROVEX_HUB_RECORDING", Recording("hub_rotate.txt"));
             Hub("ZALROVEX_HUB_SENSORS", "13");
-            program.Do(() => Singleton<ApplicationUI>.Instance.openWindowObject<RotationCaliController>(WINDOWOBJECT_TYPE.IP_SENSOR_ROTATION_CALI, SHOW_EFFECT.ZOOM, true, false).name);
+            OpenFromHelpPage(12);
             RunUntil(() => Shows("RotationCalibrateSensor/Panel/ProgressMessage") == "Connecting the sensors...", "the window starts");
             Run("click RotationCalibrateSensor/Panel/RefreshButton");
             RunUntil(() => !Run("show RotationCalibrateSensor/Panel/OkButton").Contains("interactable=false"), "the sensor enters calibration", 20);
@@ -334,8 +345,7 @@ namespace zalroVexPro.Tests
         {
             StartProgram();
             Connect();
-            // What the help page's spare sensor item opens.
-            program.Do(() => Singleton<ApplicationUI>.Instance.openWindowObject<BackupSensorStepsController>(WINDOWOBJECT_TYPE.IP_BACKUP_SENSOR_STEPS, SHOW_EFFECT.ZOOM, true, false).name);
+            OpenFromHelpPage(14);
             RunUntil(() => Shows("BackupSensorSteps/Panel/OkButton/Label") == "Next", "the wizard starts");
             Run("click BackupSensorSteps/Panel/OkButton");
             RunUntil(() => Shown("BackupSensorSteps/Panel/ChooseChannel"), "every channel's sensors are switched off", 40);
@@ -405,7 +415,7 @@ namespace zalroVexPro.Tests
             {
                 StartProgram("{\"FirmwareDownloadAddr\": \"" + server.BaseUrl + "/files/\"}");
                 // The support password stays in front of the update.
-                program.Do(() => Singleton<ApplicationUI>.Instance.openWindowObject<BackupSensorPasswdController>(WINDOWOBJECT_TYPE.IP_BACKUP_SENSOR_PASSWD, SHOW_EFFECT.ZOOM, true, false).name);
+                OpenFromHelpPage(13);
                 Run("frames 2", "type BackupSensorPasswd/Panel/inputPasswd guess", "click BackupSensorPasswd/Panel/btnOK");
                 Assert.True(Shown("BackupSensorPasswd/Panel/passWordtip"));
                 Assert.False(Shown("UpdateFirmware"));
