@@ -77,8 +77,18 @@ namespace zalroVexPro.Tests
         // The player makes its data folder the working folder, which the process shares.
         readonly string workingFolder = Environment.CurrentDirectory;
 
+        // The hub settings as the other tests have them, given back at the end.
+        readonly string[] settings = { "ZALROVEX_HUB_RECORDING", "ZALROVEX_HUB_SENSORS", "ZALROVEX_HUB_PORT", "ZALROVEX_HUB_FIRMWARE_DIR" };
+        readonly string[] otherValues;
+
         public SensorJobTests()
         {
+            otherValues = Array.ConvertAll(settings, Environment.GetEnvironmentVariable);
+            // Each test starts from an empty data folder, with no settings saved by another.
+            if (Directory.Exists(DataFolder))
+            {
+                Directory.Delete(DataFolder, true);
+            }
             Hub("ZALROVEX_HUB_RECORDING", Recording("hub_static.txt"));
             Hub("ZALROVEX_HUB_SENSORS", "1-18");
             Hub("ZALROVEX_HUB_PORT", null);
@@ -104,6 +114,10 @@ namespace zalroVexPro.Tests
                 AppDomain.Unload(domain);
             }
             Environment.CurrentDirectory = workingFolder;
+            for (int i = 0; i < settings.Length; i++)
+            {
+                Hub(settings[i], otherValues[i]);
+            }
         }
 
         internal static string Recording(string name)
@@ -159,7 +173,7 @@ namespace zalroVexPro.Tests
         void Connect()
         {
             Run("click SenserStatusUI/offset/Connect", "click IP_HelpTips/okButtonGameObject");
-            RunUntil(() => Rate("Head") >= 90 && Rate("Club") >= 90, "the sensors send");
+            RunUntil(() => Rate("Head") >= 90 && Rate("Club") >= 90 && !Shown("CheckSenserStateWindow"), "the sensors send and their check ends");
         }
 
         [Fact]
@@ -223,12 +237,21 @@ namespace zalroVexPro.Tests
             Connect();
             Run("click SenserStatusUI/offset/Sleep");
             RunUntil(() => Rate("Head") == 0, "the sleeping sensors send nothing");
-            Run("click SenserStatusUI/offset/Connect", "click IP_HelpTips/okButtonGameObject");
-            RunUntil(() => Rate("Head") >= 90, "the sensors wake");
+            Connect();
 
             Run("click SenserStatusUI/offset/PowerOff");
             RunUntil(() => Rate("Head") == 0, "the sensors are off");
             Assert.Equal(EnumConnectionStatus.Connect, program.Do(() => SenserManager.Instance.currentConnectionStatus));
+        }
+
+        // What the player bar's calibration button opens.
+        void OpenCalibrationTips()
+        {
+            program.Do(() =>
+            {
+                Singleton<ApplicationUI>.Instance.openWindowObject<HelpTipsController>(WINDOWOBJECT_TYPE.IP_HELPTIPS, SHOW_EFFECT.ZOOM, true, true).RefreshUI(TipsTypeEnum.Calibration);
+                return 0;
+            });
         }
 
         [Fact]
@@ -236,12 +259,7 @@ namespace zalroVexPro.Tests
         {
             StartProgram();
             Connect();
-            // What the player bar's calibration button opens.
-            program.Do(() =>
-            {
-                Singleton<ApplicationUI>.Instance.openWindowObject<HelpTipsController>(WINDOWOBJECT_TYPE.IP_HELPTIPS, SHOW_EFFECT.ZOOM, true, true).RefreshUI(TipsTypeEnum.Calibration);
-                return 0;
-            });
+            OpenCalibrationTips();
             Run("click IP_HelpTips/QuickCalibrationBtn", "wait 1");
             Assert.Equal("Step 1 of 3", Shows("CalibrateWindow/stepText"));
 
@@ -259,12 +277,41 @@ namespace zalroVexPro.Tests
         }
 
         [Fact]
+        public void AdvancedCalibrationTakesTheWalkThenThreePosesThenCollects()
+        {
+            StartProgram();
+            Connect();
+            OpenCalibrationTips();
+            // The tips offer the quick calibration only; the window's mode toggle turns it advanced.
+            Run("click IP_HelpTips/QuickCalibrationBtn", "wait 1", "set CalibrateWindow/CalibrationMode on");
+            Assert.Equal("Advanced", Shows("CalibrateWindow/CalibratModeLabel"));
+            Assert.Equal("Step 1 of 4", Shows("CalibrateWindow/stepText"));
+
+            Run("set CalibrateWindow/isAutoCalibration off", "click CalibrateWindow/CalibrateButton");
+            RunUntil(() => Shows("CalibrateWindow/stepText") == "Step 2 of 4", "the walk is captured", 30);
+            RunUntil(() => !Shown("CalibrateWindow"), "all four poses are captured", 30);
+            Assert.Null(Prompt());
+            Assert.True(program.Do(() => SenserManager.Instance.enableReceiveHitData));
+        }
+
+        // A sensor tool from the help page's sensor catalogue (its items 11 to 14). The Help tab is
+        // hidden at start; its handler is what a click on it calls.
+        void OpenFromHelpPage(int item)
+        {
+            program.Do(() =>
+            {
+                UnityEngine.Object.FindObjectOfType<TopMenuController>().OnClickTutorialButton(true);
+                return 0;
+            });
+            Run("frames 2", "click pageHelp/ContentPage/3", "frames 2", "click pageHelp/ContentPage/" + item);
+        }
+
+        [Fact]
         public void GyroscopeCalibrationRetriesAMovedRunThenSucceedsStill()
         {
             StartProgram();
             Hub("ZALROVEX_HUB_RECORDING", Recording("hub_swing.txt"));
-            // What the help page's gyroscope calibration item opens.
-            program.Do(() => Singleton<ApplicationUI>.Instance.openWindowObject<SteadyCaliController>(WINDOWOBJECT_TYPE.IP_SENSOR_STTEADY_CALI, SHOW_EFFECT.ZOOM, true, false).name);
+            OpenFromHelpPage(11);
             RunUntil(() => Shows("SteadyCalibrateSensor/Panel/OkButton/Label") == "Calibrate", "all the sensors send", 20);
             Run("click SteadyCalibrateSensor/Panel/OkButton");
             RunUntil(() => Shown("SteadyCalibrateSensor/PromptLayer"), "the moved sensors fail and a retry is offered");
@@ -282,7 +329,7 @@ namespace zalroVexPro.Tests
             // Sensor 13 alone, turned every way.
             Hub("ZALROVEX_HUB_RECORDING", Recording("hub_rotate.txt"));
             Hub("ZALROVEX_HUB_SENSORS", "13");
-            program.Do(() => Singleton<ApplicationUI>.Instance.openWindowObject<RotationCaliController>(WINDOWOBJECT_TYPE.IP_SENSOR_ROTATION_CALI, SHOW_EFFECT.ZOOM, true, false).name);
+            OpenFromHelpPage(12);
             RunUntil(() => Shows("RotationCalibrateSensor/Panel/ProgressMessage") == "Connecting the sensors...", "the window starts");
             Run("click RotationCalibrateSensor/Panel/RefreshButton");
             RunUntil(() => !Run("show RotationCalibrateSensor/Panel/OkButton").Contains("interactable=false"), "the sensor enters calibration", 20);
@@ -298,8 +345,7 @@ namespace zalroVexPro.Tests
         {
             StartProgram();
             Connect();
-            // What the help page's spare sensor item opens.
-            program.Do(() => Singleton<ApplicationUI>.Instance.openWindowObject<BackupSensorStepsController>(WINDOWOBJECT_TYPE.IP_BACKUP_SENSOR_STEPS, SHOW_EFFECT.ZOOM, true, false).name);
+            OpenFromHelpPage(14);
             RunUntil(() => Shows("BackupSensorSteps/Panel/OkButton/Label") == "Next", "the wizard starts");
             Run("click BackupSensorSteps/Panel/OkButton");
             RunUntil(() => Shown("BackupSensorSteps/Panel/ChooseChannel"), "every channel's sensors are switched off", 40);
@@ -369,7 +415,7 @@ namespace zalroVexPro.Tests
             {
                 StartProgram("{\"FirmwareDownloadAddr\": \"" + server.BaseUrl + "/files/\"}");
                 // The support password stays in front of the update.
-                program.Do(() => Singleton<ApplicationUI>.Instance.openWindowObject<BackupSensorPasswdController>(WINDOWOBJECT_TYPE.IP_BACKUP_SENSOR_PASSWD, SHOW_EFFECT.ZOOM, true, false).name);
+                OpenFromHelpPage(13);
                 Run("frames 2", "type BackupSensorPasswd/Panel/inputPasswd guess", "click BackupSensorPasswd/Panel/btnOK");
                 Assert.True(Shown("BackupSensorPasswd/Panel/passWordtip"));
                 Assert.False(Shown("UpdateFirmware"));
