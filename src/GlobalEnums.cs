@@ -361,7 +361,6 @@ public enum SkeleMoveType
 /// </summary>
 public enum SkeletonType
 {
-	norsmal = -1,
 	Hips = 0,
 	RightUpLeg = 1,
 	RightLeg = 2,

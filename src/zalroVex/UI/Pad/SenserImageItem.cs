@@ -8,7 +8,8 @@ namespace zalroVex.UI.Pad
     /// Pairs an Image with a skeleton type; sprite is filled from this object in Start.
     /// </summary>
     public class SenserImageItem : MonoBehaviour {
-        public SkeletonType skeletonType = SkeletonType.norsmal;
+        // No bone until the view sets one (SkeletonType has no member for it: its values size every frame).
+        public SkeletonType skeletonType = (SkeletonType)(-1);
         public Image sprite;
 
 
