@@ -58,10 +58,12 @@ def spline(keys, values, s):
             + (-2*u**3 + 3*u**2) * v(i + 1) + (u**3 - u**2) * h * slope(i + 1))
 
 
-KEYS = [0, .15, .50, .56, .68, .76, .85, 1.0]
-CHANNELS = {'trunk': [0, 0, -90, -88, 10, 95, 95, 0], 'hips': [0, 0, -45, -40, 30, 60, 60, 0],
-            'arm': [0, 0, -110, -105, 0, 110, 110, 0], 'hinge': [0, 0, -85, -88, 0, 40, 40, 0],
-            'roll': [0, 0, -45, -45, 0, 60, 60, 0], 'elbow': [10, 10, 90, 85, 15, 30, 30, 10]}
+# The address is held still from .05 to .15 (a key either side gives the spline no slope there), as the
+# swing's first key position (P1) needs the club at rest before it moves.
+KEYS = [0, .05, .15, .20, .50, .56, .68, .76, .80, 1.0]
+CHANNELS = {'trunk': [0, 0, 0, 0, -90, -88, 10, 95, 95, 0], 'hips': [0, 0, 0, 0, -45, -40, 30, 60, 60, 0],
+            'arm': [0, 0, 0, 0, -110, -105, 0, 110, 110, 0], 'hinge': [0, 0, 0, 0, -85, -88, 0, 40, 40, 0],
+            'roll': [0, 0, 0, 0, -45, -45, 0, 60, 60, 0], 'elbow': [10, 10, 10, 10, 90, 85, 15, 30, 30, 10]}
 
 
 def swing_pose(s):
@@ -78,7 +80,7 @@ def swing_pose(s):
     return {0: chain(head, axis(2, c['hips']), axis(1, -20)), 1: thigh, 2: shin, 3: head, 4: thigh, 5: shin,
             6: head, 7: chest, 8: rarm, 9: rfore, 10: chain(rfore, axis(0, 0.3 * c['hinge'])), 11: chest,
             12: larm, 13: lfore, 14: lhand, 15: chain(head, axis(1, -20), axis(2, 0.15 * c['trunk'])),
-            18: chest, 'club': chain(lhand, axis(0, c['hinge']), axis(1, 40))}
+            18: chest, 'club': chain(lhand, axis(0, c['hinge']), axis(1, 25))}
 
 
 def static_pose(s):
