@@ -96,12 +96,12 @@ namespace zalroVexPro.Tests
             return i;
         }
 
-        // The last frame before the club turns faster than the start threshold: where the swing starts.
-        static int SwingStart(float[] angles)
+        // Where the swing starts, whatever rule the config picks (the last still frame, the slowest, or
+        // where the club has begun to move): from the end of the address to the club 3 degrees away.
+        static void AssertSwingStart(float[] angles, int frame)
         {
-            int i = 1;
-            while (Mathf.Abs(angles[i] - angles[i - 1]) * Rate < Base.It.ConfigData.startAngleSpeedThreshold) i++;
-            return i - 1;
+            int moved = Passes(angles, 0, Mathf.Sign(angles[angles.Length / 2]) * 3);
+            Assert.InRange(frame, (int)(0.4f * Rate) - 1, moved);
         }
 
         static SwingHitDataQueue Record(List<PNHitData> frames, bool rightHanded, List<PNHitDataEnqueueResult> results)
@@ -135,7 +135,6 @@ namespace zalroVexPro.Tests
             int top = Passes(angles, 0, s * 270), finish = impact + 251;
             var expected = new Dictionary<HitState, int>
             {
-                { HitState.Idle, SwingStart(angles) },
                 { HitState.ClubPlan, Passes(angles, 0, s * 90) },        // club level on the way back
                 { HitState.LForeArmPlan, Passes(angles, 0, s * 90 / 0.7f) },
                 { HitState.ClubHeightMax, top },
@@ -151,8 +150,9 @@ namespace zalroVexPro.Tests
             {
                 Assert.InRange(peaks[pair.Key], pair.Value - 2, pair.Value + 2);
             }
-            // The lead-in kept before address is PrepositiveLength frames long, and nothing after the end.
-            Assert.Equal(Base.It.ConfigData.SwingHitDataQueue_PrepositiveLength - 1, queue.getPeakPositions()[HitState.Idle]);
+            AssertSwingStart(angles, peaks[HitState.Idle]);
+            // A lead-in of at most PrepositiveLength frames is kept before the start, nothing after the end.
+            Assert.Same(frames[System.Math.Max(0, peaks[HitState.Idle] - Base.It.ConfigData.SwingHitDataQueue_PrepositiveLength + 1)].hitData, kept[0]);
             Assert.Same(frames[finish].hitData, kept.Last());
         }
 
@@ -189,32 +189,41 @@ namespace zalroVexPro.Tests
             float[] angles;
             SwingClubData swing = Recorded(20, out frames, out impact, out angles);
             Assert.True(Base.It.ConfigData.useNewAdjustScheme);
-            List<HitData> before = swing.hitData.ToList();
-            Vector3[] clubBefore = before.Select(f => f.skeletonsData[21].rotation).ToArray();
+            Dictionary<HitData, int> recorded = frames.Select((f, i) => new { f.hitData, i }).ToDictionary(p => p.hitData, p => p.i);
+            Vector3[] clubBefore = frames.Select(f => f.hitData.skeletonsData[21].rotation).ToArray();
             int window = 2 * Base.It.ConfigData.adjustImpactHandDataCount;
+            bool cleanPreposition = Base.It.ConfigData.SwingClubData_EnableCleanPreposition;
+            try
+            {
+                Base.It.ConfigData.SwingClubData_EnableCleanPreposition = true;
+                swing.AdjustImpactHandData();
+            }
+            finally
+            {
+                Base.It.ConfigData.SwingClubData_EnableCleanPreposition = cleanPreposition;
+            }
 
-            swing.AdjustImpactHandData();
-
-            // The frames before the start are cut off and every key position moves with them.
-            int cut = before.IndexOf(swing.hitData[0]);
-            Assert.Equal(0, swing.peakData[(int)HitState.Idle]);
-            Assert.Same(frames[SwingStart(angles)].hitData, swing.hitData[0]);
-            Assert.Same(frames[impact].hitData, swing.hitData[swing.peakData[(int)HitState.ClubVertical]]);
-            int impactAt = swing.peakData[(int)HitState.ClubVertical];
             for (int i = 0; i < swing.hitData.Count; i++)
             {
+                int j = recorded[swing.hitData[i]];
                 Vector3 shaft = Quaternion.Euler(swing.hitData[i].skeletonsData[21].rotation) * Vector3.down;
-                if (i <= impactAt)
+                if (j <= impact)
                 {
-                    Assert.Equal(clubBefore[i + cut], swing.hitData[i].skeletonsData[21].rotation);
+                    Assert.Equal(clubBefore[j], swing.hitData[i].skeletonsData[21].rotation);
                 }
-                else if (i <= impactAt + window)
+                else if (j <= impact + window)
                 {
                     // Tilted up to 20 degrees out of the face-on plane before; back in it now.
                     Assert.InRange(Mathf.Abs(shaft.z), 0f, 0.02f);
                 }
             }
-            Assert.InRange(Mathf.Abs((Quaternion.Euler(clubBefore[impactAt + cut + window]) * Vector3.down).z), 0.3f, 0.35f);
+            Assert.InRange(Mathf.Abs((Quaternion.Euler(clubBefore[impact + window]) * Vector3.down).z), 0.3f, 0.35f);
+            // The key positions are found again on the corrected swing; the frames before the start
+            // are cut off and every key position moves with them.
+            Assert.Equal(0, swing.peakData[(int)HitState.Idle]);
+            AssertSwingStart(angles, recorded[swing.hitData[0]]);
+            Assert.Equal(impact, recorded[swing.hitData[swing.peakData[(int)HitState.ClubVertical]]]);
+            Assert.InRange(recorded[swing.hitData[swing.peakData[(int)HitState.ClubPlanOver]]], impact, Passes(angles, impact, -90) + 2);
         }
 
         [Fact]
