@@ -450,9 +450,9 @@ public class SwingHitDataQueue {
 
         calcReverse = !isRightHand;
         calcDirection = isRightHand ? Vector3.right : Vector3.left;
-        // The lead forearm is the right forearm for a right-hand player here, and its reference
-        // axis points the other way from the club's.
-        tempData = GetNodeCloseToDirection(clubPlanData, clubHeightMaxData, AxisType.Z, calcReverse, isRightHand ? SkeletonType.RightForeArm : SkeletonType.LeftForeArm, (isRightHand ? Vector3.left : Vector3.right), calcDirection, HORIZONTAL_ANGLE_THRESHOLD);
+        // The lead forearm (the left one of a right-hand player) along its rest axis, -x for the left
+        // arm as in adjustIKSwingData, must lie level toward the trail side.
+        tempData = GetNodeCloseToDirection(clubPlanData, clubHeightMaxData, AxisType.Z, calcReverse, isRightHand ? SkeletonType.LeftForeArm : SkeletonType.RightForeArm, (isRightHand ? Vector3.left : Vector3.right), calcDirection, HORIZONTAL_ANGLE_THRESHOLD);
         if (tempData != null)
             addHitState(HitState.LForeArmPlan, tempData);
 
@@ -461,7 +461,7 @@ public class SwingHitDataQueue {
         // rotation is measured in the opposite sense.
         calcReverse = isRightHand;
         calcDirection = isRightHand ? Vector3.right : Vector3.left;
-        leadArmBackwardNode = GetNodeCloseToDirection(clubHeightMaxData, clubVerticalData, AxisType.Z, calcReverse, isRightHand ? SkeletonType.RightForeArm : SkeletonType.LeftForeArm, (isRightHand ? Vector3.left : Vector3.right), calcDirection, HORIZONTAL_ANGLE_THRESHOLD);
+        leadArmBackwardNode = GetNodeCloseToDirection(clubHeightMaxData, clubVerticalData, AxisType.Z, calcReverse, isRightHand ? SkeletonType.LeftForeArm : SkeletonType.RightForeArm, (isRightHand ? Vector3.left : Vector3.right), calcDirection, HORIZONTAL_ANGLE_THRESHOLD);
         if (leadArmBackwardNode != null)
             addHitState(HitState.LForeArmPlanBack, leadArmBackwardNode);
 
@@ -483,7 +483,7 @@ public class SwingHitDataQueue {
         LinkedListNode<PNHitData> trailArmOverNode = null;
         calcReverse = isRightHand;
         calcDirection = isRightHand ? Vector3.left : Vector3.right;
-        trailArmOverNode = GetNodeCloseToDirection(clubVerticalData, clubHeightEndMax, AxisType.Z, calcReverse, isRightHand ? SkeletonType.LeftForeArm : SkeletonType.RightForeArm, (isRightHand ? Vector3.right : Vector3.left), calcDirection, HORIZONTAL_ANGLE_THRESHOLD);
+        trailArmOverNode = GetNodeCloseToDirection(clubVerticalData, clubHeightEndMax, AxisType.Z, calcReverse, isRightHand ? SkeletonType.RightForeArm : SkeletonType.LeftForeArm, (isRightHand ? Vector3.right : Vector3.left), calcDirection, HORIZONTAL_ANGLE_THRESHOLD);
         if (trailArmOverNode != null)
             addHitState(HitState.RForeArmPlan, trailArmOverNode);
 

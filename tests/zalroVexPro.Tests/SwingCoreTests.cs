@@ -49,7 +49,7 @@ namespace zalroVexPro.Tests
         // A swing in the face-on plane as the live frames bring it (480 a second, the player facing +z,
         // his right at +x): 0.4 s at address, backswing to 270 degrees, downswing to impact, follow
         // through to -200. The club turns about +z (the backswing of a right-handed player is
-        // positive), the forearms follow at 0.7 of its angle; a left-handed swing is the mirror.
+        // positive), both forearms hang along it at 0.7 of its angle; a left-handed swing is the mirror.
         // The frames after impact tilt the club out of the plane by up to tiltAfterImpact degrees.
         static List<PNHitData> Swing(bool rightHanded, float tiltAfterImpact, out int impact, out float[] angles)
         {
@@ -77,8 +77,9 @@ namespace zalroVexPro.Tests
                 club.rotation = (Quaternion.AngleAxis(tilt, plane * Vector3.right) * plane).eulerAngles;
                 club.position = new Vector3(0, 1f, 0.3f) + arm * new Vector3(0, -0.6f, 0);
                 club.angleSpeed = new Vector3(0, 0, i == 0 ? 0 : (angle - angles[i - 1]) * Rate * Mathf.Deg2Rad);
-                data.hitData.skeletonsData[(int)SkeletonType.RightForeArm].rotation = (arm * Quaternion.AngleAxis(90, Vector3.forward)).eulerAngles;
-                data.hitData.skeletonsData[(int)SkeletonType.LeftForeArm].rotation = (arm * Quaternion.AngleAxis(-90, Vector3.forward)).eulerAngles;
+                // The forearms from elbow to wrist: rest axis -x for the left arm, +x for the right.
+                data.hitData.skeletonsData[(int)SkeletonType.LeftForeArm].rotation = (arm * Quaternion.AngleAxis(90, Vector3.forward)).eulerAngles;
+                data.hitData.skeletonsData[(int)SkeletonType.RightForeArm].rotation = (arm * Quaternion.AngleAxis(-90, Vector3.forward)).eulerAngles;
                 data.hitData.skeletonsData[(int)SkeletonType.Head].position = new Vector3(0, 1.6f, 0);
                 frames.Add(data);
             }

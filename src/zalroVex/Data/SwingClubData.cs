@@ -1336,7 +1336,7 @@ namespace zalroVex.Data
             for (int i = BackPeakIndex; i > hitPeakIndex; i--)
             {
                 horizontalZDirction = isYangYangShou ? Vector3.right : Vector3.left;
-                clubDistinction = isYangYangShou ? SkeletonType.RightForeArm : SkeletonType.LeftForeArm;
+                clubDistinction = isYangYangShou ? SkeletonType.LeftForeArm : SkeletonType.RightForeArm;
                 initialDirection = isYangYangShou ? Vector3.left : Vector3.right;
                 cacleDirection = Quaternion.Euler(hitData[i].skeletonsData[(int)clubDistinction].rotation) * initialDirection;
                 // Only the x and y parts of the forearm direction are compared, so rotation about
@@ -1358,7 +1358,7 @@ namespace zalroVex.Data
             for (int i = BackPeakIndex; i < impactHandsDataPeakData; i++)
             {
                 horizontalZDirction = isYangYangShou ? Vector3.right : Vector3.left;
-                clubDistinction = isYangYangShou ? SkeletonType.RightForeArm : SkeletonType.LeftForeArm;
+                clubDistinction = isYangYangShou ? SkeletonType.LeftForeArm : SkeletonType.RightForeArm;
                 initialDirection = isYangYangShou ? Vector3.left : Vector3.right;
                 cacleDirection = Quaternion.Euler(hitData[i].skeletonsData[(int)clubDistinction].rotation) * initialDirection;
                 angle = Vector3.Angle(horizontalZDirction, new Vector3(cacleDirection.x, cacleDirection.y, 0));
@@ -1398,7 +1398,7 @@ namespace zalroVex.Data
             for (int i = impactHandsDataPeakData; i < peakData[(int)HitState.End]; i++)
             {
                 horizontalZDirction = isYangYangShou ? Vector3.left : Vector3.right;
-                clubDistinction = isYangYangShou ? SkeletonType.LeftForeArm : SkeletonType.RightForeArm;
+                clubDistinction = isYangYangShou ? SkeletonType.RightForeArm : SkeletonType.LeftForeArm;
                 initialDirection = isYangYangShou ? Vector3.right : Vector3.left;
                 cacleDirection = Quaternion.Euler(hitData[i].skeletonsData[(int)clubDistinction].rotation) * initialDirection;
                 angle = Vector3.Angle(horizontalZDirction, new Vector3(cacleDirection.x, cacleDirection.y, 0));
