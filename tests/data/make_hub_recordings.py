@@ -58,9 +58,11 @@ def spline(keys, values, s):
             + (-2*u**3 + 3*u**2) * v(i + 1) + (u**3 - u**2) * h * slope(i + 1))
 
 
-# The address is held still from .05 to .15 (a key either side gives the spline no slope there), as the
-# swing's first key position (P1) needs the club at rest before it moves.
-KEYS = [0, .05, .15, .20, .50, .56, .68, .76, .80, 1.0]
+# A 3 s swing: the address held still from .05 to .45 (a key either side gives the spline no slope there;
+# the first key position, P1, needs the club at rest before it moves, and a capture started during a
+# 3 s countdown at that point of the loop starts at address again), the top held a moment, the downswing
+# a quarter second, so the club passes the impact threshold near impact only.
+KEYS = [0, .05, .45, .48, .68, .71, .80, .84, .88, 1.0]
 CHANNELS = {'trunk': [0, 0, 0, 0, -90, -88, 10, 95, 95, 0], 'hips': [0, 0, 0, 0, -45, -40, 30, 60, 60, 0],
             'arm': [0, 0, 0, 0, -110, -105, 0, 110, 110, 0], 'hinge': [0, 0, 0, 0, -85, -88, 0, 40, 40, 0],
             'roll': [0, 0, 0, 0, -45, -45, 0, 60, 60, 0], 'elbow': [10, 10, 10, 10, 90, 85, 15, 30, 30, 10]}
@@ -143,5 +145,5 @@ def record(name, pose_of, ticks, seed, sensors=SENSOR_BONE):
 
 
 record('hub_static.txt', static_pose, 40, 1)
-record('hub_swing.txt', swing_pose, RATE * 3 // 2, 2)
+record('hub_swing.txt', swing_pose, RATE * 3, 2)
 record('hub_rotate.txt', rotate_pose, RATE * 2, 3, {13: 12})
