@@ -1,0 +1,93 @@
+using System;
+using System.IO;
+using Com.Torvafen.ZalroVexPro.Model;
+using Player;
+using UnityEngine;
+using Xunit;
+using zalroVex;
+using zalroVex.Data;
+using zalroVex.UI.Pad;
+
+namespace zalroVexPro.Tests
+{
+    // Issue 8, training: ranges per body angle on the Swing page's training panel, their checks, start and stop.
+    public class TrainingTests : IDisposable
+    {
+        const string Row = "TrainSimple/trainCondition/sectionInputitemsGrid/SectionInput_Simple/";
+        readonly string workingFolder = Environment.CurrentDirectory;
+        readonly StringWriter log = new StringWriter();
+        readonly Session session;
+
+        public TrainingTests()
+        {
+            Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "hub_static.txt"));
+            Environment.SetEnvironmentVariable("ZALROVEX_HUB_SENSORS", "1-18");
+            EngineHost.LogWriter = log;
+            session = HelpPageTests.StartProgram();
+            UserInfo bob = new UserInfo();
+            bob.userBaseInfo.email = "bob@train.example";
+            bob.userBaseInfo.firstName = "Bob";
+            bob.userBaseInfo.userType = UserType.Student;
+            bob.bagInfo.CreateDefaultClubs();
+            DataManager.Instance.usersData.AddUser(bob);
+            // The Swing tab is hidden at start (TopMenuController.Start); its handler is what a click on it calls.
+            UnityEngine.Object.FindObjectOfType<TopMenuController>().OnClickSwingButton(true);
+            Run("frames 3", "click PlayerUI/quickUI/User", "wait 1", "click \"PlayerSelect/panel/Grid/B_BOB__0001_Bob_bob@train.example\"", "wait 1",
+                "click SenserStatusUI/offset/Connect", "click IP_HelpTips/okButtonGameObject");
+            for (int i = 0; i < 150 && !HelpPageTests.Show(session, "SenserStatusUI/offset/grid/Club/ratioSprite").Contains("100%"); i++)
+                Run("wait 0.1");
+            Run("click IP_HelpTips/Close", "click LeftActionUI/swingButtonUI/Train", "wait 1", "click TopSwitchMenuUI/Menu/graphToggle", "wait 1");
+        }
+
+        public void Dispose()
+        {
+            session.Close();
+            Environment.CurrentDirectory = workingFolder;
+        }
+
+        private string Run(params string[] commands)
+        {
+            return StartTests.Run(session, commands);
+        }
+
+        private string Prompt()
+        {
+            string shown = HelpPageTests.Show(session, "IP_MessageBox1Button/Panel/text");
+            Run("click IP_MessageBox1Button/Panel/OK", "wait 1");
+            return shown;
+        }
+
+        [Fact]
+        public void RangesAreCheckedThenTrainingStartsAndStopsWithTheVoiceChosen()
+        {
+            Run("click PlayerUI/quickUI/Train/TrainPlay", "wait 1");
+            Assert.Contains("Choose a body part or a group first.", Prompt());
+            Assert.Equal(PlayerTrainState.None, MainUIContext.Instance.PlayerTrainState);
+
+            // A rotation shows its table range as magnitudes with an open/closed sign.
+            Run("click TrainSimple/trainRotation/Pelvis", "set TrainSimple/trainCondition/dropDownPosition 1", "frames 1");
+            Assert.Contains("[input \"50\"]", HelpPageTests.Show(session, Row + "minInputField"));
+            Assert.Contains("\"C\"", HelpPageTests.Show(session, Row + "maxSignToggle"));
+            TrainObjectRange range = MainUIContext.Instance.TrainActionModel.GetRangeObject(TrainObjectState.Pelvis);
+            Assert.Equal(-50f, range.minValue);
+
+            Run("type " + Row + "maxInputField 200", "click PlayerUI/quickUI/Train/TrainPlay", "wait 1");
+            Assert.Contains("Enter a whole number within the allowed range.", Prompt());
+            Assert.Equal(PlayerTrainState.None, MainUIContext.Instance.PlayerTrainState);
+
+            // Typing goes through the host's on-screen keyboard.
+            Run("click " + Row + "maxInputField", "type " + Row + "maxInputField 20", "click " + Row + "maxSignToggle",
+                "click TrainSimple/trainVoice/voiceToggle", "click PlayerUI/quickUI/Train/TrainPlay", "wait 1");
+            Assert.Contains("KeyBoardManager: keyboard for maxInputField", log.ToString());
+            Assert.Equal(PlayerTrainState.Play, MainUIContext.Instance.PlayerTrainState);
+            Assert.Equal(20f, range.maxValue);
+            Assert.True(TrainActionView.bShowVoice);
+            Assert.Contains("interactable=false", HelpPageTests.Show(session, "TrainSimple/trainRotation/Knees"));
+            Assert.True(Circle.Instance.voice.gameObject.activeSelf);
+
+            Run("click PlayerUI/quickUI/Train/TrainStop", "wait 1");
+            Assert.Equal(PlayerTrainState.Stop, MainUIContext.Instance.PlayerTrainState);
+            Assert.False(Circle.Instance.voice.gameObject.activeSelf);
+        }
+    }
+}
