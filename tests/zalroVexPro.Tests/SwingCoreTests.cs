@@ -20,12 +20,10 @@ namespace zalroVexPro.Tests
 
         public SwingCoreTests()
         {
-            // The test folder's paths, fixed before anything reads them.
+            // A fresh engine and fresh program singletons, in the test folder.
+            new Player.Session(Path.Combine(TestData.Folder, "Data"), TextWriter.Null);
             Assert.StartsWith(TestData.Folder, Path.GetFullPath(CommonVariable.PersistentTableDataPath));
-            if (Base.It == null)
-            {
-                new GameObject("Base").AddComponent<Base>();
-            }
+            new GameObject("Base").AddComponent<Base>();
             string clubTable = Path.Combine(CommonVariable.PersistentTableDataPath, "Club.txt");
             if (!File.Exists(clubTable))
             {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Client.Utils;
-using Player;
 using UnityEngine;
 using Xunit;
 using zalroVex.Data;
@@ -17,7 +16,7 @@ namespace zalroVexPro.Tests
     /// </summary>
     public class SwingRecordingTests : IDisposable
     {
-        readonly Session session;
+        readonly ProgramRun run;
 
         public SwingRecordingTests()
         {
@@ -25,27 +24,14 @@ namespace zalroVexPro.Tests
             // and PNLibManager only makes its avatar while it has none.
             Com.Torvafen.PNLibrary.PNLibManager.currentAvatarId = -1;
             Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../data/hub_swing.txt")));
-            session = new Session(Path.Combine(TestData.Folder, "Data"), TextWriter.Null);
-            session.Start();
-            RunUntil(() => PeopleMag.CurrentPeolpe != null && MonoSingleton<Com.Torvafen.PNSerialPort.PNSerialPortSocket>.Instance.myDevice != null, "the start has made the figures and chosen the hub device");
+            run = new ProgramRun();
+            run.RunUntil(() => PeopleMag.CurrentPeolpe != null && MonoSingleton<Com.Torvafen.PNSerialPort.PNSerialPortSocket>.Instance.myDevice != null, "the start has made the figures and chosen the hub device");
         }
 
         public void Dispose()
         {
-            session.Close();
-            // The solver is process-wide: a session before this one released it (SenserManager.OnDestroy),
-            // and PNLibManager only makes its avatar while it has none.
-            Com.Torvafen.PNLibrary.PNLibManager.currentAvatarId = -1;
+            run.Dispose();
             Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", null);
-        }
-
-        void RunUntil(Func<bool> done, string what)
-        {
-            for (int i = 0; i < 600 && !done(); i++)
-            {
-                session.Execute("wait 0.05");
-            }
-            Assert.True(done(), what);
         }
 
         static Vector3 Shaft(HitData frame)
@@ -57,21 +43,21 @@ namespace zalroVexPro.Tests
         public void ASwingCapturedFromTheHubHasItsKeyPositionsInOrder()
         {
             MonoSingleton<SenserManager>.Instance.StartSensors();
-            RunUntil(() => MonoSingleton<SenserManager>.Instance.currentConnectionStatus == EnumConnectionStatus.Connect, "the hub connects");
+            run.RunUntil(() => MonoSingleton<SenserManager>.Instance.currentConnectionStatus == EnumConnectionStatus.Connect, "the hub connects");
             People people = PeopleMag.CurrentPeolpe;
             float clubSpeed = 0;
             people.OnTestHitdataReceived += frame => clubSpeed = frame.hitData.skeletonsData[(int)SkeletonType.Club].angleSpeed.magnitude * Mathf.Rad2Deg;
             // The live figure swings; once it has hit, the loop comes back to address, where the
             // capture starts as the countdown's end starts it (the countdown is the screens' part).
-            RunUntil(() => clubSpeed > 1000, "the live club passes impact");
-            session.Execute("wait 0.8");
+            run.RunUntil(() => clubSpeed > 1000, "the live club passes impact");
+            run.Session.Execute("wait 0.8");
             MonoSingleton<PeopleMag>.Instance.RecordingCountdownOver();
-            RunUntil(() => people.swingBufferDatas.getLastHitState() == HitState.ClubHeightMax, "the top of the backswing (P4) is found live");
+            run.RunUntil(() => people.swingBufferDatas.getLastHitState() == HitState.ClubHeightMax, "the top of the backswing (P4) is found live");
             // The hub sends the club's impact data half a second after impact; the program waits 7 s
             // of its own time for it before it goes on with the frames it held back.
-            session.Execute("wait 1");
-            session.Execute("frames 240");
-            RunUntil(() => people.playerState != PlayerState.Recording, "the capture ends at P10");
+            run.Session.Execute("wait 1");
+            run.Session.Execute("frames 240");
+            run.RunUntil(() => people.playerState != PlayerState.Recording, "the capture ends at P10");
 
             Dictionary<HitState, int> peaks = people.HitStates;
             List<HitData> frames = people.HitDatas;
