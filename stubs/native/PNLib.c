@@ -10,8 +10,13 @@
  * y east, z down), in metres; the BVH data is in BVH axes (x north, y up, z east), in centimetres and
  * degrees, every bone but the root relative to its parent. Bone ids are PNLibManager's (0 Hips ..
  * 20 Spine, 21..39 and 40..58 the fingers, 160 + n the prop n); the BVH order is PNLibManager's
- * Bvh_Bone_Order_*. The rest pose (all rotations identity) stands facing north with the arms and the
- * club hanging down; a sensor is taken as worn along its bone, the hips sensor's x axis forward.
+ * Bvh_Bone_Order_*. The rest pose (all rotations identity) is a T-pose: facing north, the arms level to
+ * the sides, the legs and the club hanging down; a sensor is taken as worn along its bone, the hips
+ * sensor's x axis forward. The BVH angles are in the avatar's bone axes, whose rest faces BVH +z (east)
+ * with the left arm along +x (north): each rotation is turned a quarter about the vertical (avatar()),
+ * and so is each bone's displacement.
+ * The club's buffered and triggered data give its angle in the world (the program reads them without
+ * the hand), its real-time data relative to its parent.
  *
  * Buffers handed to the callbacks:
  *   calculated data: a 64-byte header (CalculationDataHeader: tokens DDFF / EEFF, version 1, count
@@ -88,7 +93,6 @@ typedef struct
     PropInstallationPosition at;
     long ringFrame[RING];
     Vec ringJoint[RING], ringSensor[RING];
-    Quat ringParent[RING];
 } Prop;
 
 typedef struct
@@ -237,6 +241,12 @@ static Vec euler(Quat q, int order)
     return vec(a * 180 / PI, b * 180 / PI, c * 180 / PI);
 }
 
+/* A bone's orientation in the avatar's bone axes (see the top). */
+static Quat avatar(Quat g)
+{
+    return q_mul(g, q_axis(2, -PI / 2));
+}
+
 /* ---- the skeleton ---- */
 
 static int parent_of(int b)
@@ -261,12 +271,12 @@ static Vec rest_offset(const BoneDimension_t *d, int b)
     case 3: case 6: return vec(0, 0, d->LowerLeg);
     case 7: case 11: return vec(0, side * d->ShoulderWidth * 0.1, -d->Body * 0.15);
     case 8: case 12: return vec(0, side * d->ShoulderWidth * 0.4, 0);
-    case 9: case 13: return vec(0, 0, d->UpperArm);
-    case 10: case 14: return vec(0, 0, d->Forearm);
+    case 9: case 13: return vec(0, side * d->UpperArm, 0);
+    case 10: case 14: return vec(0, side * d->Forearm, 0);
     case 15: return vec(0, 0, -d->Neck);
     case 16: case 17: case 18: case 19: case 20: return vec(0, 0, -d->Body * 0.2);
     }
-    return b < BODY_BONES && parent_of(b) == (b < 40 ? 10 : 14) ? vec(0, 0, d->Palm) : vec(0, 0, d->Palm / 4);
+    return b < BODY_BONES && parent_of(b) == (b < 40 ? 10 : 14) ? vec(0, side * d->Palm, 0) : vec(0, side * d->Palm / 4, 0);
 }
 
 /* The bone itself, from its joint to its end, in its own axes at rest. */
@@ -285,10 +295,10 @@ static Vec segment(const Avatar *a, int b)
     switch (b)
     {
     case 3: case 6: return vec(d->FootLength, 0, 0);
-    case 10: case 14: return vec(0, 0, d->Palm);
+    case 10: case 14: return vec(0, (b == 10 ? 1 : -1) * d->Palm, 0);
     case 15: return vec(0, 0, -d->Head);
     }
-    return b < BODY_BONES ? vec(0, 0, d->Palm / 4) : vec(0, 0, 0);
+    return b < BODY_BONES ? vec(0, (b < 40 ? 1 : -1) * d->Palm / 4, 0) : vec(0, 0, 0);
 }
 
 static int bvh_bone(int i)
@@ -332,7 +342,7 @@ static Quat heading(Vec dir)
 /* The bone's orientation in the calibration pose of the type (CalibrationTypes), facing north. */
 static Quat pose(int type, int b)
 {
-    double angle = type == 0 ? PI / 2 : type == 1 ? PI / 4 : 0;
+    double angle = (type == 0 ? PI / 2 : type == 1 ? PI / 4 : 0) - PI / 2;
     if (b >= 8 && b <= 10)
     {
         return q_axis(0, -angle);
@@ -483,6 +493,7 @@ static void header(uint8_t *h, int avatar, int count, long frame, int bvh)
     hub_wr16(h + 62, 0xEEFF);
 }
 
+/* parent: the parent's orientation in the avatar's bone axes, or the identity for an angle in the world. */
 static void fill_prop(const Avatar *a, int p, long frame, const Sample *s, Quat club, Quat parent, Vec joint, Vec sensorVel, PropData *pd)
 {
     const PropInstallationPosition *at = &a->props[p].at;
@@ -505,7 +516,7 @@ static void fill_prop(const Avatar *a, int p, long frame, const Sample *s, Quat 
     pd->SensorPosition = v3(v_add(joint, q_rot(club, from_v3(at->SensorPoint))));
     pd->SensorVelocity = v3(sensorVel);
     pd->BoneDisp = v3(v_mul(bvh_axes(from_v3(at->Joint)), 100));
-    pd->BoneAngle = v3(euler(q_mul(q_conj(parent), club), lib.bvhOrder));
+    pd->BoneAngle = v3(euler(q_mul(q_conj(parent), avatar(club)), lib.bvhOrder));
 }
 
 static void format_number(char *s, double v)
@@ -544,11 +555,10 @@ static void broadcast(Avatar *a, int index, long frame)
         pr->ringFrame[frame % RING] = frame;
         pr->ringJoint[frame % RING] = a->pos[b];
         pr->ringSensor[frame % RING] = a->sp[b];
-        pr->ringParent[frame % RING] = a->g[parent];
         if (pr->enabled && live(a, b) && lib.prop != NULL)
         {
             PropData pd;
-            fill_prop(a, p, frame, sample_of(a, b), a->g[b], a->g[parent], a->pos[b], a->vel[b], &pd);
+            fill_prop(a, p, frame, sample_of(a, b), a->g[b], avatar(a->g[parent]), a->pos[b], a->vel[b], &pd);
             lib.prop(lib.propObj, index, &pd);
         }
     }
@@ -586,10 +596,10 @@ static void broadcast(Avatar *a, int index, long frame)
             int b = bvh_bone(i), p = parent_of(b);
             if (i == 0 || lib.bvhDisp)
             {
-                put_floats(f + n, v_mul(bvh_axes(i == 0 ? a->pos[0] : rest_offset(&a->dim, b)), 100));
+                put_floats(f + n, v_mul(bvh_axes(i == 0 ? a->pos[0] : q_rot(q_axis(2, PI / 2), rest_offset(&a->dim, b))), 100));
                 n += 3;
             }
-            put_floats(f + n, euler(i == 0 ? a->g[0] : q_mul(q_conj(a->g[p]), a->g[b]), lib.bvhOrder));
+            put_floats(f + n, euler(i == 0 ? avatar(a->g[0]) : q_mul(q_conj(avatar(a->g[p])), avatar(a->g[b])), lib.bvhOrder));
             n += 3;
         }
         for (int p = 0; p < PROPS; p++)
@@ -599,7 +609,7 @@ static void broadcast(Avatar *a, int index, long frame)
             if (pr->enabled && pr->asBvh)
             {
                 put_floats(f + n, v_mul(bvh_axes(from_v3(pr->at.Joint)), 100));
-                put_floats(f + n + 3, euler(q_mul(q_conj(a->g[parent]), a->g[PROP_BONE + p]), lib.bvhOrder));
+                put_floats(f + n + 3, euler(q_mul(q_conj(avatar(a->g[parent])), avatar(a->g[PROP_BONE + p])), lib.bvhOrder));
                 n += 6;
             }
         }
@@ -692,12 +702,11 @@ static void club_frame(const uint8_t *f, long frame, const Sample *s)
             int known = pr->ringFrame[at] == frame;
             Vec vel = known && pr->ringFrame[before] == frame - 1 ? v_mul(v_sub(pr->ringSensor[at], pr->ringSensor[before]), lib.freq) : vec(0, 0, 0);
             Quat club = q_norm(q_mul(s->q, a->off[b]));
-            Quat parent = known ? pr->ringParent[at] : a->g[pr->parent >= 0 && pr->parent < BODY_BONES ? pr->parent : 0];
             if (f[1] == HUB_T_BUFFERED && lib.buffered != NULL)
             {
                 BufferedSensorData data;
                 data.FrameOffset = f[DF_SUBFRAME];
-                fill_prop(a, p, frame, s, club, parent, known ? pr->ringJoint[at] : a->pos[b], vel, &data.BufferedData);
+                fill_prop(a, p, frame, s, club, Q_ID, known ? pr->ringJoint[at] : a->pos[b], vel, &data.BufferedData);
                 lib.buffered(lib.bufObj, i, &data);
             }
             else if (f[1] == HUB_T_TRIGGERED && lib.triggered != NULL)
@@ -706,7 +715,7 @@ static void club_frame(const uint8_t *f, long frame, const Sample *s)
                 data.FrameOffset = f[DF_SUBFRAME];
                 data.isDirty = (f[DF_FLAGS] & DF_F_DIRTY) != 0;
                 data.isImpact = (f[DF_FLAGS] & DF_F_IMPACT) != 0;
-                fill_prop(a, p, frame, s, club, parent, known ? pr->ringJoint[at] : a->pos[b], vel, &data.BufferedData);
+                fill_prop(a, p, frame, s, club, Q_ID, known ? pr->ringJoint[at] : a->pos[b], vel, &data.BufferedData);
                 lib.triggered(lib.trigObj, i, &data);
             }
         }

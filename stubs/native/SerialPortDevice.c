@@ -101,8 +101,10 @@
  *
  * Sent by the hub unasked (seq = the hub's own count): in data mode one 09 frame per sensor heard per
  * hub frame and L(72) once a second; and the club sensor's impact data: when its gyro magnitude
- * reaches the impact threshold (1000 deg/s until set), 0.5 s later a 32 frame for that hub frame
- * (flag impact) and then 33 frames for the 1.5 s before and the 0.5 s after it, re-armed 1 s later.
+ * reaches the impact threshold (1000 deg/s until set), once the hub frame 0.5 s later is out, a 32
+ * frame for that hub frame (flag impact) and then 33 frames for the 1.5 s before and the 0.5 s after
+ * it; one impact each time the data mode starts or the threshold is set (the program sets it at every
+ * capture start).
  *
  * The status-changed callback is called on open and close. The received-data callback is kept but
  * not called: the bytes are handed out by SerialPortRead only (the project's socket reads them there;
@@ -188,7 +190,6 @@ typedef struct
     uint8_t gyroSeq[4];
     int armed;
     long triggerTick;
-    long rearmTick;
     uint8_t lastTrigger[DF_LEN];
     int hasTrigger;
     long flashSize;
@@ -594,7 +595,7 @@ static void club_tick(Device *d, const Sensor *club, long k)
         d->armed = 0;
         d->triggerTick = k;
     }
-    if (d->triggerTick >= 0 && k >= d->triggerTick + TRIGGER_POST)
+    if (d->triggerTick >= 0 && k > d->triggerTick + TRIGGER_POST)
     {
         const uint8_t *t = recorded(d->triggerTick, club->slot);
         if (t != NULL)
@@ -611,11 +612,6 @@ static void club_tick(Device *d, const Sensor *club, long k)
             }
         }
         d->triggerTick = -1;
-        d->rearmTick = k + HUB_RATE;
-    }
-    if (!d->armed && d->triggerTick < 0 && k >= d->rearmTick)
-    {
-        d->armed = 1;
     }
 }
 
@@ -999,6 +995,7 @@ static void command(void *context, const uint8_t *f, int len)
     else if (f[1] == HUB_T_LONG_D && f[5] == 0x55 && target != NULL && len >= 15)
     {
         hub.threshold = (int32_t)(f[7] | (f[8] << 8) | (f[9] << 16) | ((uint32_t)f[10] << 24));
+        d->armed = 1;
         send_result(d, f[2], (uint8_t)target->id, f + 5, 0, 0, 0);
     }
     else if (f[1] == HUB_T_COMMAND && f[5] == 0x01)

@@ -3,6 +3,8 @@
 # club, and hub_rotate.txt with sensor 13 alone turned every way (for the compass calibration): the 09
 # data frames (layout in stubs/native/hubframe.h), 96 hub frames a second, one hex line per hub frame. A body posed by orientations gives each sensor's quaternion; gyro, accelerometer
 # (from the positions) and magnetometer (earth field, each sensor's own iron offsets) follow from it.
+# The poses below are given from a rest with the arms hanging; the solver's rest is the T-pose, so an arm
+# sensor's quaternion is its bone's pose turned by TPOSE (the level arm down to its side).
 import math, random
 
 RATE = 96
@@ -37,6 +39,9 @@ def axis(i, deg):
     return tuple(q)
 
 
+TPOSE = {b: axis(0, 90 if b < 11 else -90) for b in (8, 9, 10, 12, 13, 14)}
+
+
 def chain(*qs):
     r = (1, 0, 0, 0)
     for q in qs:
@@ -58,31 +63,24 @@ def spline(keys, values, s):
             + (-2*u**3 + 3*u**2) * v(i + 1) + (u**3 - u**2) * h * slope(i + 1))
 
 
-# A 3 s swing: the address held still from .05 to .45 (a key either side gives the spline no slope there;
-# the first key position, P1, needs the club at rest before it moves, and a capture started during a
-# 3 s countdown at that point of the loop starts at address again), the top held a moment, the downswing
-# a quarter second, so the club passes the impact threshold near impact only.
-KEYS = [0, .05, .45, .48, .68, .71, .80, .84, .88, 1.0]
-CHANNELS = {'trunk': [0, 0, 0, 0, -90, -88, 10, 95, 95, 0], 'hips': [0, 0, 0, 0, -45, -40, 30, 60, 60, 0],
-            'arm': [0, 0, 0, 0, -110, -105, 0, 110, 110, 0], 'hinge': [0, 0, 0, 0, -85, -88, 0, 40, 40, 0],
-            'roll': [0, 0, 0, 0, -45, -45, 0, 60, 60, 0], 'elbow': [10, 10, 10, 10, 90, 85, 15, 30, 30, 10]}
+# A 3 s swing of a right-handed player facing north, in the face-on plane (east-down): the club and both
+# arms turn about the north axis (0 hanging, -90 level to the player's right, 90 to his left), the arms at
+# 0.7 of the club's angle and 20 degrees behind it (the program holds the club to the lead hand from
+# impact on, so the club stays ahead of the arms then), the body held in its address posture. The
+# address is held still from .05 to .45 (a key either side gives the spline no slope there; P1 needs the
+# club at rest before it moves, and a capture started during a 3 s countdown at that point of the loop
+# starts at address again), the top a moment, the downswing takes a fifth of a second, so the club
+# passes the impact threshold at impact only, then the finish is held and the club comes back.
+KEYS = [0, .05, .45, .48, .68, .71, .78, .82, .88, 1.0]
+CLUB = [0, 0, 0, 0, -270, -268, 0, 230, 230, 0]
 
 
 def swing_pose(s):
-    c = {k: spline(KEYS, v, s) for k, v in CHANNELS.items()}
-    head = axis(2, 25)
-    chest = chain(head, axis(1, -35), axis(2, c['trunk']))
-    larm = chain(chest, axis(1, 35), axis(0, c['arm']))
-    lfore = chain(larm, axis(2, c['roll']))
-    lhand = chain(lfore, axis(0, 0.3 * c['hinge']))
-    rarm = chain(chest, axis(1, 35), axis(0, 0.8 * c['arm']))
-    rfore = chain(rarm, axis(1, c['elbow']))
-    thigh = chain(head, axis(2, 0.3 * c['hips']), axis(1, 20))
-    shin = chain(head, axis(1, -5))
-    return {0: chain(head, axis(2, c['hips']), axis(1, -20)), 1: thigh, 2: shin, 3: head, 4: thigh, 5: shin,
-            6: head, 7: chest, 8: rarm, 9: rfore, 10: chain(rfore, axis(0, 0.3 * c['hinge'])), 11: chest,
-            12: larm, 13: lfore, 14: lhand, 15: chain(head, axis(1, -20), axis(2, 0.15 * c['trunk'])),
-            18: chest, 'club': chain(lhand, axis(0, c['hinge']), axis(1, 25))}
+    club = spline(KEYS, CLUB, s)
+    arm, chest, thigh, shin, upright = axis(0, 0.7 * club - 20), axis(1, -35), axis(1, 20), axis(1, -5), (1, 0, 0, 0)
+    return {0: axis(1, -20), 1: thigh, 2: shin, 3: upright, 4: thigh, 5: shin, 6: upright, 7: chest, 8: arm,
+            9: arm, 10: arm, 11: chest, 12: arm, 13: arm, 14: arm, 15: axis(1, -20), 18: chest,
+            'club': chain(axis(0, club), axis(1, 25))}
 
 
 def static_pose(s):
@@ -114,7 +112,7 @@ def record(name, pose_of, ticks, seed, sensors=SENSOR_BONE):
     for k in range(ticks):
         frames = []
         for sensor, bone in sensors.items():
-            q, qa, qb = poses[k][bone], poses[k - 1][bone], poses[(k + 1) % ticks][bone]
+            q, qa, qb = (qmul(p[bone], TPOSE.get(bone, (1, 0, 0, 0))) for p in (poses[k], poses[k - 1], poses[(k + 1) % ticks]))
             d = qmul(conj(qa), qb)
             if d[0] < 0:
                 d = tuple(-x for x in d)

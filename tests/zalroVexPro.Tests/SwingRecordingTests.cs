@@ -6,13 +6,15 @@ using Client.Utils;
 using UnityEngine;
 using Xunit;
 using zalroVex.Data;
+using zalroVex.UI.Pad;
 
 namespace zalroVexPro.Tests
 {
     /// <summary>
-    /// A swing captured from the program's start: the hub stand-in plays tests/data/hub_swing.txt (a 3 s
-    /// loop: address, swing, finish), the solver stand-in and the program's own chain turn it into the
-    /// figure's frames, and the capture finds the key positions on them.
+    /// A swing captured from the player (issue 6, job 2): the hub stand-in plays tests/data/hub_swing.txt
+    /// (a 3 s loop: address, swing, finish), the solver stand-in and the program's own chain turn it into
+    /// the figure's frames; the Record button's capture finds the key positions on them and the Save
+    /// button keeps the swing.
     /// </summary>
     public class SwingRecordingTests : IDisposable
     {
@@ -20,9 +22,6 @@ namespace zalroVexPro.Tests
 
         public SwingRecordingTests()
         {
-            // The solver is process-wide: a session before this one released it (SenserManager.OnDestroy),
-            // and PNLibManager only makes its avatar while it has none.
-            Com.Torvafen.PNLibrary.PNLibManager.currentAvatarId = -1;
             Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../data/hub_swing.txt")));
             run = new ProgramRun();
             run.RunUntil(() => PeopleMag.CurrentPeolpe != null && MonoSingleton<Com.Torvafen.PNSerialPort.PNSerialPortSocket>.Instance.myDevice != null, "the start has made the figures and chosen the hub device");
@@ -34,54 +33,85 @@ namespace zalroVexPro.Tests
             Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", null);
         }
 
-        static Vector3 Shaft(HitData frame)
+        static Vector3 Direction(HitData frame, SkeletonType bone, Vector3 rest)
         {
-            return Quaternion.Euler(frame.skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
+            return Quaternion.Euler(frame.skeletonsData[(int)bone].rotation) * rest;
+        }
+
+        // Seen face-on (the player faces +z): within 30 degrees of level toward side.
+        static void Level(HitData frame, SkeletonType bone, Vector3 rest, Vector3 side)
+        {
+            Vector3 along = Direction(frame, bone, rest);
+            Assert.InRange(Vector3.Angle(new Vector3(along.x, along.y, 0), side), 0f, 30f);
         }
 
         [Fact]
-        public void ASwingCapturedFromTheHubHasItsKeyPositionsInOrder()
+        public void ASwingRecordedFromThePlayerHasItsKeyPositionsAndIsSaved()
         {
-            MonoSingleton<SenserManager>.Instance.StartSensors();
-            run.RunUntil(() => MonoSingleton<SenserManager>.Instance.currentConnectionStatus == EnumConnectionStatus.Connect, "the hub connects");
+            // The Swing page (its tab is hidden at start), the 7 iron, the sensors collecting as the
+            // calibration leaves them.
+            run.Session.RunFrames(5);
+            UnityEngine.Object.FindObjectOfType<TopMenuController>().OnClickSwingButton(true);
+            run.Session.RunFrames(2);
+            DataManager.Instance.CurrentApplyUser.bagInfo.setCurrentClubByClubNum(7);
+            SenserManager.Instance.StartSensors(EnmSenserAxisMode.Nine);
+            run.RunUntil(() => SenserManager.Instance.currentConnectionStatus == EnumConnectionStatus.Connect, "the hub connects");
+            SenserManager.Instance.StartDataCollecting();
+            SenserManager.Instance.StartHitDataBroadcasting();
             People people = PeopleMag.CurrentPeolpe;
             float clubSpeed = 0;
             people.OnTestHitdataReceived += frame => clubSpeed = frame.hitData.skeletonsData[(int)SkeletonType.Club].angleSpeed.magnitude * Mathf.Rad2Deg;
-            // The live figure swings; once it has hit, the loop comes back to address, where the
-            // capture starts as the countdown's end starts it (the countdown is the screens' part).
+            // Record once the live club has hit: after the 3 s countdown the loop is back before address.
             run.RunUntil(() => clubSpeed > 1000, "the live club passes impact");
-            run.Session.Execute("wait 0.8");
-            MonoSingleton<PeopleMag>.Instance.RecordingCountdownOver();
-            run.RunUntil(() => people.swingBufferDatas.getLastHitState() == HitState.ClubHeightMax, "the top of the backswing (P4) is found live");
-            // The hub sends the club's impact data half a second after impact; the program waits 7 s
-            // of its own time for it before it goes on with the frames it held back.
-            run.Session.Execute("wait 1");
-            run.Session.Execute("frames 240");
-            run.RunUntil(() => people.playerState != PlayerState.Recording, "the capture ends at P10");
+            run.Session.Execute("click PlayerUI/quickUI/Record");
+            run.RunUntil(() => people.playerState == PlayerState.Recording, "the capture starts after the countdown");
+            // The program waits 7 s after the top for the club's impact data, the hub sends it once.
+            for (int i = 0; i < 800 && people.playerState != PlayerState.ReadyToPlay; i++)
+            {
+                run.Session.Execute("wait 0.05");
+            }
+            Assert.Equal(PlayerState.ReadyToPlay, people.playerState);
 
+            // P1..P10 in the swing's order: the club at address near vertical, level to the right (P2,
+            // P6), to the left at the top (toward the target) and at P8, down at impact; the lead forearm level to the right
+            // (P3, P5), the trail one to the left (P9).
             Dictionary<HitState, int> peaks = people.HitStates;
             List<HitData> frames = people.HitDatas;
-            HitState[] found = { HitState.Idle, HitState.ClubPlan, HitState.ClubHeightMax, HitState.ClubPlanBack, HitState.ClubVertical, HitState.ClubPlanOver, HitState.ClubHeightEndMax, HitState.End };
-            Assert.All(found, state => Assert.True(peaks.ContainsKey(state), state + " found"));
-            for (int i = 1; i < found.Length; i++)
+            Assert.Equal(Enum.GetValues(typeof(HitState)).Length - 1, peaks.Count);
+            HitState[] order = { HitState.Idle, HitState.ClubPlan, HitState.LForeArmPlan, HitState.ClubHeightMax, HitState.LForeArmPlanBack, HitState.ClubPlanBack, HitState.ClubVertical, HitState.ClubHeightEndMax, HitState.End };
+            for (int i = 1; i < order.Length; i++)
             {
-                Assert.True(peaks[found[i - 1]] < peaks[found[i]], found[i - 1] + " before " + found[i]);
+                Assert.True(peaks[order[i - 1]] < peaks[order[i]], order[i - 1] + " before " + order[i]);
             }
-            Assert.Equal(frames.Count - 1, peaks[HitState.End]);
-            // At address the club is still and near vertical; level (seen face-on) toward the
-            // player's right at P2 and P6, toward the left at P8; up at the top; down at impact (the
-            // frame the hub marked).
-            Vector3 address = Shaft(frames[peaks[HitState.Idle]]);
-            Assert.InRange(Vector3.Angle(address, Vector3.down), 0f, Base.It.ConfigData.startAreaAngleThreshold);
-            foreach (HitState level in new[] { HitState.ClubPlan, HitState.ClubPlanBack })
+            Assert.InRange(peaks[HitState.ClubPlanOver], peaks[HitState.ClubVertical] + 1, peaks[HitState.End]);
+            Assert.InRange(peaks[HitState.RForeArmPlan], peaks[HitState.ClubVertical] + 1, peaks[HitState.End]);
+            Assert.InRange(Vector3.Angle(Direction(frames[peaks[HitState.Idle]], SkeletonType.Club, Vector3.down), Vector3.down), 0f, Base.It.ConfigData.startAreaAngleThreshold);
+            Level(frames[peaks[HitState.ClubPlan]], SkeletonType.Club, Vector3.down, Vector3.right);
+            Level(frames[peaks[HitState.ClubPlanBack]], SkeletonType.Club, Vector3.down, Vector3.right);
+            Level(frames[peaks[HitState.ClubPlanOver]], SkeletonType.Club, Vector3.down, Vector3.left);
+            Level(frames[peaks[HitState.LForeArmPlan]], SkeletonType.LeftForeArm, Vector3.left, Vector3.right);
+            Level(frames[peaks[HitState.LForeArmPlanBack]], SkeletonType.LeftForeArm, Vector3.left, Vector3.right);
+            Level(frames[peaks[HitState.RForeArmPlan]], SkeletonType.RightForeArm, Vector3.right, Vector3.left);
+            Level(frames[peaks[HitState.ClubHeightMax]], SkeletonType.Club, Vector3.down, Vector3.left);
+            Assert.True(Direction(frames[peaks[HitState.ClubVertical]], SkeletonType.Club, Vector3.down).y < -0.7f, "the club points down at impact");
+
+            // Saved with its title (the figure lets the capture go): the swing read back has its frames
+            // and key positions.
+            int count = frames.Count;
+            Dictionary<HitState, int> captured = new Dictionary<HitState, int>(peaks);
+            run.Session.Execute("click PlayerUI/playerUI/Save");
+            run.Session.Execute("wait 0.5");
+            run.Session.Execute("type SimpleCommentUI/title Hub swing");
+            run.Session.Execute("click SimpleCommentUI/OK");
+            HitConfigData saved = null;
+            run.RunUntil(() => (saved = DataManager.Instance.HitConfigDataList.FirstOrDefault(c => c.swingDescTitle == "Hub swing")) != null
+                && File.Exists(saved.GetEncryptSwingDataFileName()), "the swing is saved");
+            SwingClubData read = DataManager.Instance.ReadSwingClubData(saved);
+            Assert.Equal(count, read.hitData.Count);
+            foreach (var peak in captured)
             {
-                Vector3 shaft = Shaft(frames[peaks[level]]);
-                Assert.InRange(Vector3.Angle(new Vector3(shaft.x, shaft.y, 0), Vector3.right), 0f, 30f);
+                Assert.Equal(peak.Value, read.peakData[(int)peak.Key]);
             }
-            Vector3 over = Shaft(frames[peaks[HitState.ClubPlanOver]]);
-            Assert.InRange(Vector3.Angle(new Vector3(over.x, over.y, 0), Vector3.left), 0f, 30f);
-            Assert.True(Shaft(frames[peaks[HitState.ClubHeightMax]]).y > 0.5f, "the club points up at the top");
-            Assert.True(Shaft(frames[peaks[HitState.ClubVertical]]).y < -0.7f, "the club points down at impact");
         }
     }
 }
