@@ -1,5 +1,4 @@
 using System.IO;
-using Client.Utils;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -10,18 +9,10 @@ namespace zalroVexPro.Tests
     // Issue 12: the Help page's tutorials, from the Turorial, TurorialCatalog and TurorialID tables.
     public class HelpPageTests
     {
-        // A fresh start as a new run of the player: listeners that earlier sessions' windows left on the
-        // (process-wide) Messenger go first.
-        internal static Session StartProgram()
-        {
-            MessengerInternal.eventTable.Clear();
-            return StartTests.StartProgram();
-        }
-
         // The Help tab is hidden at start (TopMenuController.Start); its handler is what a click on it calls.
         internal static Session OpenHelpPage()
         {
-            Session session = StartProgram();
+            Session session = StartTests.StartProgram();
             Object.FindObjectOfType<TopMenuController>().OnClickTutorialButton(true);
             session.RunFrames(2);
             return session;
@@ -66,7 +57,7 @@ namespace zalroVexPro.Tests
         [Fact]
         public void EscapeSwitchesTheWindowModeAndTheMinimiseButtonGoesToTheHost()
         {
-            Session session = StartProgram();
+            Session session = StartTests.StartProgram();
             StringWriter log = new StringWriter();
             EngineHost.LogWriter = log;
 

@@ -23,7 +23,7 @@ namespace zalroVexPro.Tests
             Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "hub_static.txt"));
             Environment.SetEnvironmentVariable("ZALROVEX_HUB_SENSORS", "1-18");
             EngineHost.LogWriter = log;
-            session = HelpPageTests.StartProgram();
+            session = StartTests.StartProgram();
             UserInfo bob = new UserInfo();
             bob.userBaseInfo.email = "bob@train.example";
             bob.userBaseInfo.firstName = "Bob";
