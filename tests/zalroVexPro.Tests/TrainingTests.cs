@@ -20,23 +20,34 @@ namespace zalroVexPro.Tests
 
         public TrainingTests()
         {
-            Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "hub_static.txt"));
-            Environment.SetEnvironmentVariable("ZALROVEX_HUB_SENSORS", "1-18");
             EngineHost.LogWriter = log;
-            session = StartTests.StartProgram();
+            session = StartConnected("hub_static.txt");
+            Run("click LeftActionUI/swingButtonUI/Train", "wait 1", "click TopSwitchMenuUI/Menu/graphToggle", "wait 1");
+        }
+
+        /// <summary>
+        /// The program on the Swing page with a student as the player and the sensors connected to the hub
+        /// stand-in, which streams the recording (tests/data). The Swing tab is hidden at start
+        /// (TopMenuController.Start); its handler is what a click on it calls.
+        /// </summary>
+        internal static Session StartConnected(string recording)
+        {
+            Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", recording));
+            Environment.SetEnvironmentVariable("ZALROVEX_HUB_SENSORS", "1-18");
+            Session session = StartTests.StartProgram();
             UserInfo bob = new UserInfo();
             bob.userBaseInfo.email = "bob@train.example";
             bob.userBaseInfo.firstName = "Bob";
             bob.userBaseInfo.userType = UserType.Student;
             bob.bagInfo.CreateDefaultClubs();
             DataManager.Instance.usersData.AddUser(bob);
-            // The Swing tab is hidden at start (TopMenuController.Start); its handler is what a click on it calls.
             UnityEngine.Object.FindObjectOfType<TopMenuController>().OnClickSwingButton(true);
-            Run("frames 3", "click PlayerUI/quickUI/User", "wait 1", "click \"PlayerSelect/panel/Grid/B_BOB__0001_Bob_bob@train.example\"", "wait 1",
+            StartTests.Run(session, "frames 3", "click PlayerUI/quickUI/User", "wait 1", "click \"PlayerSelect/panel/Grid/B_BOB__0001_Bob_bob@train.example\"", "wait 1",
                 "click SenserStatusUI/offset/Connect", "click IP_HelpTips/okButtonGameObject");
             for (int i = 0; i < 150 && !HelpPageTests.Show(session, "SenserStatusUI/offset/grid/Club/ratioSprite").Contains("100%"); i++)
-                Run("wait 0.1");
-            Run("click IP_HelpTips/Close", "click LeftActionUI/swingButtonUI/Train", "wait 1", "click TopSwitchMenuUI/Menu/graphToggle", "wait 1");
+                StartTests.Run(session, "wait 0.1");
+            StartTests.Run(session, "click IP_HelpTips/Close");
+            return session;
         }
 
         public void Dispose()
