@@ -23,20 +23,6 @@ namespace zalroVexPro.Tests
             Run("click LeftActionUI/swingButtonUI/Screen", "frames 3", "click TopSwitchMenuUI/Menu/graphToggle", "wait 1");
         }
 
-        // The quick calibration of the player bar, standing still, its poses one after another; then the
-        // player moves (the hub stand-in streams the swing's body, without the club sensor, whose impact
-        // would end the stream).
-        private void Calibrate()
-        {
-            Run("click PlayerUI/quickUI/Calibration", "wait 1", "click IP_HelpTips/QuickCalibrationBtn", "wait 1",
-                "set CalibrateWindow/isAutoCalibration off", "click CalibrateWindow/CalibrateButton");
-            for (int i = 0; i < 600 && SceneText.Find("CalibrateWindow") != null; i++)
-                Run("wait 0.1");
-            Assert.Null(SceneText.Find("CalibrateWindow"));
-            Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "hub_swing.txt"));
-            Environment.SetEnvironmentVariable("ZALROVEX_HUB_SENSORS", "1-17");
-        }
-
         public void Dispose()
         {
             session.Close();
@@ -75,7 +61,7 @@ namespace zalroVexPro.Tests
             Assert.Equal(2, PeopleMag.Instance.G_PeopleList[0].CurrentTestConfigData.testID);
             Assert.Contains("\"Step 1 of 2\"", Show("CameraAreaUI/stepUI/stepLabel"));
             Assert.Equal("Tilt", SceneText.Find("CameraAreaUI/stepUI/actionSprite").GetComponent<Image>().sprite.name);
-            Calibrate();
+            TrainingTests.CalibrateThenMove(session);
 
             RecordStep();
             Run("click PlayerUI/playerUI/Next", "wait 1");

@@ -50,9 +50,26 @@ namespace zalroVexPro.Tests
             return session;
         }
 
+        /// <summary>
+        /// The quick calibration of the player bar, standing still, its poses one after another; then the
+        /// player moves (the hub stand-in streams the swing's body, without the club sensor, whose impact
+        /// would end the stream).
+        /// </summary>
+        internal static void CalibrateThenMove(Session session)
+        {
+            StartTests.Run(session, "click PlayerUI/quickUI/Calibration", "wait 1", "click IP_HelpTips/QuickCalibrationBtn", "wait 1",
+                "set CalibrateWindow/isAutoCalibration off", "click CalibrateWindow/CalibrateButton");
+            for (int i = 0; i < 600 && SceneText.Find("CalibrateWindow") != null; i++)
+                StartTests.Run(session, "wait 0.1");
+            Assert.Null(SceneText.Find("CalibrateWindow"));
+            Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "hub_swing.txt"));
+            Environment.SetEnvironmentVariable("ZALROVEX_HUB_SENSORS", "1-17");
+        }
+
         public void Dispose()
         {
             session.Close();
+            Environment.SetEnvironmentVariable("ZALROVEX_HUB_SENSORS", null);
             Environment.CurrentDirectory = workingFolder;
         }
 
@@ -99,6 +116,25 @@ namespace zalroVexPro.Tests
             Run("click PlayerUI/quickUI/Train/TrainStop", "wait 1");
             Assert.Equal(PlayerTrainState.Stop, MainUIContext.Instance.PlayerTrainState);
             Assert.False(Circle.Instance.voice.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void AnAngleOutOfItsRangeColoursItsLabelTheRingAndTheBackground()
+        {
+            CalibrateThenMove(session);
+            // The pelvis turn within 5 degrees either way; the swing turns it much further.
+            Run("click TrainSimple/trainRotation/Pelvis", "type " + Row + "minInputField 5", "type " + Row + "maxInputField 5",
+                "click " + Row + "maxSignToggle", "click PlayerUI/quickUI/Train/TrainPlay", "wait 1");
+            Assert.Equal(PlayerTrainState.Play, MainUIContext.Instance.PlayerTrainState);
+            TrainObjectRange range = MainUIContext.Instance.TrainActionModel.GetRangeObject(TrainObjectState.Pelvis);
+            for (int i = 0; i < 100 && !range.IsOutRange; i++)
+                Run("wait 0.1");
+
+            Assert.True(range.IsOutRange);
+            Assert.True(TrainActionView.isOutRange);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<NumberLabel>(), label => label.textMesh.color == Color.red);
+            Assert.Contains(Circle.Instance.circleList, segment => segment.activeSelf && segment.GetComponent<Renderer>().material.color == new Color(214 / 255f, 7 / 255f, 7 / 255f));
+            Assert.Equal(new Color(1f, 1f, 73 / 255f), CameraMag.Instance.Camera1.backgroundColor);
         }
     }
 }
