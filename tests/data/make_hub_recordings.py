@@ -87,6 +87,17 @@ def static_pose(s):
     return {b: axis(2, 25) for b in list(OFFSET) + [0]}
 
 
+def bend_pose(s):
+    # Standing as in static_pose, the pelvis turning 40 degrees either way and the upper body with it,
+    # also bending 30 degrees to each side (a screening's movements, for the screening and training tests).
+    w = math.sin(2 * math.pi * s)
+    pose = static_pose(s)
+    pose[0] = chain(axis(2, 25), axis(2, 40 * w))
+    for b in (7, 8, 9, 10, 11, 12, 13, 14, 15, 18):
+        pose[b] = chain(axis(2, 25), axis(2, 40 * w), axis(0, 30 * w))
+    return pose
+
+
 def rotate_pose(s):
     pose = static_pose(s)
     pose[12] = chain(axis(2, 720 * s), axis(1, 75 * math.sin(10 * math.pi * s)))
@@ -145,3 +156,4 @@ def record(name, pose_of, ticks, seed, sensors=SENSOR_BONE):
 record('hub_static.txt', static_pose, 40, 1)
 record('hub_swing.txt', swing_pose, RATE * 3, 2)
 record('hub_rotate.txt', rotate_pose, RATE * 2, 3, {13: 12})
+record('hub_bend.txt', bend_pose, RATE, 4)

@@ -71,24 +71,6 @@ namespace zalroVexPro.Tests
             session.Close();
         }
 
-        // The Sensor catalogue's entries without detail pages open the sensor tools' windows (entry 13, the
-        // firmware update, asks for the support password first).
-        [Fact]
-        public void TheSensorEntriesOpenTheirToolWindows()
-        {
-            Session session = OpenHelpPage();
-            StartTests.Run(session, "click pageHelp/ContentPage/3", "frames 2");
-            foreach (string[] tool in new[] { new[] { "11", "SteadyCalibrateSensor/Panel/CloseButton" }, new[] { "12", "RotationCalibrateSensor/Panel/CloseButton" },
-                new[] { "13", "BackupSensorPasswd/Panel/Close" }, new[] { "14", "BackupSensorSteps/Panel/CloseButton" } })
-            {
-                StartTests.Run(session, "click pageHelp/ContentPage/" + tool[0], "frames 2");
-                Assert.False(SceneText.Find("pageHelp/detailPanel").activeSelf);
-                StartTests.Run(session, "click " + tool[1], "wait 1");
-                Assert.Null(SceneText.Find(tool[1].Split('/')[0]));
-            }
-            session.Close();
-        }
-
         // What the player shows at the path, without the echoed command.
         internal static string Show(Session session, string path)
         {

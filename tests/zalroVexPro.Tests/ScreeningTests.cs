@@ -26,7 +26,6 @@ namespace zalroVexPro.Tests
         public void Dispose()
         {
             session.Close();
-            Environment.SetEnvironmentVariable("ZALROVEX_HUB_SENSORS", null);
             Environment.CurrentDirectory = workingFolder;
         }
 

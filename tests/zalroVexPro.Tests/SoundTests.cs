@@ -1,4 +1,6 @@
+using System.IO;
 using Client.Utils;
+using Player;
 using UnityEngine;
 using Xunit;
 
@@ -10,7 +12,7 @@ namespace zalroVexPro.Tests
         [Fact]
         public void ASoundPlaysOnceUnderItsObjectAndNotWhileSoundIsOff()
         {
-            EngineHost.Reset();
+            new Session(Path.Combine(TestData.Folder, "Data"), TextWriter.Null);
             SoundManager sounds = Singleton<SoundManager>.Instance;
             GameObject owner = new GameObject("Countdown");
             sounds.soundVolume = 1.5f;
@@ -37,7 +39,7 @@ namespace zalroVexPro.Tests
         [Fact]
         public void BackgroundMusicLoopsFollowsTheMusicSwitchAndStaysWhenANewClipIsMissing()
         {
-            EngineHost.Reset();
+            new Session(Path.Combine(TestData.Folder, "Data"), TextWriter.Null);
             SoundManager sounds = Singleton<SoundManager>.Instance;
             sounds.SetBackgroundMusic("Sound/CollectSound");
             EngineHost.Step(0.02f);

@@ -52,8 +52,7 @@ namespace zalroVexPro.Tests
 
         /// <summary>
         /// The quick calibration of the player bar, standing still, its poses one after another; then the
-        /// player moves (the hub stand-in streams the swing's body, without the club sensor, whose impact
-        /// would end the stream).
+        /// player turns and bends to each side (the hub stand-in streams that recording).
         /// </summary>
         internal static void CalibrateThenMove(Session session)
         {
@@ -62,14 +61,12 @@ namespace zalroVexPro.Tests
             for (int i = 0; i < 600 && SceneText.Find("CalibrateWindow") != null; i++)
                 StartTests.Run(session, "wait 0.1");
             Assert.Null(SceneText.Find("CalibrateWindow"));
-            Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "hub_swing.txt"));
-            Environment.SetEnvironmentVariable("ZALROVEX_HUB_SENSORS", "1-17");
+            Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "hub_bend.txt"));
         }
 
         public void Dispose()
         {
             session.Close();
-            Environment.SetEnvironmentVariable("ZALROVEX_HUB_SENSORS", null);
             Environment.CurrentDirectory = workingFolder;
         }
 
@@ -122,7 +119,7 @@ namespace zalroVexPro.Tests
         public void AnAngleOutOfItsRangeColoursItsLabelTheRingAndTheBackground()
         {
             CalibrateThenMove(session);
-            // The pelvis turn within 5 degrees either way; the swing turns it much further.
+            // The pelvis turn within 5 degrees either way; the player turns it much further.
             Run("click TrainSimple/trainRotation/Pelvis", "type " + Row + "minInputField 5", "type " + Row + "maxInputField 5",
                 "click " + Row + "maxSignToggle", "click PlayerUI/quickUI/Train/TrainPlay", "wait 1");
             Assert.Equal(PlayerTrainState.Play, MainUIContext.Instance.PlayerTrainState);
