@@ -20,23 +20,48 @@ namespace zalroVexPro.Tests
 
         public TrainingTests()
         {
-            Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "hub_static.txt"));
-            Environment.SetEnvironmentVariable("ZALROVEX_HUB_SENSORS", "1-18");
             EngineHost.LogWriter = log;
-            session = HelpPageTests.StartProgram();
+            session = StartConnected("hub_static.txt");
+            Run("click LeftActionUI/swingButtonUI/Train", "wait 1", "click TopSwitchMenuUI/Menu/graphToggle", "wait 1");
+        }
+
+        /// <summary>
+        /// The program on the Swing page with a student as the player and the sensors connected to the hub
+        /// stand-in, which streams the recording (tests/data). The Swing tab is hidden at start
+        /// (TopMenuController.Start); its handler is what a click on it calls.
+        /// </summary>
+        internal static Session StartConnected(string recording)
+        {
+            Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", recording));
+            Environment.SetEnvironmentVariable("ZALROVEX_HUB_SENSORS", "1-18");
+            Session session = StartTests.StartProgram();
             UserInfo bob = new UserInfo();
             bob.userBaseInfo.email = "bob@train.example";
             bob.userBaseInfo.firstName = "Bob";
             bob.userBaseInfo.userType = UserType.Student;
             bob.bagInfo.CreateDefaultClubs();
             DataManager.Instance.usersData.AddUser(bob);
-            // The Swing tab is hidden at start (TopMenuController.Start); its handler is what a click on it calls.
             UnityEngine.Object.FindObjectOfType<TopMenuController>().OnClickSwingButton(true);
-            Run("frames 3", "click PlayerUI/quickUI/User", "wait 1", "click \"PlayerSelect/panel/Grid/B_BOB__0001_Bob_bob@train.example\"", "wait 1",
+            StartTests.Run(session, "frames 3", "click PlayerUI/quickUI/User", "wait 1", "click \"PlayerSelect/panel/Grid/B_BOB__0001_Bob_bob@train.example\"", "wait 1",
                 "click SenserStatusUI/offset/Connect", "click IP_HelpTips/okButtonGameObject");
             for (int i = 0; i < 150 && !HelpPageTests.Show(session, "SenserStatusUI/offset/grid/Club/ratioSprite").Contains("100%"); i++)
-                Run("wait 0.1");
-            Run("click IP_HelpTips/Close", "click LeftActionUI/swingButtonUI/Train", "wait 1", "click TopSwitchMenuUI/Menu/graphToggle", "wait 1");
+                StartTests.Run(session, "wait 0.1");
+            StartTests.Run(session, "click IP_HelpTips/Close");
+            return session;
+        }
+
+        /// <summary>
+        /// The quick calibration of the player bar, standing still, its poses one after another; then the
+        /// player turns and bends to each side (the hub stand-in streams that recording).
+        /// </summary>
+        internal static void CalibrateThenMove(Session session)
+        {
+            StartTests.Run(session, "click PlayerUI/quickUI/Calibration", "wait 1", "click IP_HelpTips/QuickCalibrationBtn", "wait 1",
+                "set CalibrateWindow/isAutoCalibration off", "click CalibrateWindow/CalibrateButton");
+            for (int i = 0; i < 600 && SceneText.Find("CalibrateWindow") != null; i++)
+                StartTests.Run(session, "wait 0.1");
+            Assert.Null(SceneText.Find("CalibrateWindow"));
+            Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "hub_bend.txt"));
         }
 
         public void Dispose()
@@ -88,6 +113,25 @@ namespace zalroVexPro.Tests
             Run("click PlayerUI/quickUI/Train/TrainStop", "wait 1");
             Assert.Equal(PlayerTrainState.Stop, MainUIContext.Instance.PlayerTrainState);
             Assert.False(Circle.Instance.voice.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void AnAngleOutOfItsRangeColoursItsLabelTheRingAndTheBackground()
+        {
+            CalibrateThenMove(session);
+            // The pelvis turn within 5 degrees either way; the player turns it much further.
+            Run("click TrainSimple/trainRotation/Pelvis", "type " + Row + "minInputField 5", "type " + Row + "maxInputField 5",
+                "click " + Row + "maxSignToggle", "click PlayerUI/quickUI/Train/TrainPlay", "wait 1");
+            Assert.Equal(PlayerTrainState.Play, MainUIContext.Instance.PlayerTrainState);
+            TrainObjectRange range = MainUIContext.Instance.TrainActionModel.GetRangeObject(TrainObjectState.Pelvis);
+            for (int i = 0; i < 100 && !range.IsOutRange; i++)
+                Run("wait 0.1");
+
+            Assert.True(range.IsOutRange);
+            Assert.True(TrainActionView.isOutRange);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<NumberLabel>(), label => label.textMesh.color == Color.red);
+            Assert.Contains(Circle.Instance.circleList, segment => segment.activeSelf && segment.GetComponent<Renderer>().material.color == new Color(214 / 255f, 7 / 255f, 7 / 255f));
+            Assert.Equal(new Color(1f, 1f, 73 / 255f), CameraMag.Instance.Camera1.backgroundColor);
         }
     }
 }
