@@ -29,6 +29,8 @@ namespace zalroVexPro.Tests
 
         public void Dispose()
         {
+            // The hub stand-in outlives the session: it is put back out of data mode.
+            SenserManager.Instance.StopDataCollecting();
             run.Dispose();
             Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", null);
         }
