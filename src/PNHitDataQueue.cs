@@ -230,12 +230,16 @@ public class PNHitDataQueue
 
     public void Clear()
     {
-        // Unlike the other public members, Clear does not take the lock itself.
-        allDataList.Clear();
-        bufferedBoneDataQueue.Clear();
-        lastPNHitData = null;
-        triggeredBoneData = null;
-        hasFullBufferedData = false;
+        // Takes the lock as the other public members do: the hub's reader thread enqueues while the
+        // program clears at a capture's start, and an Enqueue that lost lastPNHitData midway threw there.
+        lock (this)
+        {
+            allDataList.Clear();
+            bufferedBoneDataQueue.Clear();
+            lastPNHitData = null;
+            triggeredBoneData = null;
+            hasFullBufferedData = false;
+        }
     }
     /// <summary>
     /// 获取最早进入的一帧数据（注意不是索引0）
