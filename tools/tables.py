@@ -396,6 +396,12 @@ SKIN_COLOR = [
     (5, "TopSwitchMenuUI.Text_Menu_unchecklight", 4, 4),
     (6, "Common.PopWndUI.PlainTxt", 1, 5),
     (7, "Graph.ColorTitle.Text", 1, 5),
+    (8, "Common.PopWndUI.ScrollBarHandle", 4, 4),
+    (9, "Common.PopWndUI.InnerColor", 2, 1),
+    (10, "PopWnd.HistoryListWindow.ItemNormal", 5, 6),
+    (11, "PopWnd.HistoryListWindow.Title", 1, 5),
+    (12, "PopWnd.HistoryListWindow.TitleHighLight", 3, 3),
+    (13, "HistoryListSort.SwingdataItem.CheckImage", 3, 3),
 ]
 
 # Club: ID (the club's number in ClubWindow; BagInfo.GetCurrentClub falls back to the 13th club), Name, Type (EnumClub), Number, ClubLength (inch),

@@ -91,5 +91,77 @@ namespace zalroVexPro.Tests
             Assert.Equal(shoulders.leftValue, gauges.GetTestStepObject(3).GetTestGaugeObject(TestGaugeType.ShoulderSideBend).leftValue);
             Assert.Null(PeopleMag.Instance.G_PeopleList[0].CurrentTestConfigData);
         }
+
+        // A session of test 2 as the save writes it: the mapping, the gauges (the side bends) and each step's frames.
+        static TestConfigData SaveSession(DateTime day, float leadBend)
+        {
+            TestConfigData test = new TestConfigData { testID = 2, userInfo = DataManager.Instance.CurrentApplyUser, time = day };
+            TestGaugeData gauges = new TestGaugeData { testID = 2 };
+            TestStepObject bends = new TestStepObject { step = 1, actionId = 3 };
+            bends.gaugeList.Add(new TestGaugeObject { gaugeType = TestGaugeType.ShoulderSideBend, leftValue = leadBend, rightValue = 20 });
+            gauges.stepList.Add(bends);
+            DataManager.Instance.WriteTestGaugeData(gauges, test);
+            SwingClubData frames = new SwingClubData { userInfo = test.userInfo, hitData = Enumerable.Range(0, 60).Select(i => new HitData { time = i / 60f, frameIndex = i }).ToList() };
+            for (int step = 0; step < 2; step++)
+                DataManager.Instance.AsyncSaveTestHitData(test, step, frames, null);
+            return test;
+        }
+
+        // Runs frames until done (the history lists and the step files are read in the background).
+        void RunUntil(Func<bool> done, string what)
+        {
+            for (int i = 0; i < 200 && !done(); i++)
+                Run("wait 0.05");
+            Assert.True(done(), what);
+        }
+
+        // Opens the history window from a view and picks the row of the session's day.
+        void Pick(TestConfigData test, string open)
+        {
+            Run("click " + open, "wait 0.5");
+            TestDataUIItem row = null;
+            RunUntil(() => (row = SceneText.Find("HistoryListWindow/Scroll/grid").GetComponentsInChildren<TestDataUIItem>()
+                .SingleOrDefault(r => r.data.date == test.time.ToString("yyyy-MM-dd"))) != null, "the session's day is listed");
+            SwingViewTests.Click(session, row.gameObject);
+            Run("wait 0.5");
+        }
+
+        // The block of test 2 in a screening view, with its play (Review) or compare button.
+        static TestDataHistoryItem Block(string view)
+        {
+            return SceneText.Find(view).GetComponentsInChildren<TestDataHistoryItem>().Single(b => b.testTableData.ID == 2);
+        }
+
+        static TwoDirectionsGaugeSlider SideBend(string view, bool second)
+        {
+            TestHistoryGaugeItem shoulders = Block(view).itemList.Single(a => a.testActionData.ID == 3).itemList[0];
+            return (TwoDirectionsGaugeSlider)(second ? shoulders.people2_Slider : shoulders.people1_Slider);
+        }
+
+        static bool Loaded(int figure, TestConfigData test)
+        {
+            People player = PeopleMag.Instance.G_PeopleList[figure];
+            return player.CurrentTestConfigData != null && player.CurrentTestConfigData.time.Date == test.time.Date && player.IsCanPlay();
+        }
+
+        [Fact]
+        public void ASavedTestIsReplayedFromTheHistoryAndTwoAreComparedWithTheirGauges()
+        {
+            TestConfigData earlier = SaveSession(DateTime.Now.AddDays(-1), -15), later = SaveSession(DateTime.Now, -25);
+            // Each page opens on swings; the screening sessions are picked with the Screen entry.
+            Run("click TopMenuUI/rect_Anchor1/reviewToggle", "frames 2", "set LeftActionUI/swingButtonUI/Swing on", "set LeftActionUI/swingButtonUI/Screen on", "frames 2");
+            Pick(earlier, "CameraAreaUI/CameraAreaParent/CameraArea_01/LeftOpen");
+            Assert.Equal("Lead 15°", SideBend("ScreenReview", false).LeftMaxLabel.text);
+            SwingViewTests.Click(session, Block("ScreenReview").eventButton.gameObject);
+            RunUntil(() => Loaded(0, earlier), "the session's first step is replayed");
+
+            Run("click TopMenuUI/rect_Anchor1/compareToggle", "frames 2", "set LeftActionUI/swingButtonUI/Swing on", "set LeftActionUI/swingButtonUI/Screen on", "frames 2");
+            Pick(earlier, "CameraAreaUI/CameraAreaParent/CameraArea_01/LeftOpen");
+            Pick(later, "CameraAreaUI/CameraAreaParent/CameraArea_02/RightOpen");
+            Assert.Equal("Lead 15°", SideBend("ScreenCompare", false).LeftMaxLabel.text);
+            Assert.Equal("Lead 25°", SideBend("ScreenCompare", true).LeftMaxLabel.text);
+            SwingViewTests.Click(session, Block("ScreenCompare").eventButton.gameObject);
+            RunUntil(() => Loaded(0, earlier) && Loaded(1, later), "both sessions are played side by side");
+        }
     }
 }

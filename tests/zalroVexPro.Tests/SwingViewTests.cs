@@ -48,6 +48,11 @@ namespace zalroVexPro.Tests
         // A click on one of the history rows, which share one name: the player's click, on that object.
         void Click(GameObject target)
         {
+            Click(session, target);
+        }
+
+        internal static void Click(Session session, GameObject target)
+        {
             ExecuteEvents.ExecuteHierarchy(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
             session.RunFrames(1);
         }

@@ -69,7 +69,8 @@ namespace zalroVex.UI.Pad
 
         private void OnSessionChange(People people)
         {
-            if (MonoSingleton<MainUIContext>.Instance.currentPage == PageType.Swing)
+            // The Review view has the first player's sliders only.
+            if (MonoSingleton<MainUIContext>.Instance.currentPage == PageType.Swing || (!people.IsMain && !isCompare))
                 return;
             foreach (TestDataHistoryItem item in items)
             {
