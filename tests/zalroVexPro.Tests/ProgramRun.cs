@@ -16,7 +16,6 @@ namespace zalroVexPro.Tests
 
         public ProgramRun()
         {
-            Forget();
             TestData.Wipe();
             Session = new Session(Path.Combine(TestData.Folder, "Data"), TextWriter.Null);
             Session.Start();
@@ -37,8 +36,7 @@ namespace zalroVexPro.Tests
             Forget();
         }
 
-        // The session starts the program's singletons empty; the listeners' table is a static the
-        // session leaves alone.
+        // A new session empties the listeners' table; this leaves none to the tests after the run.
         static void Forget()
         {
             MessengerInternal.eventTable.Clear();

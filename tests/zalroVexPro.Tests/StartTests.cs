@@ -6,6 +6,7 @@ using Player;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using zalroVex;
 using zalroVex.Data;
 using zalroVex.UI.Pad;
 
@@ -26,7 +27,6 @@ namespace zalroVexPro.Tests
         {
             TestData.Wipe();
             Session session = new Session(TestData.In("Data"), new StringWriter());
-            ForgetDestroyedObjects();
             session.Start();
             session.RunFrames(5);
             return session;
@@ -51,6 +51,18 @@ namespace zalroVexPro.Tests
                 MessengerInternal.eventTable[name] = Delegate.Combine(MessengerInternal.eventTable[name].GetInvocationList()
                     .Where(listener => !(listener.Target is UnityEngine.Object) || (UnityEngine.Object)listener.Target != null).ToArray());
             }
+        }
+
+        /// <summary>A student with the default clubs, added to the users as the Users page adds one.</summary>
+        internal static UserInfo AddStudent(string firstName, string email)
+        {
+            UserInfo student = new UserInfo();
+            student.userBaseInfo.email = email;
+            student.userBaseInfo.firstName = firstName;
+            student.userBaseInfo.userType = UserType.Student;
+            student.bagInfo.CreateDefaultClubs();
+            DataManager.Instance.usersData.AddUser(student);
+            return student;
         }
 
         /// <summary>The player's answer to the commands.</summary>

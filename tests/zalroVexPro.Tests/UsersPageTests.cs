@@ -69,12 +69,7 @@ namespace zalroVexPro.Tests
         public void ChoosingThePlayerAndTheClubChangesThemAndTellsTheScreens()
         {
             Session session = StartTests.StartProgram();
-            UserInfo bob = new UserInfo();
-            bob.userBaseInfo.email = "bob@users.example";
-            bob.userBaseInfo.firstName = "Bob";
-            bob.userBaseInfo.userType = UserType.Student;
-            bob.bagInfo.CreateDefaultClubs();
-            DataManager.Instance.usersData.AddUser(bob);
+            UserInfo bob = StartTests.AddStudent("Bob", "bob@users.example");
             int playerEvents = 0, clubEvents = 0;
             Callback onPlayer = () => playerEvents++, onClub = () => clubEvents++;
             Messenger.AddListener(UserContext.M_EVT_CURRENT_APPlY_USER_ID_CHANGED, onPlayer);
