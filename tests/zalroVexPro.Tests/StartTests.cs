@@ -53,16 +53,16 @@ namespace zalroVexPro.Tests
             }
         }
 
-        /// <summary>A student with the default clubs, added to the users as the Users page adds one.</summary>
-        internal static UserInfo AddStudent(string firstName, string email)
+        /// <summary>A student added on the Users page as the user adds one: first name, email, height and wingspan, Save.</summary>
+        internal static UserInfo AddStudent(Session session, string firstName, string email)
         {
-            UserInfo student = new UserInfo();
-            student.userBaseInfo.email = email;
-            student.userBaseInfo.firstName = firstName;
-            student.userBaseInfo.userType = UserType.Student;
-            student.bagInfo.CreateDefaultClubs();
-            DataManager.Instance.usersData.AddUser(student);
-            return student;
+            const string Editor = "EditInfoUI/MainScrollView/";
+            // The Users tab's own handler: TopMenuController.Start hides the tab, as written.
+            SceneText.Find("TopMenuUI").GetComponent<TopMenuController>().OnClickUsersButton(true);
+            Run(session, "frames 1", "click SearchUI/AddUser", "type " + Editor + "FirstName/Input " + firstName,
+                "type " + Editor + "Email/Input " + email, "type " + Editor + "BodyHeight/Input 170",
+                "type " + Editor + "BodyWingspan/Input 168", "click " + Editor + "Save");
+            return DataManager.Instance.usersData.GetUserInfoByID(email);
         }
 
         /// <summary>The player's answer to the commands.</summary>

@@ -35,7 +35,7 @@ namespace zalroVexPro.Tests
             Environment.SetEnvironmentVariable("ZALROVEX_HUB_RECORDING", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", recording));
             Environment.SetEnvironmentVariable("ZALROVEX_HUB_SENSORS", "1-18");
             Session session = StartTests.StartProgram();
-            StartTests.AddStudent("Bob", "bob@train.example");
+            StartTests.AddStudent(session, "Bob", "bob@train.example");
             UnityEngine.Object.FindObjectOfType<TopMenuController>().OnClickSwingButton(true);
             StartTests.Run(session, "frames 3", "click PlayerUI/quickUI/User", "wait 1", "click \"PlayerSelect/panel/Grid/B_BOB__0001_Bob_bob@train.example\"", "wait 1",
                 "click SenserStatusUI/offset/Connect", "click IP_HelpTips/okButtonGameObject");

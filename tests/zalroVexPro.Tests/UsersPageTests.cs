@@ -46,6 +46,7 @@ namespace zalroVexPro.Tests
             Assert.Equal(170f, anna.bodyInfo.bodyHeightSkeleton);
             Assert.Equal(15.1f, anna.bodyInfo.head, 3);
             Assert.Equal(25.2f, anna.bodyInfo.upperArm, 3);
+            Assert.NotEmpty(anna.bagInfo.clubs);
             Assert.NotNull(Row("SearchUI/Scroll/userGrid", "Anna Smith"));
 
             StartTests.Run(session, "type SearchUI/searchInput bob");
@@ -69,7 +70,7 @@ namespace zalroVexPro.Tests
         public void ChoosingThePlayerAndTheClubChangesThemAndTellsTheScreens()
         {
             Session session = StartTests.StartProgram();
-            UserInfo bob = StartTests.AddStudent("Bob", "bob@users.example");
+            UserInfo bob = StartTests.AddStudent(session, "Bob", "bob@users.example");
             int playerEvents = 0, clubEvents = 0;
             Callback onPlayer = () => playerEvents++, onClub = () => clubEvents++;
             Messenger.AddListener(UserContext.M_EVT_CURRENT_APPlY_USER_ID_CHANGED, onPlayer);

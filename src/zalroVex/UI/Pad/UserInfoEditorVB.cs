@@ -205,6 +205,7 @@ namespace zalroVex.UI.Pad
                     return;
                 }
                 user = new UserInfo();
+                user.bagInfo.CreateDefaultClubs();
                 user.userBaseInfo.email = email;
                 user.userBaseInfo.userType = UserType.Student;
                 user.userBaseInfo.coachID = dataManager.usersData.CurrentUserID;
