@@ -333,8 +333,13 @@ STRING_MESSAGE = [
     (5028, "The sensors lost their connection: calibrate again.", "传感器断开，请重新校准。"),
     (5030, "Calibration failed: calibrate again.", "校准失败，请重新校准。"),
     (5050, "Switch on the hub and the sensors to update.", "请打开集线器和传感器以更新。"),
-    (5051, "The hub firmware is too old for this mode.", "集线器固件版本过低。"),
+    # 5051: the web player's failed download (Review) and HelpTipsController (three-axis mode on an old hub).
+    (5051, "The swing could not be downloaded, or the hub firmware is too old for this mode.", "挥杆下载失败，或集线器固件版本过低。"),
     (5052, "Start the compass calibration?", "开始罗盘校准吗？"),
+    # 5053: the web player's failed download of the second swing (Compare) and SnapShotPDFController (a report of
+    # that name exists); two buttons, the only kind the report's call shows.
+    (5053, "The second swing could not be downloaded, or a report of this name is already on the Desktop: OK writes over it.",
+     "第二个挥杆下载失败，或桌面上已有同名报告：确定将覆盖它。"),
     (5054, "Changing the channel moves the sensors to it.", "更换通道会使传感器切换到该通道。"),
     (5055, "Not all sensors are connected.", "部分传感器未连接。"),
     (5048, "Enter a whole number within the allowed range.", "请输入允许范围内的整数。"),
@@ -370,6 +375,7 @@ PROMPT = [
     (5050, 5050, -1.0, 1, 1, 2),
     (5051, 5051, -1.0, 1, 1, 2),
     (5052, 5052, -1.0, 2, 1, 2),
+    (5053, 5053, -1.0, 2, 1, 2),
     (5054, 5054, -1.0, 1, 1, 2),
     (5055, 5055, -1.0, 1, 1, 2),
     (5048, 5048, -1.0, 1, 1, 2),

@@ -313,6 +313,10 @@ namespace zalroVexPro.Tests
             Hub("ZALROVEX_HUB_RECORDING", Recording("hub_swing.txt"));
             OpenFromHelpPage(11);
             RunUntil(() => Shows("SteadyCalibrateSensor/Panel/OkButton/Label") == "Calibrate", "all the sensors send", 20);
+            // The window lists each sensor by its name, in its state's colour.
+            string listed = Run("show SteadyCalibrateSensor/Panel/sensors", "show SteadyCalibrateSensor/Panel/bodySensors");
+            Assert.Contains("Club \"Club\"", listed);
+            Assert.Equal(18, HelpPageTests.Count(listed, "sprite #00FF00"));
             Run("click SteadyCalibrateSensor/Panel/OkButton");
             RunUntil(() => Shown("SteadyCalibrateSensor/PromptLayer"), "the moved sensors fail and a retry is offered");
 
@@ -329,15 +333,21 @@ namespace zalroVexPro.Tests
             // Sensor 13 alone, turned every way.
             Hub("ZALROVEX_HUB_RECORDING", Recording("hub_rotate.txt"));
             Hub("ZALROVEX_HUB_SENSORS", "13");
+            program.Do(() => EngineHost.LogWriter = new StringWriter());
             OpenFromHelpPage(12);
             RunUntil(() => Shows("RotationCalibrateSensor/Panel/ProgressMessage") == "Connecting the sensors...", "the window starts");
             Run("click RotationCalibrateSensor/Panel/RefreshButton");
+            // The window lists each sensor by its name, in its state's colour: the one switched on sends.
+            RunUntil(() => Run("show RotationCalibrateSensor/Panel/bodySensors/LeftArm").Contains("sprite #00FF00"), "the window shows the sensor sending");
+            Assert.Equal("L upper arm", Shows("RotationCalibrateSensor/Panel/bodySensors/LeftArm"));
+            Assert.Contains("sprite #808080", Run("show RotationCalibrateSensor/Panel/bodySensors/Head"));
             RunUntil(() => !Run("show RotationCalibrateSensor/Panel/OkButton").Contains("interactable=false"), "the sensor enters calibration", 20);
             Run("click RotationCalibrateSensor/Panel/OkButton", "click IP_MessageBox2Button/panel/OK");
             RunUntil(() => Shown("RotationCalibrateSensor/Panel/Finish"), "the samples are fitted and written", 30);
 
             Assert.Equal("Compass calibration finished.", Shows("RotationCalibrateSensor/Panel/Finish/UpdateResultLabel"));
             Assert.Equal(48, program.Do(() => SenserManager.Instance.sensorCaliParams[13].Length));
+            Assert.DoesNotContain("Exception", program.Do(() => EngineHost.LogWriter.ToString()));
         }
 
         [Fact]

@@ -229,7 +229,7 @@ namespace zalroVex.UI.Pad
         private void RetriveSensorCollectionToUpdate()
         {
             CancelInvoke("RetriveSensorRatioSummary");
-            ProgressMessage.text = MESSAGE_BEGIN;
+            ProgressMessage.text = string.Empty;
             foreach (SensorVersion sv in SenserManager.Instance.GetSensorsVersion())
             {
                 SenserStatusInfo status = SenserManager.Instance.senserStatusList.Values.FirstOrDefault(s => s.sensorId == sv.sensorId);
@@ -258,6 +258,11 @@ namespace zalroVex.UI.Pad
             if (sensorIdsToUpgrade.Any() || !hub.bootVer.Equals(latestVersion.hub.bootVer) || !hub.appVer.Equals(latestVersion.hub.appVer))
             {
                 EnableStartButton();
+                // A weak sensor's message stays; otherwise the offered Start is named.
+                if (string.IsNullOrEmpty(ProgressMessage.text))
+                {
+                    ProgressMessage.text = MESSAGE_BEGIN;
+                }
             }
         }
 
