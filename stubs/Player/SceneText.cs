@@ -14,23 +14,47 @@ namespace Player
         /// <summary>
         /// The object at a path such as "Canvas/Panel/OK": the first name is a root object's, or else that of
         /// the first active object of that name found depth-first; then child by child. "Name" also matches
-        /// "Name(Clone)". Null when nothing is there.
+        /// "Name(Clone)", and "Name[n]" is the n-th active object of that name (from 0) among the siblings of
+        /// the one found. Null when nothing is there.
         /// </summary>
         public static GameObject Find(string path)
         {
             string[] names = path.Split(new[] { '/' }, System.StringSplitOptions.RemoveEmptyEntries);
             if (names.Length == 0) return null;
             IList<GameObject> roots = EngineHost.SceneRoots();
-            IEnumerable<GameObject> starts = Named(roots, names[0]).Concat(
-                roots.SelectMany(DepthFirst).Where(go => go.activeInHierarchy && Matches(go, names[0])));
+            int index;
+            string first = Indexed(names[0], out index);
+            IEnumerable<GameObject> starts = Named(roots, first).Concat(
+                roots.SelectMany(DepthFirst).Where(go => go.activeInHierarchy && Matches(go, first)));
             foreach (GameObject start in starts)
             {
-                GameObject current = start;
+                GameObject current = index < 0 ? start
+                    : Pick(start.transform.parent == null ? roots : Children(start.transform.parent.gameObject), first, index);
                 for (int i = 1; i < names.Length && current != null; i++)
-                    current = Named(Children(current), names[i]).FirstOrDefault();
+                {
+                    string name = Indexed(names[i], out index);
+                    current = Pick(Children(current), name, index);
+                }
                 if (current != null) return current;
             }
             return null;
+        }
+
+        // The name without a trailing "[n]", and n (-1 without one).
+        static string Indexed(string element, out int index)
+        {
+            int open = element.LastIndexOf('[');
+            if (open > 0 && element.EndsWith("]") && int.TryParse(element.Substring(open + 1, element.Length - open - 2),
+                NumberStyles.None, CultureInfo.InvariantCulture, out index)) return element.Substring(0, open);
+            index = -1;
+            return element;
+        }
+
+        // Of the objects of that name, the first (active ones first), or the index-th active one.
+        static GameObject Pick(IEnumerable<GameObject> objects, string name, int index)
+        {
+            IEnumerable<GameObject> named = Named(objects, name);
+            return index < 0 ? named.FirstOrDefault() : named.Where(go => go.activeInHierarchy).Skip(index).FirstOrDefault();
         }
 
         public static string PathOf(GameObject go)

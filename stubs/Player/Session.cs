@@ -18,7 +18,7 @@ namespace Player
         public const string DefaultStartType = "zalroVexClient";
         public const float DefaultStep = 1f / 30f;
         const string GameAssembly = "zalroVexPro";
-        const string Commands = "frames N, wait SECONDS, show [PATH], click PATH, drag PATH FROM TO, type PATH TEXT, set PATH VALUE, key NAME, send OBJECT METHOD [ARG], quit";
+        const string Commands = "frames N, wait SECONDS, show [PATH], click PATH, drag PATH FROM TO, scroll PATH AMOUNT, type PATH TEXT, set PATH VALUE, key NAME, send OBJECT METHOD [ARG], quit";
 
         /// <summary>
         /// A fresh engine whose data folder (created if missing) is also the working folder; Resources and
@@ -58,6 +58,9 @@ namespace Player
         }
 
         public TextWriter Output { get; }
+
+        // The object the pointer is over: drag and scroll move it there.
+        GameObject m_Over;
 
         /// <summary>Game time per frame, in seconds.</summary>
         public float StepSeconds { get; set; } = DefaultStep;
@@ -102,6 +105,7 @@ namespace Player
                     case "show": Show(NextWord(ref rest)); break;
                     case "click": Click(Resolve(NextWord(ref rest))); break;
                     case "drag": Drag(Resolve(NextWord(ref rest)), RestValue(rest)); break;
+                    case "scroll": Scroll(Resolve(NextWord(ref rest)), RestValue(rest)); break;
                     case "type": TypeInto(Resolve(NextWord(ref rest)), RestValue(rest)); break;
                     case "set": Set(Resolve(NextWord(ref rest)), RestValue(rest)); break;
                     case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), rest.Trim(), true)); break;
@@ -197,7 +201,7 @@ namespace Player
         // (a Button's onClick when interactable, a Toggle's flip, EventTrigger entries and other handlers).
         void Click(GameObject target)
         {
-            if (!target.activeInHierarchy) throw new PathException(SceneText.PathOf(target) + " is not active.");
+            Active(target);
             Act(() =>
             {
                 PointerEventData pointer = new PointerEventData(EventSystem.current);
@@ -209,31 +213,68 @@ namespace Player
             });
         }
 
-        // A drag across the object at its middle height, from one fraction of its width to another: pointer down,
-        // begin drag, drag, end drag and up, each to the object or the nearest parent that takes it.
+        // A drag across the object at its middle height, from one fraction of its width to another: the pointer
+        // over it, the left button down, begin drag and drag; a frame later (the program sees the pointer moved
+        // while held), end drag and up. Each goes to the object or the nearest parent that takes it.
         void Drag(GameObject target, string fractions)
         {
-            if (!target.activeInHierarchy) throw new PathException(SceneText.PathOf(target) + " is not active.");
+            Active(target);
             string[] parts = fractions.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length != 2) throw new FormatException("drag needs the fractions of the width it goes from and to");
             RectTransform rect = target.GetComponent<RectTransform>();
             Func<string, Vector2> point = fraction => rect.TransformPoint(new Vector3(
                 rect.rect.xMin + float.Parse(fraction, CultureInfo.InvariantCulture) * rect.rect.width, rect.rect.center.y, 0f));
             Vector2 from = point(parts[0]), to = point(parts[1]);
+            PointerEventData pointer = new PointerEventData(EventSystem.current) { position = from, pressPosition = from };
             Act(() =>
             {
-                PointerEventData pointer = new PointerEventData(EventSystem.current) { position = from, pressPosition = from };
+                PointAt(target, pointer);
+                EngineHost.HoldMouseButton(0, true);
                 ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerDownHandler);
                 pointer.dragging = true;
-                GameObject dragged = ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.beginDragHandler);
+                if (ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.beginDragHandler) == null)
+                    Output.WriteLine("Nothing at {0} takes a drag.", SceneText.PathOf(target));
                 pointer.delta = to - from;
                 pointer.position = to;
                 ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.dragHandler);
+            });
+            Act(() =>
+            {
                 ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.endDragHandler);
                 pointer.dragging = false;
                 ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerUpHandler);
-                if (dragged == null) Output.WriteLine("Nothing at {0} takes a drag.", SceneText.PathOf(target));
+                EngineHost.HoldMouseButton(0, false);
             });
+        }
+
+        // The pointer over the object, then the wheel turned by the amount (notches, up positive) for one frame,
+        // with the scroll event to the object or the nearest parent that takes it.
+        void Scroll(GameObject target, string amount)
+        {
+            Active(target);
+            float notches = float.Parse(amount, CultureInfo.InvariantCulture);
+            Act(() =>
+            {
+                PointerEventData pointer = new PointerEventData(EventSystem.current) { scrollDelta = new Vector2(0f, notches) };
+                PointAt(target, pointer);
+                EngineHost.TurnWheel(notches);
+                ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.scrollHandler);
+            });
+        }
+
+        // The pointer moves over the object: exit to the one it was over, enter to this one (or the nearest
+        // parents that take them).
+        void PointAt(GameObject target, PointerEventData pointer)
+        {
+            if (m_Over == target) return;
+            if (m_Over != null) ExecuteEvents.ExecuteHierarchy(m_Over, pointer, ExecuteEvents.pointerExitHandler);
+            m_Over = target;
+            ExecuteEvents.ExecuteHierarchy(target, pointer, ExecuteEvents.pointerEnterHandler);
+        }
+
+        static void Active(GameObject target)
+        {
+            if (!target.activeInHierarchy) throw new PathException(SceneText.PathOf(target) + " is not active.");
         }
 
         void TypeInto(GameObject target, string text)
@@ -290,17 +331,34 @@ namespace Player
             Act(() => EngineHost.PressKey(key));
         }
 
-        // A web page hosting the player calls SendMessage on an object found by name.
+        // A web page hosting the player calls SendMessage on an object found by name (here also by a PATH).
         void Send(string objectName, string method, string arg)
         {
             if (method == null) throw new FormatException("send needs an object and a method");
-            GameObject target = GameObject.Find(objectName);
-            if (target == null) throw new PathException("No active object " + objectName + " to send " + method + " to.");
+            GameObject target = GameObject.Find(objectName) ?? SceneText.Find(objectName);
+            if (target == null || !target.activeInHierarchy) throw new PathException("No active object " + objectName + " to send " + method + " to.");
+            object value = Argument(target, method, arg);
             Act(() =>
             {
                 if (arg.Length == 0) target.SendMessage(method);
-                else target.SendMessage(method, arg);
+                else target.SendMessage(method, value);
             });
+        }
+
+        // The argument as a receiving method takes it (SendMessage hands on whatever value it is given): true or
+        // false to a bool, a number to a number type, else the text.
+        static object Argument(GameObject target, string method, string arg)
+        {
+            Type[] taken = target.GetComponents<MonoBehaviour>()
+                .SelectMany(b => b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                .Where(m => m.Name == method && m.GetParameters().Length == 1).Select(m => m.GetParameters()[0].ParameterType).ToArray();
+            bool flag;
+            double number;
+            if (taken.Contains(typeof(bool)) && bool.TryParse(arg, out flag)) return flag;
+            Type numeric = taken.FirstOrDefault(t => t.IsPrimitive && t != typeof(bool) && t != typeof(char));
+            if (numeric != null && double.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+                return Convert.ChangeType(number, numeric, CultureInfo.InvariantCulture);
+            return arg;
         }
 
         // The control of the given kind on the object, when a user could work it.

@@ -119,7 +119,8 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
-    // Keys come from EngineHost.PressKey; there is no mouse or touch, so those answer "nothing pressed".
+    // Keys come from EngineHost.PressKey, the mouse buttons and wheel from HoldMouseButton and TurnWheel (the
+    // "Mouse ScrollWheel" axis is a tenth of a notch, Unity's default sensitivity); there is no touch.
     public sealed class Input
     {
         public static bool GetKey(KeyCode key) { return EngineHost.s_KeysDown.Contains(key); }
@@ -142,10 +143,10 @@ namespace UnityEngine
             throw new ArgumentException("Input Key named: " + name + " is unknown");
         }
 
-        public static bool GetMouseButton(int button) { return false; }
+        public static bool GetMouseButton(int button) { return EngineHost.s_MouseButtons.Contains(button); }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
-        public static float GetAxis(string axisName) { return 0f; }
+        public static Vector2 mouseScrollDelta { get { return new Vector2(0f, EngineHost.s_Wheel); } }
+        public static float GetAxis(string axisName) { return axisName == "Mouse ScrollWheel" ? EngineHost.s_Wheel * 0.1f : 0f; }
         public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }
         public static Touch GetTouch(int index) { return new Touch(); }

@@ -20,6 +20,9 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> s_KeysPressed = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> s_KeysUp = new HashSet<KeyCode>();
+        internal static readonly HashSet<int> s_MouseButtons = new HashSet<int>();
+        static float s_WheelTurned;
+        internal static float s_Wheel;
         static Phase s_Phase = Phase.Idle;
         static int s_DetachedDepth;
         static bool s_QuitCancelled;
@@ -43,6 +46,19 @@ namespace UnityEngine
             lock (s_KeysPressed) s_KeysPressed.Add(key);
         }
 
+        // GetMouseButton answers true for the button from now until it is let go.
+        public static void HoldMouseButton(int button, bool held)
+        {
+            if (held) s_MouseButtons.Add(button);
+            else s_MouseButtons.Remove(button);
+        }
+
+        // The mouse wheel turned by that many notches (up is positive): Input.mouseScrollDelta.y during the next Step.
+        public static void TurnWheel(float notches)
+        {
+            lock (s_KeysPressed) s_WheelTurned += notches;
+        }
+
         public static IList<GameObject> SceneRoots()
         {
             return s_Roots.Where(go => !go.m_Destroyed).ToList();
@@ -59,6 +75,8 @@ namespace UnityEngine
                 s_KeysDown.Clear();
                 s_KeysDown.UnionWith(s_KeysPressed);
                 s_KeysPressed.Clear();
+                s_Wheel = s_WheelTurned;
+                s_WheelTurned = 0f;
             }
             s_Behaviours.RemoveAll(b => b.m_Destroyed);
             s_Phase = Phase.Update;
@@ -101,6 +119,8 @@ namespace UnityEngine
                 s_KeysPressed.Clear();
                 s_KeysDown.Clear();
                 s_KeysUp.Clear();
+                s_MouseButtons.Clear();
+                s_Wheel = s_WheelTurned = 0f;
             }
             Time.ResetClock();
             QuitRequested = false;

@@ -12,7 +12,8 @@
 // "events" gives a UnityEvent member of the node's components the persistent calls the editor would have set:
 // a call is { "target": path, "method": name[, "component": full type name][, "arg": fixed argument][, "object": path
 // of a GameObject passed as the argument, or its component of the parameter's type] }; without "arg" or "object"
-// the method gets the event's own value, or nothing.
+// the method gets the event's own value, or nothing. On a node with an EventTrigger, an event named after an
+// EventTriggerType ("PointerEnter", "BeginDrag", ...) is a trigger entry of that type with those calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -157,6 +158,14 @@ namespace UnityEngine
                 MemberInfo m = c.GetType().GetMember(name, Members).FirstOrDefault();
                 object value = m is FieldInfo ? ((FieldInfo)m).GetValue(c) : m is PropertyInfo ? ((PropertyInfo)m).GetValue(c, null) : null;
                 if ((target = value as Events.UnityEventBase) != null) break;
+            }
+            EventSystems.EventTrigger trigger = go.GetComponent<EventSystems.EventTrigger>();
+            EventSystems.EventTriggerType id;
+            if (target == null && trigger != null && Enum.TryParse(name, out id))
+            {
+                EventSystems.EventTrigger.Entry entry = new EventSystems.EventTrigger.Entry { eventID = id };
+                trigger.triggers.Add(entry);
+                target = entry.callback;
             }
             if (target == null)
             {

@@ -2,7 +2,6 @@ using System.IO;
 using Player;
 using UnityEngine;
 using Xunit;
-using zalroVex.UI.Pad;
 
 namespace zalroVexPro.Tests
 {
@@ -13,8 +12,7 @@ namespace zalroVexPro.Tests
         internal static Session OpenHelpPage()
         {
             Session session = StartTests.StartProgram();
-            Object.FindObjectOfType<TopMenuController>().OnClickTutorialButton(true);
-            session.RunFrames(2);
+            StartTests.Run(session, "send \"TopMenuUI(Clone)\" OnClickTutorialButton true", "frames 1");
             return session;
         }
 

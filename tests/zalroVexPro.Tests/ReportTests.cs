@@ -88,9 +88,8 @@ namespace zalroVexPro.Tests
             StartTests.Run(session, "click CameraAreaUI/CameraAreaParent/CameraArea_01/LeftOpen", "wait 0.5");
             GameObject row = SceneText.Find("HistoryListWindowSwing/Swings/Content").GetComponentsInChildren<HLSSwingData>()
                 .First(r => r.HitDateConfig == config).gameObject;
-            // The row hides its report box (HLSSwingData.Initialization shows it, then hides it again): its event is raised as a tick would.
-            row.GetComponent<HLSSwingData>().reportTog.onValueChanged.Invoke(true);
-            string prompt = StartTests.Run(session, "wait 0.5", "show IP_MessageBox2Button");
+            // The row hides its report box (HLSSwingData.Initialization shows it, then hides it again): its handler, as a tick calls it.
+            string prompt = StartTests.Run(session, "send \"" + SwingViewTests.RowPath(row) + "\" OnClickReport true", "wait 0.5", "show IP_MessageBox2Button");
             Assert.Contains("Make the report of this swing?", prompt);
             StartTests.Run(session, "click IP_MessageBox2Button/panel/OK");
             RunUntil(() => Report != null && Report.isActiveAndEnabled && Report.LeftpageList.Count > 0, "the report window shows its pages");

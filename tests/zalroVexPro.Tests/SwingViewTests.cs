@@ -5,7 +5,6 @@ using System.Linq;
 using Client.Utils;
 using Player;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using zalroVex.Data;
@@ -45,16 +44,28 @@ namespace zalroVexPro.Tests
             Assert.True(done(), what);
         }
 
-        // A click on one of the history rows, which share one name: the player's click, on that object.
         void Click(GameObject target)
         {
             Click(session, target);
         }
 
-        internal static void Click(Session session, GameObject target)
+        // A click on one of the rows of a list, which share one name: the player's click on its place among them.
+        internal static void Click(Session session, GameObject row)
         {
-            ExecuteEvents.ExecuteHierarchy(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-            session.RunFrames(1);
+            StartTests.Run(session, "click \"" + RowPath(row) + "\"");
+        }
+
+        // The path of a row: each name with its place among the active objects of that name where several share it.
+        internal static string RowPath(GameObject row)
+        {
+            string path = null;
+            for (Transform t = row.transform; t != null; t = t.parent)
+            {
+                IEnumerable<Transform> siblings = t.parent == null ? EngineHost.SceneRoots().Select(r => r.transform) : t.parent.Cast<Transform>();
+                List<Transform> named = siblings.Where(s => s.name == t.name && s.gameObject.activeInHierarchy).ToList();
+                path = t.name + (named.Count > 1 ? "[" + named.IndexOf(t) + "]" : "") + (path == null ? "" : "/" + path);
+            }
+            return path;
         }
 
         static People Figure(int index)
@@ -191,15 +202,14 @@ namespace zalroVexPro.Tests
             StartTests.Run(session, "set " + Left + "cameraUI/FaceOn on", "wait 1.5");
             Assert.Equal(ShowBodyEnum.AllBody, CameraMag.Instance.ShowBodyType);
 
-            // Orbit and zoom, as a drag and a pinch over the view hand them to the cameras.
+            // Orbit and zoom: a drag across the view, and the wheel turned over it.
+            const string View = "CameraAreaUI/CameraAreaParent/CameraArea_01/DragArea";
             Transform camera = CameraMag.Instance.Camera1.transform;
             Quaternion turned = camera.rotation;
-            CameraMag.Instance.UpdateDrag(new Vector2(40f, 0f));
-            session.RunFrames(2);
+            StartTests.Run(session, "drag " + View + " 0.3 0.7");
             Assert.NotEqual(turned, camera.rotation);
             float distance = CameraMag.Instance.Camera1Ctrl.CurrentDistance;
-            CameraMag.Instance.UpdatePinch(1f);
-            StartTests.Run(session, "wait 1");
+            StartTests.Run(session, "scroll " + View + " 10", "wait 1");
             Assert.True(CameraMag.Instance.Camera1Ctrl.CurrentDistance < distance);
 
             // The frozen ghost: a copy of the figure that stays where it was.
@@ -324,8 +334,7 @@ namespace zalroVexPro.Tests
         // The Swing page, whose tab the first commit hides (TopMenuController.Start): its own handler.
         void SwingPage()
         {
-            UnityEngine.Object.FindObjectOfType<TopMenuController>().OnClickSwingButton(true);
-            session.RunFrames(2);
+            StartTests.Run(session, "send \"TopMenuUI(Clone)\" OnClickSwingButton true", "frames 1");
         }
 
         // The hub streaming the recording and the sensors collecting, as the end of the calibration

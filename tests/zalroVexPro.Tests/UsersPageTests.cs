@@ -31,8 +31,7 @@ namespace zalroVexPro.Tests
         {
             Session session = StartTests.StartProgram();
             // The Users tab's own handler: TopMenuController.Start hides the tab, as written.
-            SceneText.Find("TopMenuUI").GetComponent<TopMenuController>().OnClickUsersButton(true);
-            StartTests.Run(session, "frames 1", "click SearchUI/AddUser",
+            StartTests.Run(session, "send \"TopMenuUI(Clone)\" OnClickUsersButton true", "click SearchUI/AddUser",
                 "type " + Editor + "FirstName/Input Anna", "type " + Editor + "LastName/Input Smith",
                 "type " + Editor + "Email/Input anna@users.example", "set " + Editor + "Gender/Female on",
                 "click " + Editor + "Age", "click PopWnd/Grid/3",
