@@ -32,7 +32,7 @@ namespace zalroVexPro.Tests
             run.RunUntil(() => UnityEngine.Object.FindObjectOfType<RadarMonitor>() != null, "the camera area has made the radar monitor");
             run.RunUntil(() => MainUIContext.Instance.currentPage == PageType.Review, "the top menu has opened its first page");
             // The Swing page, where the monitor takes shots (its tab is hidden as shipped; see SWINGVIEW's tests).
-            UnityEngine.Object.FindObjectOfType<TopMenuController>().OnClickSwingButton(true);
+            session.Execute("send \"TopMenuUI(Clone)\" OnClickSwingButton true");
             session.Execute("frames 2");
         }
 

@@ -298,12 +298,7 @@ namespace zalroVexPro.Tests
         // hidden at start; its handler is what a click on it calls.
         void OpenFromHelpPage(int item)
         {
-            program.Do(() =>
-            {
-                UnityEngine.Object.FindObjectOfType<TopMenuController>().OnClickTutorialButton(true);
-                return 0;
-            });
-            Run("frames 2", "click pageHelp/ContentPage/3", "frames 2", "click pageHelp/ContentPage/" + item);
+            Run("send \"TopMenuUI(Clone)\" OnClickTutorialButton true", "frames 2", "click pageHelp/ContentPage/3", "frames 2", "click pageHelp/ContentPage/" + item);
         }
 
         [Fact]

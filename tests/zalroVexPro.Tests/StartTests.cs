@@ -58,8 +58,7 @@ namespace zalroVexPro.Tests
         {
             const string Editor = "EditInfoUI/MainScrollView/";
             // The Users tab's own handler: TopMenuController.Start hides the tab, as written.
-            SceneText.Find("TopMenuUI").GetComponent<TopMenuController>().OnClickUsersButton(true);
-            Run(session, "frames 1", "click SearchUI/AddUser", "type " + Editor + "FirstName/Input " + firstName,
+            Run(session, "send \"TopMenuUI(Clone)\" OnClickUsersButton true", "click SearchUI/AddUser", "type " + Editor + "FirstName/Input " + firstName,
                 "type " + Editor + "Email/Input " + email, "type " + Editor + "BodyHeight/Input 170",
                 "type " + Editor + "BodyWingspan/Input 168", "click " + Editor + "Save");
             return DataManager.Instance.usersData.GetUserInfoByID(email);

@@ -53,7 +53,7 @@ namespace zalroVexPro.Tests
             // The Swing page (its tab is hidden at start), the 7 iron, the sensors collecting as the
             // calibration leaves them.
             run.Session.RunFrames(5);
-            UnityEngine.Object.FindObjectOfType<TopMenuController>().OnClickSwingButton(true);
+            run.Session.Execute("send \"TopMenuUI(Clone)\" OnClickSwingButton true");
             run.Session.RunFrames(2);
             DataManager.Instance.CurrentApplyUser.bagInfo.setCurrentClubByClubNum(7);
             SenserManager.Instance.StartSensors(EnmSenserAxisMode.Nine);

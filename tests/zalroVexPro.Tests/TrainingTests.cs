@@ -36,8 +36,7 @@ namespace zalroVexPro.Tests
             Environment.SetEnvironmentVariable("ZALROVEX_HUB_SENSORS", "1-18");
             Session session = StartTests.StartProgram();
             StartTests.AddStudent(session, "Bob", "bob@train.example");
-            UnityEngine.Object.FindObjectOfType<TopMenuController>().OnClickSwingButton(true);
-            StartTests.Run(session, "frames 3", "click PlayerUI/quickUI/User", "wait 1", "click \"PlayerSelect/panel/Grid/B_BOB__0001_Bob_bob@train.example\"", "wait 1",
+            StartTests.Run(session, "send \"TopMenuUI(Clone)\" OnClickSwingButton true", "frames 3", "click PlayerUI/quickUI/User", "wait 1", "click \"PlayerSelect/panel/Grid/B_BOB__0001_Bob_bob@train.example\"", "wait 1",
                 "click SenserStatusUI/offset/Connect", "click IP_HelpTips/okButtonGameObject");
             for (int i = 0; i < 150 && !HelpPageTests.Show(session, "SenserStatusUI/offset/grid/Club/ratioSprite").Contains("100%"); i++)
                 StartTests.Run(session, "wait 0.1");
