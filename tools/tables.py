@@ -487,8 +487,8 @@ GRAPH_CURVE = [
 # Graph: ID (= Type, the TableType the chart is selected by), Type, UnitType (GraphUnitEnum: 1 deg/s, 2 deg,
 # 3 mm), Sort, ShowMode (ChartShowMode: 1 body), GraphCurve IDs, XtitleCount, YtitleCount, MinyValueThreshold,
 # MaxyValueThresHold, TableName, TableNameKey. Types 10, 12 and 13 are the sway/thrust/lift bars (type 10
-# shows two of them), 14 the wrist bars; the Lite grade shows only type 1. The lists show the kinematic sequence
-# first, then the bars.
+# shows two of them), 14 the wrist bars (its curves in the bars' order: flexion, ulnar deviation, supination);
+# the Lite grade shows only type 1. The lists show the kinematic sequence first, then the bars.
 GRAPH = [
     (1, 1, 1, 1, 1, [7, 10, 9, 8], 4, 4, -3000.0, 3000.0, "Kinematic sequence", "TableGraph.Graph.1"),
     (2, 2, 1, 6, 1, [7, 10], 4, 4, -3000.0, 3000.0, "Pelvis and ribcage sequence", "TableGraph.Graph.2"),
@@ -503,7 +503,7 @@ GRAPH = [
     (11, 11, 2, 14, 1, [12], 4, 4, -180.0, 180.0, "Shoulders against ribcage turn", "TableGraph.Graph.11"),
     (12, 12, 3, 2, 1, [54, 55, 56], 4, 4, -500.0, 500.0, "Centre of mass sway, thrust and lift", "TableGraph.Graph.12"),
     (13, 13, 3, 5, 1, [23, 25, 24], 4, 4, -500.0, 500.0, "Ribcage sway, thrust and lift", "TableGraph.Graph.13"),
-    (14, 14, 2, 3, 1, [61, 62, 63], 4, 4, -180.0, 180.0, "Lead wrist", "TableGraph.Graph.14"),
+    (14, 14, 2, 3, 1, [63, 62, 61], 4, 4, -180.0, 180.0, "Lead wrist", "TableGraph.Graph.14"),
     (15, 15, 2, 15, 1, [5, 15, 16], 4, 4, -180.0, 180.0, "Pelvis rotation and tilts", "TableGraph.Graph.15"),
     (16, 16, 2, 16, 1, [6, 3, 4], 4, 4, -180.0, 180.0, "Ribcage rotation and tilts", "TableGraph.Graph.16"),
 ]

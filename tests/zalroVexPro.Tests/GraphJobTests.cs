@@ -168,6 +168,14 @@ namespace zalroVexPro.Tests
             string wrist = List + "SimpleVec_item0002/threeAxisGraphItem/";
             Assert.True(SceneText.Find(wrist + "offset_WristAngle").activeSelf);
             Assert.False(SceneText.Find(wrist + "offset_COM").activeSelf);
+            // Each wrist bar shows what the curve view's tile of its angle shows at that frame.
+            string[] bars = new[] { "FE", "UR", "SP" }.Select(bar => Label(wrist + "offset_WristAngle/wristItem/CurrentLabel_" + bar).text).ToArray();
+            StartTests.Run(session, "click GraphUI/menu/curveToggle", "wait 0.3");
+            Assert.Equal(frame, people.PlayCurrentIndex);
+            string tiles = string.Join(", ", Enumerable.Range(0, 3).Select(i => Label(List + "SimpleVec_item0002/titleGrid/YValueTile_" + i + "/valueLabel").text));
+            string[] angles = { "Flexion|Extension", "Ulnar deviation|Radial deviation", "Supination|Pronation" };
+            for (int i = 0; i < 3; i++)
+                Assert.Matches("(" + angles[i] + "): " + bars[i] + "(,|$)", tiles);
             session.Close();
         }
 

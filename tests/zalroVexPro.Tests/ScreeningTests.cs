@@ -154,6 +154,9 @@ namespace zalroVexPro.Tests
             Assert.Equal("Lead 15°", SideBend("ScreenReview", false).LeftMaxLabel.text);
             SwingViewTests.Click(session, Block("ScreenReview").eventButton.gameObject);
             RunUntil(() => Loaded(0, earlier), "the session's first step is replayed");
+            SwingClubData first = PeopleMag.Instance.G_PeopleList[0].CurrentSwingClubData;
+            Run("click PlayerUI/playerUI/Next");
+            RunUntil(() => PeopleMag.Instance.G_PeopleList[0].CurrentSwingClubData != first && Loaded(0, earlier), "Next replays its second step");
 
             Run("click TopMenuUI/rect_Anchor1/compareToggle", "frames 2", "set LeftActionUI/swingButtonUI/Swing on", "set LeftActionUI/swingButtonUI/Screen on", "frames 2");
             Pick(earlier, "CameraAreaUI/CameraAreaParent/CameraArea_01/LeftOpen");
@@ -162,6 +165,8 @@ namespace zalroVexPro.Tests
             Assert.Equal("Lead 25°", SideBend("ScreenCompare", true).LeftMaxLabel.text);
             SwingViewTests.Click(session, Block("ScreenCompare").eventButton.gameObject);
             RunUntil(() => Loaded(0, earlier) && Loaded(1, later), "both sessions are played side by side");
+            Run("click PlayerUI/playerUI/Next");
+            RunUntil(() => Loaded(0, earlier) && Loaded(1, later), "Next plays both second steps side by side");
         }
     }
 }

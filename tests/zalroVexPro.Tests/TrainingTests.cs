@@ -108,6 +108,12 @@ namespace zalroVexPro.Tests
             Run("click PlayerUI/quickUI/Train/TrainStop", "wait 1");
             Assert.Equal(PlayerTrainState.Stop, MainUIContext.Instance.PlayerTrainState);
             Assert.False(Circle.Instance.voice.gameObject.activeSelf);
+
+            // A second start keeps the ranges the fields show.
+            Run("click PlayerUI/quickUI/Train/TrainPlay", "wait 1");
+            Assert.Equal(PlayerTrainState.Play, MainUIContext.Instance.PlayerTrainState);
+            range = MainUIContext.Instance.TrainActionModel.GetRangeObject(TrainObjectState.Pelvis);
+            Assert.Equal(new[] { -50f, 20f }, new[] { range.minValue, range.maxValue });
         }
 
         [Fact]

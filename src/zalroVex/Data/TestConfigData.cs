@@ -8,7 +8,8 @@ namespace zalroVex.Data
     /// <summary>
     /// The mapping of one stored screening test: which test of the TestConfig table, for whom, when,
     /// its result and comment. A test lives in the folder &lt;yyyyMMddHHmmss&gt;_1_&lt;test id&gt;_test
-    /// under testdata/, with testMapping, SwingData/&lt;step&gt; (plain .hd, encrypted .hs) per step
+    /// under testdata/, with testMapping, SwingData/step_&lt;step&gt; (plain .hd, encrypted .hs) per step
+    /// (PeopleMag reads the step back from the digit after "step_")
     /// and TestGaugeData/&lt;test id&gt; (plain .txt, encrypted .ts).
     /// </summary>
     public class TestConfigData : Json_BasicInfo
@@ -36,12 +37,12 @@ namespace zalroVex.Data
 
         public string GetTestStepDataFileName(int step)
         {
-            return string.Format("{0}/{1}/{2}.hd", Utls.Utils.GetTestDataDirName(this), CommonVariable.SwingDataDirectory, step);
+            return string.Format("{0}/{1}/step_{2}.hd", Utls.Utils.GetTestDataDirName(this), CommonVariable.SwingDataDirectory, step);
         }
 
         public string GetEncryptTestStepDataFileName(int step)
         {
-            return string.Format("{0}/{1}/{2}.hs", Utls.Utils.GetTestDataDirName(this), CommonVariable.SwingDataDirectory, step);
+            return string.Format("{0}/{1}/step_{2}.hs", Utls.Utils.GetTestDataDirName(this), CommonVariable.SwingDataDirectory, step);
         }
 
         public string GetTestGaugeDataFileName()
