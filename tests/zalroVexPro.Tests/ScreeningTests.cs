@@ -25,7 +25,9 @@ namespace zalroVexPro.Tests
 
         public void Dispose()
         {
+            // The program ends, the hub's reader thread with it (see TrainingTests.Dispose).
             session.Close();
+            StartTests.EndProgram();
             Environment.CurrentDirectory = workingFolder;
         }
 

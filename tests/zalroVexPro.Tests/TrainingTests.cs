@@ -60,7 +60,11 @@ namespace zalroVexPro.Tests
 
         public void Dispose()
         {
+            // The program ends with its objects, the hub's port and reader thread with them: left streaming, the
+            // reader would go on calling into the sensor solver while the next test's program (its own
+            // application domain, for the sensor tests) sets that solver up.
             session.Close();
+            StartTests.EndProgram();
             Environment.CurrentDirectory = workingFolder;
         }
 
