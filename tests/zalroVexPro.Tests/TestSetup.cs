@@ -25,6 +25,13 @@ namespace zalroVexPro.Tests
             Environment.CurrentDirectory = EngineHost.DataFolder;
         }
 
+        // Runs as the test assembly loads, so the folders are set whichever class the random order takes first: a
+        // test that reads no path itself may still reach CommonVariable through the code it calls.
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Setup()
+        {
+        }
+
         public static string In(string name)
         {
             return Path.Combine(Folder, name);
@@ -45,5 +52,14 @@ namespace zalroVexPro.Tests
             }
             Directory.CreateDirectory(In("Data"));
         }
+    }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    // .NET Framework 4.8 has no such attribute; the compiler looks for it by name.
+    [AttributeUsage(AttributeTargets.Method)]
+    sealed class ModuleInitializerAttribute : Attribute
+    {
     }
 }
