@@ -10,26 +10,22 @@ namespace zalroVexPro.Tests
 {
     /// <summary>
     /// A temporary folder for the whole test run; the player's data folder is its Data child, so the
-    /// project's own paths (c:/zalroVex/..., dataPath/../zalroVex/...) land inside it too. Use it
-    /// before anything reads those paths: CommonVariable keeps the first value it computes.
+    /// project's own paths (c:/zalroVex/..., dataPath/../zalroVex/...) land inside it too. It is set up as the
+    /// test assembly loads, before anything reads those paths: CommonVariable keeps the first value it computes.
     /// </summary>
     static class TestData
     {
         public static readonly string Folder = Path.Combine(Path.GetTempPath(), "zalroVexPro.Tests." + Guid.NewGuid().ToString("N"));
 
-        static TestData()
+        // Runs as the test assembly loads, whichever class the random order takes first: a test that reads no
+        // path itself may still reach CommonVariable through the code it calls.
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Setup()
         {
             EngineHost.DataFolder = Path.Combine(Folder, "Data");
             Directory.CreateDirectory(EngineHost.DataFolder);
             // The player's working folder too, where the code's relative c:/... paths land.
             Environment.CurrentDirectory = EngineHost.DataFolder;
-        }
-
-        // Runs as the test assembly loads, so the folders are set whichever class the random order takes first: a
-        // test that reads no path itself may still reach CommonVariable through the code it calls.
-        [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void Setup()
-        {
         }
 
         public static string In(string name)
