@@ -335,7 +335,10 @@ STRING_MESSAGE = [
     (5050, "Switch on the hub and the sensors to update.", "请打开集线器和传感器以更新。"),
     # 5051: the web player's failed download (Review) and HelpTipsController (three-axis mode on an old hub).
     (5051, "The swing could not be downloaded, or the hub firmware is too old for this mode.", "挥杆下载失败，或集线器固件版本过低。"),
-    (5052, "Start the compass calibration?", "开始罗盘校准吗？"),
+    # 5052: the web player's failed download of the first swing (Compare) and RotationCaliController (the compass
+    # calibration asks before it starts); two buttons, which the calibration needs.
+    (5052, "The first swing could not be downloaded, or the compass calibration is ready: OK starts it.",
+     "第一个挥杆下载失败，或罗盘校准已就绪：确定开始校准。"),
     # 5053: the web player's failed download of the second swing (Compare) and SnapShotPDFController (a report of
     # that name exists); two buttons, the only kind the report's call shows.
     (5053, "The second swing could not be downloaded, or a report of this name is already on the Desktop: OK writes over it.",

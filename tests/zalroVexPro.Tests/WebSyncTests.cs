@@ -144,6 +144,12 @@ namespace zalroVexPro.Tests
             run.RunUntil(() => Requests("loadSwingData").Count == 3 && PeopleMag.Instance.G_PeopleList[1].CurrentSwingClubData != null, "both swings are downloaded");
             Assert.Equal(PageType.Compare, MainUIContext.Instance.currentPage);
             Assert.Equal(second.swingVersion.id, PeopleMag.Instance.G_PeopleList[1].CurrentSwingClubData.syncVersion.id);
+
+            // A first swing that the server lacks ends the Compare there, and the prompt says so.
+            session.Execute("send WebPlayerPlugin Compare nope-0001&" + second.swingVersion.id);
+            run.RunUntil(() => SceneText.Find("IP_MessageBox2Button/panel/text") != null, "the failed download is told");
+            Assert.StartsWith("The first swing could not be downloaded", SceneText.Find("IP_MessageBox2Button/panel/text").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(4, Requests("loadSwingData").Count);
         }
 
         [Fact]
