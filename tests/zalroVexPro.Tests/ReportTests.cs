@@ -66,7 +66,7 @@ namespace zalroVexPro.Tests
             DataManager.Instance.CurrentApplyUser.bagInfo.setCurrentClubByClubNum(7);
             HitConfigData config = DataManager.Instance.AsyncSaveSwingClubData(swing.hitData, keys, DataManager.Instance.CurrentApplyUser, "Report", "", "", "", "", null);
             ClientConfig.modelType = shown;
-            RunUntil(() => File.Exists(config.GetEncryptSwingDataFileName()), "the swing is saved");
+            RunUntil(() => DataManager.Instance.ReadSwingClubData(config) != null, "the swing is saved");
             if (radar)
             {
                 // As the save's callback keeps a FlightScope shot with the swing.

@@ -105,10 +105,11 @@ namespace zalroVexPro.Tests
             run.Session.Execute("wait 0.5");
             run.Session.Execute("type SimpleCommentUI/title Hub swing");
             run.Session.Execute("click SimpleCommentUI/OK");
+            // The file is written on the file thread: it reads back once the write is whole.
             HitConfigData saved = null;
+            SwingClubData read = null;
             run.RunUntil(() => (saved = DataManager.Instance.HitConfigDataList.FirstOrDefault(c => c.swingDescTitle == "Hub swing")) != null
-                && File.Exists(saved.GetEncryptSwingDataFileName()), "the swing is saved");
-            SwingClubData read = DataManager.Instance.ReadSwingClubData(saved);
+                && (read = DataManager.Instance.ReadSwingClubData(saved)) != null, "the swing is saved");
             Assert.Equal(count, read.hitData.Count);
             foreach (var peak in captured)
             {

@@ -100,7 +100,8 @@ namespace zalroVexPro.Tests
             player.bagInfo.setCurrentClubByClubNum(7);
             HitConfigData config = blank ? DataManager.Instance.AsyncSaveBlankData(frames, keys, player, title, "", "", "", "", null)
                 : DataManager.Instance.AsyncSaveSwingClubData(frames, keys, player, title, "", "", "", "", null);
-            RunUntil(() => File.Exists(blank ? config.GetEncryptBlankDataFileName() : config.GetEncryptSwingDataFileName()), "the capture is saved");
+            // Written on the file thread: the capture reads back once the write is whole.
+            RunUntil(() => (blank ? DataManager.Instance.ReadBlankClubData(config) : DataManager.Instance.ReadSwingClubData(config)) != null, "the capture is saved");
             return config;
         }
 
