@@ -105,7 +105,7 @@ namespace zalroVexPro.Tests
             bag.currentClubId = bag.clubs[0].uid;
             HitConfigData config = DataManager.Instance.AsyncSaveSwingClubData(Enumerable.Range(0, 3).Select(i => new HitData()).ToList(),
                 new System.Collections.Generic.Dictionary<HitState, int>(), DataManager.Instance.CurrentUser, "Range day", "", "1", "2", "3", null);
-            run.RunUntil(() => File.Exists(config.GetEncryptSwingDataFileName()), "the swing is saved");
+            run.RunUntil(() => DataManager.Instance.ReadSwingClubData(config) != null, "the swing is saved");
             // What the save's callback does once the swing's files are written, with the saved swing on the figure.
             PeopleMag.Instance.FirstPeople.CurrentHitConfigData = config;
             PeopleMag.Instance.GenerateSnapShotListCallback();

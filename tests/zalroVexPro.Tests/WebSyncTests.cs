@@ -74,7 +74,7 @@ namespace zalroVexPro.Tests
             List<HitData> frames = new List<HitData> { new HitData(), new HitData() };
             HitConfigData config = DataManager.Instance.AsyncSaveSwingClubData(frames, new Dictionary<HitState, int>(), DataManager.Instance.CurrentUser,
                 "Range day", "Driver, light fade", "1", "2", "3", null);
-            run.RunUntil(() => File.Exists(config.GetEncryptSwingDataFileName()), "the swing is saved");
+            run.RunUntil(() => DataManager.Instance.ReadSwingClubData(config) != null, "the swing is saved");
             return config;
         }
 
