@@ -402,6 +402,7 @@ public class BackupSensorStepsController : MonoSingleton<BackupSensorStepsContro
                 if (this.checkHubChannel && this.ChannelUsed == MonoSingleton<SenserManager>.Instance.currentSenserChannel)
                 {
                         Debug.Log("OnSenerChannelChange");
+                        this.pleaseCancel("CheckHubChannelTimeout");
                         this.hubChannelChanged = true;
                 }
         }
