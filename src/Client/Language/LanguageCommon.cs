@@ -122,6 +122,14 @@ namespace Client.Language
              {
                  return EnumClub.LW;
              }
+             if (getClubTextByEnum(EnumClub.Wedge).Equals(text))
+             {
+                 return EnumClub.Wedge;
+             }
+             if (getClubTextByEnum(EnumClub.Hybrid).Equals(text))
+             {
+                 return EnumClub.Hybrid;
+             }
              return EnumClub.Wood;
          }
         /// <summary>
@@ -157,27 +165,27 @@ namespace Client.Language
          /// <returns></returns>
              public static zalroVex.EnumFlex getEnumByFlexAcronymText(string text)
              {
-                 if (LocalLanguage.instance.GetValue("Common.Flex_Stiff", "Error Language!").Equals(text))
+                 if (getFlexAcronymTextByEnum(zalroVex.EnumFlex.Stiff).Equals(text))
                  {
                      return zalroVex.EnumFlex.Stiff;
                  }
-                 if (LocalLanguage.instance.GetValue("Common.Flex_ExtraStiff", "Error Language!").Equals(text))
+                 if (getFlexAcronymTextByEnum(zalroVex.EnumFlex.ExtraStiff).Equals(text))
                  {
                      return zalroVex.EnumFlex.ExtraStiff;
                  }
-                 if (LocalLanguage.instance.GetValue("Common.Flex_Senior", "Error Language!").Equals(text))
+                 if (getFlexAcronymTextByEnum(zalroVex.EnumFlex.Senior).Equals(text))
                  {
                      return zalroVex.EnumFlex.Senior;
                  }
-                 if (LocalLanguage.instance.GetValue("Common.Flex_Regular", "Error Language!").Equals(text))
+                 if (getFlexAcronymTextByEnum(zalroVex.EnumFlex.Regular).Equals(text))
                  {
                      return zalroVex.EnumFlex.Regular;
                  }
-                 if (LocalLanguage.instance.GetValue("Common.Flex_Ladies", "Error Language!").Equals(text))
+                 if (getFlexAcronymTextByEnum(zalroVex.EnumFlex.Ladies).Equals(text))
                  {
                      return zalroVex.EnumFlex.Ladies;
                  }
-                 if (LocalLanguage.instance.GetValue("Common.Flex_Japanclubs", "Error Language!").Equals(text))
+                 if (getFlexAcronymTextByEnum(zalroVex.EnumFlex.Japanclubs).Equals(text))
                  {
                      return zalroVex.EnumFlex.Japanclubs;
                  }
