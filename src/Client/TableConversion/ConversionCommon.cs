@@ -142,9 +142,14 @@ namespace Client.TableConversion
                 GZipInputStream aZIS = new GZipInputStream(File.OpenRead(path));
                 long aLength = 1024;
                 byte[] aBuffer = new byte[aLength];
-                aZIS.Read(aBuffer, 0, (int)aLength);
+                MemoryStream aMS = new MemoryStream();
+                int aRead;
+                while ((aRead = aZIS.Read(aBuffer, 0, (int)aLength)) > 0)
+                {
+                    aMS.Write(aBuffer, 0, aRead);
+                }
                 aZIS.Close();
-                return aBuffer;
+                return aMS.ToArray();
             }
             catch (System.Exception ex)
             {
