@@ -381,9 +381,10 @@ namespace Client.Utils
                         {
                             obj.windowObject.SetActive(true);
                         }
-                        // A window still in HIDING keeps its pending hide completion. For the
-                        // slide effects that completion is a timed callback, which later sets HIDE
-                        // and deactivates or destroys the window, undoing this show.
+                        // A window still in HIDING has its hide tween stopped, and its pending
+                        // hide completion is skipped once the state is no longer HIDING.
+                        obj.windowObject.GetComponent<RectTransform>().DOKill();
+                        obj.state = UI_STATE.SHOWING;
                         Common.StartCoroutine(showWindowObjectEffect(obj, type, isShadow, isNeenCloseShadow));
                     }
                     return obj.windowObject;
@@ -686,6 +687,9 @@ namespace Client.Utils
             }
             
             RectTransform rect = obj.windowObject.GetComponent<RectTransform>();
+            // A show tween still running is stopped, so its completion cannot mark the closing
+            // window SHOW.
+            rect.DOKill();
            
             if (obj.effect == SHOW_EFFECT.LEFTMOVEHIDE || obj.effect == SHOW_EFFECT.RIGHTMOVEHIDE||obj.effect==SHOW_EFFECT.MOSTLEFTMOVEHIDE|| obj.effect == SHOW_EFFECT.MOSTRIGHTMOVEHIDE)
             {
@@ -755,6 +759,10 @@ namespace Client.Utils
             if (objects.ContainsKey(type))
             {
                 WindowObject obj = objects[type];
+                if (obj.state != UI_STATE.HIDING)
+                {
+                    yield break;
+                }
                 if (obj.isDestroy)
                 {
                     obj.state = UI_STATE.HIDE;

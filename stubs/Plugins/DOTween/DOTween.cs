@@ -48,6 +48,14 @@ namespace DG.Tweening
             return new Tweener(target, duration, t => target.rotation = Quaternion.Slerp(start, end, t));
         }
 
+        /// <summary>
+        /// Stops the tweens running on the target; with complete they first jump to their end and complete.
+        /// </summary>
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return TweenRunner.Kill(target, complete);
+        }
+
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
             Color start = target.color;

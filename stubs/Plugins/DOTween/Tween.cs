@@ -23,6 +23,7 @@ namespace DG.Tweening
         // Set where the tween animates an engine object; the tween stops if that object is destroyed.
         internal UnityEngine.Object target;
         internal Action<float> apply;
+        internal bool killed;
 
         internal Tween(UnityEngine.Object target, float duration, Action<float> apply)
         {
@@ -37,7 +38,7 @@ namespace DG.Tweening
         /// </summary>
         internal bool Advance(float deltaTime)
         {
-            if (!ReferenceEquals(target, null) && target == null)
+            if (killed || (!ReferenceEquals(target, null) && target == null))
             {
                 return true;
             }
@@ -105,6 +106,25 @@ namespace DG.Tweening
                 runner = holder.AddComponent<TweenRunner>();
             }
             tweens.Add(tween);
+        }
+
+        internal static int Kill(UnityEngine.Object target, bool complete)
+        {
+            List<Tween> killing = tweens.FindAll(tween => !tween.killed && ReferenceEquals(tween.target, target));
+            foreach (Tween tween in killing)
+            {
+                if (complete)
+                {
+                    tween.apply(1f);
+                    if (tween.onComplete != null)
+                    {
+                        tween.onComplete();
+                    }
+                }
+                tween.killed = true;
+                tweens.Remove(tween);
+            }
+            return killing.Count;
         }
 
         private void Update()
