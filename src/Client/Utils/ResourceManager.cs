@@ -157,16 +157,26 @@ namespace Client.Utils {
                 // The file is marked as loading only after the async request starts, so callers
                 // arriving during the wait go to the retry path instead of loading twice.
                 loadingAssetBundle.Add( file );
-                yield return assetRequest;
-                loadingAssetBundle.Remove( file );
-                // Add throws if the key already exists. The loading list check above is what keeps
-                // a second load of the same file from reaching this line.
-                resourceList.Add( file, assetRequest.assetBundle );
-                param.param = assetRequest.assetBundle.mainAsset;
+                yield return StartCoroutine( FinishBundleLoad_impl( file, assetRequest ) );
+                if ( !resourceList.ContainsKey( file ) ) {
+                    yield break;
+                }
+                param.param = resourceList[file].mainAsset;
             } else {
                 // Without dynamic load this completes in the same frame through Resources.Load.
                 param.param = LoadResource( resourceName );
             }
+        }
+        private IEnumerator FinishBundleLoad_impl( string file, AssetBundleCreateRequest assetRequest ) {
+            yield return assetRequest;
+            loadingAssetBundle.Remove( file );
+            if ( assetRequest.assetBundle == null ) {
+                LogManager.GetInstance().error( "Resource not found." + file );
+                yield break;
+            }
+            // Add throws if the key already exists. The loading list check above is what keeps
+            // a second load of the same file from reaching this line.
+            resourceList.Add( file, assetRequest.assetBundle );
         }
 
         /// <summary>
