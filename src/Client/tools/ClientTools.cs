@@ -36,9 +36,16 @@ namespace client.tools
 				System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces ();
 			foreach(System.Net.NetworkInformation.NetworkInterface adapter in nics)
 			{
-				// Each pass overwrites the result, so the address returned is the one from the
-				// last adapter enumerated.
-				macAddr = adapter.GetPhysicalAddress ().ToString();
+				// The first adapter that is not loopback or tunnel and reports a physical
+				// address is the one returned.
+				if(adapter.NetworkInterfaceType == NetworkInterfaceType.Loopback ||
+				   adapter.NetworkInterfaceType == NetworkInterfaceType.Tunnel)
+					continue;
+				string addr = adapter.GetPhysicalAddress ().ToString();
+				if(string.IsNullOrEmpty(addr))
+					continue;
+				macAddr = addr;
+				break;
 			}
 			return macAddr;
 		}
