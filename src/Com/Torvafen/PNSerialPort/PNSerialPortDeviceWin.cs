@@ -189,7 +189,7 @@ namespace Com.Torvafen.PNSerialPort
         }
 
         /// <summary>
-        /// Closes before destroying. The handle field keeps its old value after destruction.
+        /// Closes before destroying. The handle field is cleared once destruction succeeds.
         /// </summary>
         public bool DestroyDevice()
         {
@@ -199,6 +199,10 @@ namespace Com.Torvafen.PNSerialPort
             {
                 bool boldestroy = DestroySerialPort(serialPortDevice);
                 MonoSingleton<LogManager>.Instance.error("Destroy device result:" + boldestroy);
+                if (boldestroy)
+                {
+                    serialPortDevice = UIntPtr.Zero;
+                }
                 return boldestroy;
             }
             return true;
