@@ -155,7 +155,7 @@ namespace Com.Torvafen.PNSerialPort
             {
                 return FRAME_VALIDATION_RESULT_NA;
             }
-            if (out_validLength == FRAME_VALIDATION_RESULT_INVALID || buffer[start + out_validLength - 1] != PNSerialPortFrame_Base.BYTE_FRAME_END)
+            if (out_validLength == FRAME_VALIDATION_RESULT_INVALID || out_validLength < MIN_FRAME_LENGTH || buffer[start + out_validLength - 1] != PNSerialPortFrame_Base.BYTE_FRAME_END)
             {
                 return FRAME_VALIDATION_RESULT_INVALID;
             }
