@@ -48,7 +48,8 @@ public class CountdownUI : MonoBehaviour
 			this.count = MIN_COUNT_DOWN_SECONDS;
 		}
 		// The coroutine is started by name so StopCountDown can stop it by the same string.
-		// Renaming the method breaks both calls.
+		// Renaming the method breaks every call that names it.
+		StopCoroutine ("CountDwon_impl");
 		StartCoroutine ("CountDwon_impl");
 	}
 
