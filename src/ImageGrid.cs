@@ -57,6 +57,8 @@ public class ImageGrid : BaseMeshEffect {
     /// </summary>
     private UIVertex[] getQua(Vector2 v1,Vector2 v2, Vector2 v3, Vector2 v4)
     {
+        Vector2 offset = gameObject.GetComponent<Image>().rectTransform.rect.min;
+        v1 += offset; v2 += offset; v3 += offset; v4 += offset;
         UIVertex[] uiVs = new UIVertex[4];
         uiVs[0] = new UIVertex() {
             position = v1,
