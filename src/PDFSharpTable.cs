@@ -90,9 +90,9 @@ public class PDFSharpTable : XForm
 			return;
 		}
 		XGraphics xGraphics = XGraphics.FromForm(xForm);
-		// i scales the x position and j the y position, so i acts as the column here although the
-		// bounds check treats it as the row.
-		xGraphics.DrawString(str, font, XBrushes.Black, new XRect(i * (double)childWidth, j * (double)childHeight, (double)childWidth, (double)childHeight), XStringFormat.TopLeft);
+		// j scales the x position and i the y position, so i acts as the row, as in the
+		// bounds check.
+		xGraphics.DrawString(str, font, XBrushes.Black, new XRect(j * (double)childWidth, i * (double)childHeight, (double)childWidth, (double)childHeight), XStringFormat.TopLeft);
 		xGraphics.Dispose();
 	}
 }
