@@ -1295,6 +1295,9 @@ public class People : MonoBehaviour {
     /// </summary>
     public void Play() {
         if ((hitDatas != null && hitDatas.Count > 1) || testBufferDatas.Count > 1) {
+            if (hitDatas == null || hitDatas.Count == 0) {
+                return;
+            }
             if (playerState == PlayerState.Pause && playCurrentIndex > 0) {
                 Continue();
             } else {
