@@ -1503,7 +1503,7 @@ public class PeopleMag : MonoSingleton<PeopleMag> {
                     break;
                 case FileTaskStatus.Failed:
                     // On a failed write, both models are cleared and prompt 5019 is shown.
-                    Client.Utils.Singleton<ApplicationUI>.Instance.openWindowObject(WINDOWOBJECT_TYPE.PROGRESSWINDOW, SHOW_EFFECT.NONE, true, false);
+                    Client.Utils.Singleton<ApplicationUI>.Instance.closeWindowObject(WINDOWOBJECT_TYPE.PROGRESSWINDOW, SHOW_EFFECT.NONE, true);
                     Clear();
                     Client.Utils.Singleton<PromptManager>.Instance.ShowPrompt(5019);
                     break;
@@ -1532,7 +1532,7 @@ public class PeopleMag : MonoSingleton<PeopleMag> {
                     }
                     break;
                 case FileTaskStatus.Failed:
-                    Client.Utils.Singleton<ApplicationUI>.Instance.openWindowObject(WINDOWOBJECT_TYPE.PROGRESSWINDOW, SHOW_EFFECT.NONE, true, false);
+                    Client.Utils.Singleton<ApplicationUI>.Instance.closeWindowObject(WINDOWOBJECT_TYPE.PROGRESSWINDOW, SHOW_EFFECT.NONE, true);
                     Clear();
                     Client.Utils.Singleton<PromptManager>.Instance.ShowPrompt(5019);
                     break;
