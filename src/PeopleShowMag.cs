@@ -27,7 +27,8 @@ public class RenderItem
     }
     public void GetOther()
     {
-        for (int i = 0; i < render.Count; i++)
+        int count = render.Count;
+        for (int i = 0; i < count; i++)
         {
             Renderer renderer = GameObject.Find(render[i].gameObject.name).GetComponent<Renderer>();
             render.Add(renderer);
@@ -689,6 +690,18 @@ public class PeopleShowMag :MonoSingleton<PeopleShowMag>
         }
         
     }
+    private Dictionary<string, RenderLine.RenderLogic> jointsLogics = new Dictionary<string, RenderLine.RenderLogic>();
+    private RenderLine.RenderLogic GetJointsLogic(SkeletonType type, int peopleIndex)
+    {
+        string key = type + "_" + peopleIndex;
+        RenderLine.RenderLogic logic;
+        if (!jointsLogics.TryGetValue(key, out logic))
+        {
+            logic = () => { RenderJointsline(type, peoples[peopleIndex]); };
+            jointsLogics.Add(key, logic);
+        }
+        return logic;
+    }
     public void ShowJointsLineClear()
     {
         renderLine[0].ClearAllLines();
@@ -760,7 +773,7 @@ public class PeopleShowMag :MonoSingleton<PeopleShowMag>
     {
         // The figure is looked up when the trail is drawn, not when this method is called, so the
         // latest peoples entry is used.
-        ShowJointsLine(ctrl, () => { RenderJointsline(SkeletonType.LeftForeArm, peoples[peopleIndex]); }, renderLine[peopleIndex]);
+        ShowJointsLine(ctrl, GetJointsLogic(SkeletonType.LeftForeArm, peopleIndex), renderLine[peopleIndex]);
     }
     /// <summary>
     /// 右手肘
@@ -769,7 +782,7 @@ public class PeopleShowMag :MonoSingleton<PeopleShowMag>
     /// <param name="peopleIndex"></param>
     public void ShowRightElbowJoints(bool ctrl, int peopleIndex)
     {
-        ShowJointsLine(ctrl, () => { RenderJointsline(SkeletonType.RightForeArm, peoples[peopleIndex]); }, renderLine[peopleIndex]);
+        ShowJointsLine(ctrl, GetJointsLogic(SkeletonType.RightForeArm, peopleIndex), renderLine[peopleIndex]);
     }
     /// <summary>
     /// 左手
@@ -778,7 +791,7 @@ public class PeopleShowMag :MonoSingleton<PeopleShowMag>
     /// <param name="peopleIndex"></param>
     public void ShowLeftHandJoints(bool ctrl, int peopleIndex)
     {
-        ShowJointsLine(ctrl, () => { RenderJointsline(SkeletonType.Club, peoples[peopleIndex]); }, renderLine[peopleIndex]);
+        ShowJointsLine(ctrl, GetJointsLogic(SkeletonType.Club, peopleIndex), renderLine[peopleIndex]);
     }
     /// <summary>
     /// 右手
@@ -787,7 +800,7 @@ public class PeopleShowMag :MonoSingleton<PeopleShowMag>
     /// <param name="peopleIndex"></param>
     public void ShowRightHandJoints(bool ctrl, int peopleIndex)
     {
-        ShowJointsLine(ctrl, () => { RenderJointsline(SkeletonType.Club, peoples[peopleIndex]); }, renderLine[peopleIndex]);
+        ShowJointsLine(ctrl, GetJointsLogic(SkeletonType.Club, peopleIndex), renderLine[peopleIndex]);
     }
     /// <summary>
     /// 左膝盖
@@ -796,7 +809,7 @@ public class PeopleShowMag :MonoSingleton<PeopleShowMag>
     /// <param name="peopleIndex"></param>
     public void ShowLeftNeekJoints(bool ctrl, int peopleIndex)
     {
-        ShowJointsLine(ctrl, () => { RenderJointsline(SkeletonType.LeftLeg, peoples[peopleIndex]); }, renderLine[peopleIndex]);
+        ShowJointsLine(ctrl, GetJointsLogic(SkeletonType.LeftLeg, peopleIndex), renderLine[peopleIndex]);
     }
     /// <summary>
     /// 右膝盖
@@ -805,21 +818,21 @@ public class PeopleShowMag :MonoSingleton<PeopleShowMag>
     /// <param name="peopleIndex"></param>
     public void ShowRightNeekJoints(bool ctrl, int peopleIndex)
     {
-        ShowJointsLine(ctrl, () => { RenderJointsline(SkeletonType.RightLeg, peoples[peopleIndex]); }, renderLine[peopleIndex]);
+        ShowJointsLine(ctrl, GetJointsLogic(SkeletonType.RightLeg, peopleIndex), renderLine[peopleIndex]);
     }
 
     public void ShowHipJoints(bool ctrl, int peopleIndex)
     {
-        ShowJointsLine(ctrl, () => { RenderJointsline(SkeletonType.Hips, peoples[peopleIndex]); }, renderLine[peopleIndex]);
+        ShowJointsLine(ctrl, GetJointsLogic(SkeletonType.Hips, peopleIndex), renderLine[peopleIndex]);
     }
 
     public void ShowrRightArmJoints(bool ctrl, int peopleIndex)
     {
-        ShowJointsLine(ctrl, () => { RenderJointsline(SkeletonType.RightArm, peoples[peopleIndex]); }, renderLine[peopleIndex]);
+        ShowJointsLine(ctrl, GetJointsLogic(SkeletonType.RightArm, peopleIndex), renderLine[peopleIndex]);
     }
     public void ShowrLeftArmJoints(bool ctrl, int peopleIndex)
     {
-        ShowJointsLine(ctrl, () => { RenderJointsline(SkeletonType.LeftArm, peoples[peopleIndex]); }, renderLine[peopleIndex]);
+        ShowJointsLine(ctrl, GetJointsLogic(SkeletonType.LeftArm, peopleIndex), renderLine[peopleIndex]);
     }
     #endregion
 
