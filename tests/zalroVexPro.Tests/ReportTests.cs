@@ -127,6 +127,21 @@ namespace zalroVexPro.Tests
         }
 
         [Fact]
+        public void ASwingWhoseFileCannotBeReadMakesNoReportAndGivesTheScreenBack()
+        {
+            HitConfigData config = SaveSwing(EnumModelType.FullBody);
+            File.Delete(config.GetSwingDataFileName());
+            File.Delete(config.GetEncryptSwingDataFileName());
+            StartTests.Run(session, "click CameraAreaUI/CameraAreaParent/CameraArea_01/LeftOpen", "wait 0.5");
+            GameObject row = SceneText.Find("HistoryListWindowSwing/Swings/Content").GetComponentsInChildren<HLSSwingData>()
+                .First(r => r.HitDateConfig == config).gameObject;
+            StartTests.Run(session, "send \"" + SwingViewTests.RowPath(row) + "\" OnClickReport true", "wait 0.5", "click IP_MessageBox2Button/panel/OK");
+            // The capture hid the main screen; the failed read gives it back, with no report window.
+            RunUntil(() => UnityEngine.Object.FindObjectOfType<MainUI>().anchor_Left.gameObject.activeSelf, "the screen comes back");
+            Assert.False(Report != null && Report.isActiveAndEnabled);
+        }
+
+        [Fact]
         public void TheChosenPagesAndCommentsAreWrittenToThePdf()
         {
             HitConfigData config = SaveSwing(EnumModelType.FullBody, radar: true);

@@ -101,7 +101,7 @@ namespace PritaTix.client
         /// <summary>
         /// isStart true hides the main UI, disables the orbit camera and points the canvas at the
         /// snapshot camera, so captures contain only the snapshot layout. false undoes each step
-        /// and hands the results to the report controller.
+        /// and hands the results, if any, to the report controller.
         /// </summary>
         void prepareSnapShotUI(bool isStart, Dictionary<string, string> dicValue)
         {
@@ -198,7 +198,7 @@ namespace PritaTix.client
                 rt.anchorMax = Vector2.one;
                 rt.anchoredPosition = Vector2.zero;
                 rt.sizeDelta = Vector2.zero;
-                if (snapShotPDFController)
+                if (snapShotPDFController && dicValue != null)
                 {
                     // Without loaded swing data the model type passed on is None.
                     if (swingClubData != null)
@@ -246,7 +246,7 @@ namespace PritaTix.client
         }
         /// <summary>
         /// Only a successful read whose name matches the current hit's plain or encrypted swing
-        /// file starts a capture. A failed read shows a prompt and leaves the snapshot UI in its
+        /// file starts a capture. A failed read shows a prompt and restores the UI from its
         /// capture state.
         /// </summary>
         public void OnSwingClubDataReaderEventStatus(string fname, FileDataType dtype, FileTaskStatus status, object data)
@@ -270,9 +270,9 @@ namespace PritaTix.client
                             swingClubData = swingData;
                             MonoSingleton<PeopleMag>.Instance.PlaySwingClubData_SnapShot(swingData);
                             MonoSingleton<SettingControlProcess>.Instance.RefreshSettingOptionByHistoryData(swingData.userInfo);
-                            // The capture starts only when the first person holds more than one
+                            // The capture starts only when the first person holds at least one
                             // hit record.
-                            if (MonoSingleton<PeopleMag>.Instance.G_PeopleList[0].HitDatas.Count > 1)
+                            if (MonoSingleton<PeopleMag>.Instance.G_PeopleList[0].HitDatas.Count > 0)
                             {
                                 StartCoroutine(PrepareSnapshot(swingData, MonoSingleton<PeopleMag>.Instance.G_PeopleList[0]));
                             }
@@ -281,6 +281,8 @@ namespace PritaTix.client
                         break;
                     case FileTaskStatus.Failed:
                         PromptManager.Instance.ShowPrompt(5018);
+                        prepareSnapShotUI(false, null);
+                        snapShotPDFController.OnClickColsePDFWin();
                         break;
                 }
             }
