@@ -63,8 +63,8 @@ namespace PritaTix.client
         {
             Debug.Log("接收到生成PDF命令" + Time.time);
 
-            // A null config is only logged. The title page falls back to placeholder text, but the
-            // radar page still reads config.radarType.
+            // A null config is only logged. The title page falls back to placeholder text, and the
+            // radar page is skipped.
             if (config == null)
             {
                 Debug.Log("HitDataConfig为空:" + Time.time);
@@ -73,11 +73,15 @@ namespace PritaTix.client
             configData = config;
             picRootDirPath = path;
             // Every picture index up to 31 is read later (the downswing page draws 28 to 31), so
-            // fewer than 32 captured paths ends generation before any page is built and the
-            // callback is never invoked.
-            if (SnapShotPDFController.picPath.Length <= 31)
+            // a missing captured path ends generation before any page is built and the
+            // callback receives false.
+            if (Array.IndexOf(SnapShotPDFController.picPath, null) >= 0)
             {
                 Debug.Log("图集不存在，或者不完整，无法生成PDF，请重新生成PDF");
+                if (ac != null)
+                {
+                    ac.Invoke(false, _fileName);
+                }
                 return;
             }
 
@@ -330,7 +334,7 @@ namespace PritaTix.client
                 {
                     // The radar page is added only for these two radar types. Any other type adds
                     // no page and uses no page number.
-                    if (config.radarType == RadarType.FilghtScope || config.radarType == RadarType.TrackMan)
+                    if (config != null && (config.radarType == RadarType.FilghtScope || config.radarType == RadarType.TrackMan))
                     {
                         PdfPage page_radarChart = pdfDocument.AddPage();
                         CreateNormalPage(page_radarChart, item.title, item.comment, (num++).ToString("00"));
