@@ -129,8 +129,8 @@ namespace PritaTix.client
         }
 
 		/// <summary>
-		/// Static, so paths from an earlier report stay in slots that the current snapshot folder
-		/// does not overwrite.
+		/// Static; every slot is cleared each time a snapshot folder is read, so only the current
+		/// report's paths remain.
 		/// </summary>
 		public static string[] picPath = new string[32];
 
@@ -392,6 +392,7 @@ namespace PritaTix.client
         /// </summary>
         /// <param name="path"></param>
         void getPicSavePath(string path) {
+            Array.Clear(picPath, 0, picPath.Length);
             if (!Directory.Exists(path)) {
                 return;
             }
