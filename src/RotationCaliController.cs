@@ -118,6 +118,8 @@ public class RotationCaliController : MonoBehaviour
     private void OnDestroy()
     {
         SenserManager.Instance.OnCalibrationCalculteFinished -= OnCalibrationCalculteFinished;
+        SenserManager.Instance.OnCalibrationProgressChanged -= OnCalibrationProgressChanged;
+        SenserManager.Instance.OnCalibrationStatusChanged -= OnCalibrationStatusChanged;
         ClientConfig.modelType = currentModeType;
         ClientConfig.wearMode = currWearMode;
         PNSerialPortSocket.Instance.OnPNSerialPortOpenResult -= PNSerialPortOpenResult;
