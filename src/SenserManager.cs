@@ -508,10 +508,6 @@ public class SenserManager : MonoSingleton<SenserManager>
                 if (senserStatusInfo.dataRatio < 0.6f)
                     return false;
             }
-            else
-            {
-                return false;
-            }
         }
 
         return true;
@@ -1580,6 +1576,11 @@ public class SenserManager : MonoSingleton<SenserManager>
                 }
                 cnt++;
 
+            }
+            if (cnt >= 200)
+            {
+                firmwareUploadResult = PNSerialPortSocket.FirmwareUploadStatus.DONE_ERROR;
+                yield break;
             }
             frame++;
         }
