@@ -58,10 +58,10 @@ public class SurfaceModel : MonoBehaviour
         model.transform.position = orign;
         model.transform.eulerAngles = QuaternionHelper.Quaternion2Euler(qua);
         model.transform.localScale = new Vector3(width, 1, width);
-        // One panel per 2 degrees: angle 45 lights 22 panels. An angle below 2 gives 0 and leaves
-        // the panels as they were.
-        int num = (int)(angle / 2);
-        if (num > 0)
+        // One panel per 2 degrees: angle 45 lights 22 panels. An angle below 2 gives 0 and hides
+        // every panel.
+        int num = Mathf.Max(0, (int)(angle / 2));
+        if (num >= 0)
         {
             for (int j = 0; j < 180; j++)
             {
