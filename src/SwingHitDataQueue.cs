@@ -1291,10 +1291,14 @@ public class SwingHitDataQueue {
         }
         // The result is a plain mean of the angles and of the axes, not a proper average of
         // rotations, so it only fits frames with similar axes.
+        if (relativeAngle.Count == 0)
+        {
+            return Quaternion.identity;
+        }
         relativeRotateAngle = relativeRotateAngle / relativeAngle.Count;
         relativeAxis = relativeAxis / relativeAngle.Count;
 
-        relativeQuat = Quaternion.AngleAxis(relativeRotateAngle, relativeAxis.normalized);
+        relativeQuat = Quaternion.AngleAxis(relativeRotateAngle * Mathf.Rad2Deg, relativeAxis.normalized);
 
         return relativeQuat;
     }
