@@ -136,5 +136,9 @@ public class SyncManager : Singleton<SyncManager>, UpdateComponent {
         {
             RemoveSyncObject(kv.Key);
         }
+        for (int i = 0; i < _addUpList.Count; i++) {
+            _freeTimeKey.Add(_addUpList[i].key);
+        }
+        _addUpList.Clear();
     }
 }
