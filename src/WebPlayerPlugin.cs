@@ -138,6 +138,10 @@ public class WebPlayerPlugin : MonoSingleton<WebPlayerPlugin>
 					yield break;
 				}
 
+				if (ids.Length < 2) {
+					ApplicationUI.Instance.closeWindowObject (WINDOWOBJECT_TYPE.PROGRESSWINDOW_START, SHOW_EFFECT.ZOOM, true);
+					yield break;
+				}
 				CoroutineParam param1 = new CoroutineParam ();
 				yield return SwingDataDownLoad_impl (2, DOWNURL, ids [1], OnDownLoadFinished, param1);
 
@@ -314,6 +318,8 @@ public class WebPlayerPlugin : MonoSingleton<WebPlayerPlugin>
 					} else {
 						resultparam.param = -2;	
 					}
+				} else {
+					resultparam.param = -2;
 				}
 			} else {
 				resultparam.param = -1;	

@@ -150,6 +150,9 @@ namespace zalroVexPro.Tests
             run.RunUntil(() => SceneText.Find("IP_MessageBox2Button/panel/text") != null, "the failed download is told");
             Assert.StartsWith("The first swing could not be downloaded", SceneText.Find("IP_MessageBox2Button/panel/text").GetComponent<UnityEngine.UI.Text>().text);
             Assert.Equal(4, Requests("loadSwingData").Count);
+            // A single id is downloaded alone, and the progress window closes.
+            session.Execute("send WebPlayerPlugin Compare " + first.swingVersion.id);
+            run.RunUntil(() => Requests("loadSwingData").Count == 5 && SceneText.Find("ProgressbarUI_WindowStart") == null, "the one swing is downloaded");
         }
 
         [Fact]
