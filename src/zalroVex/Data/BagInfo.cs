@@ -164,13 +164,13 @@ namespace zalroVex.Data
 
         public int GetCurrentClubNum()
         {
-            // Only an empty id returns -1. An id that matches no club makes GetClubByID return
-            // null.
+            // An empty id, or an id that matches no club, returns -1.
             if (this.currentClubId == string.Empty)
             {
                 return -1;
             }
-            return this.GetClubByID(this.currentClubId).clubNum;
+            ClubInfo club = this.GetClubByID(this.currentClubId);
+            return club == null ? -1 : club.clubNum;
         }
 
         // 设置当前球杆的ID
@@ -230,7 +230,8 @@ namespace zalroVex.Data
             }
             // Uses ClubName, not Name, so the result can differ from what setCurrentClubByName
             // matches on.
-            return this.getCurrentLanguage_ClubName(this.GetClubByID(this.currentClubId).ClubName);
+            ClubInfo club = this.GetClubByID(this.currentClubId);
+            return club == null ? string.Empty : this.getCurrentLanguage_ClubName(club.ClubName);
         }
 
         /// <summary>
@@ -243,7 +244,8 @@ namespace zalroVex.Data
             {
                 return string.Empty;
             }
-            return this.GetClubByID(this.currentClubId).ClubName;
+            ClubInfo club = this.GetClubByID(this.currentClubId);
+            return club == null ? string.Empty : club.ClubName;
         }
 
         /// <summary>
