@@ -290,8 +290,8 @@ namespace zalroVex.Data
             // 大于peakIndex的点用二次曲线进行插值。 并且将这些点全部存起来。
             List<Vector3> hand2MainBoardDirctionList = new List<Vector3>();
             // Sampling every half frame puts two entries in the list per frame. The frame loop
-            // below takes one entry per frame starting at peakIndex + 0.5, so only the early part
-            // of the list is read.
+            // below reads the entry at each whole frame, skipping the half-frame entries between
+            // them.
             float count = peakIndex + InterpolationInterval;
             while (count < endPos)
             {
@@ -309,7 +309,7 @@ namespace zalroVex.Data
 
             Vector3 mainBoardTmpDirection, hand2MainBoardTmpDirection;
             Quaternion quaternion = Quaternion.identity;
-            int posEnd = 0;
+            int posEnd = 1;
 
             for (int j = peakIndex + 1; j < endPos; j++)
             {
@@ -319,7 +319,7 @@ namespace zalroVex.Data
                 quaternion = Quaternion.FromToRotation(mainBoardTmpDirection.normalized, hand2MainBoardTmpDirection.normalized);
                 hitData[j].skeletonsData[21].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[j].skeletonsData[21].rotation));
 
-                posEnd++;
+                posEnd += 2;
             }
 
             // Frames past endPos get the last correction rotation unchanged. This keeps them
@@ -410,7 +410,7 @@ namespace zalroVex.Data
 
             Vector3 mainBoardTmpDirection, hand2MainBoardTmpDirection;
             Quaternion quaternion = Quaternion.identity;
-            int posEnd = 0;
+            int posEnd = 1;
 
             for (int j = peakIndex + 1; j < endPos; j++)
             {
@@ -421,7 +421,7 @@ namespace zalroVex.Data
 
                 quaternion = Quaternion.FromToRotation(mainBoardTmpDirection, hand2MainBoardTmpDirection);
                 hitData[j].skeletonsData[21].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[j].skeletonsData[21].rotation));
-                posEnd += 1;
+                posEnd += 2;
             }
 
             for (int k = endPos; k < hitData.Count; k++)
@@ -537,8 +537,8 @@ namespace zalroVex.Data
             for (int i = peakIndex + 1; i < endPos; i++)
             {
                 // Two targets per frame: the midpoint with the previous frame, then the frame
-                // itself. indexTmp advances by one per frame, so frame peakIndex+1 uses the first
-                // midpoint.
+                // itself. indexTmp advances by two per frame, so frame peakIndex+1 uses its own
+                // entry.
                 var tmp = (TransTmpHitDirction[i] + TransTmpHitDirction[i - 1]) / 2f;
                 TransBzList.Add(tmp.normalized);
                 TransBzList.Add(TransTmpHitDirction[i].normalized);
@@ -552,7 +552,7 @@ namespace zalroVex.Data
 
             Vector3 mainBoardTmpDirection, hand2MainBoardTmpDirection;
             Quaternion quaternion = Quaternion.identity;
-            int indexTmp = 0;
+            int indexTmp = 1;
 
             Vector3 offset = Vector3.zero;
             Vector3 clubPosition;
@@ -575,7 +575,7 @@ namespace zalroVex.Data
                 // reused for the frames after endPos.
                 SwingHitDataQueue.adjustIKSwingDataByClubPosition(hitData[i], userInfo, clubPosition);
 
-                indexTmp++;
+                indexTmp += 2;
             }
 
             for (int k = endPos; k < hitData.Count; k++)
@@ -678,7 +678,7 @@ namespace zalroVex.Data
 
             Vector3 mainBoardTmpDirection, hand2MainBoardTmpDirection;
             Quaternion quaternion = Quaternion.identity;
-            int posEnd = 0;
+            int posEnd = 1;
 
             for (int i = peakIndex + 1; i < endPos; i++)
             {
@@ -688,7 +688,7 @@ namespace zalroVex.Data
                 quaternion = Quaternion.FromToRotation(mainBoardTmpDirection.normalized, hand2MainBoardTmpDirection.normalized);
                 hitData[i].skeletonsData[21].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[i].skeletonsData[21].rotation));
 
-                posEnd++;
+                posEnd += 2;
             }
 
             for (int k = endPos; k < hitData.Count; k++)
@@ -831,7 +831,7 @@ namespace zalroVex.Data
             Vector3 offset = new Vector3();
             Vector3 mainBoardTmpDirection, hand2MainBoardTmpDirection;
             Quaternion quaternion = Quaternion.identity;
-            int posEnd = 0;
+            int posEnd = 1;
 
             for (int j = peakIndex + 1; j < endPos; j++)
             {
@@ -846,7 +846,7 @@ namespace zalroVex.Data
                 quaternion = Quaternion.FromToRotation(mainBoardTmpDirection.normalized, hand2MainBoardTmpDirection.normalized);
                 hitData[j].skeletonsData[21].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[j].skeletonsData[21].rotation));
 
-                posEnd++;
+                posEnd += 2;
             }
 
             for (int k = endPos; k < hitData.Count; k++)
