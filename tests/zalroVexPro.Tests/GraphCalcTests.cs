@@ -90,6 +90,14 @@ namespace zalroVexPro.Tests
             Assert.False(GraphCommon.filtGraphDataToSwingClubData(Graph(1), swing));
             swing.modelType = EnumModelType.FullBody;
             Assert.False(GraphCommon.filtGraphDataToSwingClubData(Graph(10), swing));
+
+            // A zoom passes over the curves that the swing's model type left out.
+            swing.modelType = EnumModelType.KinematicSequence;
+            GraphCalcData shoulders = new GraphCalcData(Graph(9));
+            shoulders.UpdateGraph(swing);
+            Assert.InRange(shoulders.YRangeValuesDic.Count, 1, Graph(9).GraphCurve.Count - 1);
+            shoulders.CutOutData(0.25f, 0.5f);
+            Assert.Equal(shoulders.YValuesDic.Count, shoulders.YRangeValuesDic.Count);
         }
 
         // The P4 (top) and P7 (impact) windows are 2 x range frames round the position, shifted back from the end.

@@ -390,13 +390,17 @@ namespace zalroVex.Graph
             if (this.graphData != null)
             {
                 // Walks the table's curve list rather than the filtered dictionary. A curve
-                // skipped in UpdateGraph has no entry, and the lookup below would throw.
+                // skipped in UpdateGraph has no entry and is passed over below.
                 for (int i = 0; i < this.graphData.GraphCurve.Count; i++)
                 {
                     MT_Data_GraphCurve graphCurve = TableManager.Instance.TableGraphCurve.GetElement(this.graphData.GraphCurve[i]);
                     HandleType handleType = (HandleType)(graphCurve.Type);
                    
-                    float[] values = yCutOutValuesDic_tmp[handleType];
+                    float[] values;
+                    if (!yCutOutValuesDic_tmp.TryGetValue(handleType, out values))
+                    {
+                        continue;
+                    }
 
                     float maxValue = values.GetMaxValue();
                     if (maxValue > maxyValue_calc)

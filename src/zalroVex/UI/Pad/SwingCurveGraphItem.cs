@@ -725,8 +725,11 @@ namespace zalroVex.UI.Pad
                         var mode = Client.TableConversion.TableManager.Instance.TableGraphCurve.GetElement(graphData.GraphCurve[i]);
                         HandleType type = (HandleType)mode.Type;
 
-                        // Every curve listed in graphData must have a cropped series, otherwise
-                        // this lookup throws.
+                        // A listed curve with no cropped series is passed over.
+                        if (!pYValuesDic.ContainsKey(type))
+                        {
+                            continue;
+                        }
                         var yValues = pYValuesDic[type];
                         float maxV = Extend.GetMaxValue(yValues);
                         if (maxV > max)
