@@ -108,9 +108,8 @@ namespace zalroVex.Graph
             {
                 CoroutineParam resultParam = new CoroutineParam();
                 yield return (object)this.LoadCoordinateTexture(inargs.gridType, inargs.graphData, resultParam);
-                // resultParam was just created, so this test is never true. The load branch always
-                // reports Success, even if the cache file could not be read.
-                if (resultParam == null)
+                // The load helper leaves param null when the cache file could not be read.
+                if (resultParam.param == null)
                     this.state = GraphShotState.Fail;
                 else
                 {
@@ -245,8 +244,8 @@ namespace zalroVex.Graph
             // The size given here is only a placeholder; LoadImage resizes the texture to the
             // stored PNG.
             Texture2D texture = new Texture2D((int)textureSize.x, (int)textureSize.y, TextureFormat.ARGB32, false);
-            texture.LoadImage(bytes);
-            param.param = (object)texture;
+            if (bytes != null && texture.LoadImage(bytes))
+                param.param = (object)texture;
             yield break;
         }
 
@@ -304,8 +303,8 @@ namespace zalroVex.Graph
             byte[] bytes = FileHelper.GetNormalBuffer(fileName);
             Vector2 textureSize = GraphCommon.GetRenderTextureSize(type);
             Texture2D texture = new Texture2D((int)textureSize.x, (int)textureSize.y, TextureFormat.ARGB32, false);
-            texture.LoadImage(bytes);
-            param.param = (object)texture;
+            if (bytes != null && texture.LoadImage(bytes))
+                param.param = (object)texture;
             yield break;
         }
 
