@@ -32,10 +32,10 @@ namespace zalroVex.Graph
 
             //Calculate surface normals
             Vector3 side1 = vertices[2] - vertices[0];
-            // The normal is the cross product of (v2 - v0) and (v1 - v0), taken in that order.
+            // The normal is the cross product of (v1 - v0) and (v2 - v0), taken in that order.
             // Swapping the two sides flips it. Collinear points give a zero normal.
             Vector3 side2 = vertices[1] - vertices[0];
-            Vector3 normal = Vector3.Cross(side1, side2).normalized;
+            Vector3 normal = Vector3.Cross(side2, side1).normalized;
             Vector3[] normals = { normal, normal, normal };
 
             // Explicit normals are set instead of calling RecalculateNormals, so that all three
