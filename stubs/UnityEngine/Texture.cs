@@ -149,5 +149,7 @@ namespace UnityEngine
         public static RenderTexture active { get; set; }
 
         public bool Create() { return true; }
+
+        public void Release() { }
     }
 }

@@ -76,6 +76,11 @@ namespace zalroVex.Graph
 		
 		void OnDestroy()
 		{
+			if (renderTex != null)
+			{
+				renderTex.Release();
+				UnityEngine.Object.Destroy(renderTex);
+			}
 			renderTex = null;
 			texture = null;
 			Destroy();
@@ -126,7 +131,12 @@ namespace zalroVex.Graph
 			_pixelWidth = renderTexWidht;
 			_pixelHeight = TextureSize.y;
 
-            // Replaces renderTex on every call; the previous texture is not released here.
+            // Replaces renderTex on every call; the previous texture is released first.
+            if (renderTex != null)
+            {
+                renderTex.Release();
+                UnityEngine.Object.Destroy(renderTex);
+            }
             renderTex = new RenderTexture((int)renderTexWidht, (int)renderTexHeight, 1);
             renderTex.antiAliasing = 8;
             Cam.targetTexture = renderTex;
