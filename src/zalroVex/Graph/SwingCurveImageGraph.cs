@@ -151,9 +151,9 @@ namespace zalroVex.Graph
 			Cam.targetTexture = renderTex;
 			Cam.Render();
 			RenderTexture.active = renderTex;
-			// Reads a band _pixelHeight tall whose bottom edge is at renderTexHeight -
-			// _pixelHeight in the render texture, then writes it at the bottom-left of the shot.
-			shot.ReadPixels(new Rect(0, renderTexHeight - _pixelHeight, _pixelWidth, _pixelHeight), 0, 0);
+			// Reads the band _pixelHeight tall at the bottom of the render texture, where the
+			// graph is drawn, then writes it at the bottom-left of the shot.
+			shot.ReadPixels(new Rect(0, 0, _pixelWidth, _pixelHeight), 0, 0);
             shot.Apply();
 
 			return shot;
