@@ -94,6 +94,11 @@ namespace zalroVex.Graph
 
 		void OnDestroy()
 		{
+			if (renderTex != null)
+			{
+				renderTex.Release();
+				Destroy(renderTex);
+			}
 			renderTex = null;
 			Destroy();			
 		}
@@ -135,6 +140,11 @@ namespace zalroVex.Graph
 			YAxisLenght = Vector3.Distance(YAxisEndPoint, origin);
 			XAxisLenght = Vector3.Distance(XAxisEndPoint, origin);
 			
+            if (renderTex != null)
+            {
+                renderTex.Release();
+                Destroy(renderTex);
+            }
             renderTex = new RenderTexture((int)TextureSize.x, (int)TextureSize.y, 1);
             renderTex.antiAliasing = 8;
             Cam.targetTexture = renderTex;
