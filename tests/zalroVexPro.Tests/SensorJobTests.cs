@@ -262,6 +262,12 @@ namespace zalroVexPro.Tests
             OpenCalibrationTips();
             Run("click IP_HelpTips/QuickCalibrationBtn", "wait 1");
             Assert.Equal("Step 1 of 3", Shows("CalibrateWindow/stepText"));
+            // Closed during the countdown, the window captures nothing.
+            Run("click CalibrateWindow/CalibrateButton", "click CalibrateWindow/Close", "wait 8");
+            Assert.False(Shown("Countdown"));
+            Assert.Equal(0f, program.Do(() => SenserManager.Instance.calibrationProgress));
+            OpenCalibrationTips();
+            Run("click IP_HelpTips/QuickCalibrationBtn", "wait 1");
 
             // By hand: the first pose starts on the button, after the countdown.
             Run("click CalibrateWindow/CalibrateButton");

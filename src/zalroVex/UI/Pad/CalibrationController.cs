@@ -200,6 +200,7 @@ namespace zalroVex.UI.Pad
             {
                 // 断开连接了
                 CalibrationStep =1;
+                _calibrationStatus = CalibrationStatus.None;
                 _calibrationPercent = 0;
                 // Any state other than Connect ends the run and resets the step, so the next open
                 // starts from pose 1.
@@ -218,6 +219,7 @@ namespace zalroVex.UI.Pad
             _calibrationPercent = 0;
             // The status is set to None first, so late progress events are ignored.
             SenserManager.Instance.CancelCalibration();
+            ApplicationUI.Instance.closeWindowObject(WINDOWOBJECT_TYPE.COUNTDOWN, SHOW_EFFECT.NONE, true);
 
 
             // This check runs before the reset to 1 below, so it only matters if the step was
@@ -239,17 +241,19 @@ namespace zalroVex.UI.Pad
         /// </summary>
         public void OnClickStartButton()
         {
-            // Closing the panel and showing a prompt does not return, so the calibration coroutine
-            // below still starts.
+            // Closing the panel and showing a prompt returns, so the calibration coroutine
+            // below does not start.
             if (SenserManager.Instance.currentConnectionStatus == EnumConnectionStatus.Unconnect)
             {
                 ClosePanel();
                 PromptManager.Instance.ShowPrompt(5010);
+                return;
             }
             else if (!SenserManager.Instance.readyForCalibration()&& testForCheckBeforeCalibration)
             {
                 ClosePanel();
                 PromptManager.Instance.ShowPrompt(5028);
+                return;
             }
 
             Common.StartCoroutine(StartCalibrate_impl());
@@ -386,6 +390,8 @@ namespace zalroVex.UI.Pad
         /// </summary>
         IEnumerator OnClibrateReadWaitEnd(object o)
         {
+            if (_calibrationStatus != CalibrationStatus.Ready)
+                yield break;
             // 读秒3秒
             TimeCallManager.GetInstance().addTimeCall(CalibrationController.WAIT_FOR_CALIBRATION_READY, OnClibrateReadEnd, null);
 
@@ -396,6 +402,8 @@ namespace zalroVex.UI.Pad
 
         IEnumerator OnClibrateReadEnd(object o)
         {
+            if (_calibrationStatus != CalibrationStatus.Ready)
+                yield break;
             CalibrateReadEnd();
             yield break;
         } 
