@@ -40,6 +40,7 @@ namespace zalroVex.UI.Pad {
         private float PinchDis = 0f;
         private Vector2 DragDelVector = Vector2.zero;
         private int key = -1;
+        private RIGHTUIMOVESTATE currentMoveState;
 
         /// <summary>
         /// All listeners are registered in Awake, so they receive events even while this object is
@@ -435,6 +436,7 @@ namespace zalroVex.UI.Pad {
         }
 
         void OnShowModeChange(RIGHTUIMOVESTATE state) {
+            currentMoveState = state;
             StartCoroutine(changeShowMode(state));
         }
 
@@ -871,9 +873,9 @@ namespace zalroVex.UI.Pad {
         }
 
         /// <summary>
-        /// Resizes the camera area after the right panel changes show mode. The state argument is a
-        /// value copy captured when the coroutine starts, so each wait loop tests that captured
-        /// value on every 0.1 second tick. While it waits, the EXTEND/LAYOUT_1 and MINI branches
+        /// Resizes the camera area after the right panel changes show mode. Each wait loop tests
+        /// the latest move state received by OnShowModeChange on every 0.1 second tick. While it
+        /// waits, the EXTEND/LAYOUT_1 and MINI branches
         /// recompute the hand camera rects on each tick.
         /// </summary>
         public IEnumerator changeShowMode(RIGHTUIMOVESTATE state) {
@@ -885,9 +887,9 @@ namespace zalroVex.UI.Pad {
                     break;
                 case RIGHTSHOWMODE.EXTEND:
                     if (_rightLayoutEnum == RIGHTLAYOUTENUM.LAYOUT_1) {
-                        // This waits until the captured move state equals END. Only after that are
+                        // This waits until the latest move state equals END. Only after that are
                         // the anchor and camera mode applied.
-                        while (state != RIGHTUIMOVESTATE.END) {
+                        while (currentMoveState != RIGHTUIMOVESTATE.END) {
                             yield return new WaitForSeconds(0.1f);
                             CalculateCameraRectByImage();
                         }
@@ -900,7 +902,7 @@ namespace zalroVex.UI.Pad {
                             CameraMag.Instance.Double();
                         }
                     } else if (_rightLayoutEnum == RIGHTLAYOUTENUM.LAYOUT_2) {
-                        while (state != RIGHTUIMOVESTATE.END) {
+                        while (currentMoveState != RIGHTUIMOVESTATE.END) {
                             yield return new WaitForSeconds(0.1f);
                         }
 
@@ -915,7 +917,10 @@ namespace zalroVex.UI.Pad {
                     break;
                 case RIGHTSHOWMODE.MINI:
                     // MINI waits for START rather than END, unlike the EXTEND branches above.
-                    while (state != RIGHTUIMOVESTATE.START) {
+                    if (state != RIGHTUIMOVESTATE.START) {
+                        yield break;
+                    }
+                    while (currentMoveState != RIGHTUIMOVESTATE.START) {
                         yield return new WaitForSeconds(0.1f);
                         CalculateCameraRectByImage();
                     }
