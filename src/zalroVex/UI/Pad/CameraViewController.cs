@@ -63,8 +63,8 @@ namespace zalroVex.UI.Pad
 			{
 				offset.SetActive(false);
 			}
-			// This runs after the branch above, so the panel ends up active on every page change,
-			// since SwitchHandModel sets it active again.
+			// This runs after the branch above. SwitchHandModel only sets the panel active again on
+			// the Swing, Review and Compare pages.
 			SwitchHandModel();
 		}
 
@@ -103,7 +103,12 @@ namespace zalroVex.UI.Pad
 				this.HandModel.transform.FindChild("icon").gameObject.GetComponent<Image>().color = Color.gray;
 				this.HandModel.transform.FindChild("icon").gameObject.GetComponent<UISkinColor>().enabled = false;
 			}
-			offset.SetActive(true);
+			if (MainUIContext.Instance.currentPage == PageType.Review
+                || MainUIContext.Instance.currentPage == PageType.Swing
+                || MainUIContext.Instance.currentPage == PageType.Compare)
+			{
+				offset.SetActive(true);
+			}
             SetToggleHighlightColor();
 		}
 
