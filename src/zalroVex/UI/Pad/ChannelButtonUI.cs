@@ -244,13 +244,17 @@ namespace zalroVex.UI.Pad
                                 {
                                     channelText = "none";
                                     channelColor = new Color32(197, 197, 197, 255);
-                                    // An unknown channel clears the selection with -1.
+                                    // An unknown channel keeps the selection index and shows "None" in the caption.
                                     if (dropdown.value != -1)
                                     {
-                                        dropdown.value = -1;
+                                        dropdown.captionText.text = "None";
                                     }
                                 }
 
+            if (currentChannel != EnumSenserChannel.C_UNKNOW)
+            {
+                dropdown.RefreshShownValue();
+            }
             // An unmatched channel keeps the empty text and clear colour.
             this.SetSpriteColor(channelColor);
             this.SetChannelText(channelText);
