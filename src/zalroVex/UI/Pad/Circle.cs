@@ -320,19 +320,19 @@ namespace zalroVex.UI.Pad
 		private void OnCurrentApplyUserChange()
 		{
 			// This sets the zero line and the ring scale for handedness without waiting for a
-			// training state change. The scale here is the opposite of the scale ShowBoundaryLine
+			// training state change. The scale here is the same as the scale ShowBoundaryLine
 			// sets for the same hand.
 			if (!DataManager.Instance.usersData.CurrentApplyUser.userBaseInfo.grasp_ClubeStyle)
 			{
 				zeroLineLight.transform.localPosition = new Vector3(-4.345f, 0, 0);
 				zeroLineDark.transform.localPosition = new Vector3(-4.345f, 0, 0);
-				cubePos.localScale = new Vector3(1, 1, 1);
+				cubePos.localScale = new Vector3(-1, 1, 1);
 			}
 			else
 			{
 				zeroLineDark.transform.localPosition = new Vector3(4.345f, 0, 0);
 				zeroLineLight.transform.localPosition = new Vector3(4.345f, 0, 0);
-				cubePos.localScale = new Vector3(-1, 1, 1);
+				cubePos.localScale = Vector3.one;
 			}
 		}
 
