@@ -427,7 +427,7 @@ namespace zalroVex.UI.Pad
         {
             // Any port status other than opened ends the wait early: the delayed check is
             // cancelled and run now, which asks for a retry when the hub version stays invalid.
-            if (data != SerialPortStatus.PortOpened)
+            if (data != SerialPortStatus.PortOpened && IsInvoking("CheckHubSensorVersionsReturn"))
             {
                 CancelInvoke("CheckHubSensorVersionsReturn");
                 CheckHubSensorVersionsReturn();
