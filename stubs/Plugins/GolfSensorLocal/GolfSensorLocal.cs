@@ -39,6 +39,7 @@ namespace EDH.GolfSensor.GolfSensorLocal
         public double LaunchSpeed;
         public double ClubAttackAngleDeg;
         public double LandingElevDeg;
+        public double LaunchElevDeg;
         public double LaunchAzimDeg;
         public double ClubSwingPlaneTiltDeg;
         public double ClubSwingPlaneRotationDeg;
@@ -146,6 +147,7 @@ namespace EDH.GolfSensor.GolfSensorLocal
                 LaunchSpeed = value("LaunchSpeed"),
                 ClubAttackAngleDeg = value("ClubStrikeDirVert"),
                 LandingElevDeg = value("LandingElev"),
+                LaunchElevDeg = value("LaunchElev"),
                 LaunchAzimDeg = value("LaunchAzim"),
                 ClubSwingPlaneTiltDeg = value("SwingPlaneTilt"),
                 ClubSwingPlaneRotationDeg = value("SwingPlaneRotation")

@@ -119,8 +119,8 @@ namespace zalroVex.UI.Pad
             radarData.AttackAngle.title = "AOA";
             radarData.AttackAngle.value = (float)result.ClubAttackAngleDeg;
             radarData.VerticalLaunch.title = "Vertiacl Launch";
-            // VerticalLaunch is filled from the landing elevation, not a launch angle.
-            radarData.VerticalLaunch.value = (float)result.LandingElevDeg;
+            // VerticalLaunch is filled from the launch elevation.
+            radarData.VerticalLaunch.value = (float)result.LaunchElevDeg;
             radarData.HorizontalLaunch.title = "Horizontal Launch";
             radarData.HorizontalLaunch.value = (float)result.LaunchAzimDeg;
             radarData.VerticalSwingPanel.title = "VSP";
