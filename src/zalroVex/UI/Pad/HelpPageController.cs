@@ -65,7 +65,7 @@ namespace zalroVex.UI.Pad
 			this.AddButtonEvent(this.NextBtn.GetComponent<Image>(), new UnityAction(this.detailNext));
 			this.AddButtonEvent(this.previousBtn.GetComponent<Image>(), new UnityAction(this.detailPrevious));
 			this.BackIndexBtn.gameObject.SetActive(false);
-			this.detailPanel.gameObject.SetActive(false);
+			this.closeTutorialItemChildList(0);
 			this.clearAllChild(this.ContentPage);
             for (int i = 0; i < TutorialFirstCatalog.Count(); i++)
             {
