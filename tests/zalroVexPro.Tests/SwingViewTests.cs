@@ -442,6 +442,10 @@ namespace zalroVexPro.Tests
             HitDataUIItem row = null;
             RunUntil(() => (row = SceneText.Find("HistoryListWindow/Scroll/grid").GetComponentsInChildren<HitDataUIItem>().FirstOrDefault(r => r.data.swingVersion.id == blank.swingVersion.id)) != null,
                 "the blank capture is listed");
+            // Ticked, then unticked, the row is left out of the list's Delete.
+            string path = SceneText.PathOf(row.gameObject);
+            StartTests.Run(session, "set \"" + path + "/select\" on", "set \"" + path + "/select\" off", "click HistoryListWindow/Delete");
+            Assert.NotEqual(SyncDataProcesState.DELETE, row.data.swingVersion.state);
             Click(row.gameObject);
             RunUntil(() => Figure(0).CurrentHitConfigData != null && Figure(0).CurrentHitConfigData.swingVersion.id == blank.swingVersion.id
                 && Figure(0).IsCanPlay(), "the blank capture is loaded into the left figure");

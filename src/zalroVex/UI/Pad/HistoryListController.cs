@@ -30,6 +30,7 @@ namespace zalroVex.UI.Pad{
         public List<HitDataUIItem> selectItemList = new List<HitDataUIItem>();
         public readonly List<TestDataUIItem> testDataItemList = new List<TestDataUIItem>();
         SortType sortType = SortType.Time;
+        private Coroutine refreashRoutine;
         public void Awake()
         {
             // These listeners are removed in OnDestroy, so a read that finishes after the window
@@ -110,10 +111,13 @@ namespace zalroVex.UI.Pad{
             if (item != null)
             {
                 HitDataUIItem hitObj = item.GetComponent<HitDataUIItem>();
-                // Only the on state is handled here; AddSelectList also handles removal when
-                // called with the toggle off.
+                // Both states are passed on; AddSelectList adds when on and removes when off.
                 if (hitObj.selectToggle.isOn)
                 {//toggle 打开状态
+                    AddSelectList(hitObj);
+                }
+                else
+                {
                     AddSelectList(hitObj);
                 }
             }
@@ -543,7 +547,11 @@ namespace zalroVex.UI.Pad{
 
         public void Refreash()
         {
-            StartCoroutine(RefreashIE());
+            if (refreashRoutine != null)
+            {
+                StopCoroutine(refreashRoutine);
+            }
+            refreashRoutine = StartCoroutine(RefreashIE());
         }
 
         public void ReOrderHistoryTestDataList()
