@@ -50,9 +50,8 @@ namespace zalroVex.UI.Pad
             dark_panel.SetActive(SkinManager.instance.CurrentSkin != EnumSkinSetting.Sunshine);
             light_panel.SetActive(SkinManager.instance.CurrentSkin == EnumSkinSetting.Sunshine);
 
-            // Only Normal uses the dark toggles, so a non-Sunshine skin other than Normal shows
-            // the dark panel but binds the light toggles.
-            if (SkinManager.instance.CurrentSkin == EnumSkinSetting.Normal)
+            // Every skin other than Sunshine uses the dark toggles, matching the panel shown.
+            if (SkinManager.instance.CurrentSkin != EnumSkinSetting.Sunshine)
             {
                 FullBodyTog = FullBodyTog_dark;
                 KinematicSequenceTog = KinematicSequenceTog_dark;
