@@ -152,7 +152,7 @@ public class PeopleShowCoordinate : MonoSingleton<PeopleShowCoordinate>
             }
             for (int j = 0; j < this.coordinates.Length; j++)
             {
-                if (skeletonType == this.coordinates[j].skeletonTypeCoordinate && this.coordinates[j].CorretionObject1 != null)
+                if (skeletonType == this.coordinates[j].skeletonTypeCoordinate && this.coordinates[j].CorretionObject2 != null)
                 {
                     if (this.coordinates[j].CorretionObject2.transform.FindChild(this.coordintateIconName) != null)
                     {
@@ -272,6 +272,7 @@ public class PeopleShowCoordinate : MonoSingleton<PeopleShowCoordinate>
             if (this.coordinates[i] != null && this.coordinates[i].CorretionObject1.transform.FindChild("coordinate") != null && this.coordinates[i].CorretionObject2.transform.FindChild("coordinate") == null)
             {
                 this.singleItem(this.coordinates[i], 2);
+                this.coordinates[i].CorretionObject2.transform.FindChild("coordinate").gameObject.SetActive(this.coordinates[i].CorretionObject1.transform.FindChild("coordinate").gameObject.activeSelf);
             }
             if (this.coordinates[i] != null && this.coordinates[i].CorretionObject1.transform.FindChild("coordinate") == null && this.coordinates[i].CorretionObject2.transform.FindChild("coordinate") != null)
             {
