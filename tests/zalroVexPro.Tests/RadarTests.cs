@@ -121,10 +121,19 @@ namespace zalroVexPro.Tests
         [Fact]
         public void WhenTheLinkDropsTheMonitorNoticesAndSubmittingTheRadarAgainReconnects()
         {
+            // With the raw log on, each read of the link leaves a block in the log.
+            Base.It.ConfigData.isLogRawRadarData = true;
             SetRadar("1FlightScope");
             run.RunUntil(() => MonoSingleton<RadarDataManager>.Instance.isConnected, "the monitor connects");
             radar.DropClients();
             run.RunUntil(() => !MonoSingleton<RadarDataManager>.Instance.isConnected, "the monitor notices the drop");
+            // The reader stops at the closed link rather than reading it again and again.
+            string log = MonoSingleton<RadarDataManager>.Instance.strpath;
+            run.RunUntil(() => File.Exists(log), "the closed link's read is logged");
+            long size = new FileInfo(log).Length;
+            System.Threading.Thread.Sleep(500);
+            Base.It.ConfigData.isLogRawRadarData = false;
+            Assert.Equal(size, new FileInfo(log).Length);
 
             SetRadar("1FlightScope");
             run.RunUntil(() => radar.ClientCount == 1 && MonoSingleton<RadarDataManager>.Instance.isConnected, "the monitor reconnects");

@@ -303,11 +303,11 @@ namespace zalroVex.UI.Pad
                         while (isRunning)
                         {
                             // Read blocks until data arrives. It returns 0 once the peer has
-                            // closed, so the loop spins until isRunning is cleared.
+                            // closed, which ends the loop.
                             int receiveLength = networkStream.Read(buf, 0, buf.Length);
                             if (receiveLength <= 0)
                             {
-                                continue;
+                                break;
                             }
                             else
                             {
@@ -355,7 +355,7 @@ namespace zalroVex.UI.Pad
                             LogSave(Encoding.UTF8.GetString(buf, 0, receiveLength));
                             if (receiveLength <= 0)
                             {
-                                continue;
+                                break;
                             }
                             else
                             {
@@ -480,7 +480,7 @@ namespace zalroVex.UI.Pad
                             #endregion
                             if (receiveLength <= 0)
                             {
-                                continue;
+                                break;
                             }
                             else
                             {
@@ -498,14 +498,17 @@ namespace zalroVex.UI.Pad
                                     // starts with the declaration and at least one later
                                     // declaration follows it. A leading fragment without the
                                     // declaration is dropped.
-                                    if (tempStr.StartsWith(tempStr2) && buffs.Length != 1)
+                                    lock (list)
                                     {
-                                        list.AddFirst(tempStr2 + buffs[0]);
-                                    }
+                                        if (tempStr.StartsWith(tempStr2) && buffs.Length != 1)
+                                        {
+                                            list.AddFirst(tempStr2 + buffs[0]);
+                                        }
 
-                                    for (int i = 1; i < buffs.Length - 1; i++)
-                                    {
-                                        list.AddFirst(tempStr2 + buffs[i]);
+                                        for (int i = 1; i < buffs.Length - 1; i++)
+                                        {
+                                            list.AddFirst(tempStr2 + buffs[i]);
+                                        }
                                     }
                                 }
                                 memoryStream = new MemoryStream();
@@ -525,7 +528,7 @@ namespace zalroVex.UI.Pad
         }
 
         /// <summary>
-        /// Runs until the socket throws; there is no isRunning check. Text is decoded with
+        /// Runs until the socket throws or the peer closes; there is no isRunning check. Text is decoded with
         /// Encoding.Default, unlike the UTF-8 readers.
         /// </summary>
         private void startSocket_FlightScpe()
@@ -552,8 +555,15 @@ namespace zalroVex.UI.Pad
                                 str = processStr(str);
                                 if (str != string.Empty)
                                 {
-                                    list.AddFirst(str);
+                                    lock (list)
+                                    {
+                                        list.AddFirst(str);
+                                    }
                                 }
+                            }
+                            else
+                            {
+                                break;
                             }
                         }
                     }
@@ -695,7 +705,7 @@ namespace zalroVex.UI.Pad
 
                             if (receiveLength <= 0)
                             {
-                                continue;
+                                break;
                             }
                             else
                             {
@@ -715,7 +725,10 @@ namespace zalroVex.UI.Pad
                                         f4++;
                                         // The result is queued even when processStr_TrackMan
                                         // returns empty, so the callback can receive "".
-                                        list.AddFirst(tempbuddff);
+                                        lock (list)
+                                        {
+                                            list.AddFirst(tempbuddff);
+                                        }
                                         memoryStream = new MemoryStream();
                                         lastPos = i + 1;
                                     }
@@ -803,6 +816,10 @@ namespace zalroVex.UI.Pad
                                         list.AddFirst(str);
                                     }
                                 }
+                            }
+                            else
+                            {
+                                break;
                             }
                         }
 
