@@ -159,6 +159,10 @@ namespace zalroVex.UI.Pad
 		public void OnDrag(BaseEventData arg0)
 		{
 			PointerEventData ped = arg0 as PointerEventData;
+			if (MonoSingleton<Utils2>.Instance.isRunAnimation_move)
+			{
+				return;
+			}
 			ResposeSlide(ped.delta);
 		}
 
