@@ -440,19 +440,19 @@ namespace zalroVex.UI.Pad
                 case RIGHTSHOWMODE.EXTEND:
                     if (_rightLayoutEnum == RIGHTLAYOUTENUM.LAYOUT_1)
                     {
-                        // Same as the MINI loop: the state is the argument's value, so this
-                        // finishes only if the call was made with END.
-                        while (state != RIGHTUIMOVESTATE.END)
+                        // Same as the MINI case: the state is the argument's value, so the
+                        // layout is applied only if the call was made with END.
+                        if (state != RIGHTUIMOVESTATE.END)
                         {
-                            yield return new WaitForSeconds(0.1f);
+                            yield break;
                         }
                         ReviewListMode(4);
                     }
                     else if (_rightLayoutEnum == RIGHTLAYOUTENUM.LAYOUT_2)
                     {
-                        while (state != RIGHTUIMOVESTATE.END)
+                        if (state != RIGHTUIMOVESTATE.END)
                         {
-                            yield return new WaitForSeconds(0.1f);
+                            yield break;
                         }
                         if (MonoSingleton<MainUIContext>.Instance.currentPage == PageType.Compare)
                         {
@@ -462,11 +462,11 @@ namespace zalroVex.UI.Pad
                     }
                     break;
                 case RIGHTSHOWMODE.MINI:
-                    // This loop waits on the state value passed in, which is a copy and cannot
-                    // change during the loop. It ends only if that value already equals START.
-                    while (state != RIGHTUIMOVESTATE.START)
+                    // This checks the state value passed in, which is a copy and cannot
+                    // change. The layout is applied only if that value equals START.
+                    if (state != RIGHTUIMOVESTATE.START)
                     {
-                        yield return new WaitForSeconds(0.1f);
+                        yield break;
                     }
                     ReviewListMode(6);
                     if (MonoSingleton<MainUIContext>.Instance.currentPage == PageType.Compare)
