@@ -170,9 +170,9 @@ namespace zalroVex.UI.Pad
             if (_userItemDic.ContainsKey(_userItem.info.userBaseInfo.email))
             {
                 _userItemDic.Remove(_userItem.info.userBaseInfo.email);
-                // The DELETE state is written to the user in UserContext.EidtUser, not to the
-                // deleted row's user, and only when the row's email was in the dictionary.
-                Client.Utils.MonoSingleton<UserContext>.Instance.EidtUser.syncVersion.state = SyncDataProcesState.DELETE;
+                // The DELETE state is written to the deleted row's user, and only when the row's
+                // email was in the dictionary.
+                _userItem.info.syncVersion.state = SyncDataProcesState.DELETE;
             }
             // DestroyImmediate takes the row out of the grid at once, so the list rebuild below
             // never sees it.
