@@ -103,9 +103,8 @@ namespace zalroVex.UI.Pad
                 newItem.transform.SetParent(userListGrid.transform);
                 newItem.transform.localScale = Vector3.one;
                 newItem.gameObject.GetComponent<Button>().interactable = true;
-                // CurrentuserInfo2 is dereferenced here, so this needs a resolved current user
-                // whenever any user passes the filters.
-                if (CurrentuserInfo2.userBaseInfo.email == userInfo.userBaseInfo.email)
+                // With no resolved current user, no item is marked as the current one.
+                if (CurrentuserInfo2 != null && CurrentuserInfo2.userBaseInfo.email == userInfo.userBaseInfo.email)
                     newItem.GetComponent<SelectUserListItem>().setContent(userInfo, true, true);
                 else
                     newItem.GetComponent<SelectUserListItem>().setContent(userInfo, true, false);
