@@ -60,6 +60,7 @@ namespace zalroVex.UI.Pad
                 nameLabel.text = Client.Language.LocalLanguage.instance.GetValue("SwingPage.Center.NoPlayer", "Error Language!"); ;
             }
             emailLabel.text = userinfo.userBaseInfo.email;
+            heightLabel.text = getHeight(userinfo).ToString();
 
             if (isList)
             {
