@@ -59,7 +59,10 @@ namespace zalroVex.UI.Pad
         }
 
         ProcessTog.ReInitializeSettingFilter();
-        RestUIOptions();
+        if (listTogs.Count > 0)
+        {
+            RestUIOptions();
+        }
         checkAllSelect();
         content.localPosition = new Vector3(content.localPosition.x, 0, content.localPosition.z);
         // Saved after the UI is synced, capturing the state at opening.
