@@ -393,6 +393,16 @@ namespace zalroVex.UI.Pad
         private void ShowFullView()
         {
             verticelGraph.gameObject.SetActive(false);
+            if (bigCurveItem == null)
+            {
+                GameObject graphitem = MonoSingleton<ResourceManager>.Instance.InstantiateGameObjectFromResource(RESOURCE_ENUM.IP_ScrollVerticelImageGraphItem);
+                if (graphitem != null)
+                {
+                    graphitem.SetActive(true);
+                    Common.AddChildRecTransform(bigItemParent, graphitem.GetComponent<RectTransform>());
+                    bigCurveItem = Common.GetComponet<ScrollCurveImageGraphItem>(graphitem);
+                }
+            }
             bigCurveItem.gameObject.SetActive(true);
             horizontalGraph.gameObject.SetActive(false);
             TableType tableType = MonoSingleton<GraphContext>.Instance.SelectGraphTableId;
