@@ -645,8 +645,8 @@ namespace zalroVex.UI.Pad
 
         /// <summary>
         /// Zoomed view for P4 or P7. For each handle it finds the sample closest to zero, then
-        /// crops the data from 10 samples before the first handle's zero to 10 samples after the
-        /// second handle's zero. It reads at least two entries from yValuesDic, and the cropped
+        /// crops the data from 10 samples before the earlier of the first two handles' zeros to 10
+        /// samples after the later one. It reads at least two entries from yValuesDic, and the cropped
         /// range must stay inside the sample arrays.
         /// </summary>
         private void updatePCurveLine(CurveViewMode _mode)
@@ -678,8 +678,8 @@ namespace zalroVex.UI.Pad
                     Debug.LogError("HandleType: " + pair.Key + " index:" + index + " yvalue:" + pair.Value[index]);
                 }
 
-                _curveRange[0] = forwardIndexList[0] - 10;
-                _curveRange[1] = forwardIndexList[1] + 10;
+                _curveRange[0] = Mathf.Max(0, Mathf.Min(forwardIndexList[0], forwardIndexList[1]) - 10);
+                _curveRange[1] = Mathf.Min(xValue.Length, Mathf.Max(forwardIndexList[0], forwardIndexList[1]) + 10);
                 // The time between the two handles' zero crossings, in the same units as xValue,
                 // is shown on zeroLabel. For zero indices 40 and 55 at 0.01 s per sample, the
                 // label shows 0.15.
@@ -754,7 +754,7 @@ namespace zalroVex.UI.Pad
                 maxyValue = v.x;
                 //刷新Y_Y坐标轴文本
                 RefeashYAxisLabelText(ref YAxisLableArray, minyValue, maxyValue);
-                RefeashXAxisLabelText(ref XAxisLableArray, xValue[0], xValue[pcount - 1]);
+                RefeashXAxisLabelText(ref XAxisLableArray, newtimevalues[0], newtimevalues[pcount - 1]);
                 int n = 0;
                 foreach (var pair in pYValuesDic)
                 {
@@ -764,7 +764,7 @@ namespace zalroVex.UI.Pad
                     Vector3[] points = new Vector3[pcount];
                     for (int i = 0; i < pcount; i++)
                     {
-                        float xvalue = _curveGraph.origin.x + (xValue[i] - xValue[0]) / (xValue[pcount - 1] - xValue[0])
+                        float xvalue = _curveGraph.origin.x + (newtimevalues[i] - newtimevalues[0]) / (newtimevalues[pcount - 1] - newtimevalues[0])
                                       * (_curveGraph.XAxisEndPoint.x - _curveGraph.origin.x);
                         float yvalue = _curveGraph.origin.y + (yValues[i] - minyValue) / (maxyValue - minyValue)
                                        * (_curveGraph.YAxisEndPoint.y - _curveGraph.origin.y);
@@ -1105,9 +1105,9 @@ namespace zalroVex.UI.Pad
                     {
                         var mode = Client.TableConversion.TableManager.Instance.TableGraphCurve.GetElement(graphData.GraphCurve[i]);
                         HandleType type = (HandleType)mode.Type;
-                        if (yValuesDic.ContainsKey(type))
+                        if (yValuesDic.ContainsKey(type) && playindex < yValuesDic[type].Length)
                         {
-                            // playindex is not range-checked here, unlike in RefeashYValueTitles.
+                            // playindex is range-checked here, as in RefeashYValueTitles.
                             float yvalue = yValuesDic[type][playindex];
 
                             if (!isMetricUnit && graphData.UnitType == (int)GraphUnitEnum.UnitType_Length)
