@@ -1104,6 +1104,10 @@ namespace zalroVex.UI.Pad
                     for (int i = 0; i < graphData.GraphCurve.Count; i++)
                     {
                         var mode = Client.TableConversion.TableManager.Instance.TableGraphCurve.GetElement(graphData.GraphCurve[i]);
+                        if (mode == null)
+                        {
+                            continue;
+                        }
                         HandleType type = (HandleType)mode.Type;
                         if (yValuesDic.ContainsKey(type) && playindex < yValuesDic[type].Length)
                         {

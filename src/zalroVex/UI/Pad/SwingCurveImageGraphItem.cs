@@ -283,7 +283,7 @@ namespace zalroVex.UI.Pad
                 {
                     if (graphType == GraphType.Histogram)
                     {
-                        if ((graphData.Type == 10 || graphData.Type == 12 || graphData.Type == 13) && threeAxisGraphItem != null)
+                        if ((graphData.Type == 10 || graphData.Type == 12 || graphData.Type == 13 || graphData.Type == 14) && threeAxisGraphItem != null)
                         {
                             baseGraph = GraphManager.Instance.CreateGraph(GraphType.ThreeAxis);
                             if (texture != null)
@@ -1179,8 +1179,12 @@ namespace zalroVex.UI.Pad
                             {
                                 int graphcurveID = graphData.GraphCurve[i];
                                 MT_Data_GraphCurve element_curve = TableManager.Instance.TableGraphCurve.GetElement(graphcurveID);
-                                // element_curve is used without a null check here, unlike in
+                                // Curve ids with no table entry are skipped, as in
                                 // CreateYValueTiles.
+                                if (element_curve == null)
+                                {
+                                    continue;
+                                }
                                 HandleType tempHandleType = (HandleType)element_curve.Type;
                                 if (yValuesDic.ContainsKey(tempHandleType) && playindex < yValuesDic[tempHandleType].Length && playindex >= 0)
                                 {
