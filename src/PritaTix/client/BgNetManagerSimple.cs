@@ -65,7 +65,7 @@ namespace PritaTix.client
             Messenger<WINDOWOBJECT_TYPE>.AddListener(ApplicationUI.M_EVT_CUR_WINDOW_LOADED, OnCurrentWindowChange);
 
         }
-        void OnDestory()
+        void OnDestroy()
         {
             Messenger<WINDOWOBJECT_TYPE>.RemoveListener(ApplicationUI.M_EVT_CUR_WINDOW_LOADED, OnCurrentWindowChange);
 

@@ -192,7 +192,7 @@ namespace zalroVex.UI.Pad
             }
         }
 
-        private void Destory()
+        private void OnDestroy()
         {
             Messenger.RemoveListener("m_ui_evt_mainui_current_page_changed", OnPageChange);
         }

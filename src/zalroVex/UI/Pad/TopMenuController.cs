@@ -116,7 +116,7 @@ namespace zalroVex.UI.Pad {
 
         }
 
-        void Destory() {
+        void OnDestroy() {
             Messenger.RemoveListener("m_ui_evt_mainui_current_page_changed", OnPageChange);
         }
         #endregion // interfaceLaunchSkip

@@ -99,11 +99,11 @@ namespace zalroVex.UI.Pad
             Messenger.AddListener("m_ui_evt_current_rightlayout_changed", OnLayoutChange);
         }
 
-        private void Destory()
+        private void OnDestroy()
         {
             Messenger.RemoveListener("m_evt_simpleshowtype_change", OnSimpleGraphViewChange);
             Messenger.RemoveListener("m_evt_compare_showtype_change", OnCompareGraphViewChange);
-            Messenger<People>.RemoveListener("m_ui_evt_mainui_current_opendatatype_changed", OnPlayerStateChange);
+            Messenger<People>.RemoveListener("m_evt_people_current_playerstate_change", OnPlayerStateChange);
             Messenger<People>.RemoveListener("m_evt_people_current_swingclubdata_change", OnCurrentSwingClubDataChange);
             Messenger.RemoveListener("m_ui_evt_current_rightlayout_changed", OnLayoutChange);
             Messenger.RemoveListener("m_ui_evt_mainui_current_opendatatype_changed", OnOpenDataChange);
