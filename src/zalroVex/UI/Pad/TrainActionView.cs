@@ -675,11 +675,10 @@ namespace zalroVex.UI.Pad
             }
             CurrentPositionState = TrainPositionState.Address;
 
-            // Init always returns to the Rotation class with no object chosen. The group state is
-            // not reset here, so InitDefaultData below reloads whatever group the static field
-            // still holds.
+            // Init always returns to the Rotation class with no object and no group chosen.
             CurrentTrainClassState = TrainClassState.Rotation;
             CurrentTrainObjectState = TrainObjectState.None;
+            CurrentTrainGroupState = TrainGroupState.None;
             // The class panels are shown before FilterObject runs, and both come before the input
             // rows are built by InitDefaultData.
             SetClassButtonVis();
@@ -914,7 +913,7 @@ namespace zalroVex.UI.Pad
         {
             if (CurrentTrainObjectState != TrainObjectState.Ribcage)
             {
-                // Unlike the other object handlers, this one leaves the group state as it is.
+                CurrentTrainGroupState = TrainGroupState.None;
                 CurrentTrainObjectState = TrainObjectState.Ribcage;
                 SetObjectButtonVis();
                 InitDefaultData();
