@@ -124,10 +124,8 @@ namespace zalroVex.UI.Pad
 
         public override void ShowGaugeInfo(TestGaugeObject _testGaugeObject)
         {
-            // This checks the stored field rather than the argument, so the first call returns
-            // before anything is assigned and the method has no effect until the field is set
-            // elsewhere.
-            if (testGaugeObject == null)
+            // This returns when the given gauge object is null.
+            if (_testGaugeObject == null)
             {
                 return;
             }

@@ -122,11 +122,10 @@ namespace zalroVex.UI.Pad {
         }
 
         /// <summary>
-        /// This returns when the stored gauge object is null, so it only takes effect once
-        /// testGaugeObject has already been set.
+        /// This returns when the given gauge object is null.
         /// </summary>
         public override void ShowGaugeInfo(TestGaugeObject _testGaugeObject) {
-            if (this.testGaugeObject == null)
+            if (_testGaugeObject == null)
                 return;
 
             this.testGaugeObject = _testGaugeObject;
