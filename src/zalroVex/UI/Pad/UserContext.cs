@@ -146,7 +146,7 @@ namespace zalroVex.UI.Pad
             set
             {
                 MT_Data_Address newValue = value;
-                if (thirdAddress != null && thirdAddress.ID != newValue.ID || thirdAddress == null)
+                if (firstAddress != null && firstAddress.ID != newValue.ID || firstAddress == null)
                 {
                     firstAddress = newValue;
                     Messenger.Broadcast(UserContext.M_EVT_FIRST_ADDRESS_CHANGED,MessengerMode.DONT_REQUIRE_LISTENER);
