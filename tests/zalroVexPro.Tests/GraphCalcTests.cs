@@ -12,7 +12,7 @@ using zalroVex.UI.Pad;
 namespace zalroVexPro.Tests
 {
     /// <summary>
-    /// What the curves and bars of issue 7 are computed from: a graph's series cut from the swing's counters,
+    /// What the swing curves and bars are computed from: a graph's series cut from the swing's counters,
     /// the zoom, the P4/P7 window, the model-type lock and the 3D bar's bands. Config and tables as shipped.
     /// </summary>
     public class GraphCalcTests

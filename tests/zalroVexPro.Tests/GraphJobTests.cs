@@ -14,7 +14,7 @@ using zalroVex.UI.Pad;
 namespace zalroVexPro.Tests
 {
     /// <summary>
-    /// Issue 7's jobs from the player: a saved swing is replayed from the history window, and the right-hand
+    /// The swing graph jobs from the player: a saved swing is replayed from the history window, and the right-hand
     /// graph panel is driven with the player's commands.
     /// </summary>
     public class GraphJobTests : System.IDisposable

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace zalroVexPro.Tests
 {
-    // Issue 12: the Help page's tutorials, from the Turorial, TurorialCatalog and TurorialID tables.
+    // The Help page's tutorials, from the Turorial, TurorialCatalog and TurorialID tables.
     public class HelpPageTests
     {
         // The Help tab is hidden at start (TopMenuController.Start); its handler is what a click on it calls.

@@ -16,7 +16,7 @@ using zalroVex.UI.Pad;
 namespace zalroVexPro.Tests
 {
     /// <summary>
-    /// Issue 10's report from the player: a saved swing's report box in the history window, prompt 5047, the
+    /// The swing report from the player: a saved swing's report box in the history window, prompt 5047, the
     /// captures and values, the report window's pages and comments, and the PDF on the Desktop.
     /// </summary>
     public class ReportTests : IDisposable

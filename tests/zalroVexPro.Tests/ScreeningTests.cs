@@ -11,7 +11,7 @@ using zalroVex.UI.Pad;
 
 namespace zalroVexPro.Tests
 {
-    // Issue 8, screening tests: pick a test, run its steps, see the gauges, save the result with a comment.
+    // Screening tests: pick a test, run its steps, see the gauges, save the result with a comment.
     public class ScreeningTests : IDisposable
     {
         readonly string workingFolder = Environment.CurrentDirectory;

@@ -10,7 +10,7 @@ using zalroVex.Data;
 namespace zalroVexPro.Tests
 {
     /// <summary>
-    /// The swing analysis (issue 6): the frame gap filling and club re-alignment of PNHitDataQueue, the
+    /// The swing analysis: the frame gap filling and club re-alignment of PNHitDataQueue, the
     /// key positions SwingHitDataQueue finds, the impact correction of SwingClubData and the counters
     /// the graphs and key data read. Config from the shipped BaseConfig.xml, the user is DataManager's.
     /// </summary>

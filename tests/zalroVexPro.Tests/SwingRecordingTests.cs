@@ -11,7 +11,7 @@ using zalroVex.UI.Pad;
 namespace zalroVexPro.Tests
 {
     /// <summary>
-    /// A swing captured from the player (issue 6, job 2): the hub stand-in plays tests/data/hub_swing.txt
+    /// A swing captured from the player: the hub stand-in plays tests/data/hub_swing.txt
     /// (a 3 s loop: address, swing, finish), the solver stand-in and the program's own chain turn it into
     /// the figure's frames; the Record button's capture finds the key positions on them and the Save
     /// button keeps the swing.

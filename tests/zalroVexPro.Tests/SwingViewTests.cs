@@ -14,7 +14,7 @@ using zalroVex.UI.Pad;
 namespace zalroVexPro.Tests
 {
     /// <summary>
-    /// Issue 6's figure, player and history windows, from the program's start (the Review page).
+    /// The swing figure, player and history windows, from the program's start (the Review page).
     /// </summary>
     public class SwingViewTests : IDisposable
     {

@@ -10,7 +10,7 @@ using zalroVex.UI.Pad;
 
 namespace zalroVexPro.Tests
 {
-    // Issue 8, training: ranges per body angle on the Swing page's training panel, their checks, start and stop.
+    // Training: ranges per body angle on the Swing page's training panel, their checks, start and stop.
     public class TrainingTests : IDisposable
     {
         const string Row = "TrainSimple/trainCondition/sectionInputitemsGrid/SectionInput_Simple/";
