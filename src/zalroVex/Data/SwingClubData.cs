@@ -124,11 +124,11 @@ namespace zalroVex.Data
             // recomputed afterwards because the corrections change the club rotations it reads.
             if (Base.It.ConfigData.useNewAdjustScheme)
             {
-                Fun6();
+                AdjustClubByUnifiedDoubleSidedFlip();
             }
             else
             {
-                Fun2();
+                AdjustClubByClubHeadCurve();
             }
 
             CalculatePeakData();
@@ -227,7 +227,7 @@ namespace zalroVex.Data
         }
 
         // 根据杆身方向的二次曲线插值， 调整击球后的杆身方向。
-        public void Fun1()
+        public void AdjustClubByShaftCurve()
         {
             // 获取当前峰值点。
             int peakIndex = peakData[(int)HitState.ClubVertical];
@@ -331,7 +331,7 @@ namespace zalroVex.Data
         }
 
         // 根据杆头世界坐标的二次曲线插值， 调整击球后的杆身方向。
-        public void Fun2()
+        public void AdjustClubByClubHeadCurve()
         {
             // 获取当前峰值点。
             int peakIndex = peakData[(int)HitState.ClubVertical];
@@ -432,7 +432,7 @@ namespace zalroVex.Data
         }
 
         // 杆身方向与杆头位置做双面翻转插值， 并按杆头位置调整IK。
-        public void Fun3()
+        public void AdjustClubAndIKByDoubleSidedFlip()
         {
             // 第0步归0.  统一的ik规划不受位置影响。
             BackToZero();
@@ -590,7 +590,7 @@ namespace zalroVex.Data
 
 
         // 杆身方向做双面翻转插值。
-        public void Fun4()
+        public void AdjustClubByDoubleSidedFlip()
         {
             // 获取当前峰值点。
             int peakIndex = peakData[(int)HitState.ClubVertical];
@@ -699,7 +699,7 @@ namespace zalroVex.Data
         }
 
         // 杆身方向与杆头位置都用二次曲线插值， 由此推算手部位置调整IK， 再调整杆身方向。
-        public void Fun5()
+        public void AdjustClubAndIKByCurves()
         {
             // 获取当前峰值点。
             int peakIndex = peakData[(int)HitState.ClubVertical];
@@ -858,7 +858,7 @@ namespace zalroVex.Data
         }
 
         //第五次开始算位置， 针对双面球杆插值  统一了95数据的挥杆路径做插值，采用了双面翻转插值。
-        public void Fun6()
+        public void AdjustClubByUnifiedDoubleSidedFlip()
         {
             // 获取当前峰值点。
             int peakIndex = peakData[(int)HitState.ClubVertical];
