@@ -34,8 +34,8 @@ public class WowCamera : MonoBehaviour
     private static float x = 0;
     [SerializeField]
     private static float y;
-    public float xxx1;
-    public float yyyyy1;
+    public float lastYaw;
+    public float lastPitch;
 
     [SerializeField]
     private float currentDistance;
@@ -149,8 +149,8 @@ public class WowCamera : MonoBehaviour
             DragDelVector = Vector2.zero;
         }
 
-        xxx1 = x;
-        yyyyy1 = y;
+        lastYaw = x;
+        lastPitch = y;
         y = ClampAngle(y, yMinLimit, yMaxLimit);
         Quaternion rotation = Quaternion.Euler(y, x, 0);
 

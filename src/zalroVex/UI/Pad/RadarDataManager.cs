@@ -59,15 +59,15 @@ namespace zalroVex.UI.Pad
         private Socket tempSocket;//心跳包发送的临时socket
         private int type = 0;
 
-        private int f3;//接受包数
-        private int f4;//拆条包数
-        private int f5;//解析包数
+        private int receivedPacketCount;//接受包数
+        private int splitPacketCount;//拆条包数
+        private int parsedPacketCount;//解析包数
 
         private StringBuilder sbTemp = new StringBuilder();
         List<int> listStr = new List<int>();
 
         public string strpath = string.Empty;
-        StringBuilder sbF = new StringBuilder();//TCP socket方法使用
+        StringBuilder receivedText = new StringBuilder();//TCP socket方法使用
         StringBuilder sb = new StringBuilder();
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace zalroVex.UI.Pad
 
         #region 2016年09月09日17:52:45更新
         /// <summary>
-        /// Update drains up to three sources each frame: the string queue, sbF and listBytes. Each
+        /// Update drains up to three sources each frame: the string queue, receivedText and listBytes. Each
         /// step checks isIdle, so a callback that returns false stops the steps after it.
         /// </summary>
         void Update()
@@ -103,7 +103,7 @@ namespace zalroVex.UI.Pad
                     {
                         // The back of the list is the oldest entry.
                         isIdle = backMemoryStream(list.Last.Value);
-                        f5++;
+                        parsedPacketCount++;
                         try
                         {
                             list.RemoveLast();
@@ -121,11 +121,11 @@ namespace zalroVex.UI.Pad
                 isRestConnected = false;
             }
 
-            // sbF holds text messages ending in '\0'. For example, "AB\0C" hands over "AB" and
+            // receivedText holds text messages ending in '\0'. For example, "AB\0C" hands over "AB" and
             // keeps "C" for later.
-            if (isIdle && sbF != null && sbF.Length > 0)
+            if (isIdle && receivedText != null && receivedText.Length > 0)
             {
-                string str = sbF.ToString();
+                string str = receivedText.ToString();
                 NulPos = str.IndexOf('\0');
                 if (NulPos != -1)
                 {
@@ -139,7 +139,7 @@ namespace zalroVex.UI.Pad
                             // The message and its terminator are removed only after the callback
                             // returns. A message that throws stays at the front and is offered
                             // again.
-                            sbF.Remove(0, NulPos + 1);
+                            receivedText.Remove(0, NulPos + 1);
                         }
                         catch (Exception ex)
                         {
@@ -281,7 +281,7 @@ namespace zalroVex.UI.Pad
         }
 
         /// <summary>
-        /// Text variant. Each read is decoded and added to sbF, and Update splits sbF on '\0'.
+        /// Text variant. Each read is decoded and added to receivedText, and Update splits receivedText on '\0'.
         /// </summary>
         public void startSocket_FlightScope_TcpClinetNew()
         {
@@ -314,7 +314,7 @@ namespace zalroVex.UI.Pad
                                 memoryStream.Write(buf, 0, receiveLength);
                                 string tempStr = Encoding.UTF8.GetString(memoryStream.ToArray());
                                 LogSave(tempStr);
-                                sbF.Append(tempStr);
+                                receivedText.Append(tempStr);
 
                                 // The stream is replaced after every read, so nothing carries over
                                 // between reads. A multi-byte UTF-8 character split across two
@@ -546,7 +546,7 @@ namespace zalroVex.UI.Pad
                         while (true)
                         {
                             int lenthFilghtSocpe = clientScoket.Receive(buf);
-                            f3++;
+                            receivedPacketCount++;
                             if (lenthFilghtSocpe > 0)
 
                             {
@@ -709,7 +709,7 @@ namespace zalroVex.UI.Pad
                             }
                             else
                             {
-                                f3++;
+                                receivedPacketCount++;
                                 int lastPos = 0;
 
                                 // Each 0 byte ends a message. Bytes from lastPos up to it are
@@ -722,7 +722,7 @@ namespace zalroVex.UI.Pad
                                         memoryStream.Write(buf, lastPos, i - lastPos);
                                         string tempbuddff = Encoding.UTF8.GetString(memoryStream.ToArray());
                                         tempbuddff = processStr_TrackMan(tempbuddff);
-                                        f4++;
+                                        splitPacketCount++;
                                         // The result is queued even when processStr_TrackMan
                                         // returns empty, so the callback can receive "".
                                         lock (list)
@@ -800,13 +800,13 @@ namespace zalroVex.UI.Pad
                         while (true)
                         {
                             int lenthFilghtSocpe = clientScoket.Receive(buf);
-                            f3++;
+                            receivedPacketCount++;
                             if (lenthFilghtSocpe > 0)
                             {
                                 string str = Encoding.UTF8.GetString(buf, 0, lenthFilghtSocpe);
                                 LogSave(str);
                                 str = processStr_TrackMan(str);
-                                f4++;
+                                splitPacketCount++;
                                 if (str != string.Empty)
                                 {
                                     // Locks list so that Update never reads it while it is being

@@ -53,16 +53,16 @@ namespace zalroVex.UI.Pad
         public LinkedList<RadarRealData> listFlightDataP2 = new LinkedList<RadarRealData>();
         public RadarRealData radarRealData = new RadarRealData();
         public ConnnectRadarDevice connectRadarDevice;
-        private bool isTempShow = false;
+        private bool shownConnected = false;
 
         private string RadarRawDataStr = string.Empty;
 
-        private int kk1;
-        private int kk2;
-        private int kk3;
-        private int kk4;
-        private int kk5;
-        private int kk6;
+        private int trackManHandledCount;
+        private int trackManQueuedCount;
+        private int trackManMessageCount;
+        private int trackManStrokeCount;
+        private int trackManStrokeLockCount;
+        private int shownShotCount;
         private float ClubSpeedP7Test = 0;
         private float ClubAngleSpeedTest = 0;
 
@@ -193,7 +193,7 @@ namespace zalroVex.UI.Pad
                 {
                     setFlightData(listFlightData.Last.Value);
                     listFlightData.RemoveLast();
-                    kk6 = kk6 + 1;
+                    shownShotCount = shownShotCount + 1;
                 }
             }
 
@@ -205,9 +205,9 @@ namespace zalroVex.UI.Pad
                     listFlightDataP2.RemoveLast();
                 }
             }
-            // Polled every frame; TestConnected1 skips the work unless the connection state
+            // Polled every frame; SetConnectionIcon skips the work unless the connection state
             // actually changed since the last call.
-            TestConnected1(MonoSingleton<RadarDataManager>.Instance.isConnected);
+            SetConnectionIcon(MonoSingleton<RadarDataManager>.Instance.isConnected);
         }
 
         void OnDisable()
@@ -1157,7 +1157,7 @@ namespace zalroVex.UI.Pad
             }
             else if (radarType == RadarType.TrackMan)
             {
-                kk3 = kk3 + 1;
+                trackManMessageCount = trackManMessageCount + 1;
                 try
                 {
                     root.LoadXml(stream);
@@ -1173,11 +1173,11 @@ namespace zalroVex.UI.Pad
                 // are counted and ignored.
                 if (root.DocumentElement.Name.Equals("StrokeData"))
                 {
-                    kk4 = kk4 + 1;
+                    trackManStrokeCount = trackManStrokeCount + 1;
                     TrackManData _data1 = new TrackManData(root);
                     lock (listFlightData)
                     {
-                        kk5 = kk5 + 1;
+                        trackManStrokeLockCount = trackManStrokeLockCount + 1;
                         _data1.refresh();
                         radarRealData = saveFlightData(_data1);
                         radarRealData.radarType = RadarType.TrackMan;
@@ -1185,10 +1185,10 @@ namespace zalroVex.UI.Pad
                         listFlightData.AddFirst(radarRealData);
                         isGetRealData = true;
                         RadarRawDataStr = stream;
-                        kk2 = kk2 + 1;
+                        trackManQueuedCount = trackManQueuedCount + 1;
                     }
                 }
-                kk1 = kk1 + 1;
+                trackManHandledCount = trackManHandledCount + 1;
                 return true;
             }
             return true;
@@ -1328,17 +1328,17 @@ namespace zalroVex.UI.Pad
         /// <summary>
         /// 设置连接图标状态
         /// </summary>
-        public void TestConnected1(bool isTrue)
+        public void SetConnectionIcon(bool isConnected)
         {
             // Only a change of state recolours the icon. The disconnected colour depends on the
             // skin, and a skin other than Normal or Sunshine leaves the colour unchanged.
-            if (isTrue == isTempShow)
+            if (isConnected == shownConnected)
             {
                 return;
             }
-            isTempShow = isTrue;
+            shownConnected = isConnected;
 
-            if (isTrue)
+            if (isConnected)
             {
                 if (TestIndexSignal)
                 {

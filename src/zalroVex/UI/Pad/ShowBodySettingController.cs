@@ -91,7 +91,7 @@ namespace zalroVex.UI.Pad
                 if (i == 0)
                 {
                     this.bodyAlltog = all;
-                    Sets(bodyAlltog.gameObject, OnClickBodyAllCheck);
+                    SetPointerClickHandler(bodyAlltog.gameObject, OnClickBodyAllCheck);
                 }
                 else
                 {
@@ -287,7 +287,7 @@ namespace zalroVex.UI.Pad
         /// Replaces all triggers on the object with a single pointer-click handler, so repeated
         /// calls do not stack handlers.
         /// </summary>
-        public void Sets(GameObject go, Action<BaseEventData> ac)
+        public void SetPointerClickHandler(GameObject go, Action<BaseEventData> ac)
         {
 
             EventTrigger et = go.gameObject.GetComponent<EventTrigger>();

@@ -271,42 +271,42 @@ namespace zalroVex.UI.Pad{
 			float girdWidth = scrollView.vertical ? scrollGrid.cellSize.y : scrollGrid.cellSize.x;
 
 			// Remainder and whole cell count of the drag, rounded to the nearest cell below. C# %
-			// keeps the sign of the dividend. With a 300 cell, 420 gives _fyu 120 and _yu 1, so
-			// one step; 480 gives _fyu 180, so two steps; -420 gives _fyu -120 and _yu -1, so
+			// keeps the sign of the dividend. With a 300 cell, 420 gives cellRemainder 120 and wholeCells 1, so
+			// one step; 480 gives cellRemainder 180, so two steps; -420 gives cellRemainder -120 and wholeCells -1, so
 			// minus one step.
-			float _fyu = moveDistance % girdWidth;
-			int _yu = (int)(moveDistance/girdWidth);
+			float cellRemainder = moveDistance % girdWidth;
+			int wholeCells = (int)(moveDistance/girdWidth);
 
 			int _num = 0;
 			if (scrollView.vertical) {
-				if (_fyu >= 0) {
-					if (_fyu >=girdWidth/2 ) {
-						_num = _yu+1;
-					}else if(_fyu < girdWidth/2){
-						_num = _yu;
+				if (cellRemainder >= 0) {
+					if (cellRemainder >=girdWidth/2 ) {
+						_num = wholeCells+1;
+					}else if(cellRemainder < girdWidth/2){
+						_num = wholeCells;
 					}
 				}else {
-					if (_fyu <= -girdWidth/2) {
-						_num = _yu-1;
-					}else if(_fyu > -girdWidth/2){
-						_num = _yu;
+					if (cellRemainder <= -girdWidth/2) {
+						_num = wholeCells-1;
+					}else if(cellRemainder > -girdWidth/2){
+						_num = wholeCells;
 					}
 				}
 			}else {
 				// The horizontal branch reverses the sign, because dragging content to the left
 				// (negative x) moves the snap toward later items. It rounds on the absolute
 				// remainder in the same way.
-				if (_yu >= 0) {
-					if (Mathf.Abs(_fyu) >=girdWidth/2 ) {
-						_num = -1-_yu;
-					}else if(Mathf.Abs(_fyu) < girdWidth/2){
-						_num = -_yu;
+				if (wholeCells >= 0) {
+					if (Mathf.Abs(cellRemainder) >=girdWidth/2 ) {
+						_num = -1-wholeCells;
+					}else if(Mathf.Abs(cellRemainder) < girdWidth/2){
+						_num = -wholeCells;
 					}
 				}else {
-					if (Mathf.Abs(_fyu) >=girdWidth/2 ) {
-						_num = -_yu+1;
-					}else if(Mathf.Abs(_fyu) < girdWidth/2){
-						_num = -_yu;
+					if (Mathf.Abs(cellRemainder) >=girdWidth/2 ) {
+						_num = -wholeCells+1;
+					}else if(Mathf.Abs(cellRemainder) < girdWidth/2){
+						_num = -wholeCells;
 					}
 				}
 			}
