@@ -75,12 +75,10 @@ namespace zalroVex.Data
 
             json.Set("syncVersion", syncVersion.Serialize(vercode));
 
-            var obj1 = userInfo.Serialize(vercode);
-            json.Set("userInfo", obj1);
+            json.Set("userInfo", userInfo.Serialize(vercode));
 
 
-            var obj2 = hitData.Select(f => f.Serialize(vercode)).ToList();
-            json.Set("hitData", obj2);
+            json.Set("hitData", hitData.Select(f => f.Serialize(vercode)).ToList());
 
             json.SetInteger("modelType", (int)modelType);
 
@@ -102,17 +100,14 @@ namespace zalroVex.Data
 
             syncVersion = new SyncVersion(json.Get<Dictionary<string, object>>("syncVersion"), vercode);
 
-            var obj1 = json.Get<Dictionary<string, object>>("userInfo");
-            userInfo = new UserInfo(obj1, vercode);
+            userInfo = new UserInfo(json.Get<Dictionary<string, object>>("userInfo"), vercode);
 
 
-            var obj2 = json.Get<List<object>>("hitData");
-            hitData = obj2.Select(f => new HitData(f as Dictionary<string, object>, vercode)).ToList();
+            hitData = json.Get<List<object>>("hitData").Select(f => new HitData(f as Dictionary<string, object>, vercode)).ToList();
 
             modelType = (EnumModelType)json.GetInteger("modelType");
 
-            var i1 = json.GetIntegerList("peakData");
-            peakData = i1;
+            peakData = json.GetIntegerList("peakData");
 
 
         }

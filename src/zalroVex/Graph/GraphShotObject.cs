@@ -94,7 +94,7 @@ namespace zalroVex.Graph
                 CoroutineParam resultParam = new CoroutineParam();
                 // Yielding the Coroutine returned by the helper waits until the nested routine has
                 // finished and written resultParam.
-                yield return (object)this.CreateCoordinateTexture(inargs.gridType, inargs.graphData, resultParam);
+                yield return this.CreateCoordinateTexture(inargs.gridType, inargs.graphData, resultParam);
                 if (resultParam.param == null)
                     this.state = GraphShotState.Fail;
                 else
@@ -107,7 +107,7 @@ namespace zalroVex.Graph
             else if (this.dataSourceType == GraphShotType.LoadCoordinate)
             {
                 CoroutineParam resultParam = new CoroutineParam();
-                yield return (object)this.LoadCoordinateTexture(inargs.gridType, inargs.graphData, resultParam);
+                yield return this.LoadCoordinateTexture(inargs.gridType, inargs.graphData, resultParam);
                 // The load helper leaves param null when the cache file could not be read.
                 if (resultParam.param == null)
                     this.state = GraphShotState.Fail;
@@ -121,10 +121,10 @@ namespace zalroVex.Graph
             else if (this.dataSourceType == GraphShotType.SaveCoordinate)
             {
                 CoroutineParam resultParam = new CoroutineParam();
-                yield return (object)this.SaveCoordinateTexture(inargs.graphType, inargs.gridType, inargs.graphData, inargs.texture, resultParam);
+                yield return this.SaveCoordinateTexture(inargs.graphType, inargs.gridType, inargs.graphData, inargs.texture, resultParam);
                 // The save helpers write "1" or "0", so param is always set when this runs. "0"
                 // means there was no texture to save.
-                if (!resultParam.param.Equals((object)"1"))
+                if (!resultParam.param.Equals("1"))
                     this.state = GraphShotState.Fail;
                 else
                     this.state = GraphShotState.Success;
@@ -132,7 +132,7 @@ namespace zalroVex.Graph
             else if (this.dataSourceType == GraphShotType.CreateCurve)
             {
                 CoroutineParam resultParam = new CoroutineParam();
-                yield return (object)this.CreateCurveTexture(inargs.gridType, inargs.graphType, inargs.graphData, inargs.swingData, resultParam);
+                yield return this.CreateCurveTexture(inargs.gridType, inargs.graphType, inargs.graphData, inargs.swingData, resultParam);
                 if (resultParam.param == null)
                     this.state = GraphShotState.Fail;
                 else
@@ -147,7 +147,7 @@ namespace zalroVex.Graph
                 CoroutineParam resultParam = new CoroutineParam();
                 // Both the swing sync id and the graph table ID go into the cache file name, so a
                 // curve image is per swing and per graph.
-                yield return (object)this.LoadCurveTexture(inargs.gridType, inargs.graphType, inargs.swingData.syncVersion.id, inargs.graphData.ID, resultParam);
+                yield return this.LoadCurveTexture(inargs.gridType, inargs.graphType, inargs.swingData.syncVersion.id, inargs.graphData.ID, resultParam);
                 if (resultParam.param == null)
                     this.state = GraphShotState.Fail;
                 else
@@ -160,8 +160,8 @@ namespace zalroVex.Graph
             else if (this.dataSourceType == GraphShotType.SaveCurve)
             {
                 CoroutineParam resultParam = new CoroutineParam();
-                yield return (object)this.SaveCurveTexture(inargs.gridType, inargs.graphType, inargs.swingData.syncVersion.id, inargs.graphData.ID, inargs.texture, resultParam);
-                if (!resultParam.param.Equals((object)"1"))
+                yield return this.SaveCurveTexture(inargs.gridType, inargs.graphType, inargs.swingData.syncVersion.id, inargs.graphData.ID, inargs.texture, resultParam);
+                if (!resultParam.param.Equals("1"))
                     this.state = GraphShotState.Fail;
                 else
                     this.state = GraphShotState.Success;
@@ -203,9 +203,9 @@ namespace zalroVex.Graph
             this.baseGraph.CreateCurveTextrue();
             // Waiting for the end of the frame lets the newly drawn lines render before ScreenShot
             // reads the frame.
-            yield return (object)new WaitForEndOfFrame();
+            yield return new WaitForEndOfFrame();
             Texture2D texture = this.baseGraph.ScreenShot();
-            param.param = (object)texture;
+            param.param = texture;
         }
 
         private Coroutine CreateCurveTexture(GraphGridType gridType, GraphType graphType, MT_Data_Graph graphData, SwingClubData swingClubData, CoroutineParam param)
@@ -224,9 +224,9 @@ namespace zalroVex.Graph
             this.baseGraph.UpdateGraph(swingClubData);
             // UpdateGraph must come first so the curve texture is built from this swing's data.
             this.baseGraph.CreateCurveTextrue();
-            yield return (object)new WaitForEndOfFrame();
+            yield return new WaitForEndOfFrame();
             Texture2D texture = this.baseGraph.ScreenShot();
-            param.param = (object)texture;
+            param.param = texture;
         }
 
         private Coroutine LoadCurveTexture(GraphGridType gridType, GraphType graphType, string swingid, int tableId, CoroutineParam param)
@@ -245,7 +245,7 @@ namespace zalroVex.Graph
             // stored PNG.
             Texture2D texture = new Texture2D((int)textureSize.x, (int)textureSize.y, TextureFormat.ARGB32, false);
             if (bytes != null && texture.LoadImage(bytes))
-                param.param = (object)texture;
+                param.param = texture;
             yield break;
         }
 
@@ -262,10 +262,10 @@ namespace zalroVex.Graph
                 string fileName = CommonVariable.GraphCachePath + "/" + SwingCurveImageFactory.GetGraphPictureName(gridType, graphType, swingId, tableId);
                 byte[] bytes = texture.EncodeToPNG();
                 FileHelper.WriteFile(fileName, bytes);
-                param.param = (object)"1";
+                param.param = "1";
             }
             else
-                param.param = (object)"0";
+                param.param = "0";
             yield break;
         }
 
@@ -283,10 +283,10 @@ namespace zalroVex.Graph
                 string fileName = CommonVariable.GraphCachePath + "/" + SwingCurveImageFactory.GetCoordinatePictureName(gridType, GraphType.Curve);
                 byte[] bytes = texture.EncodeToPNG();
                 FileHelper.WriteFile(fileName, bytes);
-                param.param = (object)"1";
+                param.param = "1";
             }
             else
-                param.param = (object)"0";
+                param.param = "0";
             yield break;
         }
 
@@ -304,7 +304,7 @@ namespace zalroVex.Graph
             Vector2 textureSize = GraphCommon.GetRenderTextureSize(type);
             Texture2D texture = new Texture2D((int)textureSize.x, (int)textureSize.y, TextureFormat.ARGB32, false);
             if (bytes != null && texture.LoadImage(bytes))
-                param.param = (object)texture;
+                param.param = texture;
             yield break;
         }
 
@@ -324,9 +324,9 @@ namespace zalroVex.Graph
             this.baseGraph.SetParam((float)num, textureSize, graphData);
             this.baseGraph.Initialize();
             this.baseGraph.CreateCoordinate();
-            yield return (object)new WaitForEndOfFrame();
+            yield return new WaitForEndOfFrame();
             Texture2D texture = this.baseGraph.ScreenShot();
-            param.param = (object)texture;
+            param.param = texture;
         }
 
         /// <summary>

@@ -616,7 +616,7 @@ namespace zalroVex.UI.Pad
                 }
 
                 //刷新游标P4.P7
-                int P4Index = (int)swingClubData.peakData[3];
+                int P4Index = swingClubData.peakData[3];
                 P4Index -= curveRange[0];
                 if (P4Index < xRangeValue.Length && P4Index >= 0)
                 {
@@ -629,7 +629,7 @@ namespace zalroVex.UI.Pad
                     Vector3 p4StartPoint = new Vector3(P4Xvalue, _curveGraph.XAxisEndPoint.y, 0);
                     _curveGraph.CreateP4Line(new Vector3[] { p4StartPoint, p4EndPoint }, Color.red);
                 }
-                int P7Index = (int)swingClubData.peakData[6];
+                int P7Index = swingClubData.peakData[6];
                 P7Index -= curveRange[0];
                 if (P7Index < xRangeValue.Length && P7Index >= 0)
                 {

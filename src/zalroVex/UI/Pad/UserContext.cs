@@ -145,10 +145,9 @@ namespace zalroVex.UI.Pad
             }
             set
             {
-                MT_Data_Address newValue = value;
-                if (firstAddress != null && firstAddress.ID != newValue.ID || firstAddress == null)
+                if (firstAddress != null && firstAddress.ID != value.ID || firstAddress == null)
                 {
-                    firstAddress = newValue;
+                    firstAddress = value;
                     Messenger.Broadcast(UserContext.M_EVT_FIRST_ADDRESS_CHANGED,MessengerMode.DONT_REQUIRE_LISTENER);
                 }
             }
@@ -163,12 +162,11 @@ namespace zalroVex.UI.Pad
             }
             set
             {
-                MT_Data_Address newValue = value;
                 // Read as (held and different ID) or none held: an address with the same ID is
                 // ignored with no event, and a null value throws while one is held.
-                if (secondAddress != null && secondAddress.ID != newValue.ID || secondAddress == null)
+                if (secondAddress != null && secondAddress.ID != value.ID || secondAddress == null)
                 {
-                    secondAddress = newValue;
+                    secondAddress = value;
                     Messenger.Broadcast(UserContext.M_EVT_SECOND_ADDRESS_CHANGED,MessengerMode.DONT_REQUIRE_LISTENER);
                 }
             }
@@ -182,12 +180,11 @@ namespace zalroVex.UI.Pad
             }
             set
             {
-                MT_Data_Address newValue = value;
                 // Same rule as SecondAddress: an equal ID is ignored, and null throws while an
                 // address is held.
-                if (thirdAddress != null && thirdAddress.ID != newValue.ID || thirdAddress == null)
+                if (thirdAddress != null && thirdAddress.ID != value.ID || thirdAddress == null)
                 {
-                    thirdAddress = newValue;
+                    thirdAddress = value;
                     Messenger.Broadcast(UserContext.M_EVT_THIRD_ADDRESS_CHANGED,MessengerMode.DONT_REQUIRE_LISTENER);
                 }
             }
