@@ -314,9 +314,9 @@ namespace zalroVex.Calculate
 			HitData hitData = (HitData) data;
 			UserInfo userInfo = (UserInfo) userData;
 			var centor = hitData.skeletonsData[(int) SkeletonType.Hips].position;
-			var left = hitData.skeletonsData[6].position;
-			var right = hitData.skeletonsData[3].position;
-			// Midpoint of skeletonsData[6] and [3].
+			var left = hitData.skeletonsData[(int) SkeletonType.LeftFoot].position;
+			var right = hitData.skeletonsData[(int) SkeletonType.RightFoot].position;
+			// Midpoint of the left and right feet.
 			var middleSpine = left + (right - left) / 2;
 			// X offset from Root, scaled by 1000. Example: midpoint x 0.52, root x 0.50 gives 20.
 			value = (middleSpine.x - centor.x) * 1000;

@@ -217,7 +217,7 @@ namespace zalroVex.Data
             Quaternion handToClub = Quaternion.FromToRotation(Vector3.down, Vector3.left);
             for (int i = 0; i < hitData.Count; i++)
             {
-                hitData[i].skeletonsData[21].rotation = QuaternionHelper.Quaternion2Euler(Quaternion.Euler(hitData[i].skeletonsData[(int)handType].rotation) * handToClub);
+                hitData[i].skeletonsData[(int)SkeletonType.Club].rotation = QuaternionHelper.Quaternion2Euler(Quaternion.Euler(hitData[i].skeletonsData[(int)handType].rotation) * handToClub);
             }
         }
 
@@ -253,8 +253,8 @@ namespace zalroVex.Data
             int minXPos = startPos;
             int minYPos = startPos;
             int minZPos = startPos;
-            Vector3 startDirection = Quaternion.Euler(hitData[startPos].skeletonsData[21].rotation) * Vector3.down;
-            Vector3 endDirection = Quaternion.Euler(hitData[peakIndex].skeletonsData[21].rotation) * Vector3.down;
+            Vector3 startDirection = Quaternion.Euler(hitData[startPos].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
+            Vector3 endDirection = Quaternion.Euler(hitData[peakIndex].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
             LinearEquation LinearEquationX = new LinearEquation(startPos, startDirection.x, peakIndex, endDirection.x);
             LinearEquation LinearEquationY = new LinearEquation(startPos, startDirection.y, peakIndex, endDirection.y);
             LinearEquation LinearEquationZ = new LinearEquation(startPos, startDirection.z, peakIndex, endDirection.z);
@@ -263,24 +263,24 @@ namespace zalroVex.Data
             {
                 // Keep the frame whose component lies farthest from the straight line between
                 // startPos and peakIndex. That frame becomes the third point of the quadratic.
-                if (LinearEquationX.sqrDistance(minXPos, (Quaternion.Euler(hitData[minXPos].skeletonsData[21].rotation) * Vector3.down).x) < LinearEquationX.sqrDistance(i, (Quaternion.Euler(hitData[i].skeletonsData[21].rotation) * Vector3.down).x))
+                if (LinearEquationX.sqrDistance(minXPos, (Quaternion.Euler(hitData[minXPos].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down).x) < LinearEquationX.sqrDistance(i, (Quaternion.Euler(hitData[i].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down).x))
                 {
                     minXPos = i;
                 }
-                if (LinearEquationY.sqrDistance(minYPos, (Quaternion.Euler(hitData[minYPos].skeletonsData[21].rotation) * Vector3.down).y) < LinearEquationY.sqrDistance(i, (Quaternion.Euler(hitData[i].skeletonsData[21].rotation) * Vector3.down).y))
+                if (LinearEquationY.sqrDistance(minYPos, (Quaternion.Euler(hitData[minYPos].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down).y) < LinearEquationY.sqrDistance(i, (Quaternion.Euler(hitData[i].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down).y))
                 {
                     minYPos = i;
                 }
-                if (LinearEquationZ.sqrDistance(minZPos, (Quaternion.Euler(hitData[minZPos].skeletonsData[21].rotation) * Vector3.down).z) < LinearEquationZ.sqrDistance(i, (Quaternion.Euler(hitData[i].skeletonsData[21].rotation) * Vector3.down).z))
+                if (LinearEquationZ.sqrDistance(minZPos, (Quaternion.Euler(hitData[minZPos].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down).z) < LinearEquationZ.sqrDistance(i, (Quaternion.Euler(hitData[i].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down).z))
                 {
                     minZPos = i;
                 }
             }
 
             // 获取经过3个点的二次方程
-            QuadraticEquation QuadraticEquationX = new QuadraticEquation(startPos, startDirection.x, peakIndex, endDirection.x, minXPos, (Quaternion.Euler(hitData[minXPos].skeletonsData[21].rotation) * Vector3.down).x);
-            QuadraticEquation QuadraticEquationY = new QuadraticEquation(startPos, startDirection.y, peakIndex, endDirection.y, minYPos, (Quaternion.Euler(hitData[minYPos].skeletonsData[21].rotation) * Vector3.down).y);
-            QuadraticEquation QuadraticEquationZ = new QuadraticEquation(startPos, startDirection.z, peakIndex, endDirection.z, minZPos, (Quaternion.Euler(hitData[minZPos].skeletonsData[21].rotation) * Vector3.down).z);
+            QuadraticEquation QuadraticEquationX = new QuadraticEquation(startPos, startDirection.x, peakIndex, endDirection.x, minXPos, (Quaternion.Euler(hitData[minXPos].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down).x);
+            QuadraticEquation QuadraticEquationY = new QuadraticEquation(startPos, startDirection.y, peakIndex, endDirection.y, minYPos, (Quaternion.Euler(hitData[minYPos].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down).y);
+            QuadraticEquation QuadraticEquationZ = new QuadraticEquation(startPos, startDirection.z, peakIndex, endDirection.z, minZPos, (Quaternion.Euler(hitData[minZPos].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down).z);
 
             // 大于peakIndex的点用二次曲线进行插值。 并且将这些点全部存起来。
             List<Vector3> hand2MainBoardDirctionList = new List<Vector3>();
@@ -308,11 +308,11 @@ namespace zalroVex.Data
 
             for (int j = peakIndex + 1; j < endPos; j++)
             {
-                mainBoardTmpDirection = Quaternion.Euler(hitData[j].skeletonsData[21].rotation) * Vector3.down;
+                mainBoardTmpDirection = Quaternion.Euler(hitData[j].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
                 hand2MainBoardTmpDirection = hand2MainBoardDirctionList[posEnd];
 
                 quaternion = Quaternion.FromToRotation(mainBoardTmpDirection.normalized, hand2MainBoardTmpDirection.normalized);
-                hitData[j].skeletonsData[21].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[j].skeletonsData[21].rotation));
+                hitData[j].skeletonsData[(int)SkeletonType.Club].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[j].skeletonsData[(int)SkeletonType.Club].rotation));
 
                 posEnd += 2;
             }
@@ -321,7 +321,7 @@ namespace zalroVex.Data
             // continuous with the final adjusted frame.
             for (int k = endPos; k < hitData.Count; k++)
             {
-                hitData[k].skeletonsData[21].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[k].skeletonsData[21].rotation));
+                hitData[k].skeletonsData[(int)SkeletonType.Club].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[k].skeletonsData[(int)SkeletonType.Club].rotation));
             }
         }
 
@@ -409,19 +409,19 @@ namespace zalroVex.Data
 
             for (int j = peakIndex + 1; j < endPos; j++)
             {
-                mainBoardTmpDirection = Quaternion.Euler(hitData[j].skeletonsData[21].rotation) * Vector3.down;
+                mainBoardTmpDirection = Quaternion.Euler(hitData[j].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
                 // The target shaft direction points from the sensor position toward the
                 // interpolated club head, so the shaft is turned to pass through that head.
-                hand2MainBoardTmpDirection = (ClubHeadPositionList[posEnd] - hitData[j].skeletonsData[21].position).normalized;
+                hand2MainBoardTmpDirection = (ClubHeadPositionList[posEnd] - hitData[j].skeletonsData[(int)SkeletonType.Club].position).normalized;
 
                 quaternion = Quaternion.FromToRotation(mainBoardTmpDirection, hand2MainBoardTmpDirection);
-                hitData[j].skeletonsData[21].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[j].skeletonsData[21].rotation));
+                hitData[j].skeletonsData[(int)SkeletonType.Club].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[j].skeletonsData[(int)SkeletonType.Club].rotation));
                 posEnd += 2;
             }
 
             for (int k = endPos; k < hitData.Count; k++)
             {
-                hitData[k].skeletonsData[21].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[k].skeletonsData[21].rotation));
+                hitData[k].skeletonsData[(int)SkeletonType.Club].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[k].skeletonsData[(int)SkeletonType.Club].rotation));
             }
 
         }
@@ -469,7 +469,7 @@ namespace zalroVex.Data
             float minZValue = float.MinValue;
             for (int i = startPos; i <= peakIndex; i++)
             {
-                tmpForward = Quaternion.Euler(hitData[i].skeletonsData[21].rotation) * Vector3.down;
+                tmpForward = Quaternion.Euler(hitData[i].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
                 if (tmpForward.y < minYValue)
                 {
                     minYValue = tmpForward.y;
@@ -490,7 +490,7 @@ namespace zalroVex.Data
 
             for (int i = 0; i < endPos; i++)
             {
-                TransTmpHitDirction[i] = Quaternion.Euler(hitData[i].skeletonsData[21].rotation) * Vector3.down;
+                TransTmpHitDirction[i] = Quaternion.Euler(hitData[i].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
                 tmpClubHeadPosition[i] = ClubHeadPosition(i, clubInfo);
 
                 // X轴方向翻转赋值。
@@ -554,17 +554,17 @@ namespace zalroVex.Data
 
             for (int i = peakIndex + 1; i < endPos; i++)
             {
-                mainBoardTmpDirection = Quaternion.Euler(hitData[i].skeletonsData[21].rotation) * Vector3.down;
+                mainBoardTmpDirection = Quaternion.Euler(hitData[i].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
                 hand2MainBoardTmpDirection = TransBzList[indexTmp];
 
                 quaternion = Quaternion.FromToRotation(mainBoardTmpDirection.normalized, hand2MainBoardTmpDirection.normalized);
-                hitData[i].skeletonsData[21].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[i].skeletonsData[21].rotation));
+                hitData[i].skeletonsData[(int)SkeletonType.Club].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[i].skeletonsData[(int)SkeletonType.Club].rotation));
 
                 // Step back from the interpolated head along the new shaft direction by the club
                 // length (inches × 0.0254 gives metres) to get where the sensor should be.
                 clubPosition = (tmpClubBzList[indexTmp] - (hand2MainBoardTmpDirection * clubInfo.clubLength * .0254f));
 
-                offset = clubPosition - hitData[i].skeletonsData[21].position;
+                offset = clubPosition - hitData[i].skeletonsData[(int)SkeletonType.Club].position;
 
                 // IK is re-solved so the body reaches the new club position. The last offset is
                 // reused for the frames after endPos.
@@ -575,9 +575,9 @@ namespace zalroVex.Data
 
             for (int k = endPos; k < hitData.Count; k++)
             {
-                hitData[k].skeletonsData[21].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[k].skeletonsData[21].rotation));
+                hitData[k].skeletonsData[(int)SkeletonType.Club].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[k].skeletonsData[(int)SkeletonType.Club].rotation));
 
-                SwingHitDataQueue.adjustIKSwingDataByClubPosition(hitData[k], userInfo, hitData[k].skeletonsData[21].position + offset);
+                SwingHitDataQueue.adjustIKSwingDataByClubPosition(hitData[k], userInfo, hitData[k].skeletonsData[(int)SkeletonType.Club].position + offset);
 
             }
 
@@ -619,7 +619,7 @@ namespace zalroVex.Data
             float minZValue = float.MinValue;
             for (int i = startPos; i <= peakIndex; i++)
             {
-                tmpForward = Quaternion.Euler(hitData[i].skeletonsData[21].rotation) * Vector3.down;
+                tmpForward = Quaternion.Euler(hitData[i].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
                 if (tmpForward.y < minYValue)
                 {
                     minYValue = tmpForward.y;
@@ -637,7 +637,7 @@ namespace zalroVex.Data
 
             for (int i = 0; i < endPos; i++)
             {
-                TransTmpHitDirction[i] = Quaternion.Euler(hitData[i].skeletonsData[21].rotation) * Vector3.down;
+                TransTmpHitDirction[i] = Quaternion.Euler(hitData[i].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
 
                 // X轴方向翻转赋值。
                 if (i > peakIndex)
@@ -677,18 +677,18 @@ namespace zalroVex.Data
 
             for (int i = peakIndex + 1; i < endPos; i++)
             {
-                mainBoardTmpDirection = Quaternion.Euler(hitData[i].skeletonsData[21].rotation) * Vector3.down;
+                mainBoardTmpDirection = Quaternion.Euler(hitData[i].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
                 hand2MainBoardTmpDirection = TransBzList[posEnd];
 
                 quaternion = Quaternion.FromToRotation(mainBoardTmpDirection.normalized, hand2MainBoardTmpDirection.normalized);
-                hitData[i].skeletonsData[21].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[i].skeletonsData[21].rotation));
+                hitData[i].skeletonsData[(int)SkeletonType.Club].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[i].skeletonsData[(int)SkeletonType.Club].rotation));
 
                 posEnd += 2;
             }
 
             for (int k = endPos; k < hitData.Count; k++)
             {
-                hitData[k].skeletonsData[21].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[k].skeletonsData[21].rotation));
+                hitData[k].skeletonsData[(int)SkeletonType.Club].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[k].skeletonsData[(int)SkeletonType.Club].rotation));
             }
 
         }
@@ -725,32 +725,32 @@ namespace zalroVex.Data
             int minXPos = startPos;
             int minYPos = startPos;
             int minZPos = startPos;
-            Vector3 startDirection = Quaternion.Euler(hitData[startPos].skeletonsData[21].rotation) * Vector3.down;
-            Vector3 endDirection = Quaternion.Euler(hitData[peakIndex].skeletonsData[21].rotation) * Vector3.down;
+            Vector3 startDirection = Quaternion.Euler(hitData[startPos].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
+            Vector3 endDirection = Quaternion.Euler(hitData[peakIndex].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
             LinearEquation LinearEquationX = new LinearEquation(startPos, startDirection.x, peakIndex, endDirection.x);
             LinearEquation LinearEquationY = new LinearEquation(startPos, startDirection.y, peakIndex, endDirection.y);
             LinearEquation LinearEquationZ = new LinearEquation(startPos, startDirection.z, peakIndex, endDirection.z);
 
             for (int i = startPos + 1; i < peakIndex; i++)
             {
-                if (LinearEquationX.sqrDistance(minXPos, (Quaternion.Euler(hitData[minXPos].skeletonsData[21].rotation) * Vector3.down).x) < LinearEquationX.sqrDistance(i, (Quaternion.Euler(hitData[i].skeletonsData[21].rotation) * Vector3.down).x))
+                if (LinearEquationX.sqrDistance(minXPos, (Quaternion.Euler(hitData[minXPos].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down).x) < LinearEquationX.sqrDistance(i, (Quaternion.Euler(hitData[i].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down).x))
                 {
                     minXPos = i;
                 }
-                if (LinearEquationY.sqrDistance(minYPos, (Quaternion.Euler(hitData[minYPos].skeletonsData[21].rotation) * Vector3.down).y) < LinearEquationY.sqrDistance(i, (Quaternion.Euler(hitData[i].skeletonsData[21].rotation) * Vector3.down).y))
+                if (LinearEquationY.sqrDistance(minYPos, (Quaternion.Euler(hitData[minYPos].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down).y) < LinearEquationY.sqrDistance(i, (Quaternion.Euler(hitData[i].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down).y))
                 {
                     minYPos = i;
                 }
-                if (LinearEquationZ.sqrDistance(minZPos, (Quaternion.Euler(hitData[minZPos].skeletonsData[21].rotation) * Vector3.down).z) < LinearEquationZ.sqrDistance(i, (Quaternion.Euler(hitData[i].skeletonsData[21].rotation) * Vector3.down).z))
+                if (LinearEquationZ.sqrDistance(minZPos, (Quaternion.Euler(hitData[minZPos].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down).z) < LinearEquationZ.sqrDistance(i, (Quaternion.Euler(hitData[i].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down).z))
                 {
                     minZPos = i;
                 }
             }
 
             // 获取经过3个点的二次方程
-            QuadraticEquation QuadraticEquationX = new QuadraticEquation(startPos, startDirection.x, peakIndex, endDirection.x, minXPos, (Quaternion.Euler(hitData[minXPos].skeletonsData[21].rotation) * Vector3.down).x);
-            QuadraticEquation QuadraticEquationY = new QuadraticEquation(startPos, startDirection.y, peakIndex, endDirection.y, minYPos, (Quaternion.Euler(hitData[minYPos].skeletonsData[21].rotation) * Vector3.down).y);
-            QuadraticEquation QuadraticEquationZ = new QuadraticEquation(startPos, startDirection.z, peakIndex, endDirection.z, minZPos, (Quaternion.Euler(hitData[minZPos].skeletonsData[21].rotation) * Vector3.down).z);
+            QuadraticEquation QuadraticEquationX = new QuadraticEquation(startPos, startDirection.x, peakIndex, endDirection.x, minXPos, (Quaternion.Euler(hitData[minXPos].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down).x);
+            QuadraticEquation QuadraticEquationY = new QuadraticEquation(startPos, startDirection.y, peakIndex, endDirection.y, minYPos, (Quaternion.Euler(hitData[minYPos].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down).y);
+            QuadraticEquation QuadraticEquationZ = new QuadraticEquation(startPos, startDirection.z, peakIndex, endDirection.z, minZPos, (Quaternion.Euler(hitData[minZPos].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down).z);
 
             // 大于peakIndex的点用二次曲线进行插值。 并且将这些点全部存起来。
             List<Vector3> hand2MainBoardDirctionList = new List<Vector3>();
@@ -833,21 +833,21 @@ namespace zalroVex.Data
                 // IK is moved first, then the shaft rotation is corrected. offset is read after
                 // the IK call, so it reflects the solved sensor position.
                 SwingHitDataQueue.adjustIKSwingDataByClubPosition(hitData[j], userInfo, handPositionList[posEnd]);
-                offset = handPositionList[posEnd] - hitData[j].skeletonsData[21].position;
+                offset = handPositionList[posEnd] - hitData[j].skeletonsData[(int)SkeletonType.Club].position;
 
-                mainBoardTmpDirection = Quaternion.Euler(hitData[j].skeletonsData[21].rotation) * Vector3.down;
+                mainBoardTmpDirection = Quaternion.Euler(hitData[j].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
                 hand2MainBoardTmpDirection = hand2MainBoardDirctionList[posEnd];
 
                 quaternion = Quaternion.FromToRotation(mainBoardTmpDirection.normalized, hand2MainBoardTmpDirection.normalized);
-                hitData[j].skeletonsData[21].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[j].skeletonsData[21].rotation));
+                hitData[j].skeletonsData[(int)SkeletonType.Club].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[j].skeletonsData[(int)SkeletonType.Club].rotation));
 
                 posEnd += 2;
             }
 
             for (int k = endPos; k < hitData.Count; k++)
             {
-                SwingHitDataQueue.adjustIKSwingDataByClubPosition(hitData[k], userInfo, hitData[k].skeletonsData[21].position + offset);
-                hitData[k].skeletonsData[21].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[k].skeletonsData[21].rotation));
+                SwingHitDataQueue.adjustIKSwingDataByClubPosition(hitData[k], userInfo, hitData[k].skeletonsData[(int)SkeletonType.Club].position + offset);
+                hitData[k].skeletonsData[(int)SkeletonType.Club].rotation = QuaternionHelper.Quaternion2Euler(quaternion * Quaternion.Euler(hitData[k].skeletonsData[(int)SkeletonType.Club].rotation));
             }
 
         }
@@ -891,7 +891,7 @@ namespace zalroVex.Data
 
             for (int i = 0; i < hitData.Count; i++)
             {
-                currentdirectionHand = Quaternion.Euler(hitData[i].skeletonsData[21].rotation) * Vector3.down;
+                currentdirectionHand = Quaternion.Euler(hitData[i].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
                 // Directions come from a smoothing array, so the reads below use median-filtered
                 // shaft directions instead of single frames.
                 vectorArray.append(currentdirectionHand);
@@ -953,7 +953,7 @@ namespace zalroVex.Data
             {
                 // Each frame is turned by the inverse of its stored rotation, undoing the measured
                 // tilt off the plane.
-                hitData[i].skeletonsData[21].rotation = QuaternionHelper.Quaternion2Euler(Quaternion.Inverse(quaternionList[index]) * Quaternion.Euler(hitData[i].skeletonsData[21].rotation));
+                hitData[i].skeletonsData[(int)SkeletonType.Club].rotation = QuaternionHelper.Quaternion2Euler(Quaternion.Inverse(quaternionList[index]) * Quaternion.Euler(hitData[i].skeletonsData[(int)SkeletonType.Club].rotation));
                 index++;
             }
 
@@ -976,8 +976,8 @@ namespace zalroVex.Data
 
             for (int i = startIndex + 1; i < endIndex; i++)
             {
-                clubDirection = Quaternion.Euler(hitData[i].skeletonsData[21].rotation) * Vector3.down;
-                lastClubDirection = Quaternion.Euler(hitData[i - 1].skeletonsData[21].rotation) * Vector3.down;
+                clubDirection = Quaternion.Euler(hitData[i].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
+                lastClubDirection = Quaternion.Euler(hitData[i - 1].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
                 // The normal comes from the cross product of consecutive shaft directions.
                 // Identical directions give a zero vector, and it still counts in the average.
                 normalDirection = Vector3.Cross(clubDirection, lastClubDirection).normalized;
@@ -1005,11 +1005,11 @@ namespace zalroVex.Data
                 var shoulderPlane = new PlaneEquation(shoulderPos.x, shoulderPos.y, shoulderPos.z, shoulderDirection);
 
                 // 手部传感器位置
-                var handPos = hitData[i].skeletonsData[21].position;
+                var handPos = hitData[i].skeletonsData[(int)SkeletonType.Club].position;
                 // 杆头位置
                 var clubHeadPos = ClubHeadPosition(i, userInfo.bagInfo.GetCurrentClub());
                 // 杆身长的朝向。
-                var clubBodyDirection = Quaternion.Euler(hitData[i].skeletonsData[21].rotation) * Vector3.down;
+                var clubBodyDirection = Quaternion.Euler(hitData[i].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
 
 
                 // 肩部到手部长度
@@ -1107,14 +1107,14 @@ namespace zalroVex.Data
         // 获得启动地方向左右aimAngle的杆身方向
         public Vector3 GetAimAngleDirection(float aimAngle, bool isForward, int startIndex)
         {
-            var hitClubHeadDirection = Quaternion.Euler(hitData[startIndex].skeletonsData[21].rotation) * Vector3.down;
+            var hitClubHeadDirection = Quaternion.Euler(hitData[startIndex].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
             Vector3 GetDirection = Vector3.zero;
             float CalAngle = 0.0f;
             if (isForward)
             {
                 for (int i = startIndex; i < hitData.Count; i++)
                 {
-                    GetDirection = Quaternion.Euler(hitData[i].skeletonsData[21].rotation) * Vector3.down;
+                    GetDirection = Quaternion.Euler(hitData[i].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
                     CalAngle = Vector3.Angle(hitClubHeadDirection, GetDirection);
                     // Returns the first direction more than aimAngle from the start frame. If no
                     // frame gets that far, the last frame examined is returned.
@@ -1128,7 +1128,7 @@ namespace zalroVex.Data
             {
                 for (int i = startIndex; i >= 0 && i < hitData.Count; i--)
                 {
-                    GetDirection = Quaternion.Euler(hitData[i].skeletonsData[21].rotation) * Vector3.down;
+                    GetDirection = Quaternion.Euler(hitData[i].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
                     CalAngle = Vector3.Angle(hitClubHeadDirection, GetDirection);
                     if (CalAngle > aimAngle)
                     {
@@ -1204,7 +1204,7 @@ namespace zalroVex.Data
         {
             // The club head lies swingLength inches (× 0.0254 gives metres) along the sensor's
             // local down axis from sensor 21.
-            return hitData[index].skeletonsData[21].position + Quaternion.Euler(hitData[index].skeletonsData[21].rotation) * Vector3.down * (clubInfo.swingLength * .0254f);
+            return hitData[index].skeletonsData[(int)SkeletonType.Club].position + Quaternion.Euler(hitData[index].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down * (clubInfo.swingLength * .0254f);
         }
 
         // 计算峰值数据
@@ -1250,7 +1250,7 @@ namespace zalroVex.Data
                     data = hitData[i];
                     if (isYangYangShou)
                     {
-                        if (data.skeletonsData[21].angleSpeed.magnitude < Base.It.ConfigData.startAngleSpeedThreshold * Mathf.Deg2Rad)
+                        if (data.skeletonsData[(int)SkeletonType.Club].angleSpeed.magnitude < Base.It.ConfigData.startAngleSpeedThreshold * Mathf.Deg2Rad)
                         {
                             peakData[(int)HitState.Idle] = i;
                             break;
@@ -1258,7 +1258,7 @@ namespace zalroVex.Data
                     }
                     else
                     {
-                        if (data.skeletonsData[21].angleSpeed.magnitude < Base.It.ConfigData.startAngleSpeedThreshold * Mathf.Deg2Rad)
+                        if (data.skeletonsData[(int)SkeletonType.Club].angleSpeed.magnitude < Base.It.ConfigData.startAngleSpeedThreshold * Mathf.Deg2Rad)
                         {
                             peakData[(int)HitState.Idle] = i;
                             break;
@@ -1273,7 +1273,7 @@ namespace zalroVex.Data
                 for (int i = hitPeakIndex; i >= 0; i--)
                 {
                     data = hitData[i];
-                    if (data.skeletonsData[21].angleSpeed.magnitude < minAngleSpeedData.skeletonsData[21].angleSpeed.magnitude)
+                    if (data.skeletonsData[(int)SkeletonType.Club].angleSpeed.magnitude < minAngleSpeedData.skeletonsData[(int)SkeletonType.Club].angleSpeed.magnitude)
                     {
                         // Start is only written when a lower speed than at hitPeakIndex is found.
                         // Otherwise it keeps its earlier value.
@@ -1287,7 +1287,7 @@ namespace zalroVex.Data
                 // 查找最大角度最近拐点
                 HitData maxData = hitData[hitPeakIndex];
                 data = hitData[hitPeakIndex];
-                Vector3 direction = Quaternion.Euler(hitData[hitPeakIndex].skeletonsData[21].rotation) * Vector3.down;
+                Vector3 direction = Quaternion.Euler(hitData[hitPeakIndex].skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down;
                 float dis = 0f;
                 float maxDis = 0f;
                 // Walk back from hitPeakIndex, tracking the frame whose shaft is farthest in
@@ -1296,7 +1296,7 @@ namespace zalroVex.Data
                 for (int i = hitPeakIndex - 1; i >= 0; i--)
                 {
                     data = hitData[i];
-                    dis = Vector3.Angle(direction, Quaternion.Euler(data.skeletonsData[21].rotation) * Vector3.down);
+                    dis = Vector3.Angle(direction, Quaternion.Euler(data.skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down);
                     if (dis > maxDis)
                     {
                         peakData[(int)HitState.Idle] = i;
@@ -1314,8 +1314,8 @@ namespace zalroVex.Data
                 for (; startIndex < hitPeakIndex; startIndex++)
                 {
                     data = hitData[startIndex];
-                    dis = Vector3.Angle(direction, Quaternion.Euler(data.skeletonsData[21].rotation) * Vector3.down);
-                    if (maxDis - dis >= Base.It.ConfigData.SwingHitDataQueue_CleanData_ReturnAngle || data.skeletonsData[21].angleSpeed.magnitude >= Base.It.ConfigData.startAngleSpeedThreshold * Mathf.Deg2Rad)
+                    dis = Vector3.Angle(direction, Quaternion.Euler(data.skeletonsData[(int)SkeletonType.Club].rotation) * Vector3.down);
+                    if (maxDis - dis >= Base.It.ConfigData.SwingHitDataQueue_CleanData_ReturnAngle || data.skeletonsData[(int)SkeletonType.Club].angleSpeed.magnitude >= Base.It.ConfigData.startAngleSpeedThreshold * Mathf.Deg2Rad)
                     {
                         peakData[(int)HitState.Idle] = startIndex;
                         break;

@@ -465,10 +465,10 @@ namespace Com.Torvafen.PNLibrary
             // Neck and Spine3 have no sensor of their own. They count as present only when Head
             // and Spine2 are both present. Spine and Spine1 count as present only when Hips and
             // Spine2 are.
-            currentHitData.flagDataNotMissed[16] = currentHitData.flagDataNotMissed[15] && currentHitData.flagDataNotMissed[18];
-            currentHitData.flagDataNotMissed[17] = currentHitData.flagDataNotMissed[15] && currentHitData.flagDataNotMissed[18];
-            currentHitData.flagDataNotMissed[BoneId_Spine] = currentHitData.flagDataNotMissed[0] && currentHitData.flagDataNotMissed[18];
-            currentHitData.flagDataNotMissed[BoneId_Spine1] = currentHitData.flagDataNotMissed[0] && currentHitData.flagDataNotMissed[18];
+            currentHitData.flagDataNotMissed[BoneId_Neck] = currentHitData.flagDataNotMissed[BoneId_Head] && currentHitData.flagDataNotMissed[BoneId_Spine2];
+            currentHitData.flagDataNotMissed[BoneId_Spine3] = currentHitData.flagDataNotMissed[BoneId_Head] && currentHitData.flagDataNotMissed[BoneId_Spine2];
+            currentHitData.flagDataNotMissed[BoneId_Spine] = currentHitData.flagDataNotMissed[BoneId_Hips] && currentHitData.flagDataNotMissed[BoneId_Spine2];
+            currentHitData.flagDataNotMissed[BoneId_Spine1] = currentHitData.flagDataNotMissed[BoneId_Hips] && currentHitData.flagDataNotMissed[BoneId_Spine2];
             // This hands the frame on and clears currentHitData, so later callbacks for the same
             // frame are ignored until the next calculation packet arrives.
             PostHandleHitData();
