@@ -774,26 +774,7 @@ namespace zalroVex.UI.Pad
             {
                 this.RefreshAllSettingOptionsP1(PeopleMag.CurrentPeolpe.CurrentSwingClubData.userInfo, isNeedAdjustPeopleView);
             }
-            else if (MonoSingleton<MainUIContext>.Instance.currentPage == PageType.Compare && PeopleMag.CurrentPeolpe.CurrentSwingClubData == null)
-            {
-                if (PeopleMag.It.G_PeopleList[0].CurrentSwingClubData != null)
-                {
-                    this.RefreshAllSettingOptionsP1(PeopleMag.It.G_PeopleList[0].CurrentSwingClubData.userInfo, isNeedAdjustPeopleView);
-                }
-                else
-                {
-                    this.RefreshAllSettingOptionsP1(Singleton<DataManager>.Instance.usersData.CurrentApplyUser, isNeedAdjustPeopleView);
-                }
-                if (PeopleMag.It.G_PeopleList[1].CurrentSwingClubData != null)
-                {
-                    this.RefreshAllSettingOptionsP2(PeopleMag.It.G_PeopleList[1].CurrentSwingClubData.userInfo, isNeedAdjustPeopleView);
-                }
-                else
-                {
-                    this.RefreshAllSettingOptionsP2(Singleton<DataManager>.Instance.usersData.CurrentApplyUser, isNeedAdjustPeopleView);
-                }
-            }
-            else if (MonoSingleton<MainUIContext>.Instance.currentPage == PageType.Compare && PeopleMag.CurrentPeolpe.CurrentSwingClubData != null)
+            else if (MonoSingleton<MainUIContext>.Instance.currentPage == PageType.Compare)
             {
                 if (PeopleMag.It.G_PeopleList[0].CurrentSwingClubData != null)
                 {
