@@ -112,14 +112,7 @@ namespace zalroVex.UI.Pad{
             {
                 HitDataUIItem hitObj = item.GetComponent<HitDataUIItem>();
                 // Both states are passed on; AddSelectList adds when on and removes when off.
-                if (hitObj.selectToggle.isOn)
-                {//toggle 打开状态
-                    AddSelectList(hitObj);
-                }
-                else
-                {
-                    AddSelectList(hitObj);
-                }
+                AddSelectList(hitObj);
             }
         }
 
