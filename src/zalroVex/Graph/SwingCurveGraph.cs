@@ -132,11 +132,7 @@ namespace zalroVex.Graph {
 
         void OnDestroy()
         {
-            if (renderTex != null)
-            {
-                renderTex.Release();
-                UnityEngine.Object.Destroy(renderTex);
-            }
+            ReleaseRenderTex();
             renderTex = null;
             Destroy();
         }
@@ -193,11 +189,7 @@ namespace zalroVex.Graph {
             XAxisLenght = Vector3.Distance(XAxisEndPoint, origin);
 
             //Render texture instance creation
-            if (renderTex != null)
-            {
-                renderTex.Release();
-                UnityEngine.Object.Destroy(renderTex);
-            }
+            ReleaseRenderTex();
             renderTex = new RenderTexture((int)TextureSize.x, (int)TextureSize.y, 1);
             // The render texture is sized from TextureSize. For example, 800 by 400 gives a ratio
             // of 2, so the X axis is about 3.8 units long.

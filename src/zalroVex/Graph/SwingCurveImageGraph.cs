@@ -76,11 +76,7 @@ namespace zalroVex.Graph
 		
 		void OnDestroy()
 		{
-			if (renderTex != null)
-			{
-				renderTex.Release();
-				UnityEngine.Object.Destroy(renderTex);
-			}
+			ReleaseRenderTex();
 			renderTex = null;
 			texture = null;
 			Destroy();
@@ -132,11 +128,7 @@ namespace zalroVex.Graph
 			_pixelHeight = TextureSize.y;
 
             // Replaces renderTex on every call; the previous texture is released first.
-            if (renderTex != null)
-            {
-                renderTex.Release();
-                UnityEngine.Object.Destroy(renderTex);
-            }
+            ReleaseRenderTex();
             renderTex = new RenderTexture((int)renderTexWidht, (int)renderTexHeight, 1);
             renderTex.antiAliasing = 8;
             Cam.targetTexture = renderTex;

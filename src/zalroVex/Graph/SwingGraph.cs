@@ -33,6 +33,18 @@ namespace zalroVex.Graph
 		/// Vectrosity's 3D camera and layer are global settings, so whichever graph calls this last
 		/// decides where all 3D lines render.
 		/// </summary>
+		/// <summary>
+		/// Frees the render texture in use, before a new one replaces it or the graph goes.
+		/// </summary>
+		protected void ReleaseRenderTex()
+		{
+			if (renderTex != null)
+			{
+				renderTex.Release();
+				UnityEngine.Object.Destroy(renderTex);
+			}
+		}
+
 		protected void SetupVectorsity()
 		{			
 			Vectrosity.VectorLine.SetCamera3D(Cam);

@@ -94,11 +94,7 @@ namespace zalroVex.Graph
 
 		void OnDestroy()
 		{
-			if (renderTex != null)
-			{
-				renderTex.Release();
-				Destroy(renderTex);
-			}
+			ReleaseRenderTex();
 			renderTex = null;
 			Destroy();			
 		}
@@ -140,11 +136,7 @@ namespace zalroVex.Graph
 			YAxisLenght = Vector3.Distance(YAxisEndPoint, origin);
 			XAxisLenght = Vector3.Distance(XAxisEndPoint, origin);
 			
-            if (renderTex != null)
-            {
-                renderTex.Release();
-                Destroy(renderTex);
-            }
+            ReleaseRenderTex();
             renderTex = new RenderTexture((int)TextureSize.x, (int)TextureSize.y, 1);
             renderTex.antiAliasing = 8;
             Cam.targetTexture = renderTex;

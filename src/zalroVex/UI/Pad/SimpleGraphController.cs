@@ -315,9 +315,10 @@ namespace zalroVex.UI.Pad
         }
 
         /// <summary>
-        /// The large item is created on demand from a resource and parented under bigItemParent.
+        /// The large item is created on demand from a resource and parented under bigItemParent,
+        /// by whichever layout needs it first.
         /// </summary>
-        private void ShowBigItem()
+        private void CreateBigItem()
         {
             if (bigCurveItem == null)
             {
@@ -329,6 +330,11 @@ namespace zalroVex.UI.Pad
                     bigCurveItem = Common.GetComponet<ScrollCurveImageGraphItem>(graphitem);
                 }
             }
+        }
+
+        private void ShowBigItem()
+        {
+            CreateBigItem();
             bigCurveItem.gameObject.SetActive(true);
             TableType tableType = MonoSingleton<GraphContext>.Instance.SelectGraphTableId;
             MT_Data_Graph graph_element = TableManager.Instance.TableGraph.GetElement((int)tableType);
@@ -393,16 +399,7 @@ namespace zalroVex.UI.Pad
         private void ShowFullView()
         {
             verticelGraph.gameObject.SetActive(false);
-            if (bigCurveItem == null)
-            {
-                GameObject graphitem = MonoSingleton<ResourceManager>.Instance.InstantiateGameObjectFromResource(RESOURCE_ENUM.IP_ScrollVerticelImageGraphItem);
-                if (graphitem != null)
-                {
-                    graphitem.SetActive(true);
-                    Common.AddChildRecTransform(bigItemParent, graphitem.GetComponent<RectTransform>());
-                    bigCurveItem = Common.GetComponet<ScrollCurveImageGraphItem>(graphitem);
-                }
-            }
+            CreateBigItem();
             bigCurveItem.gameObject.SetActive(true);
             horizontalGraph.gameObject.SetActive(false);
             TableType tableType = MonoSingleton<GraphContext>.Instance.SelectGraphTableId;
