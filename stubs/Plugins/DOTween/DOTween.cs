@@ -49,11 +49,11 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Stops the tweens running on the target; with complete they first jump to their end and complete.
+        /// Stops the tweens running on the target, without completing them.
         /// </summary>
-        public static int DOKill(this Component target, bool complete = false)
+        public static int DOKill(this Component target)
         {
-            return TweenRunner.Kill(target, complete);
+            return TweenRunner.Kill(target);
         }
 
         public static Tweener DOFade(this Graphic target, float endValue, float duration)

@@ -108,19 +108,11 @@ namespace DG.Tweening
             tweens.Add(tween);
         }
 
-        internal static int Kill(UnityEngine.Object target, bool complete)
+        internal static int Kill(UnityEngine.Object target)
         {
             List<Tween> killing = tweens.FindAll(tween => !tween.killed && ReferenceEquals(tween.target, target));
             foreach (Tween tween in killing)
             {
-                if (complete)
-                {
-                    tween.apply(1f);
-                    if (tween.onComplete != null)
-                    {
-                        tween.onComplete();
-                    }
-                }
                 tween.killed = true;
                 tweens.Remove(tween);
             }
