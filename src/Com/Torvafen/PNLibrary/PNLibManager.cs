@@ -971,13 +971,12 @@ namespace Com.Torvafen.PNLibrary
             {
                 PNLibSensorInfo sensor = null;
                 int boneId = -1;
-                // This uses the position in BIND_SENSOR_ID as the bone id. That matches only while
-                // BIND_BONE_ID[i] == i, which holds for the first 16 entries.
+                // The bone id stands at the same position in BIND_BONE_ID.
                 for (int i = 0; i < BIND_SENSOR_ID.Length; i++)
                 {
                     if (BIND_SENSOR_ID[i] == sensorId)
                     {
-                        boneId = i;
+                        boneId = BIND_BONE_ID[i];
                         break;
                     }
                 }
