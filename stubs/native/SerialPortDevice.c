@@ -95,8 +95,8 @@
  *     (id, 48 bytes)               row-major, then the offset)  X from id: 00 00 00
  *   SetImpactThreshold(v)          FD 0A seq A0 12 55 0F v(int32 LE, deg/s) 00 00 parity FE
  *                                                               X from 12: 00 00 00
- * A 0A frame carries its length at +6, as both 0A builders write it (PNSerialPortFrame_Base reads +7
- * for frames it receives; the hub sends none). Versions are 3 bytes as VersionDef.GetVersion reads
+ * A 0A frame carries its length at +6, as both 0A builders write it and PNSerialPortFrame_Base reads it
+ * (the hub sends none). Versions are 3 bytes as VersionDef.GetVersion reads
  * them: (sub << 4 | ctrl), (main << 4), test.
  *
  * Sent by the hub unasked (seq = the hub's own count): in data mode one 09 frame per sensor heard per

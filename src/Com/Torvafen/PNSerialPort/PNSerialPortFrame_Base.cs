@@ -26,7 +26,7 @@ namespace Com.Torvafen.PNSerialPort
         public  const  byte BYTE_FRAME_TYPE_DATA_LONG_U  = 0x04;
         public  const  int OFFSET_FRAME_LEN_TYPE_DATA_LONG_U = 6;
         public  const  byte BYTE_FRAME_TYPE_DATA_LONG_D  = 0x0A;
-        public  const  int OFFSET_FRAME_LEN_TYPE_DATA_LONG_D = 7;
+        public  const  int OFFSET_FRAME_LEN_TYPE_DATA_LONG_D = 6;
         public  const  byte BYTE_FRAME_TYPE_DATA_SHORT   = 0x05;
         public  const  int LEN_FRAME_TYPE_DATA_SHORT    = 23;
         public  const byte BYTE_FRAME_FIREWARE_DATA      = 0x07;
