@@ -141,13 +141,16 @@ public class PNHitDataQueue
 
         set
         {
-            isClubCollecting = value;
-            // Turning collection off drops pending club samples and the trigger, so a later
-            // CleanBufferedClubDataQueue clears the whole queue.
-            if (!isClubCollecting)
+            lock (this)
             {
-                bufferedBoneDataQueue.Clear();
-                triggeredBoneData = null;
+                isClubCollecting = value;
+                // Turning collection off drops pending club samples and the trigger, so a later
+                // CleanBufferedClubDataQueue clears the whole queue.
+                if (!isClubCollecting)
+                {
+                    bufferedBoneDataQueue.Clear();
+                    triggeredBoneData = null;
+                }
             }
         }
     }
@@ -446,10 +449,10 @@ public class PNHitDataQueue
 
             if (triggeredBoneData.isDirty)
             {
-                // insertIdx is at least 1 here only when a buffered sample precedes the trigger;
-                // EnqueueTiggeredClubData only keeps triggers later than the first sample.
-                dataB = bufferedBoneDataQueue[insertIdx - 1];
-                if (dataB.totalIndex == triggeredBoneData.totalIndex - 1)
+                // insertIdx is 0 when no buffered sample precedes the trigger: a trigger kept while
+                // nothing was buffered yet.
+                dataB = insertIdx > 0 ? bufferedBoneDataQueue[insertIdx - 1] : null;
+                if (dataB != null && dataB.totalIndex == triggeredBoneData.totalIndex - 1)
                 {
                     bufferedBoneDataQueue.RemoveAt(insertIdx - 1);
                     insertIdx--;

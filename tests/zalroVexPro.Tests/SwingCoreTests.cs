@@ -321,7 +321,8 @@ namespace zalroVexPro.Tests
         }
 
         // Body frames at places 100..140, the club from the hub once a sensor frame (every fifth place)
-        // from 100 to 130, and the trigger at place 5 * frame + offset.
+        // from 100 to 130, and the trigger at place 5 * frame + offset; a trigger before frame 20
+        // comes before any club sample.
         static List<PNHitData> Realign(int triggerFrame, int triggerOffset, bool dirty, out PNHitDataQueue queue)
         {
             queue = new PNHitDataQueue();
@@ -330,12 +331,17 @@ namespace zalroVexPro.Tests
                 queue.Enqueue(Frame(i, Vector3.zero, 0));
             }
             queue.IsClubCollecting = true;
+            PNTriggeredBoneData trigger = new PNTriggeredBoneData(triggerFrame, triggerOffset, ClubSample(triggerFrame, triggerOffset, triggerFrame * 5 + triggerOffset), dirty, true);
+            if (triggerFrame < 20)
+            {
+                queue.EnqueueTiggeredClubData(trigger);
+            }
             for (int frame = 20; frame <= 26; frame++)
             {
                 queue.EnqueueBufferedClubData(ClubSample(frame, 0, frame * 5));
                 if (frame == triggerFrame)
                 {
-                    queue.EnqueueTiggeredClubData(new PNTriggeredBoneData(triggerFrame, triggerOffset, ClubSample(triggerFrame, triggerOffset, triggerFrame * 5 + triggerOffset), dirty, true));
+                    queue.EnqueueTiggeredClubData(trigger);
                 }
             }
             queue.CleanBufferedClubDataQueue();
@@ -369,6 +375,10 @@ namespace zalroVexPro.Tests
             // the samples after it move back one place too.
             frames = Realign(23, 1, true, out queue);
             Assert.Equal(115, frames.Single(f => f.isTriggeredData).totalIndex);
+            Assert.Equal(129, frames.Last().totalIndex);
+            // One that came before any sample, on the first sample's place, has no sample before it.
+            frames = Realign(19, 5, true, out queue);
+            Assert.True(queue.HasFullBufferedData);
             Assert.Equal(129, frames.Last().totalIndex);
 
             // Without a trigger there is no swing: everything is dropped (the missed-swing window).
