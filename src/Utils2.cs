@@ -74,8 +74,8 @@ public class Utils2 : Client.Utils.MonoSingleton<Utils2>
 
     public void AnimationScaleADD(GameObject obj, float time1, bool isDestory)
     {
-        this.isDestory = isDestory;
         if (currentAnimationObj != null) return;
+        this.isDestory = isDestory;
 
         // Keys run from now to now + time1. For example, at Time.time 10 with time1 0.5, the scale
         // eases from 0 to 1 between 10 and 10.5.
@@ -83,9 +83,9 @@ public class Utils2 : Client.Utils.MonoSingleton<Utils2>
         any = AnimationCurve.EaseInOut(Time.time, 0, Time.time + time1, 1);
         anz = AnimationCurve.EaseInOut(Time.time, 0, Time.time + time1, 1);
 
-        // showState records whether the object was hidden beforehand. The object is activated so
+        // showState is the state at the end: a grown object stays shown. The object is activated so
         // it stays visible while it grows.
-        showState = !obj.activeInHierarchy;
+        showState = true;
         obj.SetActive(true);
         currentAnimationObj = obj;
         isRunAnimation = true;
@@ -96,11 +96,11 @@ public class Utils2 : Client.Utils.MonoSingleton<Utils2>
 
     public void AnimationScale(GameObject obj, float time1, bool isDestory)
     {
-        this.isDestory = isDestory;
         if (currentAnimationObj != null) return;
+        this.isDestory = isDestory;
 
-        // Hidden objects grow from 0 to 1 and visible ones shrink from 1 to 0. Either way the
-        // object remains active afterwards unless it is destroyed.
+        // Hidden objects grow from 0 to 1 and visible ones shrink from 1 to 0. A grown object
+        // stays active; a shrunk one is hidden at the end unless it is destroyed.
         if (!obj.activeInHierarchy)
         {
             anx = AnimationCurve.EaseInOut(Time.time, 0, Time.time + time1, 1);
@@ -138,6 +138,7 @@ public class Utils2 : Client.Utils.MonoSingleton<Utils2>
         }
         else
         {
+            currentAnimationObj.SetActive(showState);
             currentAnimationObj = null;
         }
     }
