@@ -50,8 +50,8 @@ namespace zalroVex.UI.Pad
         public Image trainMark;
 
         /// <summary>
-        /// Page seen on the previous RefreshUI, used so the button shift is applied once on
-        /// entering or leaving Swing instead of on every refresh.
+        /// Swing, Review or Compare page seen on the last RefreshUI on one of them, used so the
+        /// button shift is applied once on entering or leaving Swing instead of on every refresh.
         /// </summary>
         private PageType prePageType;
 
@@ -79,8 +79,8 @@ namespace zalroVex.UI.Pad
         }
 
         /// <summary>
-        /// Does nothing on pages other than Swing, Review and Compare, but still records the page
-        /// so the next shift compares against it.
+        /// Does nothing on pages other than Swing, Review and Compare, and records only these
+        /// pages, so the next shift compares against the last of them.
         /// </summary>
         public void RefreshUI()
         {
@@ -150,8 +150,8 @@ namespace zalroVex.UI.Pad
                 {
                     CommentsButton.gameObject.SetActive(value: false);
                 }
+                prePageType = currentPage;
             }
-            prePageType = currentPage;
         }
 
         /// <summary>
