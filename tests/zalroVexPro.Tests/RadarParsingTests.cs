@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
@@ -56,6 +57,22 @@ namespace zalroVexPro.Tests
             Assert.Equal("Pull Draw", tiles.Trajectory.unitStr);
             // An element the stroke lacks reads as 0.
             Assert.Equal(0f, tiles.AttackAngle.value);
+        }
+
+        [Fact]
+        public void TheRadarsDecimalPointsReadAlikeOnAMachineWhoseDecimalSignIsAComma()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                AFlightScopeResultGivesTheTilesWithFaceToPathAndItsShotName();
+                ATrackManStrokeIsReadByPathAndClassifiedFromItsSpinAxisAndDirection();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Theory]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using System.Xml.Linq;
 using System.Xml.Serialization;
@@ -75,7 +76,7 @@ namespace zalroVex.Data
         {
             try
             {
-                FaceToPath = (float.Parse(FaceAngle) - float.Parse(ClubPath)) + string.Empty;
+                FaceToPath = (float.Parse(FaceAngle, CultureInfo.InvariantCulture) - float.Parse(ClubPath, CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
             }
             catch (Exception e)
             {
@@ -181,7 +182,7 @@ namespace zalroVex.Data
         {
             try
             {
-                FaceToPath = (float.Parse(FaceAngle) - float.Parse(ClubPath)) + string.Empty;
+                FaceToPath = (float.Parse(FaceAngle, CultureInfo.InvariantCulture) - float.Parse(ClubPath, CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
             }
             catch (Exception e)
             {
@@ -190,15 +191,15 @@ namespace zalroVex.Data
 
             try
             {
-                float carry = float.Parse(Carry);
-                float launchAzim = float.Parse(HorizontalLaunch);
-                float side = float.Parse(Side);
+                float carry = float.Parse(Carry, CultureInfo.InvariantCulture);
+                float launchAzim = float.Parse(HorizontalLaunch, CultureInfo.InvariantCulture);
+                float side = float.Parse(Side, CultureInfo.InvariantCulture);
                 Trajectory = Trajectory.Replace("_", " ");
 
-                float sp = float.Parse(SpinAxisVerticcal);
+                float sp = float.Parse(SpinAxisVerticcal, CultureInfo.InvariantCulture);
                 // Carry, launch azimuth and Side are parsed only so that a bad value stops
                 // classification; the shape uses spin axis and horizontal angle.
-                Trajectory = ClassifyShot(sp, float.Parse(HorizontalLaunch)).ToString().Replace("_", " ");
+                Trajectory = ClassifyShot(sp, float.Parse(HorizontalLaunch, CultureInfo.InvariantCulture)).ToString().Replace("_", " ");
             }
             catch (Exception e)
             {

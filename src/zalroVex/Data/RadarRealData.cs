@@ -1,6 +1,7 @@
 using Client.MiniJson.Extension;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml.Serialization;
 
 namespace zalroVex.Data
@@ -141,22 +142,22 @@ namespace zalroVex.Data
             if (info.flightScopeDataStateType == FlightScopeDataStateType.Calculate)
             {
             }
-            // float.Parse uses the current culture and throws on text that is not a number,
-            // leaving the items before it already updated.
-            ClubSpeed.value = float.Parse(info.ClubHeadSpeed);
-            Carry.value = float.Parse(info.Cary);
-            Smash.value = float.Parse(info.Smash);
-            Path.value = float.Parse(info.ClubPath);
-            FaceToPath.value = float.Parse(info.FaceToPath);
+            // The radars write a '.' decimal point, whatever the machine's culture. float.Parse
+            // throws on text that is not a number, leaving the items before it already updated.
+            ClubSpeed.value = float.Parse(info.ClubHeadSpeed, CultureInfo.InvariantCulture);
+            Carry.value = float.Parse(info.Cary, CultureInfo.InvariantCulture);
+            Smash.value = float.Parse(info.Smash, CultureInfo.InvariantCulture);
+            Path.value = float.Parse(info.ClubPath, CultureInfo.InvariantCulture);
+            FaceToPath.value = float.Parse(info.FaceToPath, CultureInfo.InvariantCulture);
             // Trajectory is a shot-shape name, so it is kept as text in unitStr and its value is
             // left alone.
             Trajectory.unitStr = info.Trajectory;
-            BallSpeed.value = float.Parse(info.BallSpeed);
-            VerticalLaunch.value = float.Parse(info.VerticalLaunch);
-            HorizontalLaunch.value = float.Parse(info.HorizontalLaunch);
-            AttackAngle.value = float.Parse(info.AoA);
-            VerticalSwingPanel.value = float.Parse(info.VerticalSwingPanel);
-            HoizontalSwingPanel.value = float.Parse(info.HorizontalSwingPanel);
+            BallSpeed.value = float.Parse(info.BallSpeed, CultureInfo.InvariantCulture);
+            VerticalLaunch.value = float.Parse(info.VerticalLaunch, CultureInfo.InvariantCulture);
+            HorizontalLaunch.value = float.Parse(info.HorizontalLaunch, CultureInfo.InvariantCulture);
+            AttackAngle.value = float.Parse(info.AoA, CultureInfo.InvariantCulture);
+            VerticalSwingPanel.value = float.Parse(info.VerticalSwingPanel, CultureInfo.InvariantCulture);
+            HoizontalSwingPanel.value = float.Parse(info.HorizontalSwingPanel, CultureInfo.InvariantCulture);
             ClubSpeed.radarDataValueType = RadarDataValueType.Speed;
             Carry.radarDataValueType = RadarDataValueType.Length;
             Smash.radarDataValueType = RadarDataValueType.Ratio;
@@ -190,18 +191,18 @@ namespace zalroVex.Data
             VerticalSwingPanel.title = "Swing Plane";
             HoizontalSwingPanel.title = "Swing Direction";
 
-            ClubSpeed.value = float.Parse(info.ClubHeadSpeed);
-            Carry.value = float.Parse(info.Carry);
-            Smash.value = float.Parse(info.Smash);
-            Path.value = float.Parse(info.ClubPath);
-            FaceToPath.value = float.Parse(info.FaceToPath);
+            ClubSpeed.value = float.Parse(info.ClubHeadSpeed, CultureInfo.InvariantCulture);
+            Carry.value = float.Parse(info.Carry, CultureInfo.InvariantCulture);
+            Smash.value = float.Parse(info.Smash, CultureInfo.InvariantCulture);
+            Path.value = float.Parse(info.ClubPath, CultureInfo.InvariantCulture);
+            FaceToPath.value = float.Parse(info.FaceToPath, CultureInfo.InvariantCulture);
             Trajectory.unitStr = info.Trajectory;
-            BallSpeed.value = float.Parse(info.BallSpeed);
-            VerticalLaunch.value = float.Parse(info.VerticalLaunch);
-            HorizontalLaunch.value = float.Parse(info.HorizontalLaunch);
-            AttackAngle.value = float.Parse(info.AoA);
-            VerticalSwingPanel.value = float.Parse(info.VerticalSwingPanel);
-            HoizontalSwingPanel.value = float.Parse(info.HorizontalSwingPanel);
+            BallSpeed.value = float.Parse(info.BallSpeed, CultureInfo.InvariantCulture);
+            VerticalLaunch.value = float.Parse(info.VerticalLaunch, CultureInfo.InvariantCulture);
+            HorizontalLaunch.value = float.Parse(info.HorizontalLaunch, CultureInfo.InvariantCulture);
+            AttackAngle.value = float.Parse(info.AoA, CultureInfo.InvariantCulture);
+            VerticalSwingPanel.value = float.Parse(info.VerticalSwingPanel, CultureInfo.InvariantCulture);
+            HoizontalSwingPanel.value = float.Parse(info.HorizontalSwingPanel, CultureInfo.InvariantCulture);
             ClubSpeed.radarDataValueType = RadarDataValueType.Speed;
             Carry.radarDataValueType = RadarDataValueType.Length;
             Smash.radarDataValueType = RadarDataValueType.Ratio;
