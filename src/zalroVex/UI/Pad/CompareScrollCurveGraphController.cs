@@ -314,7 +314,7 @@ namespace zalroVex.UI.Pad{
         public void MoveOneItemCenter(int index)
         {
             int moveIndex = index >= _grapIdList.Count ? _grapIdList.Count-1 : index;
-            if (_grapIdList != null && moveIndex < _grapIdList.Count)
+            if (_grapIdList != null && moveIndex >= 0 && moveIndex < _grapIdList.Count)
             {
                 var _tableType = (TableType)_grapIdList[moveIndex];
 

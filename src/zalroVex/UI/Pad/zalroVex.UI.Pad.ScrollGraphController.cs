@@ -296,7 +296,7 @@ namespace zalroVex.UI.Pad{
 				// The horizontal branch reverses the sign, because dragging content to the left
 				// (negative x) moves the snap toward later items. It rounds on the absolute
 				// remainder in the same way.
-				if (wholeCells >= 0) {
+				if (moveDistance >= 0) {
 					if (Mathf.Abs(cellRemainder) >=girdWidth/2 ) {
 						_num = -1-wholeCells;
 					}else if(Mathf.Abs(cellRemainder) < girdWidth/2){
@@ -382,7 +382,7 @@ namespace zalroVex.UI.Pad{
 		public void MoveOneItemCenter(int index){
 			// An index past the end is clamped to the last item.
 			int _index = index>=_grapIdList.Count?_grapIdList.Count-1:index;
-			if(_grapIdList == null || _index >= _grapIdList.Count)
+			if(_grapIdList == null || _index < 0 || _index >= _grapIdList.Count)
 				return;
 			
 			TableType _tableType = (TableType)_grapIdList[_index];
