@@ -76,7 +76,7 @@ namespace zalroVex.Data
         {
             try
             {
-                FaceToPath = (float.Parse(FaceAngle, CultureInfo.InvariantCulture) - float.Parse(ClubPath, CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
+                FaceToPath = (FaceAngle.ToFloat() - ClubPath.ToFloat()).ToString(CultureInfo.InvariantCulture);
             }
             catch (Exception e)
             {
@@ -182,7 +182,7 @@ namespace zalroVex.Data
         {
             try
             {
-                FaceToPath = (float.Parse(FaceAngle, CultureInfo.InvariantCulture) - float.Parse(ClubPath, CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
+                FaceToPath = (FaceAngle.ToFloat() - ClubPath.ToFloat()).ToString(CultureInfo.InvariantCulture);
             }
             catch (Exception e)
             {
@@ -191,15 +191,15 @@ namespace zalroVex.Data
 
             try
             {
-                float carry = float.Parse(Carry, CultureInfo.InvariantCulture);
-                float launchAzim = float.Parse(HorizontalLaunch, CultureInfo.InvariantCulture);
-                float side = float.Parse(Side, CultureInfo.InvariantCulture);
+                float carry = Carry.ToFloat();
+                float launchAzim = HorizontalLaunch.ToFloat();
+                float side = Side.ToFloat();
                 Trajectory = Trajectory.Replace("_", " ");
 
-                float sp = float.Parse(SpinAxisVerticcal, CultureInfo.InvariantCulture);
+                float sp = SpinAxisVerticcal.ToFloat();
                 // Carry, launch azimuth and Side are parsed only so that a bad value stops
                 // classification; the shape uses spin axis and horizontal angle.
-                Trajectory = ClassifyShot(sp, float.Parse(HorizontalLaunch, CultureInfo.InvariantCulture)).ToString().Replace("_", " ");
+                Trajectory = ClassifyShot(sp, HorizontalLaunch.ToFloat()).ToString().Replace("_", " ");
             }
             catch (Exception e)
             {

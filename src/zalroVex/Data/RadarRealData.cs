@@ -1,7 +1,6 @@
 using Client.MiniJson.Extension;
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Xml.Serialization;
 
 namespace zalroVex.Data
@@ -142,22 +141,22 @@ namespace zalroVex.Data
             if (info.flightScopeDataStateType == FlightScopeDataStateType.Calculate)
             {
             }
-            // The radars write a '.' decimal point, whatever the machine's culture. float.Parse
+            // The radars write a '.' decimal point, whatever the machine's culture (ToFloat). It
             // throws on text that is not a number, leaving the items before it already updated.
-            ClubSpeed.value = float.Parse(info.ClubHeadSpeed, CultureInfo.InvariantCulture);
-            Carry.value = float.Parse(info.Cary, CultureInfo.InvariantCulture);
-            Smash.value = float.Parse(info.Smash, CultureInfo.InvariantCulture);
-            Path.value = float.Parse(info.ClubPath, CultureInfo.InvariantCulture);
-            FaceToPath.value = float.Parse(info.FaceToPath, CultureInfo.InvariantCulture);
+            ClubSpeed.value = info.ClubHeadSpeed.ToFloat();
+            Carry.value = info.Cary.ToFloat();
+            Smash.value = info.Smash.ToFloat();
+            Path.value = info.ClubPath.ToFloat();
+            FaceToPath.value = info.FaceToPath.ToFloat();
             // Trajectory is a shot-shape name, so it is kept as text in unitStr and its value is
             // left alone.
             Trajectory.unitStr = info.Trajectory;
-            BallSpeed.value = float.Parse(info.BallSpeed, CultureInfo.InvariantCulture);
-            VerticalLaunch.value = float.Parse(info.VerticalLaunch, CultureInfo.InvariantCulture);
-            HorizontalLaunch.value = float.Parse(info.HorizontalLaunch, CultureInfo.InvariantCulture);
-            AttackAngle.value = float.Parse(info.AoA, CultureInfo.InvariantCulture);
-            VerticalSwingPanel.value = float.Parse(info.VerticalSwingPanel, CultureInfo.InvariantCulture);
-            HoizontalSwingPanel.value = float.Parse(info.HorizontalSwingPanel, CultureInfo.InvariantCulture);
+            BallSpeed.value = info.BallSpeed.ToFloat();
+            VerticalLaunch.value = info.VerticalLaunch.ToFloat();
+            HorizontalLaunch.value = info.HorizontalLaunch.ToFloat();
+            AttackAngle.value = info.AoA.ToFloat();
+            VerticalSwingPanel.value = info.VerticalSwingPanel.ToFloat();
+            HoizontalSwingPanel.value = info.HorizontalSwingPanel.ToFloat();
             ClubSpeed.radarDataValueType = RadarDataValueType.Speed;
             Carry.radarDataValueType = RadarDataValueType.Length;
             Smash.radarDataValueType = RadarDataValueType.Ratio;
@@ -191,18 +190,18 @@ namespace zalroVex.Data
             VerticalSwingPanel.title = "Swing Plane";
             HoizontalSwingPanel.title = "Swing Direction";
 
-            ClubSpeed.value = float.Parse(info.ClubHeadSpeed, CultureInfo.InvariantCulture);
-            Carry.value = float.Parse(info.Carry, CultureInfo.InvariantCulture);
-            Smash.value = float.Parse(info.Smash, CultureInfo.InvariantCulture);
-            Path.value = float.Parse(info.ClubPath, CultureInfo.InvariantCulture);
-            FaceToPath.value = float.Parse(info.FaceToPath, CultureInfo.InvariantCulture);
+            ClubSpeed.value = info.ClubHeadSpeed.ToFloat();
+            Carry.value = info.Carry.ToFloat();
+            Smash.value = info.Smash.ToFloat();
+            Path.value = info.ClubPath.ToFloat();
+            FaceToPath.value = info.FaceToPath.ToFloat();
             Trajectory.unitStr = info.Trajectory;
-            BallSpeed.value = float.Parse(info.BallSpeed, CultureInfo.InvariantCulture);
-            VerticalLaunch.value = float.Parse(info.VerticalLaunch, CultureInfo.InvariantCulture);
-            HorizontalLaunch.value = float.Parse(info.HorizontalLaunch, CultureInfo.InvariantCulture);
-            AttackAngle.value = float.Parse(info.AoA, CultureInfo.InvariantCulture);
-            VerticalSwingPanel.value = float.Parse(info.VerticalSwingPanel, CultureInfo.InvariantCulture);
-            HoizontalSwingPanel.value = float.Parse(info.HorizontalSwingPanel, CultureInfo.InvariantCulture);
+            BallSpeed.value = info.BallSpeed.ToFloat();
+            VerticalLaunch.value = info.VerticalLaunch.ToFloat();
+            HorizontalLaunch.value = info.HorizontalLaunch.ToFloat();
+            AttackAngle.value = info.AoA.ToFloat();
+            VerticalSwingPanel.value = info.VerticalSwingPanel.ToFloat();
+            HoizontalSwingPanel.value = info.HorizontalSwingPanel.ToFloat();
             ClubSpeed.radarDataValueType = RadarDataValueType.Speed;
             Carry.radarDataValueType = RadarDataValueType.Length;
             Smash.radarDataValueType = RadarDataValueType.Ratio;
